@@ -1,0 +1,19 @@
+using System;
+
+namespace SolidQueue
+{
+
+    /// <summary>
+    /// Values are distinct bits so types can be combined as flags.
+    /// </summary>
+    [Flags]
+    public enum ReportEntryTypeE
+    {
+        Error = 1,
+        Warning = 2,
+        Information = 4,
+        Log = 8,
+        PDM = 16,
+        KeyInformation = 32
+    }
+}

@@ -1,0 +1,11 @@
+namespace SolidQueue
+{
+  public static class SolidQueueTierExtensions
+  {
+    /// <summary>
+    /// Compares the underlying integer values, so any tier declared with a value at or above Pro
+    /// also qualifies.
+    /// </summary>
+    public static bool IsPdmIntegrationAvailable( this SolidQueueTierE tier ) => (int) tier >= (int) SolidQueueTierE.Pro;
+  }
+}

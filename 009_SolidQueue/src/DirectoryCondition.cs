@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using PrivaLor.Logging;
+using PrivaLor.Storage;
+
+namespace SolidQueue;
+
+[SolidQueueCondition("Exists in Directory", "SolidQueue.Conditions.Icons.ExistsInDirectory-20x20.png", "General", "Checks if the file exists in a given directory (or sub directory of it)")]
+public class DirectoryCondition : SolidQueueCondition
+{
+	internal const string DIRECTORY_PARAM_ID = "DirectoryPath";
+
+	internal const string MATCH_SUB_DIRECTORIES_PARAM_ID = "MatchSubDirectories";
+
+	public DirectoryCondition()
+	{
+		base.ConditionParameters.RegisterParameter(new SolidQueueFolderBrowserParameter("DirectoryPath", "Directory", "The directory to match", "C:\\MyFolder"));
+		base.ConditionParameters.RegisterParameter(new SolidQueueBooleanParameter("MatchSubDirectories", "Match sub-directories", "If checked then sub directories will also be matched", value: true));
+	}
+
+	protected override bool? PreOpenIsMatchInternal(IFile file, ISpecialVariables specialVariables, IReportLogger logger)
+	{
+		string evaluatedString = base.ConditionParameters.GetParameter<SolidQueueFolderBrowserParameter>("DirectoryPath").GetEvaluatedString(specialVariables);
+		bool value = base.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("MatchSubDirectories").Value;
+		// A blank path returns null rather than false, so the condition counts as unevaluable
+		// instead of as a non-match.
+		if (string.IsNullOrWhiteSpace(evaluatedString))
+		{
+			logger.Log(new ReportEntry(ReportEntryTypeE.Error, "'Directory Path' parameter was not specified, condition cannot be evaluated"));
+			return null;
+		}
+		logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if file path is in a sub directory of '{evaluatedString}' ({(value ? "in" : "ex")}cluding sub-directories)"));
+		if (value)
+		{
+			// Trimming any trailing separators and appending exactly one makes "C:\Parts" and
+			// "C:\Parts\" behave the same, and stops "C:\Parts" from matching
+			// "C:\PartsOld\a.sldprt".
+			string directoryPrefix = evaluatedString.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			return file.FilePath.StartsWith(directoryPrefix, StringComparison.OrdinalIgnoreCase);
+		}
+		// Without sub-directories the containing folder must equal the setting exactly, so a
+		// trailing separator in the setting makes this comparison fail.
+		return Path.GetDirectoryName(file.FilePath).Equals(evaluatedString, StringComparison.OrdinalIgnoreCase);
+	}
+}

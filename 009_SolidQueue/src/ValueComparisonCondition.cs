@@ -1,0 +1,129 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using PrivaLor.Logging;
+using PrivaLor.Storage;
+
+namespace SolidQueue;
+
+[SolidQueueCondition("Value Comparison", "SolidQueue.Conditions.Icons.SpecialVariable-20x20.png", "General", "Evaluates a value and compares it with the expected value (supports special variables in both cases)")]
+public class ValueComparisonCondition : SolidQueueCondition
+{
+	private enum ComparisonTypeE
+	{
+		Equals,
+		Contains,
+		[Description("Starts With")]
+		StartsWith,
+		[Description("Ends With")]
+		EndsWith,
+		[Description("More Than (>)")]
+		MoreThan,
+		[Description("More than or equal to (>=)")]
+		MoreThanOrEqualTo,
+		[Description("Less Than (<)")]
+		LessThan,
+		[Description("Less than or equal to (<=)")]
+		LessThanOrEqualTo
+	}
+
+	internal const string VALUE_TO_CHECK_PARAM_ID = "Value.ToCheck";
+
+	internal const string VALUE_TO_COMPARE_PARAM_ID = "Value.ToCompare";
+
+	internal const string COMPARISON_TYPE_PARAM_ID = "ComparisonType";
+
+	internal const string CASE_SENSITIVE_PARAM_ID = "CaseSensitive";
+
+	public ValueComparisonCondition()
+	{
+		base.ConditionParameters.RegisterParameter(new SolidQueueSpecialVariableParameter("Value.ToCheck", "Value", "The value to evaluate"));
+		base.ConditionParameters.RegisterParameter(new SolidQueueSpecialVariableParameter("Value.ToCompare", "Comparison value", "The comparison value"));
+		base.ConditionParameters.RegisterParameter(new SolidQueueEnumParameter<ComparisonTypeE>("ComparisonType", "Comparison Type", "The comparison type to use when checking the file name", ComparisonTypeE.Equals, true));
+		base.ConditionParameters.RegisterParameter(new SolidQueueBooleanParameter("CaseSensitive", "Case sensitive", "If checked then the casing of the file name must also match", value: false));
+	}
+
+	protected override void RegisterParameterEvents()
+	{
+		SolidQueueEnumParameter<ComparisonTypeE> comparisonType = base.ConditionParameters.GetParameter<SolidQueueEnumParameter<ComparisonTypeE>>("ComparisonType");
+		ISolidQueueParameter caseSensitivity = base.ConditionParameters.GetSingleParameter("CaseSensitive");
+		comparisonType.ValueChanged += delegate
+		{
+			// Case sensitivity only matters for the four text comparisons, so the checkbox is
+			// disabled for the numeric ones. This list must stay in step with the one in
+			// PreOpenIsMatchInternal.
+			caseSensitivity.Enabled = new ComparisonTypeE[4]
+			{
+				ComparisonTypeE.Equals,
+				ComparisonTypeE.Contains,
+				ComparisonTypeE.StartsWith,
+				ComparisonTypeE.EndsWith
+			}.Contains(comparisonType.Value);
+		};
+	}
+
+	protected override bool? PreOpenIsMatchInternal(IFile file, ISpecialVariables specialVariables, IReportLogger logger)
+	{
+		string evaluatedString = base.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCheck").GetEvaluatedString(specialVariables);
+		string evaluatedString2 = base.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCompare").GetEvaluatedString(specialVariables);
+		ComparisonTypeE value = base.ConditionParameters.GetParameter<SolidQueueEnumParameter<ComparisonTypeE>>("ComparisonType").Value;
+		bool value2 = base.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("CaseSensitive").Value;
+		logger.Log(new ReportEntry(ReportEntryTypeE.Detail, "Evaluated special variable value to '" + evaluatedString + "'"));
+		// These are the text comparison types, which run on the raw strings whether or not they
+		// parse as numbers.
+		ComparisonTypeE[] source = new ComparisonTypeE[4]
+		{
+			ComparisonTypeE.Equals,
+			ComparisonTypeE.Contains,
+			ComparisonTypeE.StartsWith,
+			ComparisonTypeE.EndsWith
+		};
+		// Both values are parsed up front, but the results are only used by the four numeric
+		// comparison types.
+		bool flag = double.TryParse(evaluatedString, out var result);
+		bool flag2 = double.TryParse(evaluatedString2, out var result2);
+		// Numeric comparisons need both sides to parse as double. If either side fails to parse,
+		// the result is false with a warning rather than null. For example, "12.5" > "abc" gives
+		// false.
+		if (!source.Contains(value) && (!flag || !flag2))
+		{
+			logger.Log(new ReportEntry(ReportEntryTypeE.Warning, "Numeric comparison type '" + value.GetEnumDescription() + "' was selected, but the evaluated or value to match are not numeric"));
+			return false;
+		}
+		switch (value)
+		{
+		case ComparisonTypeE.Equals:
+			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' is equal to '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
+			return evaluatedString.Equals(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+		case ComparisonTypeE.Contains:
+			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' contains '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
+			// With an empty comparison value, IndexOf returns 0, so every value matches.
+			return evaluatedString.IndexOf(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase) >= 0;
+		case ComparisonTypeE.StartsWith:
+			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' starts with '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
+			return evaluatedString.StartsWith(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+		case ComparisonTypeE.EndsWith:
+			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' ends with '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
+			return evaluatedString.EndsWith(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+		case ComparisonTypeE.MoreThan:
+			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' > '{evaluatedString2}'"));
+			// Numbers are compared numerically, so "10" > "9" is true even though it would be
+			// false as strings.
+			return result > result2;
+		case ComparisonTypeE.MoreThanOrEqualTo:
+			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' >= '{evaluatedString2}'"));
+			return result >= result2;
+		case ComparisonTypeE.LessThan:
+			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' < '{evaluatedString2}'"));
+			return result < result2;
+		case ComparisonTypeE.LessThanOrEqualTo:
+			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' <= '{evaluatedString2}'"));
+			return result <= result2;
+		// Reached only if a new enum member is added without a case here, and it returns null for
+		// unevaluable.
+		default:
+			logger.Log(new ReportEntry(ReportEntryTypeE.Error, "'Comparison Type' parameter was not handled, condition cannot be evaluated"));
+			return null;
+		}
+	}
+}

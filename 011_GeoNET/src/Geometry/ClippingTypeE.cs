@@ -1,0 +1,13 @@
+using Clipper2Lib;
+
+namespace Geo.NET.Geometry;
+
+/// <summary>
+/// Selects which polygon operation a calculation performs: clip, combine or subtract.
+/// </summary>
+internal enum ClippingTypeE
+{
+    Clip,
+    Combine,
+    Subtract,
+}

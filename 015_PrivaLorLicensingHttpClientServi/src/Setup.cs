@@ -1,0 +1,41 @@
+using System;
+using Microsoft.Extensions.DependencyInjection;
+using PrivaLor.Licensing.Core;
+using PrivaLor.Licensing.HttpClient.Client;
+using PrivaLor.Licensing.HttpClient.Services.Services;
+using PrivaLor.Licensing.HttpClient.Services.Services.ApplicationLicensing;
+using PrivaLor.Licensing.HttpClient.Services.Services.LicenseHttpCheck;
+using PrivaLor.Licensing.HttpClient.Services.Services.LicenseValidation;
+
+namespace PrivaLor.Licensing.HttpClient.Services;
+
+public static class Setup
+{
+    public const string BASE_URL = "https://service.example";
+    public const string EMAIL_PROGRAM = "app@service.example";
+    public const string PASSWORD = "<PASSWORD>";
+
+    public static IServiceCollection AddCaldavioLicensing(this IServiceCollection services)
+    {
+        services.AddScoped(_ => CaldavioLicensingClientGenerater.Generate(
+            new CaldavioLicensingClientGeneraterOptions(EMAIL_PROGRAM, PASSWORD, BASE_URL)));
+
+        // Services
+        services.AddTransient<IDirectoryService, DirectoryService>();
+        services.AddScoped<ILicenseFileService, LicenseFileService>();
+
+        services.AddTransient<IApplicationLicensingService, ApplicationLicensingService>();
+        services.AddTransient<ILicenseValidationService, LicenseValidationService>();
+        services.AddTransient<ILicenseHttpCheckService, LicenseHttpCheckService>();
+        services.AddTransient<IProductLicenseHttpService, ProductLicenseHttpService>();
+        services.AddTransient<IAdditionalAttributeHttpService, AdditionalAttributeHttpService>();
+        services.AddTransient<IProductLicenseService, ProductLicenseService>();
+        return services.AddLicensingCore();
+    }
+
+    [Obsolete("Naming violation. Use AddCaldavioLicensing instead.")]
+    public static IServiceCollection InjectCaldavioLicensingServices(this IServiceCollection services)
+    {
+        return AddCaldavioLicensing(services);
+    }
+}

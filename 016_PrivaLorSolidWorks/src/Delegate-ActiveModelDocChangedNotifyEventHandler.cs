@@ -1,0 +1,8 @@
+namespace PrivaLor.SolidWorks
+{
+	/// <summary>
+	/// Raised with no arguments; the handler must query the application for the new active
+	/// document.
+	/// </summary>
+	public delegate void ActiveModelDocChangedNotifyEventHandler();
+}

@@ -1,0 +1,7 @@
+namespace PrivaLor.SolidWorks
+{
+	/// <summary>
+	/// Raised with no arguments after a drawing finishes regenerating.
+	/// </summary>
+	public delegate void DrawingRegenPostNotifyEventHandler();
+}

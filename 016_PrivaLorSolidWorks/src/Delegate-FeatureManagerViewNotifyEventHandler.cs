@@ -1,0 +1,7 @@
+namespace PrivaLor.SolidWorks
+{
+	/// <summary>
+	/// Receives the wrapped drawing view tied to the notification.
+	/// </summary>
+	public delegate void FeatureManagerViewNotifyEventHandler(DrawingView drwaingView);
+}

@@ -1,0 +1,7 @@
+namespace PrivaLor.SolidWorks
+{
+	/// <summary>
+	/// Raised before a file opens; the returned bool is passed back to the host.
+	/// </summary>
+	public delegate bool FileOpenPreNotifyEventHandler(string filePath);
+}

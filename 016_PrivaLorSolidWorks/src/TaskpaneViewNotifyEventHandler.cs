@@ -1,0 +1,7 @@
+namespace PrivaLor.SolidWorks
+{
+    /// <summary>
+    /// A parameterless notification with no return value.
+    /// </summary>
+    public delegate void TaskpaneViewNotifyEventHandler();
+}

@@ -1,0 +1,7 @@
+namespace PrivaLor.SolidWorks
+{
+    /// <summary>
+    /// Fires after selection; the handler receives no selection details.
+    /// </summary>
+    public delegate void UserSelectionPostNotifyEventHandler();
+}
