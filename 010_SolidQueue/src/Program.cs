@@ -3,6 +3,8 @@ using Serilog;
 using Serilog.Exceptions;
 using SolidQueue.UI;
 using PrivaLor.Licensing.Client;
+using PrivaLor.Licensing.Core;
+using PrivaLor.Licensing.Core.Extensions;
 using PrivaLor.Licensing.Floating.Client;
 using System;
 using System.IO;

@@ -1,8 +1,6 @@
 using PrivaLor.Licensing.Core;
 using PrivaLor.Licensing.Core.Enums;
 using PrivaLor.Licensing.Core.Exceptions;
-using PrivaLor.Licensing.Core.HttpClient;
-using PrivaLor.Licensing.Core.HttpClient.Extensions;
 using PrivaLor.Licensing.HttpClient.Client;
 using PrivaLor.Licensing.HttpClient.Client.Api.V2.LicenseRequests;
 using PrivaLor.Licensing.HttpClient.Client.Models;
@@ -38,7 +36,7 @@ internal class LicenseHttpCheckService : ILicenseHttpCheckService
             throw new BadRequestLicenseRequestException(LicenseRequestErrorCode.NoPreviousDeviceIdForClient);
         }
         var licenseRequest = LicenseRequestExtensions.CreateLicenseRequestPost(LicenseRequestTypeClient.Refresh, productLicenseId, _machineIdentificationService, useOldDeviceId);
-        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest, p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()));
+        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest, p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()), cancellationToken);
 
         // Refresh and activation replies must carry an XML licence, while return and
         // machine-identification replies are checked on request type alone.
@@ -61,7 +59,7 @@ internal class LicenseHttpCheckService : ILicenseHttpCheckService
     public async Task<LicenseRequestHttp> ForceRefreshForId(Guid productLicenseId, string deviceId, string machineName, CancellationToken cancellationToken = default)
     {
         var licenseRequest = LicenseRequestExtensions.CreateForcedRefreshForDevice(productLicenseId, deviceId, machineName);
-        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest,p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()));
+        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest,p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()), cancellationToken);
 
         if(result?.XmlLicense is not null && result?.LicenseRequest?.Attributes?.RequestType == (int)LicenseRequestType.Refresh)
         {
@@ -77,7 +75,7 @@ internal class LicenseHttpCheckService : ILicenseHttpCheckService
     {
         var licenseRequest = LicenseRequestExtensions.CreateLicenseRequestPost(LicenseRequestTypeClient.Activate, productLicenseId, _machineIdentificationService);
 
-        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest, p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()));
+        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest, p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()), cancellationToken);
 
         if(result?.XmlLicense is not null && result?.LicenseRequest?.Attributes?.RequestType == (int)LicenseRequestType.Activate)
         {
@@ -95,7 +93,7 @@ internal class LicenseHttpCheckService : ILicenseHttpCheckService
     {
         var licenseRequest = LicenseRequestExtensions.CreateLicenseRequestPost(LicenseRequestTypeClient.Activate, productLicenseId, _machineIdentificationService);
 
-        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest, p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()));
+        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest, p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()), cancellationToken);
 
         if(result?.XmlLicense is not null && result?.LicenseRequest?.Attributes?.RequestType == (int)LicenseRequestType.Activate)
         {
@@ -114,7 +112,7 @@ internal class LicenseHttpCheckService : ILicenseHttpCheckService
     {
         var licenseRequest = LicenseRequestExtensions.CreateLicenseRequestPost(LicenseRequestTypeClient.Return, productLicenseId, _machineIdentificationService);
 
-        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest,p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()));
+        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest,p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()), cancellationToken);
 
         if(result?.LicenseRequest?.Attributes?.RequestType == (int)LicenseRequestType.Return)
         {
@@ -132,7 +130,7 @@ internal class LicenseHttpCheckService : ILicenseHttpCheckService
         // machine identification to the request.
         var licenseRequest = LicenseRequestExtensions.CreateLicenseRequestPost(LicenseRequestTypeClient.UpdateMachineIdentification, productLicenseId, _machineIdentificationService, true).AddUpdateMachineIdenfitication(_machineIdentificationService);
 
-        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest,p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()));
+        var result = await _caldavioLicensingClient.Api.V2.LicenseRequests.PostAsync(licenseRequest,p => p.Options.Add(ResponseHandlerOptionExtensions.LicenseRequestHandler()), cancellationToken);
 
         if(result?.LicenseRequest?.Attributes?.RequestType == (int)LicenseRequestType.UpdateMachineIdentification )
         {

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using PrivaLor.Licensing.Core;
 using PrivaLor.Licensing.HttpClient.Client;
@@ -12,13 +13,18 @@ namespace PrivaLor.Licensing.HttpClient.Services;
 public static class Setup
 {
     public const string BASE_URL = "https://service.example";
+    /// <summary>
+    /// Configuration key (e.g. the environment variable PrivaLorLicensing__BaseUrl) that points the
+    /// client at another licensing server; BASE_URL when it is not set.
+    /// </summary>
+    public const string BASE_URL_SETTING = "PrivaLorLicensing:BaseUrl";
     public const string EMAIL_PROGRAM = "app@service.example";
     public const string PASSWORD = "<PASSWORD>";
 
     public static IServiceCollection AddCaldavioLicensing(this IServiceCollection services)
     {
-        services.AddScoped(_ => CaldavioLicensingClientGenerater.Generate(
-            new CaldavioLicensingClientGeneraterOptions(EMAIL_PROGRAM, PASSWORD, BASE_URL)));
+        services.AddScoped(provider => CaldavioLicensingClientGenerater.Generate(
+            new CaldavioLicensingClientGeneraterOptions(EMAIL_PROGRAM, PASSWORD, provider.GetService<IConfiguration>()?[BASE_URL_SETTING] ?? BASE_URL)));
 
         // Services
         services.AddTransient<IDirectoryService, DirectoryService>();

@@ -8,5 +8,10 @@ public enum LicenseCheckCode
     Success = 0,
     NotFound = 1,
     Invalid = 2,
-    NeedsRefreshButEncounteredServerError = 3
+    NeedsRefreshButEncounteredServerError = 3,
+    SetupError = 4,
+    LicenseConflict = 5,
+    ErrorRetrievingLicense = 6,
+    HttpSuccessInvalidLicense = 7,
+    HttpLicenseError = 8
 }

@@ -27,7 +27,7 @@ internal static class ProductLicenseDtoExtensions
             ProductName = license.Relationships!.Product!.Name,
             CompanyId = license.Attributes.CompanyId!.Value,
             CompanyBrand = (CompanyBrand)license.Attributes.CompanyBrand!.Value,
-            CurrentActivations = license.Meta.CurrentActivations!.Value,
+            CurrentActivations = license.Meta?.CurrentActivations,
             LicenseType = (LicenseType)license.Attributes.LicenseType!.Value,
 
             ProductLicenseAdditonalAttributeIds = license.Relationships?.ProductLicenseAdditionalAttributes?.Where(_ => _.Id != null).Select(_ => _.Id!.Value).ToList() ?? [],

@@ -47,7 +47,7 @@ internal class ProductLicenseService : IProductLicenseService
 
     public async Task<IEnumerable<ILicenseFile>> GetLocalLicenses()
     {
-        IDictionary<Guid, License> licenses = await _licenseFileService.ReadAllLicenses();
+        IDictionary<string, License> licenses = await _licenseFileService.ReadAllLicenses();
         // The projection is lazy, so each enumeration of the result reconverts the licenses read
         // here.
         return licenses.Values.Select(l => l.FromLicense());
@@ -58,7 +58,7 @@ internal class ProductLicenseService : IProductLicenseService
     /// </summary>
     public async Task<ILicenseFile?> GetLocalLicense(Guid id)
     {
-        IDictionary<Guid, License> licenses = await _licenseFileService.ReadAllLicenses();
+        IDictionary<string, License> licenses = await _licenseFileService.ReadAllLicenses();
         return licenses.Values.Select(l => l.FromLicense()).FirstOrDefault(l => l.Id == id);
     }
 

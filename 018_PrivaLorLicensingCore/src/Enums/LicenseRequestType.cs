@@ -14,7 +14,9 @@ public enum LicenseRequestType
 	FailedReturn,
 	ManualDeactivation,
 	DeviceIdChangeReturn,
-	DeviceIdChangeActivation
+	DeviceIdChangeActivation,
+	Activate = Activation,
+	UpdateMachineIdentification = DeviceIdChangeActivation
 }
 
 public enum LicenseRequestTypeClient
@@ -22,5 +24,7 @@ public enum LicenseRequestTypeClient
 	Activation,
 	Refresh,
 	Return,
-	UpdateMachineId
+	UpdateMachineId,
+	Activate = Activation,
+	UpdateMachineIdentification = UpdateMachineId
 }

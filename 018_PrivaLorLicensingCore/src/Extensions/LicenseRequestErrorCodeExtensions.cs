@@ -15,6 +15,8 @@ public static class LicenseRequestErrorCodeExtensions
             LicenseRequestErrorCode.Disabled => "The license has been disabled",
             LicenseRequestErrorCode.DeviceNotActivated => "This machine does not have an activation registered against it",
             LicenseRequestErrorCode.MaxActivations => "The activations for this license are in use by other machine(s). Please de-activate another machine to be able to activate this machine.",
+            LicenseRequestErrorCode.NoPreviousDeviceIdForClient => "This machine has no previous device id to refresh the license with",
+            LicenseRequestErrorCode.LicenseBoundToDifferentMachine => "The license is bound to a different machine",
             _ => $"Error code '{errorCode}'"
         };
     }

@@ -71,13 +71,12 @@ public class ResponseCase
     /// <exception cref="NotImplementedException"></exception>
     internal static ResponseCase Error(LicenseRequestErrorCode license, string message)
     {
-        // Only four LicenseRequestErrorCode values are mapped. Any value added later throws
-        // NotImplementedException here until it gets a case.
+        // Codes without a case throw NotImplementedException here until they get one.
         var code = license switch
         {
             LicenseRequestErrorCode.Expired => ResponseCode.Expired,
             LicenseRequestErrorCode.Disabled => ResponseCode.Disabled,
-            LicenseRequestErrorCode.NotActivated => ResponseCode.NotActivated,
+            LicenseRequestErrorCode.NotActivated or LicenseRequestErrorCode.NoPreviousDeviceIdForClient or LicenseRequestErrorCode.LicenseBoundToDifferentMachine => ResponseCode.NotActivated,
             LicenseRequestErrorCode.MaxActivations => ResponseCode.MaxActivations,
             _ => throw new NotImplementedException("Enum of type LicenseRequestErrorCode is exhausted.")
         };
@@ -97,7 +96,7 @@ public class ResponseCase
         {
             LicenseRequestErrorCode.Expired => ResponseCode.Expired,
             LicenseRequestErrorCode.Disabled => ResponseCode.Disabled,
-            LicenseRequestErrorCode.NotActivated => ResponseCode.NotActivated,
+            LicenseRequestErrorCode.NotActivated or LicenseRequestErrorCode.NoPreviousDeviceIdForClient or LicenseRequestErrorCode.LicenseBoundToDifferentMachine => ResponseCode.NotActivated,
             LicenseRequestErrorCode.MaxActivations => ResponseCode.MaxActivations,
             _ => throw new NotImplementedException("Enum of type LicenseRequestErrorCode is exhausted.")
         };
