@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Text.Json.Serialization;
-using Geo.NET.Extensions;
 using Geo.NET.Shapes;
 using Geo.NET.Units;
 
@@ -15,7 +14,7 @@ namespace Geo.NET.Geometry
     /// them on every read.
     /// </summary>
     [DataContract]
-    public struct Arc2D : IElement2D<Arc2D, Arc3D>
+    public struct Arc2D : IElement2D<Arc2D, Arc3D>, IContinuousSketchElement2D
     {
         #region Constructors
         
@@ -356,7 +355,8 @@ namespace Geo.NET.Geometry
             var points = new List<Point2D>();
             // Keeps the circle's own vertices that fall on the arc, then makes sure the start is
             // first and the end is last without adding duplicates.
-            foreach (var point in Circle.GetVertices().Where(x => IsPointOnArc(x, 1e-05)))
+            var thisArc = this;
+            foreach (var point in Circle.GetVertices().Where(x => thisArc.IsPointOnArc(x, 1e-05)))
                 points.Add(point);
             
             var sp = StartPoint;
@@ -543,7 +543,7 @@ namespace Geo.NET.Geometry
 
             var outerCircle = new Circle2D(centerPoint, centerPoint.DistanceTo(startPoint));
             var startAngle = outerCircle.SignedAngleFromPoint(startPoint);
-            return new Arc2D(outerCircle, startAngle, startAngle + arcAngle, direction);
+            return new Arc2D(outerCircle, startAngle, direction == RotationDirectionE.Clockwise ? startAngle - arcAngle : startAngle + arcAngle, direction);
         }
         #endregion
         

@@ -1,4 +1,3 @@
-using Geo.NET.Geometry.Exceptions;
 using Geo.NET.Units;
 using System;
 using System.Collections.Generic;
@@ -294,11 +293,11 @@ namespace Geo.NET.Geometry
             if (numberOfPoints < minNumberOfPointsForAngle)
                 numberOfPoints = minNumberOfPointsForAngle;
 
-            // Point i sits at i times this angle from the start, for i from 0 to numberOfPoints -
-            // 1.
+            // Point i sits at i times this angle from the start, for i from 0 to numberOfPoints,
+            // the last one being EndPoint.
             var angleDeltaBetweenPoints = AngleDelta / numberOfPoints;
             List<Point3D> points = new();
-            for (var i = 0; i < numberOfPoints; i++)
+            for (var i = 0; i <= numberOfPoints; i++)
             {
                 switch (i)
                 {

@@ -147,7 +147,7 @@ public struct Circle3D : IElement3D<Circle3D>, ISketchElementWithLength3D, IInte
         for (var i = 0; i < numberOfPoints; i++)
         {
             if (i == numberOfPoints)
-                list.Add(GetPointAtAngleAlongElement(0));
+                list.Add(GetPointAtAngleAlongElement(Angle.ZeroRotation));
             else
                 list.Add(GetPointAtAngleAlongElement(angle * i));
         }
@@ -442,7 +442,7 @@ public struct Circle3D : IElement3D<Circle3D>, ISketchElementWithLength3D, IInte
     public bool IsParallelTo(Plane plane) => IsParallelTo(plane, Tolerance.AngleTolerance);
 
     public bool IsParallelTo(Plane plane, Angle angleTolerance)
-        => Axis.IsParallelTo(plane, angleTolerance);
+        => Axis.IsParallelTo(plane.Normal, angleTolerance);
 
     public bool IsPerpendicularTo(Plane plane) =>
         IsPerpendicularTo(plane, Tolerance.AngleTolerance);

@@ -1,5 +1,3 @@
-using Clipper2Lib;
-
 namespace Geo.NET.Geometry;
 
 /// <summary>

@@ -21,7 +21,8 @@ namespace Geo.NET.Geometry
         IElement2D<ContinuousSketchLine2D, ContinuousSketchLine3D>,
         IContinuousSketchElement2D,
         IIntersectionWith2D,
-        ISketchElementWithLength2D
+        ISketchElementWithLength2D,
+        IBoundingBox2D
     {
         #region Constructors
 

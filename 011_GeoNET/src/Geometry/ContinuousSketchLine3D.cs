@@ -344,7 +344,7 @@ namespace Geo.NET.Geometry
                 // At least one element must remain, because StartPoint and EndPoint use First()
                 // and Last(). Removing only an end element leaves the inner joins untouched, so
                 // continuity holds.
-                throw new InvalidOperationException($"Cannot remove sketch element as this would leave the {nameof(SketchLine2D)} object in an invalid state (less than 1 sketch element)");
+                throw new InvalidOperationException($"Cannot remove sketch element as this would leave the ContinuousSketchLine3D object in an invalid state (less than 1 sketch element)");
             }
 
             _sketchElements.RemoveAt(atStart ? 0 : _sketchElements.Count - 1);

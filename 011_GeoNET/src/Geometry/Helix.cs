@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Text.Json.Serialization;
 using Geo.NET.Units;
-using Geo.NET.Extensions;
 
 namespace Geo.NET.Geometry
 {

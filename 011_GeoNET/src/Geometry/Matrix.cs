@@ -729,7 +729,7 @@ namespace Geo.NET.Geometry
 
         public override int GetHashCode()
         {
-            return Values.GetHashCode();
+            return Values.SelectMany(row => row).Aggregate(17, (hash, value) => unchecked(hash * 23 + value.GetHashCode()));
         }
 
         /// <summary>

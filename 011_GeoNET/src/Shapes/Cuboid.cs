@@ -156,7 +156,7 @@ namespace Geo.NET.Shapes
         /// </summary>
         public bool Encloses(Point3D point)
         {
-            Vector3D movedPoint = CoordinateSystem.Origin.VectorTo(point).Transform(CoordinateSystem);
+            Vector3D movedPoint = CoordinateSystem.Origin.VectorTo(point).Transform(CoordinateSystem.Invert());
             if (movedPoint.I <= 0 || movedPoint.I >= Extremity.X)
             {
                 return false;
@@ -193,7 +193,7 @@ namespace Geo.NET.Shapes
         /// </summary>
         public bool Overlaps(Point3D point)
         {
-            Vector3D movedPoint = CoordinateSystem.Origin.VectorTo(point).Transform(CoordinateSystem);
+            Vector3D movedPoint = CoordinateSystem.Origin.VectorTo(point).Transform(CoordinateSystem.Invert());
             if (movedPoint.I < 0 || movedPoint.I > Extremity.X)
             {
                 return false;
