@@ -174,7 +174,7 @@ namespace PrivaLor.SolidWorks
             var components = this._baseObject.AddComponents3(
                 componentsToAdd.Select(c => c.FilePath).ToArray(),
                 componentsToAdd
-                    .Select(c => c.Transform.GetSolidWorksMathTransformData(transformInMM: c.TransformInMM, convertOutputToSolidWorksCoordinates: c.ConvertTransformToSolidWorksCoords)).SelectMany(t => t).ToArray(),
+                    .Select(c => c.Transform.GetSolidWorksMathTransformData(inMillimetres: c.TransformInMM, convertToSWCoords: c.ConvertTransformToSolidWorksCoords)).SelectMany(t => t).ToArray(),
                 null) as Array;
 
             var comps = components.GetArrayAsList<Component2, AssemblyComponent>();
@@ -605,6 +605,26 @@ namespace PrivaLor.SolidWorks
 
         #endregion PartEventsMethods
 
+        /// <summary>
+        /// Raised when the document is destroyed. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event DestroyNotifyEventHandler DestroyNotify
+        {
+            add
+            {
+                if (_destroyNotify == null)
+                    _baseObject.DestroyNotify2 += _baseObject_DestroyNotify2;
+                _destroyNotify += value;
+            }
+            remove
+            {
+                _destroyNotify -= value;
+                if (_destroyNotify == null)
+                    _baseObject.DestroyNotify2 -= _baseObject_DestroyNotify2;
+            }
+        }
+
         private event DestroyNotifyEventHandler _destroyNotify;
 
         #region PartEventsMethods
@@ -803,6 +823,26 @@ namespace PrivaLor.SolidWorks
 
         #endregion PartEventsMethods
 
+        /// <summary>
+        /// Raised when a new view of the document is made. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event ViewNewNotifyEventHandler ViewNewNotify
+        {
+            add
+            {
+                if (_viewNewNotify == null)
+                    _baseObject.ViewNewNotify2 += _baseObject_ViewNewNotify2;
+                _viewNewNotify += value;
+            }
+            remove
+            {
+                _viewNewNotify -= value;
+                if (_viewNewNotify == null)
+                    _baseObject.ViewNewNotify2 -= _baseObject_ViewNewNotify2;
+            }
+        }
+
         private event ViewNewNotifyEventHandler _viewNewNotify;
 
         #region PartEventsMethods
@@ -866,6 +906,26 @@ namespace PrivaLor.SolidWorks
 
         #region CompEvents
 
+        /// <summary>
+        /// Raised when a component's display state changes. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event ComponentDisplayStateChangeNotifyEventHandler ComponentDisplayStateChangeNotify
+        {
+            add
+            {
+                if (_componentDisplayStateChangeNotify == null)
+                    _baseObject.ComponentDisplayStateChangeNotify += _baseObject_ComponentDisplayStateChangeNotify;
+                _componentDisplayStateChangeNotify += value;
+            }
+            remove
+            {
+                _componentDisplayStateChangeNotify -= value;
+                if (_componentDisplayStateChangeNotify == null)
+                    _baseObject.ComponentDisplayStateChangeNotify -= _baseObject_ComponentDisplayStateChangeNotify;
+            }
+        }
+
         private event ComponentDisplayStateChangeNotifyEventHandler _componentDisplayStateChangeNotify;
 
         #region CompEventsMethods
@@ -880,6 +940,26 @@ namespace PrivaLor.SolidWorks
         }
 
         #endregion CompEventsMethods
+
+        /// <summary>
+        /// Raised when a component's suppression state changes. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event ComponentStateChangeNotifyEventHandler ComponentStateChangeNotify
+        {
+            add
+            {
+                if (_componentStateChangeNotify == null)
+                    _baseObject.ComponentStateChangeNotify3 += _baseObject_ComponentStateChangeNotify3;
+                _componentStateChangeNotify += value;
+            }
+            remove
+            {
+                _componentStateChangeNotify -= value;
+                if (_componentStateChangeNotify == null)
+                    _baseObject.ComponentStateChangeNotify3 -= _baseObject_ComponentStateChangeNotify3;
+            }
+        }
 
         private event ComponentStateChangeNotifyEventHandler _componentStateChangeNotify;
 
@@ -898,6 +978,26 @@ namespace PrivaLor.SolidWorks
         }
 
         #endregion CompEventsMethods
+
+        /// <summary>
+        /// Raised when a component's visual properties change. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event ComponentVisualPropertiesChangeNotifyEventHandler ComponentVisualPropertiesChangeNotify
+        {
+            add
+            {
+                if (_componentVisualPropertiesChangeNotify == null)
+                    _baseObject.ComponentVisualPropertiesChangeNotify += _baseObject_ComponentVisualPropertiesChangeNotify;
+                _componentVisualPropertiesChangeNotify += value;
+            }
+            remove
+            {
+                _componentVisualPropertiesChangeNotify -= value;
+                if (_componentVisualPropertiesChangeNotify == null)
+                    _baseObject.ComponentVisualPropertiesChangeNotify -= _baseObject_ComponentVisualPropertiesChangeNotify;
+            }
+        }
 
         private event ComponentVisualPropertiesChangeNotifyEventHandler _componentVisualPropertiesChangeNotify;
 

@@ -592,6 +592,26 @@ namespace PrivaLor.SolidWorks
 		/// Occurs just before the SOLIDWORKS document is destroyed.
 		/// https://help.solidworks.com/2019/english/api/sldworksapi/solidworks.interop.sldworks~solidworks.interop.sldworks.idrawingdoc_destroynotify2eventhandler.html?id=9d940cb696784e93ac278a9136bf6110#Solidworks_Interop_sldworks_IDrawingDoc_DestroyNotify2EventHandler_Events
 		/// </summary>
+		/// <summary>
+		/// Raised when the document is destroyed. The first subscriber hooks the COM notification and the last one
+		/// to leave unhooks it.
+		/// </summary>
+		public event DestroyNotifyEventHandler DestroyNotify
+		{
+			add
+			{
+				if (_destroyNotify == null)
+					_baseObject.DestroyNotify2 += _baseObject_DestroyNotify2;
+				_destroyNotify += value;
+			}
+			remove
+			{
+				_destroyNotify -= value;
+				if (_destroyNotify == null)
+					_baseObject.DestroyNotify2 -= _baseObject_DestroyNotify2;
+			}
+		}
+
 		private event DestroyNotifyEventHandler _destroyNotify;
 		private int _baseObject_DestroyNotify2(int DestroyType)
 		{
@@ -793,6 +813,26 @@ namespace PrivaLor.SolidWorks
 		/// Occurs after a SOLIDWORKS document has a new 3D view added to it.
 		/// https://help.solidworks.com/2020/english/api/sldworksapi/solidworks.interop.sldworks~solidworks.interop.sldworks.idrawingdoc_viewnewnotify2eventhandler.html
 		/// </summary>
+		/// <summary>
+		/// Raised when a new view of the document is made. The first subscriber hooks the COM notification and the last one
+		/// to leave unhooks it.
+		/// </summary>
+		public event ViewNewNotifyEventHandler ViewNewNotify
+		{
+			add
+			{
+				if (_viewNewNotify == null)
+					_baseObject.ViewNewNotify2 += _baseObject_ViewNewNotify2;
+				_viewNewNotify += value;
+			}
+			remove
+			{
+				_viewNewNotify -= value;
+				if (_viewNewNotify == null)
+					_baseObject.ViewNewNotify2 -= _baseObject_ViewNewNotify2;
+			}
+		}
+
 		private event ViewNewNotifyEventHandler _viewNewNotify;
 		private int _baseObject_ViewNewNotify2(object viewBeingAdded)
 		{

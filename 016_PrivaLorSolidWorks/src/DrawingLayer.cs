@@ -1,6 +1,5 @@
 using System.Drawing;
 using SolidWorks.Interop.swconst;
-using PrivaLor.Win32.GDI32;
 
 namespace PrivaLor.SolidWorks
 {

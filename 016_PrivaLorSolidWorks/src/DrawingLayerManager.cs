@@ -1,5 +1,4 @@
 using SolidWorks.Interop.swconst;
-using PrivaLor.Win32.GDI32;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

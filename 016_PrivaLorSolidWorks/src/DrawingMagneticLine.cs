@@ -1,4 +1,3 @@
-using PrivaLor.SolidWorks.Extensions;
 using System;
 
 

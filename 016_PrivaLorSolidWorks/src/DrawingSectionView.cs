@@ -1,4 +1,3 @@
-using PrivaLor.SolidWorks.Helpers;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using PrivaLor.SolidWorks.Extensions;
 using System;
 using System.Collections.Generic;
 using Geo.NET.Geometry;

@@ -1,4 +1,3 @@
-using PrivaLor.SolidWorks.Extensions;
 
 
 namespace PrivaLor.SolidWorks

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using Geo.NET.Shapes;
-using PrivaLor.SolidWorks.Extensions;
-using PrivaLor.SolidWorks.COMObjects;
 using SolidWorks.Interop.swconst;
 
 

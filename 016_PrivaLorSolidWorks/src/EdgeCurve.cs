@@ -312,7 +312,7 @@ public class EdgeCurve : SolidWorksObject<Curve>
             }
 
             var option1 = Arc3D.FromCenterPoint(circle.Center, start, end, circle.Axis, RotationDirectionE.Clockwise);
-            var option2 = Arc3D.FromCenterPoint(circle.Center, start, end, circle.Axis, RotationDirectionE.Anticlockwise);
+            var option2 = Arc3D.FromCenterPoint(circle.Center, start, end, circle.Axis, RotationDirectionE.CounterClockwise);
             var length = GetLength() * 1e3;
             // Picks the direction whose arc length best matches the real curve length, converted
             // to mm for comparison.

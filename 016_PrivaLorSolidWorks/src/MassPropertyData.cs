@@ -61,9 +61,9 @@ namespace PrivaLor.SolidWorks
             // Each PrincipalAxesOfInertia getter call returns a fresh array, so three separate
             // reads are made here.
             get => new AxesOfInertia(
-                Vector3D.FromArray( ( double[] ) _baseObject.PrincipalAxesOfInertia[0] ),
-                Vector3D.FromArray( ( double[] ) _baseObject.PrincipalAxesOfInertia[1] ),
-                Vector3D.FromArray( ( double[] ) _baseObject.PrincipalAxesOfInertia[2] )
+                Vector3D.FromArray( ( double[] ) _baseObject.get_PrincipalAxesOfInertia(0) ),
+                Vector3D.FromArray( ( double[] ) _baseObject.get_PrincipalAxesOfInertia(1) ),
+                Vector3D.FromArray( ( double[] ) _baseObject.get_PrincipalAxesOfInertia(2) )
                 );
         }
 

@@ -1015,7 +1015,7 @@ namespace PrivaLor.SolidWorks
                 return null;
             }
 
-            geomDim.SetValue(dimensionValue);
+            geomDim.SetValue(dimensionValue, swSetValueInConfiguration_e.swSetValue_UseCurrentSetting);
 
             return dim;
         }
@@ -1161,7 +1161,7 @@ namespace PrivaLor.SolidWorks
             ModelSketch circleSketch = this.SketchManager.CreateSketch(null, false, false, baseCirclePlane.ModelFeature, $"{helixName} Base Circle Sketch");
             Circle2D circle = helix.Circle.GetCircleIn2D();
             this.SketchManager.Draw(circle, inMillimetres);
-            this.SketchManager.CloseSketch();
+            this.SketchManager.CloseSketch(null);
             circleSketch.ModelFeature.Select(false);
             this.BlankSketch();
 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.VisualStudio.OLE.Interop;
-using System.Runtime.InteropServices.ComTypes;
 
 namespace PrivaLor.SolidWorks
 {

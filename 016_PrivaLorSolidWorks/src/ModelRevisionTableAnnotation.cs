@@ -1,6 +1,5 @@
 using SWInt =  SolidWorks.Interop.sldworks;
 using System.Collections.Generic;
-using PrivaLor.SolidWorks.ModelTree;
 
 namespace PrivaLor.SolidWorks
 {

@@ -1,4 +1,3 @@
-using PrivaLor.SolidWorks.ModelTree;
 using System.Collections.Generic;
 using SWInt = SolidWorks.Interop.sldworks;
 

@@ -1,9 +1,6 @@
 using System;
 using Geo.NET.Geometry;
 using Geo.NET.Units;
-using PrivaLor.SolidWorks.Common;
-using PrivaLor.SolidWorks.Interface;
-using PrivaLor.SolidWorks.Physical;
 using SolidWorks.Interop.sldworks;
 
 using ISketch = SolidWorks.Interop.sldworks.ISketch;

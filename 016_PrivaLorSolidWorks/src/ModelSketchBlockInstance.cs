@@ -1,5 +1,4 @@
 using Geo.NET.Units;
-using PrivaLor.SolidWorks.Physical;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 

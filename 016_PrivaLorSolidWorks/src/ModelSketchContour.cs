@@ -1,5 +1,4 @@
 using System;
-using PrivaLor.SolidWorks.Physical;
 using SolidWorks.Interop.sldworks;
 
 using ISketchContour = SolidWorks.Interop.sldworks.ISketchContour;

@@ -649,13 +649,13 @@ namespace PrivaLor.SolidWorks
             // If the sketch feature cannot be selected, null is returned with the sketch left
             // closed and any created helix features still in the model; helixFeatureData still
             // reports them.
-            if (!sketch3dToUse.ModelFeature.Select())
+            if (!sketch3dToUse.ModelFeature.Select(false))
             {
                 return null;
             }
 
             model.EditSketch();
-            if (point.Select())
+            if (point.Select(false))
             {
                 model.Extension.DeleteSelection(0);
             }
@@ -671,7 +671,7 @@ namespace PrivaLor.SolidWorks
             // temporary point has been deleted so it cannot show up in the difference.
             List<ModelSketchSegment> pastSegments = sketch3dToUse.GetAllSketchSegments().ToList();
 
-            if (!helixFeatureData.HelixFeature.Select())
+            if (!helixFeatureData.HelixFeature.Select(false))
             {
                 return null;
             }
@@ -700,7 +700,7 @@ namespace PrivaLor.SolidWorks
                 helixFeatureData.DeleteFeatures(model);
                 helixFeatureData = null;
 
-                if (sketch3dToUse.ModelFeature.Select())
+                if (sketch3dToUse.ModelFeature.Select(false))
                 {
                     model.EditSketch();
                 }
@@ -852,11 +852,11 @@ namespace PrivaLor.SolidWorks
             {
                 model.ClearAllSelections(false);
                 helixFeatureDatas.ForEach(h => h.BaseCirclePlane.ModelFeature.Select(true));
-                model.FeatureManager.CreateFeatureFolder($"{helixFeatureNamePrefix} Plane Features");
+                model.FeatureManager.CreateFeatureFolder($"{helixFeatureNamePrefix} Plane Features", true);
 
                 model.ClearAllSelections(false);
                 helixFeatureDatas.ForEach(h => h.HelixFeature.Select(true));
-                model.FeatureManager.CreateFeatureFolder($"{helixFeatureNamePrefix} Features");
+                model.FeatureManager.CreateFeatureFolder($"{helixFeatureNamePrefix} Features", true);
             }
             
             return segments;
@@ -959,11 +959,11 @@ namespace PrivaLor.SolidWorks
             {
                 model.ClearAllSelections(false);
                 helixFeatureDatas.ForEach(h => h.BaseCirclePlane.ModelFeature.Select(true));
-                model.FeatureManager.CreateFeatureFolder($"{helixFeatureNamePrefix} Plane Features");
+                model.FeatureManager.CreateFeatureFolder($"{helixFeatureNamePrefix} Plane Features", true);
 
                 model.ClearAllSelections(false);
                 helixFeatureDatas.ForEach(h => h.HelixFeature.Select(true));
-                model.FeatureManager.CreateFeatureFolder($"{helixFeatureNamePrefix} Features");
+                model.FeatureManager.CreateFeatureFolder($"{helixFeatureNamePrefix} Features", true);
             }
 
             return segments;

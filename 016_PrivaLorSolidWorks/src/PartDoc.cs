@@ -272,6 +272,26 @@ namespace PrivaLor.SolidWorks
             _destroyNotify?.Invoke((swDestroyNotifyType_e)DestroyType);
             return 0;
         }
+        /// <summary>
+        /// Raised when the document is destroyed. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event DestroyNotifyEventHandler DestroyNotify
+        {
+            add
+            {
+                if (_destroyNotify == null)
+                    _baseObject.DestroyNotify2 += _baseObject_DestroyNotify2;
+                _destroyNotify += value;
+            }
+            remove
+            {
+                _destroyNotify -= value;
+                if (_destroyNotify == null)
+                    _baseObject.DestroyNotify2 -= _baseObject_DestroyNotify2;
+            }
+        }
+
         event DestroyNotifyEventHandler _destroyNotify;
         int _baseObject_FileSaveAsNotify2(string FileName)
         {
@@ -387,6 +407,26 @@ namespace PrivaLor.SolidWorks
             _viewNewNotify?.Invoke(modelView);
             return 0;
         }
+        /// <summary>
+        /// Raised when a new view of the document is made. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event ViewNewNotifyEventHandler ViewNewNotify
+        {
+            add
+            {
+                if (_viewNewNotify == null)
+                    _baseObject.ViewNewNotify2 += _baseObject_ViewNewNotify2;
+                _viewNewNotify += value;
+            }
+            remove
+            {
+                _viewNewNotify -= value;
+                if (_viewNewNotify == null)
+                    _baseObject.ViewNewNotify2 -= _baseObject_ViewNewNotify2;
+            }
+        }
+
         event ViewNewNotifyEventHandler _viewNewNotify;
         int _baseObject_RegenPostNotify2(object stopFeature)
         {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using PrivaLor.Extensions;
 
 namespace PrivaLor.SolidWorks
 {

@@ -1,4 +1,3 @@
-using PrivaLor.SolidWorksAPIHelper.Model;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;

@@ -1,5 +1,4 @@
 using Geo.NET.Geometry;
-using PrivaLor.SolidWorks.Physical;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using System.Collections.Generic;

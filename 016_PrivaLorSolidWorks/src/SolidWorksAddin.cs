@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using PrivaLor.SolidWorks.InternalExtensions;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using SolidWorks.Interop.swpublished;
@@ -143,7 +142,7 @@ namespace PrivaLor.SolidWorks
         /// </summary>
         public string AddinDescription => GetSolidWorksAddinAttribute().Description;
 
-        private Assembly AppDomain_AssemblyResolve(object sender, ResolveEventArgs args)
+        private System.Reflection.Assembly AppDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             try
             {
@@ -153,14 +152,14 @@ namespace PrivaLor.SolidWorks
 
                 // Only assemblies found as <name>.dll in this assembly's own folder are resolved;
                 // everything else returns null so other resolvers can try.
-                if( !File.Exists(Path.Combine( Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), assemblyName + ".dll")))
+                if( !File.Exists(Path.Combine( Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), assemblyName + ".dll")))
                 {
                     //we can't search any folders since we don't want to do any crazy absolute file location stuff, so we'll just ignore the load.
                     return null;
                 }
 
                 // Loads by full display name, not by file path.
-                return Assembly.Load(args.Name);
+                return System.Reflection.Assembly.Load(args.Name);
             }
             catch (Exception)
             {
@@ -222,7 +221,8 @@ namespace PrivaLor.SolidWorks
 
             // The application COM object is released only after everything that uses it has been
             // disposed.
-            Marshal.ReleaseComObject(SolidWorksApplication.COMObject);
+            if (Marshal.IsComObject(SolidWorksApplication.COMObject))
+                Marshal.ReleaseComObject(SolidWorksApplication.COMObject);
             SolidWorksApplication = null;
             // Unhooked here because the constructor hooked it.
             AppDomain.AssemblyResolve -= AppDomain_AssemblyResolve;

@@ -67,6 +67,26 @@ namespace PrivaLor.SolidWorks
         /// Return value :  None
         /// </summary>
         /// <remarks>Version Information :  This callback function is implemented by the host DLL in API mode.</remarks>
+        /// <summary>
+        /// Raised after a new document is made. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event FileNewNotifyEventHandler FileNewNotify
+        {
+            add
+            {
+                if (_fileNewNotify == null)
+                    _baseObject.FileNewNotify2 += _baseObject_FileNewNotify2;
+                _fileNewNotify += value;
+            }
+            remove
+            {
+                _fileNewNotify -= value;
+                if (_fileNewNotify == null)
+                    _baseObject.FileNewNotify2 -= _baseObject_FileNewNotify2;
+            }
+        }
+
         private event FileNewNotifyEventHandler _fileNewNotify;
         private int _baseObject_FileNewNotify2(object NewDoc, int DocType, string TemplateName)
         {
@@ -103,6 +123,26 @@ namespace PrivaLor.SolidWorks
         ///                 This was the title displayed in the graphics area's title block.
         /// </summary>
         /// <remarks>Version Information :  This callback function is implemented by the host DLL in API mode.</remarks>
+        /// <summary>
+        /// Raised after a document is opened. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event FileOpenNotifyEventHandler FileOpenPostNotify
+        {
+            add
+            {
+                if (_fileOpenPostNotify == null)
+                    _baseObject.FileOpenPostNotify += _baseObject_FileOpenPostNotify;
+                _fileOpenPostNotify += value;
+            }
+            remove
+            {
+                _fileOpenPostNotify -= value;
+                if (_fileOpenPostNotify == null)
+                    _baseObject.FileOpenPostNotify -= _baseObject_FileOpenPostNotify;
+            }
+        }
+
         private event FileOpenNotifyEventHandler _fileOpenPostNotify;
         private int _baseObject_FileOpenPostNotify(string FileName)
         {
@@ -225,6 +265,26 @@ namespace PrivaLor.SolidWorks
         /// Return value :  Any value.
         /// </summary>
         /// <remarks>Version Information :  This callback function is implemented by the host DLL in API mode.</remarks>
+        /// <summary>
+        /// Raised when a document is first activated after loading. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event DocumentLoadNotifyEventHandler DocumentLoadNotify
+        {
+            add
+            {
+                if (_documentLoadNotify == null)
+                    _baseObject.DocumentLoadNotify2 += _baseObject_DocumentLoadNotify2;
+                _documentLoadNotify += value;
+            }
+            remove
+            {
+                _documentLoadNotify -= value;
+                if (_documentLoadNotify == null)
+                    _baseObject.DocumentLoadNotify2 -= _baseObject_DocumentLoadNotify2;
+            }
+        }
+
         private event DocumentLoadNotifyEventHandler _documentLoadNotify;
         private int _baseObject_DocumentLoadNotify2(string docTitle, string docPath)
         {
@@ -251,6 +311,26 @@ namespace PrivaLor.SolidWorks
         /// Return value :  Any value.
         /// </summary>
         /// <remarks>Version Information :  This callback function is implemented by the host DLL in API mode.</remarks>
+        /// <summary>
+        /// Raised when another document window becomes active. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event ActiveWindowChangedNotifyEventHandler ActiveWindowChangedNotify
+        {
+            add
+            {
+                if (_activeWindowChangedNotify == null)
+                    _baseObject.ActiveDocChangeNotify += _baseObject_ActiveDocChangeNotify;
+                _activeWindowChangedNotify += value;
+            }
+            remove
+            {
+                _activeWindowChangedNotify -= value;
+                if (_activeWindowChangedNotify == null)
+                    _baseObject.ActiveDocChangeNotify -= _baseObject_ActiveDocChangeNotify;
+            }
+        }
+
         private event ActiveWindowChangedNotifyEventHandler _activeWindowChangedNotify;
         private int _baseObject_ActiveDocChangeNotify()
         {
@@ -849,7 +929,7 @@ namespace PrivaLor.SolidWorks
                 DocumentVisible(false, documentSpecification.DocumentType);
             }
 
-            var model = _baseObject.OpenDoc7(documentSpecification);
+            var model = _baseObject.OpenDoc7(documentSpecification.COMObject);
             if (model == null) return null;
 
             Model newModel = new Model(model);
@@ -1227,7 +1307,7 @@ namespace PrivaLor.SolidWorks
         public bool IsSame(ISolidWorksObject item1, ISolidWorksObject item2)
         {
             // IsSame returns an integer, and only the value 1 counts as the same object.
-            return _baseObject.IsSame(item1, item2) == 1;
+            return _baseObject.IsSame(item1?.COMObject, item2?.COMObject) == 1;
         }
 
         /// <summary>

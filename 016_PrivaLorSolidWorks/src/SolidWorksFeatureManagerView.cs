@@ -1,6 +1,5 @@
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using PrivaLor.SolidWorks.InternalExtensions;
 
 namespace PrivaLor.SolidWorks
 {

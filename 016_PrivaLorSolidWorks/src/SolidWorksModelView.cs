@@ -182,6 +182,26 @@ namespace PrivaLor.SolidWorks
             return 0;
         }
 
+        /// <summary>
+        /// Raised when the view is destroyed. The first subscriber hooks the COM notification and the last one
+        /// to leave unhooks it.
+        /// </summary>
+        public event DestroyNotifyEventHandler DestroyNotify
+        {
+            add
+            {
+                if (_destroyNotify == null)
+                    _baseObject.DestroyNotify2 += _baseObject_DestroyNotify2;
+                _destroyNotify += value;
+            }
+            remove
+            {
+                _destroyNotify -= value;
+                if (_destroyNotify == null)
+                    _baseObject.DestroyNotify2 -= _baseObject_DestroyNotify2;
+            }
+        }
+
         private event DestroyNotifyEventHandler _destroyNotify;
         private int _baseObject_DestroyNotify2(int DestroyType)
         {

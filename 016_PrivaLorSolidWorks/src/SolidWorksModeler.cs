@@ -11,7 +11,7 @@ namespace PrivaLor.SolidWorks
 
         public ModelSurface CreatePlanarSurface(ModelReferencePlane plane)
         {
-            return CreatePlanarSurface(plane.GetPlane());
+            return CreatePlanarSurface(plane.GetPlane(false));
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace PrivaLor.SolidWorks
         #endregion
 
         #region Methods
-        public string GetItemText(short index) => _baseObject.ItemText[index];
+        public string GetItemText(short index) => _baseObject.get_ItemText(index);
         /// <summary>
         /// The enumeration is copied into an array because the interop call takes an array; a null
         /// sequence throws here before reaching SolidWorks.

@@ -43,35 +43,35 @@ namespace PrivaLor.SolidWorks
         /// Every formatting getter and setter below applies to the range from startChar to endChar,
         /// passed straight to the indexed interop property.
         /// </summary>
-        public bool GetBold(short startChar, short endChar) => _baseObject.Bold[startChar, endChar];
+        public bool GetBold(short startChar, short endChar) => _baseObject.get_Bold(startChar, endChar);
 
-        public void SetBold(short startChar, short endChar, bool bold) => _baseObject.Bold[startChar, endChar] = bold;
+        public void SetBold(short startChar, short endChar, bool bold) => _baseObject.set_Bold(startChar, endChar, bold);
 
         /// <summary>
         /// Range colours are COLORREF integers, converted the same way as the control colours.
         /// </summary>
-        public Color GetCharacterBackgroundColour(short startChar, short endChar) => ColorExtension.FromColorRef(_baseObject.CharacterBackgroundColor[startChar, endChar]);
+        public Color GetCharacterBackgroundColour(short startChar, short endChar) => ColorExtension.FromColorRef(_baseObject.get_CharacterBackgroundColor(startChar, endChar));
 
-        public void SetCharacterBackgroundColour(short startChar, short endChar, Color colour) => _baseObject.CharacterBackgroundColor[startChar, endChar] = colour.ToColorRef();
+        public void SetCharacterBackgroundColour(short startChar, short endChar, Color colour) => _baseObject.set_CharacterBackgroundColor(startChar, endChar, colour.ToColorRef());
 
-        public Color GetCharacterColour(short startChar, short endChar) => ColorExtension.FromColorRef(_baseObject.CharacterColor[startChar, endChar]);
+        public Color GetCharacterColour(short startChar, short endChar) => ColorExtension.FromColorRef(_baseObject.get_CharacterColor(startChar, endChar));
 
-        public void SetCharacterColour(short startChar, short endChar, Color colour) => _baseObject.CharacterColor[startChar, endChar] = colour.ToColorRef();
+        public void SetCharacterColour(short startChar, short endChar, Color colour) => _baseObject.set_CharacterColor(startChar, endChar, colour.ToColorRef());
 
-        public string GetFont(short startChar, short endChar) => _baseObject.Font[startChar, endChar];
+        public string GetFont(short startChar, short endChar) => _baseObject.get_Font(startChar, endChar);
 
-        public void SetFont(short startChar, short endChar, string fontName) => _baseObject.Font[startChar, endChar] = fontName;
+        public void SetFont(short startChar, short endChar, string fontName) => _baseObject.set_Font(startChar, endChar, fontName);
 
-        public bool GetItalic(short startChar, short endChar) => _baseObject.Italic[startChar, endChar];
+        public bool GetItalic(short startChar, short endChar) => _baseObject.get_Italic(startChar, endChar);
 
-        public void SetItalic(short startChar, short endChar, bool italic) => _baseObject.Italic[startChar, endChar] = italic;
+        public void SetItalic(short startChar, short endChar, bool italic) => _baseObject.set_Italic(startChar, endChar, italic);
 
         /// <summary>
         /// Underline is stored as an int and cast to the underline style enum both ways.
         /// </summary>
-        public swPropMgrPageLabelUnderlineStyle_e GetUnderline(short startChar, short endChar) => (swPropMgrPageLabelUnderlineStyle_e)_baseObject.Underline[startChar, endChar];
+        public swPropMgrPageLabelUnderlineStyle_e GetUnderline(short startChar, short endChar) => (swPropMgrPageLabelUnderlineStyle_e)_baseObject.get_Underline(startChar, endChar);
 
-        public void SetUnderline(short startChar, short endChar, swPropMgrPageLabelUnderlineStyle_e underlineStyle) => _baseObject.Underline[startChar, endChar] = (int)underlineStyle;
+        public void SetUnderline(short startChar, short endChar, swPropMgrPageLabelUnderlineStyle_e underlineStyle) => _baseObject.set_Underline(startChar, endChar, (int)underlineStyle);
         #endregion
     }
 }

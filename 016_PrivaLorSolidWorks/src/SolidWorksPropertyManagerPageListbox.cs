@@ -38,7 +38,7 @@ namespace PrivaLor.SolidWorks
         #endregion
 
         #region Methods
-        public string GetItemText(short index) => _baseObject.ItemText[index];
+        public string GetItemText(short index) => _baseObject.get_ItemText(index);
 
         /// <summary>
         /// The enumeration is turned into an array and sent to the params overload, so both

@@ -75,7 +75,7 @@ namespace PrivaLor.SolidWorks
         #endregion
 
         #region Methods
-        public string GetItemText(short index) => _baseObject.ItemText[index];
+        public string GetItemText(short index) => _baseObject.get_ItemText(index);
 
         public void AddItems(System.Collections.Generic.IEnumerable<string> items) => _baseObject.AddItems(items.ToArray());
 

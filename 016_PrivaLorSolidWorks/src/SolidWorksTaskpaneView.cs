@@ -1,4 +1,3 @@
-using PrivaLor.SolidWorks.InternalExtensions;
 using SolidWorks.Interop.sldworks;
 
 namespace PrivaLor.SolidWorks

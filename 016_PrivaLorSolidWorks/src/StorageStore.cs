@@ -217,7 +217,8 @@ namespace PrivaLor.SolidWorks
                     Storage.Commit(0);
                 }
 
-                Marshal.ReleaseComObject(Storage);
+                if (Marshal.IsComObject(Storage))
+                    Marshal.ReleaseComObject(Storage);
                 CloseAction?.Invoke();
             }
 

@@ -119,7 +119,8 @@ namespace PrivaLor.SolidWorks
                     SaveData();
                 }
 
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(Stream);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(Stream))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Stream);
                 CloseAction?.Invoke();
             }
 

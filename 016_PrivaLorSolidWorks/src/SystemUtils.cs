@@ -128,7 +128,7 @@ namespace PrivaLor.SolidWorks
         /// Returns the handle and title of every visible top-level window with a non-empty title,
         /// excluding the desktop shell window.
         /// </summary>
-        public static List<(IntPtr, string)> GetOpenWindows()
+        public static List<(IntPtr Handle, string Title)> GetOpenWindows()
         {
             IntPtr shellWindow = GetShellWindow();
             List<(IntPtr, string)> windows = new List<(IntPtr, string)>();

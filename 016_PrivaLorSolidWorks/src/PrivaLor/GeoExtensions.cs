@@ -33,7 +33,7 @@ namespace PrivaLor
 		/// <summary>
 		/// Returns null rather than an empty mesh when no triangle survives.
 		/// </summary>
-		internal static Mesh GetMesh(double[] tessTriangles, double[] tessNorms, bool inMillimetres = true)
+		internal static Mesh GetMesh(this double[] tessTriangles, double[] tessNorms, bool inMillimetres = true)
 		{
 			if (tessTriangles == null)
 			{

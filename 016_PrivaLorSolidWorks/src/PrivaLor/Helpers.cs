@@ -10,7 +10,7 @@ namespace PrivaLor
 		/// <summary>
 		/// A null array gives an empty list, never null.
 		/// </summary>
-		public static List<T> GetArrayAsList<T>(Array array)
+		public static List<T> GetArrayAsList<T>(this Array array)
 		{
 			var list = array?.Cast<T>().ToList();
 			return list ?? new List<T>();
@@ -19,7 +19,7 @@ namespace PrivaLor
 		/// <summary>
 		/// Null entries stay null in the result so positions match the source array.
 		/// </summary>
-		public static List<TResult> GetArrayAsList<T, TResult>(Array array) where TResult : SolidWorksObject<T>
+		public static List<TResult> GetArrayAsList<T, TResult>(this Array array) where TResult : SolidWorksObject<T>
 		{
 			return GetArrayAsList<T>(array)
 				.Select(i => i != null ? CreateInstance<T, TResult>(i) : default)
@@ -54,13 +54,19 @@ namespace PrivaLor
 		}
 
 		/// <summary>
-		/// Wraps each object so COM receives the array elements as IDispatch references.
+		/// Wraps each object so COM receives the array elements as IDispatch references. Objects
+		/// that are not COM objects (a stand-in's) cannot be wrapped and are passed as they are.
 		/// </summary>
-		public static DispatchWrapper[] GetDispatchWrapperArray(object[] objects)
+		public static object GetDispatchWrapperArray(object[] objects)
 		{
 			if (objects == null)
 			{
 				throw new ArgumentNullException(nameof(objects));
+			}
+
+			if (!objects.All(o => o == null || Marshal.IsComObject(o)))
+			{
+				return objects;
 			}
 
 			var items = new DispatchWrapper[objects.Length];
@@ -72,11 +78,19 @@ namespace PrivaLor
 			return items;
 		}
 
-		public static TResult CreateInstance<T, TResult>(T baseInstance) where TResult : SolidWorksObject<T>
+		public static TResult CreateInstance<T, TResult>(this T baseInstance) where TResult : SolidWorksObject<T>
 		{
 			return baseInstance != null
 				? (TResult)Activator.CreateInstance(typeof(TResult), baseInstance)
 				: null;
+		}
+
+		/// <summary>
+		/// Wraps the object when it is a T; anything else, null included, gives null.
+		/// </summary>
+		public static TResult GetObject<T, TResult>(object comObject) where TResult : SolidWorksObject<T>
+		{
+			return comObject is T instance ? CreateInstance<T, TResult>(instance) : null;
 		}
 
 		/// <summary>

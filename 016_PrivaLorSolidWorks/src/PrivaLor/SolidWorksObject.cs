@@ -44,7 +44,8 @@ namespace PrivaLor
 
             // Releasing decrements the runtime wrapper's reference count. The field is then reset,
             // so a second Dispose stops at the null check above instead of releasing again.
-            Marshal.ReleaseComObject(_baseObject);
+            if (Marshal.IsComObject(_baseObject))
+                Marshal.ReleaseComObject(_baseObject);
             _baseObject = default(T);
         }
 

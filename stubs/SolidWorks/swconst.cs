@@ -1,0 +1,1157 @@
+// Stand-in for the SolidWorks API (a CAD system, not rebuilt): the swconst interop: enumerations.
+// Only the members that PrivaLor.SolidWorks calls; coclass names are interfaces deriving from their
+// I-form, and versioned interfaces derive from the version before them.
+namespace SolidWorks.Interop.swconst
+{
+    public enum sw3DExperienceCfgType_e
+    {
+    }
+
+    public enum sw3DExperienceModelType_e
+    {
+    }
+
+    public enum swActivateDocError_e
+    {
+        swDocNeedsRebuildWarning = 1,
+        swGenericActivateError = 2,
+    }
+
+    public enum swAddControlOptions_e
+    {
+        swControlOptions_Visible = 1,
+        swControlOptions_Enabled = 2,
+    }
+
+    public enum swAddGroupBoxOptions_e
+    {
+        swGroupBoxOptions_Visible = 1,
+        swGroupBoxOptions_Expanded = 2,
+    }
+
+    public enum swAddMateError_e
+    {
+        swAddMateError_NoError = 1,
+        swAddMateError_ErrorUknown = 2,
+        swAddMateError_IncorrectMateType = 4,
+        swAddMateError_IncorrectAlignment = 8,
+        swAddMateError_IncorrectSelections = 16,
+        swAddMateError_OverDefinedAssembly = 32,
+        swAddMateError_IncorrectGearRatios = 64,
+    }
+
+    public enum swAddOrdinateDims_e
+    {
+    }
+
+    public enum swAddToRecentDocumentList_e
+    {
+    }
+
+    public enum swAlignViewTypes_e
+    {
+    }
+
+    public enum swAngleUnit_e
+    {
+    }
+
+    public enum swAngularEquationUnits_e
+    {
+    }
+
+    public enum swAnnotationOwner_e
+    {
+    }
+
+    public enum swAnnotationType_e
+    {
+    }
+
+    public enum swAnnotationVisibilityState_e
+    {
+    }
+
+    public enum swApplicationType_e
+    {
+    }
+
+    public enum swArrowStyle_e
+    {
+    }
+
+    public enum swBOMConfigurationAnchorType_e
+    {
+        swBOMConfigurationAnchor_TopLeft = 1,
+        swBOMConfigurationAnchor_TopRight = 2,
+        swBOMConfigurationAnchor_BottomRight = 3,
+        swBOMConfigurationAnchor_BottomLeft = 4,
+    }
+
+    public enum swBOMPartNumberSource_e
+    {
+        swPartNumberSource_Document = 1,
+        swPartNumberSource_ConfigurationName = 2,
+        swPartNumberSource_ParentConfigurationName = 3,
+        swPartNumberSource_CustomPropertyValue = 4,
+        swBOMPartNumberSource_Filename = 5,
+        swBOMPartNumberSource_Configuration = 6,
+        swBOMPartNumberSource_Parent_Configuration = 7,
+        swBOMPartNumberSource_Evaluation_Syntax = 8,
+    }
+
+    public enum swBalloonFit_e
+    {
+    }
+
+    public enum swBalloonItemNumbersOrder_e
+    {
+    }
+
+    public enum swBalloonLayoutType_e
+    {
+    }
+
+    public enum swBalloonQuantityPlacement_e
+    {
+    }
+
+    public enum swBalloonStyle_e
+    {
+    }
+
+    public enum swBalloonTextContent_e
+    {
+    }
+
+    public enum swBendAllowanceTypes_e
+    {
+    }
+
+    public enum swBitmapControlStandardTypes_e
+    {
+    }
+
+    public enum swBlockInstanceTextDisplay_e
+    {
+    }
+
+    public enum swBodyFolderFeatureType_e
+    {
+    }
+
+    public enum swBodyInfo_e
+    {
+    }
+
+    public enum swBodyMaterialApplicationError_e
+    {
+    }
+
+    public enum swBodyType_e
+    {
+    }
+
+    public enum swBomTableSortMethod_e
+    {
+    }
+
+    public enum swBomType_e
+    {
+    }
+
+    public enum swBreakCornerTypes_e
+    {
+    }
+
+    public enum swCalloutTargetStyle_e
+    {
+    }
+
+    public enum swChildComponentInBOMOption_e
+    {
+    }
+
+    public enum swCommandItemType_e
+    {
+    }
+
+    public enum swCommandTabButtonTextDisplay_e
+    {
+    }
+
+    public enum swComponentResolveStatus_e
+    {
+    }
+
+    public enum swComponentSolvingOption_e
+    {
+    }
+
+    public enum swComponentSuppressionState_e
+    {
+        swComponentLightweight = 1,
+        swComponentFullyLightweight = 2,
+        swComponentResolved = 3,
+        swComponentFullyResolved = 4,
+    }
+
+    public enum swComponentVisibilityState_e
+    {
+        swComponentVisible = 1,
+    }
+
+    public enum swConfigTreeSortType_e
+    {
+    }
+
+    public enum swConfigurationOptions2_e
+    {
+    }
+
+    public enum swConfigurationType_e
+    {
+    }
+
+    public enum swConnectedSyncSettingsErrors_e
+    {
+    }
+
+    public enum swConstrainedStatus_e
+    {
+    }
+
+    public enum swConstraintType_e
+    {
+    }
+
+    public enum swControlBitmapLabelType_e
+    {
+    }
+
+    public enum swCornerReliefType_e
+    {
+    }
+
+    public enum swCreateCommandGroupErrors
+    {
+        swCreateCommandGroup_FailedCreatingCommandGroup = 1,
+        swCreateCommandGroup_SuccessfullyCreatedCommandGroup = 2,
+        swCreateCommandGroup_FailedCreateCommandGroupExceedToolbarIDsMaxLimit = 4,
+    }
+
+    public enum swCreateFeatureBodyOpts_e
+    {
+    }
+
+    public enum swCreateOrdDimError_e
+    {
+    }
+
+    public enum swCreateSectionViewAtOptions_e
+    {
+    }
+
+    public enum swCrossHatchFilter_e
+    {
+        swCrossHatchExclude = 1,
+    }
+
+    public enum swCurveTypes_e
+    {
+    }
+
+    public enum swCustomInfoAddResult_e
+    {
+        swCustomInfoAddResult_AddedOrChanged = 1,
+    }
+
+    public enum swCustomInfoDeleteResult_e
+    {
+        swCustomInfoDeleteResult_OK = 0,
+    }
+
+    public enum swCustomInfoGetResult_e
+    {
+        swCustomInfoGetResult_NotPresent = 1,
+    }
+
+    public enum swCustomInfoSetResult_e
+    {
+        swCustomInfoSetResult_OK = 0,
+    }
+
+    public enum swCustomInfoType_e
+    {
+        swCustomInfoText = 1,
+    }
+
+    public enum swCustomPropertyAddOption_e
+    {
+        swCustomPropertyDeleteAndAdd = 1,
+    }
+
+    public enum swCutListType_e
+    {
+    }
+
+    public enum swDeleteSelectionOptions_e
+    {
+    }
+
+    public enum swDesignTableErrors_e
+    {
+    }
+
+    public enum swDesignTableSourceTypes_e
+    {
+    }
+
+    public enum swDesignTableUpdateOptions_e
+    {
+    }
+
+    public enum swDestroyNotifyType_e
+    {
+        swDestroyNotifyDestroy = 1,
+    }
+
+    public enum swDimensionDrivenState_e
+    {
+    }
+
+    public enum swDimensionParamType_e
+    {
+    }
+
+    public enum swDimensionType_e
+    {
+        swChamferDimension = 1,
+    }
+
+    public enum swDisplayMode_e
+    {
+        swSHADED_EDGES = 1,
+        swSHADED = 2,
+        swFACETED_HIDDEN = 3,
+        swFACETED_HIDDEN_GREYED = 4,
+        swFACETED_WIREFRAME = 5,
+    }
+
+    public enum swDisplayStateOpts_e
+    {
+    }
+
+    public enum swDocTemplateTypes_e
+    {
+    }
+
+    public enum swDocumentTypes_e
+    {
+        swDocPART = 1,
+        swDocASSEMBLY = 2,
+        swDocDRAWING = 3,
+    }
+
+    public enum swDrawingViewTypes_e
+    {
+    }
+
+    public enum swDwgPaperSizes_e
+    {
+        swDwgPaperAsize = 1,
+        swDwgPapersUserDefined = 2,
+        swDwgPaperAsizeVertical = 3,
+        swDwgPaperBsize = 4,
+        swDwgPaperCsize = 5,
+        swDwgPaperDsize = 6,
+        swDwgPaperEsize = 7,
+        swDwgPaperA4size = 8,
+        swDwgPaperA4sizeVertical = 9,
+        swDwgPaperA3size = 10,
+        swDwgPaperA2size = 11,
+        swDwgPaperA1size = 12,
+        swDwgPaperA0size = 13,
+    }
+
+    public enum swDwgTemplates_e
+    {
+        swDwgTemplateAsize = 1,
+        swDwgTemplateAsizeVertical = 2,
+        swDwgTemplateBsize = 3,
+        swDwgTemplateCsize = 4,
+        swDwgTemplateDsize = 5,
+        swDwgTemplateEsize = 6,
+        swDwgTemplateA4size = 7,
+        swDwgTemplateA4sizeVertical = 8,
+        swDwgTemplateA3size = 9,
+        swDwgTemplateA2size = 10,
+        swDwgTemplateA1size = 11,
+        swDwgTemplateA0size = 12,
+        swDwgTemplateNone = 0,
+        swDwgTemplateCustom = 13,
+    }
+
+    public enum swEditBalloonOption_e
+    {
+    }
+
+    public enum swEndConditions_e
+    {
+        swEndCondBlind = 1,
+    }
+
+    public enum swExportDataFileType_e
+    {
+        swExportPdfData = 1,
+    }
+
+    public enum swExportDataSheetsToExport_e
+    {
+        swExportData_ExportSpecifiedSheets = 1,
+    }
+
+    public enum swExportToDWG_e
+    {
+    }
+
+    public enum swFaultEntityErrorCode_e
+    {
+    }
+
+    public enum swFeatMgrPane_e
+    {
+    }
+
+    public enum swFeatureError_e
+    {
+    }
+
+    public enum swFeatureFilletProfileType_e
+    {
+    }
+
+    public enum swFeatureNameID_e
+    {
+    }
+
+    public enum swFeatureSuppressionAction_e
+    {
+    }
+
+    public enum swFeatureTreeFolderType_e
+    {
+        swFeatureTreeFolder_Containing = 1,
+        swFeatureTreeFolder_EmptyBefore = 2,
+    }
+
+    public enum swFileLoadError_e
+    {
+        swFileNotFoundError = 1,
+        swAddinInteruptError = 2,
+        swFileWithSameTitleAlreadyOpen = 4,
+        swFutureVersion = 8,
+        swGenericError = 16,
+        swInvalidFileTypeError = 32,
+        swLiquidMachineDoc = 64,
+        swLowResourcesError = 128,
+        swNoDisplayData = 256,
+    }
+
+    public enum swFileLoadWarning_e
+    {
+        swFileLoadWarning_AlreadyOpen = 1,
+        swFileLoadWarning_BasePartNotLoaded = 2,
+        swFileLoadWarning_ComponentMissingReferencedConfig = 4,
+        swFileLoadWarning_DimensionsReferencedIncorrectlyToModels = 8,
+        swFileLoadWarning_DrawingANSIUpdate = 16,
+        swFileLoadWarning_DrawingSFSymbolConvert = 32,
+        swFileLoadWarning_DrawingsOnlyRapidDraft = 64,
+        swFileLoadWarning_IdMismatch = 128,
+        swFileLoadWarning_InvisibleDoc_LinkedDesignTableUpdateFail = 256,
+        swFileLoadWarning_MissingDesignTable = 512,
+        swFileLoadWarning_ModelOutOfDate = 1024,
+        swFileLoadWarning_NeedsRegen = 2048,
+        swFileLoadWarning_ReadOnly = 4096,
+        swFileLoadWarning_RevolveDimTolerance = 8192,
+        swFileLoadWarning_SharingViolation = 16384,
+        swFileLoadWarning_SheetScaleUpdate = 32768,
+        swFileLoadWarning_ViewMissingReferencedConfig = 65536,
+        swFileLoadWarning_ViewOnlyRestrictions = 131072,
+    }
+
+    public enum swFileSaveError_e
+    {
+        swFileLockError = 1,
+        swFileNameContainsAtSign = 2,
+        swFileNameEmpty = 4,
+        swFileSaveAsBadEDrawingsVersion = 8,
+        swFileSaveAsDoNotOverwrite = 16,
+        swFileSaveAsInvalidFileExtension = 32,
+        swFileSaveAsNameExceedsMaxPathLength = 64,
+        swFileSaveAsNoSelection = 128,
+        swFileSaveAsNotSupported = 256,
+        swFileSaveFormatNotAvailable = 512,
+        swFileSaveRequiresSavingReferences = 1024,
+        swGenericSaveError = 2048,
+        swReadOnlySaveError = 4096,
+    }
+
+    public enum swFileSaveTypes_e
+    {
+    }
+
+    public enum swFileSaveWarning_e
+    {
+        swFileSaveWarning_AnimatorCameraViews = 1,
+        swFileSaveWarning_AnimatorFeatureEdits = 2,
+        swFileSaveWarning_AnimatorLightEdits = 4,
+        swFileSaveWarning_AnimatorNeedToSolve = 8,
+        swFileSaveWarning_AnimatorSectionViews = 16,
+        swFileSaveWarning_EdrwingsBadSelection = 32,
+        swFileSaveWarning_MissingOLEObjects = 64,
+        swFileSaveWarning_NeedsRebuild = 128,
+        swFileSaveWarning_OpenedViewOnly = 256,
+        swFileSaveWarning_RebuildError = 512,
+        swFileSaveWarning_ViewsNeedUpdate = 1024,
+    }
+
+    public enum swGlobalBoundingBoxFitOptions_e
+    {
+    }
+
+    public enum swGuideCurveInfluence_e
+    {
+        swGuideCurveInfluenceNextGuide = 1,
+    }
+
+    public enum swHelixDefinedBy_e
+    {
+        swHelixDefinedBy_PitchAndRevolution = 1,
+        swHelixDefinedBy_HeightAndRevolution = 2,
+        swHelixDefinedBy_HeightAndPitch = 3,
+    }
+
+    public enum swImportModelItemsSource_e
+    {
+    }
+
+    public enum swInConfigurationOpts_e
+    {
+        swSpecifyConfiguration = 1,
+    }
+
+    public enum swInsertAnnotation_e
+    {
+    }
+
+    public enum swInsertNewPartErrorCode_e
+    {
+    }
+
+    public enum swInsertOptions_e
+    {
+    }
+
+    public enum swInsertTableColumnWidthStyle_e
+    {
+    }
+
+    public enum swLayerOverride_e
+    {
+    }
+
+    public enum swLeaderSide_e
+    {
+    }
+
+    public enum swLeaderStyle_e
+    {
+        swNO_LEADER = 1,
+        swBENT = 2,
+    }
+
+    public enum swLengthUnit_e
+    {
+    }
+
+    public enum swLineStyles_e
+    {
+    }
+
+    public enum swLineTypes_e
+    {
+    }
+
+    public enum swLineWeights_e
+    {
+    }
+
+    public enum swLoadAddinError_e
+    {
+        swGenericLoadAddinError = 1,
+        swGenericLoadAddinSuccess = 2,
+        swGenericLoadAddinSW_NotLoaded = 4,
+        swGenericLoadAddinSW_AlreadyLoaded = 8,
+        swGenericLoadAddinSW_NotFound = 16,
+        swGenericLoadAddinSW_Disabled = 32,
+        swGenericLoadAddinSW_Conflict = 64,
+        swGenericLoadAddinSW_RegisterError = 128,
+        swGenericLoadAddinSW_License = 256,
+        swLoadAddinError_NoError = 512,
+        swApplicationAlreadyLoaded = 1024,
+    }
+
+    public enum swMacroMethods_e
+    {
+    }
+
+    public enum swMassPropertyAccuracyLevel_e
+    {
+    }
+
+    public enum swMassPropertyMoment_e
+    {
+    }
+
+    public enum swMateAlign_e
+    {
+        swMateAlignALIGNED = 1,
+    }
+
+    public enum swMateType_e
+    {
+        swMateCOINCIDENT = 1,
+    }
+
+    public enum swMateWidthOptions_e
+    {
+        swMateWidth_Free = 1,
+    }
+
+    public enum swMessageBoxBtn_e
+    {
+        swMbOk = 0,
+    }
+
+    public enum swMessageBoxIcon_e
+    {
+        swMbWarning = 1,
+    }
+
+    public enum swMessageBoxResult_e
+    {
+    }
+
+    public enum swModelRebuildStatus_e
+    {
+    }
+
+    public enum swMouse_e
+    {
+    }
+
+    public enum swMoveFreezeBarTo_e
+    {
+    }
+
+    public enum swMoveLocation_e
+    {
+        swMoveLocationAfter = 1,
+    }
+
+    public enum swMoveRollbackBarTo_e
+    {
+        swMoveRollbackBarToAfterFeature = 1,
+    }
+
+    public enum swNotifyEntityType_e
+    {
+    }
+
+    public enum swNumberboxUnitType_e
+    {
+    }
+
+    public enum swNumberingType_e
+    {
+        swNumberingType_None = 0,
+    }
+
+    public enum swObjectEquality_e
+    {
+        swObjectSame = 1,
+    }
+
+    public enum swOleObjectOptions_e
+    {
+    }
+
+    public enum swOpenDocOptions_e
+    {
+        swOpenDocOptions_Silent = 1,
+    }
+
+    public enum swPackAndGoDocumentStatus_e
+    {
+    }
+
+    public enum swPackAndGoSaveStatus_e
+    {
+    }
+
+    public enum swPartConfigurationGroupingOption_e
+    {
+    }
+
+    public enum swPersistReferencedObjectStates_e
+    {
+    }
+
+    public enum swPrompForFilenameCause_e
+    {
+    }
+
+    public enum swPropMgrPageComboBoxStyle_e
+    {
+    }
+
+    public enum swPropMgrPageControlOnResizeOptions_e
+    {
+    }
+
+    public enum swPropMgrPageLabelStyle_e
+    {
+    }
+
+    public enum swPropMgrPageLabelUnderlineStyle_e
+    {
+    }
+
+    public enum swPropMgrPageListBoxStyle_e
+    {
+    }
+
+    public enum swPropMgrPageNumberBoxStyle_e
+    {
+    }
+
+    public enum swPropMgrPageOptionStyle_e
+    {
+    }
+
+    public enum swPropMgrPageSelectionBoxStyle_e
+    {
+    }
+
+    public enum swPropMgrPageSliderStyle_e
+    {
+    }
+
+    public enum swPropMgrPageTextBoxStyle_e
+    {
+    }
+
+    public enum swPropertyManagerCheckboxState_e
+    {
+    }
+
+    public enum swPropertyManagerPageBitmapButtons_e
+    {
+    }
+
+    public enum swPropertyManagerPageButtons_e
+    {
+    }
+
+    public enum swPropertyManagerPageControlLeftAlign_e
+    {
+        swControlAlign_LeftEdge = 1,
+    }
+
+    public enum swPropertyManagerPageControlType_e
+    {
+        swControlType_Label = 1,
+        swControlType_Checkbox = 2,
+        swControlType_Button = 3,
+        swControlType_Option = 4,
+        swControlType_Textbox = 5,
+        swControlType_Listbox = 6,
+        swControlType_Combobox = 7,
+        swControlType_Numberbox = 8,
+        swControlType_Selectionbox = 9,
+        swControlType_ActiveX = 10,
+        swControlType_CheckableBitmapButton = 11,
+        swControlType_BitmapButton = 12,
+        swControlType_Slider = 13,
+        swControlType_Bitmap = 14,
+        swControlType_WindowFromHandle = 15,
+        swControlType_Unknown = 16,
+    }
+
+    public enum swPropertyManagerPageMessageExpanded
+    {
+    }
+
+    public enum swPropertyManagerPageMessageVisibility
+    {
+    }
+
+    public enum swPropertyManagerPageOptions_e
+    {
+        swPropertyManagerOptions_OkayButton = 1,
+        swPropertyManagerOptions_CancelButton = 2,
+    }
+
+    public enum swPropertyManagerPageShowOptions_e
+    {
+        swPropertyManagerPageShow_Standard = 1,
+    }
+
+    public enum swPropertyManagerPageStatus_e
+    {
+        swPropertyManagerPage_Okay = 1,
+    }
+
+    public enum swRayTraceRenderImageFormat_e
+    {
+    }
+
+    public enum swRayTraceRenderQuality_e
+    {
+    }
+
+    public enum swRayTraceRenderingType_e
+    {
+    }
+
+    public enum swRebuildOptions_e
+    {
+    }
+
+    public enum swRefPlaneReferenceConstraints_e
+    {
+    }
+
+    public enum swRefPlaneReferenceIndex_e
+    {
+    }
+
+    public enum swRefPlaneType_e
+    {
+    }
+
+    public enum swRefPointAlongCurveType_e
+    {
+        swRefPointAlongCurveEvenlyDistributed = 1,
+    }
+
+    public enum swRefPointType_e
+    {
+    }
+
+    public enum swReferencedFileStatus_e
+    {
+    }
+
+    public enum swRelativeViewCreationDirection_e
+    {
+    }
+
+    public enum swRenderMaterialIlluminationTypes_e
+    {
+    }
+
+    public enum swRendererType_e
+    {
+    }
+
+    public enum swReorderComponentsWhere_e
+    {
+        swReorderComponents_LastInFolder = 1,
+    }
+
+    public enum swRoutingComponentGroupingOption_e
+    {
+    }
+
+    public enum swRunMacroError_e
+    {
+        swRunMacroError_InvalidArg = 1,
+        swRunMacroError_MacrosAreDisabled = 2,
+        swRunMacroError_NotInDesignMode = 4,
+        swRunMacroError_OnlyCodeModules = 8,
+        swRunMacroError_OutOfMemory = 16,
+        swRunMacroError_InvalidProcname = 32,
+        swRunMacroError_InvalidPropertyType = 64,
+        swRunMacroError_SuborFuncExpected = 128,
+        swRunMacroError_BadParmCount = 256,
+        swRunMacroError_BadVarType = 512,
+        swRunMacroError_UserInterrupt = 1024,
+        swRunMacroError_Exception = 2048,
+        swRunMacroError_Overflow = 4096,
+        swRunMacroError_TypeMismatch = 8192,
+        swRunMacroError_ParamNotOptional = 16384,
+        swRunMacroError_UnknownLCID = 32768,
+        swRunMacroError_Busy = 65536,
+        swRunMacroError_ConnectionTerminated = 131072,
+        swRunMacroError_CallRejected = 262144,
+        swRunMacroError_CallFailed = 524288,
+        swRunMacroError_Zombied = 1048576,
+        swRunMacroError_InvalidIndex = 2097152,
+        swRunMacroError_NoPermission = 4194304,
+        swRunMacroError_Reverted = 8388608,
+        swRunMacroError_TooManyOpenFiles = 16777216,
+        swRunMacroError_DiskError = 33554432,
+        swRunMacroError_CantSave = 67108864,
+        swRunMacroError_OpenFileFailed = 134217728,
+    }
+
+    public enum swRunMacroOption_e
+    {
+    }
+
+    public enum swSMBendState_e
+    {
+    }
+
+    public enum swSMCommandStatus_e
+    {
+        swSMErrorNone = 0,
+    }
+
+    public enum swSaveAsOptions_e
+    {
+        swSaveAsOptions_Silent = 1,
+    }
+
+    public enum swSaveAsVersion_e
+    {
+        swSaveAsCurrentVersion = 1,
+    }
+
+    public enum swSceneBackgroundType_e
+    {
+    }
+
+    public enum swSearchFolderTypes_e
+    {
+        swDocumentType = 1,
+    }
+
+    public enum swSelectOption_e
+    {
+        swSelectOptionDefault = 1,
+    }
+
+    public enum swSelectType_e
+    {
+    }
+
+    public enum swSetSectionLabelStatus_e
+    {
+    }
+
+    public enum swSetValueInConfiguration_e
+    {
+        swSetValue_InSpecificConfigurations = 1,
+        swSetValue_UseCurrentSetting = 2,
+    }
+
+    public enum swSetValueReturnStatus_e
+    {
+    }
+
+    public enum swSheetMetalModifierError_e
+    {
+    }
+
+    public enum swSheetMetalOverrideDefaultParameters_e
+    {
+    }
+
+    public enum swSheetMetalReliefTypes_e
+    {
+    }
+
+    public enum swSimpleFilletType_e
+    {
+    }
+
+    public enum swSimpleFilletWhichFaces_e
+    {
+    }
+
+    public enum swSketchPointType_e
+    {
+    }
+
+    public enum swSketchRelationEntityTypes_e
+    {
+    }
+
+    public enum swSketchSegments_e
+    {
+        swSketchLINE = 1,
+        swSketchARC = 2,
+        swSketchSPLINE = 3,
+        swSketchELLIPSE = 4,
+        swSketchTEXT = 5,
+        swSketchPARABOLA = 6,
+    }
+
+    public enum swStandardViews_e
+    {
+        swIsometricView = 1,
+        swTrimetricView = 2,
+        swDimetricView = 3,
+    }
+
+    public enum swStartConditions_e
+    {
+        swStartSketchPlane = 1,
+    }
+
+    public enum swStyleSplineCurveType_e
+    {
+    }
+
+    public enum swSweepDirection_e
+    {
+    }
+
+    public enum swTableAnnotationType_e
+    {
+    }
+
+    public enum swTableItemInsertPosition_e
+    {
+    }
+
+    public enum swTableSplitDirection_e
+    {
+        swTableSplit_Vertical = 1,
+        swTableSplit_Horizontal = 2,
+    }
+
+    public enum swTangencyType_e
+    {
+    }
+
+    public enum swTextAlignmentVertical_e
+    {
+    }
+
+    public enum swTextJustification_e
+    {
+    }
+
+    public enum swToolBoxPartType_e
+    {
+    }
+
+    public enum swToolbarDockStatePosition_e
+    {
+    }
+
+    public enum swTransparencyState_e
+    {
+    }
+
+    public enum swTreeControlItemType_e
+    {
+    }
+
+    public enum swTwistControlType_e
+    {
+    }
+
+    public enum swUnitsForce_e
+    {
+    }
+
+    public enum swUnitsTimeUnit_e
+    {
+    }
+
+    public enum swUserPreferenceDoubleValue_e
+    {
+    }
+
+    public enum swUserPreferenceIntegerValue_e
+    {
+    }
+
+    public enum swUserPreferenceOption_e
+    {
+        swDetailingNoOptionSpecified = 1,
+        swDefault = 2,
+    }
+
+    public enum swUserPreferenceStringListValue_e
+    {
+    }
+
+    public enum swUserPreferenceStringValue_e
+    {
+        swDefaultTemplatePart = 1,
+        swDefaultTemplateAssembly = 2,
+        swDefaultTemplateDrawing = 3,
+        swFileLocationsScenes = 4,
+    }
+
+    public enum swUserPreferenceTextFormat_e
+    {
+    }
+
+    public enum swUserPreferenceToggle_e
+    {
+        swSketchSnapping = 1,
+        swSketchNumericInputOnEntityCreation = 2,
+        swInputDimValOnCreate = 3,
+    }
+
+    public enum swViewAlignment_e
+    {
+    }
+
+    public enum swViewDisplayMode_e
+    {
+    }
+
+    public enum swViewEntityType_e
+    {
+        swViewEntityType_Edge = 1,
+        swViewEntityType_Vertex = 2,
+        swViewEntityType_Face = 3,
+        swViewEntityType_SilhouetteEdge = 4,
+    }
+
+    public enum swVisibilityState_e
+    {
+    }
+
+    public enum swWindowState_e
+    {
+    }
+
+    public enum swWzdHoleCounterSinkHeadClearanceTypes_e
+    {
+    }
+
+    public enum swWzdHoleScrewClearanceTypes_e
+    {
+    }
+
+    public enum swWzdHoleStandardFastenerTypes_e
+    {
+    }
+
+    public enum swWzdHoleTypes_e
+    {
+    }
+
+    public enum swZeroQuantityDisplay_e
+    {
+    }
+}
