@@ -26,7 +26,7 @@ namespace PrivaLor.SolidWorks
 
         public Angle Angle
         {
-            get => (Angle)_baseObject.Angle;
+            get => _baseObject.Angle;
             // The getter hands the raw double to Angle, while the setter writes Radians, so both
             // sides stay in radians.
             set => _baseObject.Angle = value.Radians;

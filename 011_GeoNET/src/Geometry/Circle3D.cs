@@ -147,7 +147,7 @@ public struct Circle3D : IElement3D<Circle3D>, ISketchElementWithLength3D, IInte
         for (var i = 0; i < numberOfPoints; i++)
         {
             if (i == numberOfPoints)
-                list.Add(GetPointAtAngleAlongElement(Angle.ZeroRotation));
+                list.Add(GetPointAtAngleAlongElement(0));
             else
                 list.Add(GetPointAtAngleAlongElement(angle * i));
         }

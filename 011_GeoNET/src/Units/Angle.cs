@@ -5,8 +5,7 @@ using System.Text.Json.Serialization;
 namespace Geo.NET.Units
 {
     /// <summary>
-    /// Immutable angle stored in radians. Converts implicitly to a double of radians, while a double
-    /// only becomes an angle through an explicit cast or <see cref="FromRadians"/>.
+    /// Immutable angle stored in radians. Converts implicitly to and from a double of radians.
     /// </summary>
     [DataContract]
     public readonly struct Angle : IEquatable<Angle>, IComparable<Angle>
@@ -102,7 +101,7 @@ namespace Geo.NET.Units
         #region Operators
 
         public static implicit operator double(Angle angle) => angle._radians;
-        public static explicit operator Angle(double radians) => new Angle(radians);
+        public static implicit operator Angle(double radians) => new Angle(radians);
 
         public static Angle operator -(Angle angle) => new Angle(-angle._radians);
         public static Angle operator +(Angle first, Angle second) => new Angle(first._radians + second._radians);
@@ -110,6 +109,7 @@ namespace Geo.NET.Units
         public static Angle operator *(Angle angle, double scalar) => new Angle(angle._radians * scalar);
         public static Angle operator *(double scalar, Angle angle) => new Angle(angle._radians * scalar);
         public static Angle operator /(Angle angle, double scalar) => new Angle(angle._radians / scalar);
+        public static Angle operator /(Angle angle, int divisor) => new Angle(angle._radians / divisor);
 
         /// <summary>
         /// The ratio of two angles, e.g. the share of a full turn.
