@@ -39,7 +39,7 @@ namespace SolidQueue
             _message = message;
 
 
-            // Colour follows the type; PDM and Log, and any combined flags, fall to black.
+            // Colour follows the type; PDM, Log and Progress, and any combined flags, fall to black.
             switch (reportEntryType)
             {
                 case ReportEntryTypeE.KeyInformation:
@@ -93,7 +93,7 @@ namespace SolidQueue
     {
         /// <summary>
         /// Picks the most severe single type present: Error, Warning, KeyInformation, Information,
-        /// else Log. Combined flag values and PDM match none, so they give Log, as does an empty
+        /// else Log. Combined flag values, PDM and Progress match none, so they give Log, as does an empty
         /// sequence.
         /// </summary>
         public static ReportEntryTypeE GetWorstReportEntryLevel(this System.Collections.Generic.IEnumerable<ReportEntryTypeE> reportEntryTypes)

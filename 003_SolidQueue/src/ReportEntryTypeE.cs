@@ -14,6 +14,11 @@ namespace SolidQueue
         Information = 4,
         Log = 8,
         PDM = 16,
-        KeyInformation = 32
+        KeyInformation = 32,
+
+        /// <summary>
+        /// A queue headline, e.g. the file being processed, shown as the run's progress text
+        /// </summary>
+        Progress = 64
     }
 }

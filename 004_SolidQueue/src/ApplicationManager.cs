@@ -118,6 +118,13 @@ namespace SolidQueue
 
         private void Process_Exited(object sender, EventArgs e)
         {
+            // Exited is raised after KillProcess has returned, so a process already killed or
+            // replaced by a restart is recognised by its id and changes nothing.
+            if (((Process)sender).Id != ProcessId)
+            {
+                return;
+            }
+
             IsRunning = false;
 
             // Exits during a restart or a deliberate kill raise no event, but IsRunning is still

@@ -56,7 +56,7 @@ namespace SolidQueue
         /// An exception here is reported as the library not being installed, whatever its actual
         /// cause.
         /// </summary>
-        protected bool StartApplication(out string errorMessage)
+        protected virtual bool StartApplication(out string errorMessage)
         {
             try
             {

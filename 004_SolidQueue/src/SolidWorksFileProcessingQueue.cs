@@ -69,13 +69,13 @@ namespace SolidQueue
         }
 
         /// <summary>
-        /// Opens silently with rapid draft resolution so no dialog stalls an unattended run; load
-        /// errors are logged and null is returned.
+        /// Opens with the options of OpenDocOption, which are silent so no dialog stalls an
+        /// unattended run; load errors are logged and null is returned.
         /// </summary>
         protected virtual Model OpenModel(SolidWorksApplication solidworksApplication, IFile file, bool readOnly, IReportLogger logger)
         {
             swOpenDocOptions_e options = OpenDocOption(file, readOnly, logger);
-            Model model = solidworksApplication.OpenModel(file.FilePath, out var loadError, out var loadWarning, "", silent: true, rapidDraftResolve: true, options);
+            Model model = solidworksApplication.OpenModel(file.FilePath, out var loadError, out var loadWarning, "", options: options);
             if (model == null)
             {
                 string failedToOpenDoc = string.Join(", ", ErrorChecking.GetFileLoadErrorMessages(loadError));

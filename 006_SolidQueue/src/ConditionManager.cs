@@ -44,7 +44,7 @@ public class ConditionManager
     /// </summary>
     public bool PreOpenIsMatch(IFile file, ISpecialVariablesNonModelData specialVariables, ISolidQueueReportItemLogger logger)
     {
-        SpecialVariables specialVariables2 = new SpecialVariables(specialVariables.File);
+        SpecialVariables specialVariables2 = new SpecialVariables(specialVariables.File, null, null, null);
         foreach (ISolidQueueCondition condition in Conditions.Where(c => c.PreOpenImplemented() && !c.ParametersRequireSpecialVariableModelData))
         {
             ReportLogger conditionLogger = new ReportLogger(reportEntry => logger.Log(new SolidQueueReportItem(reportEntry, condition: condition)));

@@ -100,7 +100,7 @@ namespace SolidQueue
         if( d.SaveAndClose( logger ) )
         {
           logger.Log
-            ( new ReportEntry( ReportEntryTypeE.Info, $"Successfully saved document [{d.FilePath}]" ) );
+            ( new ReportEntry( ReportEntryTypeE.Information, $"Successfully saved document [{d.FilePath}]" ) );
         }
         else
         {

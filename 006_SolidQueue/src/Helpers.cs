@@ -3,13 +3,13 @@ using System.Collections.Generic;
 
 namespace SolidQueue;
 
-internal class Helpers
+internal static class Helpers
 {
     /// <summary>
     /// Replaces each $PRP:"name" token with propertyValueFunc(name), where the closing quote ends
     /// the name. An unterminated token stops processing and is left as is.
     /// </summary>
-    public static string EvaluateSyntax(string syntax, Func<string, string> propertyValueFunc)
+    public static string EvaluateSyntax(this string syntax, Func<string, string> propertyValueFunc)
     {
         if (string.IsNullOrWhiteSpace(syntax)) { return syntax; }
 

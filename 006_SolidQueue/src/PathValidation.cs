@@ -15,7 +15,7 @@ public static class PathValidation
     /// <param name="filePath">A file path</param>
     /// <param name="replacementValue">Value used to replace invalid file characters</param>
     /// <returns>A path with replace string</returns>
-    public static string ValidateFullFilePath(string filePath, string replacementValue)
+    public static string ValidateFullFilePath(string filePath, string replacementValue = "_")
     {
         // The directory and the file name are cleaned separately because file names reject more
         // characters than paths, such as separators.

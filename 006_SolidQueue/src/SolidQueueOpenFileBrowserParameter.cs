@@ -43,7 +43,7 @@ namespace SolidQueue
       // Only a single plain-text item is checked for existence; values built with special
       // variables are not checked until they are resolved.
       if( propertyName == nameof( Value ) && Value?.Count == 1 &&
-      Value.First().Type == SpecialVariableItemType.Text && !File.Exists(Value.First().Text) )
+      Value.First().Type == SpecialVariableE.None && !File.Exists(Value.First().Text) )
       {
         return "File does not exist";
       }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using SolidQueue.Parameters.Base;
 
 namespace SolidQueue;
 

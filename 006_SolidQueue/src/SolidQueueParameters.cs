@@ -101,7 +101,7 @@ public class SolidQueueParameters
         {
             if (includeMultiParameters && p is ISolidQueueMultiParameter multiParameter)
             {
-                return multiParameter.Parameters.Where(param => param.Parameter is T).Cast<T>();
+                return multiParameter.Parameters.Select(param => param.Parameter).OfType<T>();
             }
 
             if (p is T solidQueueParameter)

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using SolidQueue.Parameters.Base;
 
 namespace SolidQueue;
 

@@ -1,5 +1,4 @@
 using System;
-using SolidQueue.Reports.Base;
 
 namespace SolidQueue;
 

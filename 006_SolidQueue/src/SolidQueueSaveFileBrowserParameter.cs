@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using SolidQueue.Parameters.Base;
 
 namespace SolidQueue;
 

@@ -1,6 +1,5 @@
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using SolidQueue.ProcessingEngine.Models;
 using SolidWorks.Interop.swdocumentmgr;
 using System;
 using System.Collections.Generic;
@@ -722,7 +721,7 @@ namespace SolidQueue
             }
 
             validationResult = ValidateSavePathResultE.Valid;
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Evaluated file path to '" + saveFilePath + "'"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Evaluated file path to '" + saveFilePath + "'"));
             return true;
         }
 
@@ -825,7 +824,7 @@ namespace SolidQueue
                                 : "") +
                             ((
                                  documentType == swDocumentTypes_e.swDocASSEMBLY ||
-                                 documentType == swDocumentTypes_e.swDocIFASSEMBLY
+                                 documentType == swDocumentTypes_e.swDocIMPORTED_ASSEMBLY
                              )
                                 ? " (" + SupportedOpenAssemblyMode.GetEnumDescription() + ")"
                                 : "")
@@ -892,9 +891,9 @@ namespace SolidQueue
                     return "SDM";
                 case swDocumentTypes_e.swDocLAYOUT:
                     return "Layout";
-                case swDocumentTypes_e.swDocIFPART:
+                case swDocumentTypes_e.swDocIMPORTED_PART:
                     return "Imported Part";
-                case swDocumentTypes_e.swDocIFASSEMBLY:
+                case swDocumentTypes_e.swDocIMPORTED_ASSEMBLY:
                     return "Imported Assembly";
                 default:
                     return "Unknown";

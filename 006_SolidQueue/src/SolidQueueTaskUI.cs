@@ -1,4 +1,3 @@
-using SolidQueue.ProcessingEngine.Models;
 
 namespace SolidQueue
 {

@@ -3,9 +3,9 @@ namespace SolidQueue
   public static class SolidQueueTierExtensions
   {
     /// <summary>
-    /// Compares the underlying integer values, so any tier declared with a value at or above Pro
+    /// Compares the underlying integer values, so any tier declared with a value at or above Professional
     /// also qualifies.
     /// </summary>
-    public static bool IsPdmIntegrationAvailable( this SolidQueueTierE tier ) => (int) tier >= (int) SolidQueueTierE.Pro;
+    public static bool IsPdmIntegrationAvailable( this SolidQueueTierE tier ) => (int) tier >= (int) SolidQueueTierE.Professional;
   }
 }

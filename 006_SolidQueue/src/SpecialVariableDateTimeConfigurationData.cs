@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using SolidQueue.Parameters.Base;
 
 namespace SolidQueue;
 

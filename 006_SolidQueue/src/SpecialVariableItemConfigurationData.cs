@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using NewtonsoftJsonSerializer;
 
 namespace SolidQueue;
 

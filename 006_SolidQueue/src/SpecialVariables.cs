@@ -126,7 +126,7 @@ namespace SolidQueue
             // built.
             string GetCustomPropertyEvaluationFunction(SpecialVariableCustomPropertyConfigurationData customPropertyVariable)
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Evaluating custom property as special variable"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Evaluating custom property as special variable"));
 
                 var usedGeneralFallback = false;
                 // An empty configuration name selects the file-level, non-configuration property
@@ -144,7 +144,7 @@ namespace SolidQueue
                 {
                     if (customPropertyVariable.UseGeneralCustomPropertyIfConfigurationPropertyNotFound)
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Debug,
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Log,
                             $"Configuration '{configurationName}' was not found when attempting to reference the special variable for custom property '{customPropertyVariable.PropertyName}', will evaluate non-configuration specific property instead"));
 
                         customPropertyManager = modelDoc.Extension.CustomPropertyManager[string.Empty];
@@ -168,7 +168,7 @@ namespace SolidQueue
                     customPropertyVariable.UseGeneralCustomPropertyIfConfigurationPropertyNotFound &&
                     !usedGeneralFallback)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Debug,
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Log,
                         $"Configuration specific property for '{configurationName}' was blank when evaluating the special variable for custom property '{customPropertyVariable.PropertyName}', will evaluate non-configuration specific property instead"));
 
                     customPropertyManager = modelDoc.Extension.CustomPropertyManager[string.Empty];
@@ -182,7 +182,7 @@ namespace SolidQueue
                     value = string.Empty;
                 }
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.Debug,
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log,
                     $"Custom property '{customPropertyVariable.PropertyName}' evaluated to '{value}'"));
 
                 return value;
@@ -271,7 +271,7 @@ namespace SolidQueue
 
             string GetCustomPropertyEvaluationFunction(SpecialVariableCustomPropertyConfigurationData customPropertyVariable)
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Evaluating custom property as special variable"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Evaluating custom property as special variable"));
 
                 string result;
 
@@ -295,7 +295,7 @@ namespace SolidQueue
                     {
                         if (customPropertyVariable.UseGeneralCustomPropertyIfConfigurationPropertyNotFound)
                         {
-                            logger.Log(new ReportEntry(ReportEntryTypeE.Debug,
+                            logger.Log(new ReportEntry(ReportEntryTypeE.Log,
                                 $"Configuration '{configurationName}' was not found when attempting to reference the special variable for custom property '{customPropertyVariable.PropertyName}', will evaluate non-configuration specific property instead"));
 
                             result = swDMDocument.GetCustomProperty2(customPropertyVariable.PropertyName, out _);
@@ -316,7 +316,7 @@ namespace SolidQueue
                         // only when that option is set.
                         if (string.IsNullOrWhiteSpace(result) && customPropertyVariable.UseGeneralCustomPropertyIfConfigurationPropertyNotFound)
                         {
-                            logger.Log(new ReportEntry(ReportEntryTypeE.Debug,
+                            logger.Log(new ReportEntry(ReportEntryTypeE.Log,
                                 $"Configuration specific property for '{configurationName}' was blank when evaluating the special variable for custom property '{customPropertyVariable.PropertyName}', will evaluate non-configuration specific property instead"));
 
                             result = swDMDocument.GetCustomProperty2(customPropertyVariable.PropertyName, out _);
@@ -324,7 +324,7 @@ namespace SolidQueue
                     }
                 }
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"Custom property '{customPropertyVariable.PropertyName}' evaluated to '{result}'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Custom property '{customPropertyVariable.PropertyName}' evaluated to '{result}'"));
 
                 return result;
             }

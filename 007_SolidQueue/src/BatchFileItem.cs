@@ -58,10 +58,10 @@ namespace SolidQueue
 
         public FileTypeE FileType => FileExtension switch
         {
-            ".sldasm" => FileTypeE.Assembly,
-            ".sldprt" => FileTypeE.Part,
-            ".sldlfp" => FileTypeE.LayoutPowerTrench,
-            ".slddrw" => FileTypeE.Drawing,
+            ".sldasm" => FileTypeE.SolidWorksAssembly,
+            ".sldprt" => FileTypeE.SolidWorksPart,
+            ".sldlfp" => FileTypeE.SolidWorksLibraryFeaturePart,
+            ".slddrw" => FileTypeE.SolidWorksDrawing,
             _ => FileTypeE.Unknown,
         };
 
@@ -164,9 +164,9 @@ namespace SolidQueue
         {
             return FileType switch
             {
-                FileTypeE.Assembly => swDocumentTypes_e.swDocASSEMBLY,
-                FileTypeE.Part or FileTypeE.LayoutPowerTrench => swDocumentTypes_e.swDocPART,
-                FileTypeE.Drawing => swDocumentTypes_e.swDocDRAWING,
+                FileTypeE.SolidWorksAssembly => swDocumentTypes_e.swDocASSEMBLY,
+                FileTypeE.SolidWorksPart or FileTypeE.SolidWorksLibraryFeaturePart => swDocumentTypes_e.swDocPART,
+                FileTypeE.SolidWorksDrawing => swDocumentTypes_e.swDocDRAWING,
                 _ => swDocumentTypes_e.swDocNONE,
             };
         }

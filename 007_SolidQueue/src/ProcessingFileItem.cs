@@ -81,18 +81,18 @@ namespace SolidQueue
 
             if (reportItems.Any())
             {
-                ReportStatusE status = ReportStatusE.Success;
+                ReportStatusE status = ReportStatusE.NoErrorsOrWarnings;
 
                 if (Warnings > 0)
                 {
-                    status = ReportStatusE.Warning;
+                    status = ReportStatusE.Warnings;
                 }
 
                 // Errors are checked after warnings so that they override them; any error makes
                 // the status Error.
                 if (Errors > 0)
                 {
-                    status = ReportStatusE.Error;
+                    status = ReportStatusE.Errors;
                 }
                 
                 Status = status;

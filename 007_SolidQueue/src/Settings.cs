@@ -23,6 +23,11 @@ namespace SolidQueue
     {
         private static readonly string _settingsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PrivaLor", "SolidQueue", "Settings.json");
 
+        /// <summary>
+        /// Key the PDM password is encrypted with, by the settings window and here alike.
+        /// </summary>
+        public const string PdmPasswordEncryptionKey = "PDM_PASSWORD_ENCRYPTION_KEY";
+
         [DataMember(Name = "ProcessingWindowOnTop")]
         private bool _processingWindowOnTop = false;
         [DataMember(Name = "AutoScrollLog")]
@@ -52,7 +57,7 @@ namespace SolidQueue
         /// The default column set combines flag values, so this enum is treated as a bit field.
         /// </summary>
         [DataMember(Name = "FileViewHeaderColumnsShown")]
-        private FileViewHeaderColumnE _fileViewHeaderColumnsShown = FileViewHeaderColumnE.Extension | FileViewHeaderColumnE.Size | FileViewHeaderColumnE.ExistsOnDisk;
+        private FileViewHeaderColumnE _fileViewHeaderColumnsShown = FileViewHeaderColumnE.Type | FileViewHeaderColumnE.Size | FileViewHeaderColumnE.Exists;
 
         [DataMember(Name = "FileProcessingOrder")]
         private FileProcessingOrderE _fileProcessingOrder = FileProcessingOrderE.BottomUp;
@@ -188,7 +193,7 @@ namespace SolidQueue
                 return string.Empty;
             }
 
-            return AESThenHMAC.SimpleDecryptWithPassword(this.EncryptedPdmPassword, "PASSWORD_ENCRYPTION_KEY_PLACEHOLDER");
+            return AESThenHMAC.SimpleDecryptWithPassword(this.EncryptedPdmPassword, PdmPasswordEncryptionKey);
         }
 
         protected override string OnValidate(string propertyName)
@@ -236,7 +241,7 @@ namespace SolidQueue
                 {
                     // Settings saved without a SettingsVersion use the old password encryption,
                     // so return an upgraded and re-encrypted password
-                    result.EncryptedPdmPassword = AESThenHMAC.SimpleEncryptWithPassword(EncryptionOld.Decrypt(result.EncryptedPdmPassword, "LEGACY_ENCRYPTION_KEY_PLACEHOLDER"), "PASSWORD_ENCRYPTION_KEY_PLACEHOLDER");
+                    result.EncryptedPdmPassword = AESThenHMAC.SimpleEncryptWithPassword(EncryptionOld.Decrypt(result.EncryptedPdmPassword, "LEGACY_ENCRYPTION_KEY_PLACEHOLDER"), PdmPasswordEncryptionKey);
                 }
 
                 return result;
@@ -261,7 +266,7 @@ namespace SolidQueue
 
                 // The version is stamped before serialising so that the next load knows the
                 // password uses the current encryption.
-                this.SettingsVersion = Assembly.GetExecutingAssembly().GetName().Version;
+                this.SettingsVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
                 string data = JsonConvert.SerializeObject(this);
                 // The file must stay Unicode, because LoadSettings reads it with the same
                 // encoding.

@@ -69,15 +69,15 @@ namespace SolidQueue
 
                 if (Errors > 0)
                 {
-                    return ReportStatusE.Error;
+                    return ReportStatusE.Errors;
                 }
 
                 if (Warnings > 0)
                 {
-                    return ReportStatusE.Warning;
+                    return ReportStatusE.Warnings;
                 }
 
-                return ReportStatusE.Success;
+                return ReportStatusE.NoErrorsOrWarnings;
             }
         }
 

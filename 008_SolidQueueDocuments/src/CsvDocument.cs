@@ -40,9 +40,12 @@ namespace SolidQueue.Documents
                 return _lines[row][column];
             } 
         }
+        /// <summary>
+        /// The rows are only read, so there is nothing to write; closing always succeeds.
+        /// </summary>
         public override bool SaveAndClose(IReportLogger logger)
         {
-            throw new NotImplementedException();
+            return true;
         }
     }
 }

@@ -37,20 +37,11 @@ namespace EPDM.Interop.epdm
     }
 
     /// <summary>
-    /// The PDM vault, made with new. Its members do nothing yet and return the default.
+    /// The PDM vault, made with new. Its members are in Behaviour/PdmVault.cs: a vault rooted in a
+    /// local folder.
     /// </summary>
-    public class EdmVault5 : IEdmVault8
+    public partial class EdmVault5 : IEdmVault8
     {
-        public IEdmFile5 GetFileFromPath(string filePath, out IEdmFolder5 parentFolder) { parentFolder = default; return default; }
-        public IEdmFolder5 GetFolderFromPath(string folderPath) { return default; }
-        public string GetVaultNameFromPath(string path) { return default; }
-        public void GetVaultViews(out EdmViewInfo[] views, bool loggedInOnly) { views = default; }
-        public bool IsLoggedIn { get; }
-        public void Login(string userName, string password, string vaultName) { }
-        public void LoginAuto(string vaultName, int parentWindowHwnd) { }
-        public string Name { get; }
-        public IEdmFolder5 RootFolder { get; }
-        public string RootFolderPath { get; }
     }
 
     public interface IEdmCategory6 : IEdmObject5

@@ -619,7 +619,7 @@ namespace SolidWorks.Interop.sldworks
 
     public interface IConfigurationManager
     {
-        IConfiguration ActiveConfiguration { get; }
+        Configuration ActiveConfiguration { get; }
         IConfiguration AddConfiguration(string name, string comment, string alternateName, int arg3, string parentConfigurationName, string description);
         IModelDoc2 Document { get; }
         bool EnableConfigurationTree { get; set; }

@@ -98,6 +98,10 @@ namespace SolidWorks.Interop.swconst
         swBOMPartNumberSource_Configuration = 6,
         swBOMPartNumberSource_Parent_Configuration = 7,
         swBOMPartNumberSource_Evaluation_Syntax = 8,
+        swBOMPartNumberSource_FileName = swPartNumberSource_Document,
+        swBOMPartNumberSource_Name = swPartNumberSource_ConfigurationName,
+        swBOMPartNumberSource_ParentConfig = swPartNumberSource_ParentConfigurationName,
+        swBOMPartNumberSource_ConfigProperty = swPartNumberSource_CustomPropertyValue,
     }
 
     public enum swBalloonFit_e
@@ -274,6 +278,7 @@ namespace SolidWorks.Interop.swconst
     public enum swCustomInfoGetResult_e
     {
         swCustomInfoGetResult_NotPresent = 1,
+        swCustomInfoGetResult_ResolvedValue = 2,
     }
 
     public enum swCustomInfoSetResult_e
@@ -348,9 +353,14 @@ namespace SolidWorks.Interop.swconst
 
     public enum swDocumentTypes_e
     {
+        swDocNONE = 0,
         swDocPART = 1,
         swDocASSEMBLY = 2,
         swDocDRAWING = 3,
+        swDocSDM = 4,
+        swDocLAYOUT = 5,
+        swDocIMPORTED_PART = 6,
+        swDocIMPORTED_ASSEMBLY = 7,
     }
 
     public enum swDrawingViewTypes_e
@@ -690,6 +700,7 @@ namespace SolidWorks.Interop.swconst
     public enum swOpenDocOptions_e
     {
         swOpenDocOptions_Silent = 1,
+        swOpenDocOptions_ReadOnly = 2,
     }
 
     public enum swPackAndGoDocumentStatus_e

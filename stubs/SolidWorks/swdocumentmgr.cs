@@ -37,7 +37,7 @@ namespace SolidWorks.Interop.swdocumentmgr
         object Transform { get; }
     }
 
-    public interface ISwDMConfiguration
+    public partial interface ISwDMConfiguration
     {
     }
 
@@ -80,7 +80,7 @@ namespace SolidWorks.Interop.swdocumentmgr
     {
     }
 
-    public interface ISwDMDocument21 : ISwDMDocument
+    public partial interface ISwDMDocument21 : ISwDMDocument
     {
         bool AddCustomProperty(string name, SwDmCustomInfoType type, string value);
         ISwDMApplication Application { get; }
@@ -264,6 +264,7 @@ namespace SolidWorks.Interop.swdocumentmgr
 
     public enum SwDmCustomInfoType
     {
+        swDmCustomInfoText = 1,
     }
 
     public enum SwDmDocumentOpenError
