@@ -5,13 +5,16 @@ using Newtonsoft.Json;
 namespace SolidQueue
 {
   /// <summary>
-  /// A colour setting. It has only a deserialisation constructor, so instances come only from JSON.
+  /// A colour setting, created by the tasks that register it or read back from JSON.
   /// </summary>
   [DataContract]
   public class SolidQueueColourPickerParameter : SolidQueue.SolidQueueParameter< Color >
   {
     [JsonConstructor]
     private SolidQueueColourPickerParameter() : base() { }
+
+    public SolidQueueColourPickerParameter(string id, string title, string description, bool showAlphaChannel, Color? defaultColour = null)
+      : base(id, title, description, defaultColour ?? default) { UsingAlphaChannel = showAlphaChannel; }
 
     public bool UsingAlphaChannel { get; set; }
   }

@@ -248,10 +248,10 @@ namespace SolidQueue
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Tier1;
+            return tier >= SolidQueueTierE.Professional;
         }
 
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Silent;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
         #endregion
     }
 }

@@ -8,9 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using static SolidQueue.AddView;
 using System.Threading.Tasks;
-using SolidQueue.Tasks.Tasks.Drawings;
 
 namespace SolidQueue
 {
@@ -80,7 +78,7 @@ namespace SolidQueue
         public override List<swDocumentTypes_e> SupportedDocumentTypes => new List<swDocumentTypes_e>() { swDocumentTypes_e.swDocDRAWING };
         public override bool SupportsSolidX => true;
 
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Silent;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
         #endregion
 
         /// <summary>
@@ -250,7 +248,7 @@ namespace SolidQueue
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Tier1;
+            return tier >= SolidQueueTierE.Professional;
         }
         #endregion
     }

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using PrivaLor.Logging;
-using PrivaLor.Storage;
 
 namespace SolidQueue;
 
@@ -15,7 +13,7 @@ public class DirectoryCondition : SolidQueueCondition
 	public DirectoryCondition()
 	{
 		base.ConditionParameters.RegisterParameter(new SolidQueueFolderBrowserParameter("DirectoryPath", "Directory", "The directory to match", "C:\\MyFolder"));
-		base.ConditionParameters.RegisterParameter(new SolidQueueBooleanParameter("MatchSubDirectories", "Match sub-directories", "If checked then sub directories will also be matched", value: true));
+		base.ConditionParameters.RegisterParameter(new SolidQueueBooleanParameter("MatchSubDirectories", "Match sub-directories", "If checked then sub directories will also be matched", defaultValue: true));
 	}
 
 	protected override bool? PreOpenIsMatchInternal(IFile file, ISpecialVariables specialVariables, IReportLogger logger)
@@ -29,7 +27,7 @@ public class DirectoryCondition : SolidQueueCondition
 			logger.Log(new ReportEntry(ReportEntryTypeE.Error, "'Directory Path' parameter was not specified, condition cannot be evaluated"));
 			return null;
 		}
-		logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if file path is in a sub directory of '{evaluatedString}' ({(value ? "in" : "ex")}cluding sub-directories)"));
+		logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if file path is in a sub directory of '{evaluatedString}' ({(value ? "in" : "ex")}cluding sub-directories)"));
 		if (value)
 		{
 			// Trimming any trailing separators and appending exactly one makes "C:\Parts" and

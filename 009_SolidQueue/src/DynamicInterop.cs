@@ -18,7 +18,7 @@ public class DynamicInterop
 	private FileInfo IdentifiedInteropDll { get; }
 
 	/// <summary>
-	/// Returns false and writes to the Application event log instead of throwing when the interop
+	/// Returns false and writes to the Application event log (on Windows) instead of throwing when the interop
 	/// cannot be found, generated or loaded.
 	/// </summary>
 	public static bool LoadDyanmicInterop(string clsid, string assemblyNamespace)
@@ -32,7 +32,12 @@ public class DynamicInterop
 		}
 		catch (Exception ex)
 		{
-			EventLog.WriteEntry("Application", ex.Message, EventLogEntryType.Error);
+			// Where there is no registry there is no event log either (not Windows): the interop is
+			// reported unavailable without writing the entry.
+			if (OperatingSystem.IsWindows())
+			{
+				EventLog.WriteEntry("Application", ex.Message, EventLogEntryType.Error);
+			}
 			return false;
 		}
 	}

@@ -1,7 +1,5 @@
 using System.Linq;
-using PrivaLor.Logging;
 using PrivaLor.SolidWorks;
-using PrivaLor.Storage;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 
@@ -15,7 +13,7 @@ public class SheetMetalCondition : SolidQueueCondition
 	public SheetMetalCondition()
 	{
 		// The default of false means hidden sheet-metal bodies still make the part match.
-		base.ConditionParameters.RegisterParameter(new SolidQueueBooleanParameter("VisibleBodiesOnly", "Visible Bodies Only", "If selected, only visible bodies will be considered", value: false));
+		base.ConditionParameters.RegisterParameter(new SolidQueueBooleanParameter("VisibleBodiesOnly", "Visible Bodies Only", "If selected, only visible bodies will be considered", defaultValue: false));
 	}
 
 	protected override bool? IsMatchInternal(IFile file, SldWorks sldworks, ModelDoc2 modelDoc, ISpecialVariables specialVariables, IReportLogger logger)

@@ -1,7 +1,5 @@
 using System.Linq;
-using PrivaLor.Logging;
 using PrivaLor.SolidWorks;
-using PrivaLor.Storage;
 using SolidWorks.Interop.sldworks;
 
 namespace SolidQueue;

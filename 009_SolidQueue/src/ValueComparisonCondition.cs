@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using PrivaLor.Logging;
-using PrivaLor.Storage;
 
 namespace SolidQueue;
 
@@ -40,7 +38,7 @@ public class ValueComparisonCondition : SolidQueueCondition
 		base.ConditionParameters.RegisterParameter(new SolidQueueSpecialVariableParameter("Value.ToCheck", "Value", "The value to evaluate"));
 		base.ConditionParameters.RegisterParameter(new SolidQueueSpecialVariableParameter("Value.ToCompare", "Comparison value", "The comparison value"));
 		base.ConditionParameters.RegisterParameter(new SolidQueueEnumParameter<ComparisonTypeE>("ComparisonType", "Comparison Type", "The comparison type to use when checking the file name", ComparisonTypeE.Equals, true));
-		base.ConditionParameters.RegisterParameter(new SolidQueueBooleanParameter("CaseSensitive", "Case sensitive", "If checked then the casing of the file name must also match", value: false));
+		base.ConditionParameters.RegisterParameter(new SolidQueueBooleanParameter("CaseSensitive", "Case sensitive", "If checked then the casing of the file name must also match", defaultValue: false));
 	}
 
 	protected override void RegisterParameterEvents()
@@ -68,7 +66,7 @@ public class ValueComparisonCondition : SolidQueueCondition
 		string evaluatedString2 = base.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCompare").GetEvaluatedString(specialVariables);
 		ComparisonTypeE value = base.ConditionParameters.GetParameter<SolidQueueEnumParameter<ComparisonTypeE>>("ComparisonType").Value;
 		bool value2 = base.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("CaseSensitive").Value;
-		logger.Log(new ReportEntry(ReportEntryTypeE.Detail, "Evaluated special variable value to '" + evaluatedString + "'"));
+		logger.Log(new ReportEntry(ReportEntryTypeE.Information, "Evaluated special variable value to '" + evaluatedString + "'"));
 		// These are the text comparison types, which run on the raw strings whether or not they
 		// parse as numbers.
 		ComparisonTypeE[] source = new ComparisonTypeE[4]
@@ -93,31 +91,31 @@ public class ValueComparisonCondition : SolidQueueCondition
 		switch (value)
 		{
 		case ComparisonTypeE.Equals:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' is equal to '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' is equal to '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
 			return evaluatedString.Equals(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
 		case ComparisonTypeE.Contains:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' contains '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' contains '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
 			// With an empty comparison value, IndexOf returns 0, so every value matches.
 			return evaluatedString.IndexOf(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase) >= 0;
 		case ComparisonTypeE.StartsWith:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' starts with '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' starts with '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
 			return evaluatedString.StartsWith(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
 		case ComparisonTypeE.EndsWith:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' ends with '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' ends with '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
 			return evaluatedString.EndsWith(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
 		case ComparisonTypeE.MoreThan:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' > '{evaluatedString2}'"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' > '{evaluatedString2}'"));
 			// Numbers are compared numerically, so "10" > "9" is true even though it would be
 			// false as strings.
 			return result > result2;
 		case ComparisonTypeE.MoreThanOrEqualTo:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' >= '{evaluatedString2}'"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' >= '{evaluatedString2}'"));
 			return result >= result2;
 		case ComparisonTypeE.LessThan:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' < '{evaluatedString2}'"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' < '{evaluatedString2}'"));
 			return result < result2;
 		case ComparisonTypeE.LessThanOrEqualTo:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Detail, $"Checking if '{evaluatedString}' <= '{evaluatedString2}'"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' <= '{evaluatedString2}'"));
 			return result <= result2;
 		// Reached only if a new enum member is added without a case here, and it returns null for
 		// unevaluable.

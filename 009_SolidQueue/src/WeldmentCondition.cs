@@ -1,6 +1,4 @@
-using PrivaLor.Logging;
 using PrivaLor.SolidWorks;
-using PrivaLor.Storage;
 using SolidWorks.Interop.sldworks;
 
 namespace SolidQueue;

@@ -41,6 +41,7 @@ namespace SolidWorks.Interop.gtswutilities
 
     public enum gtError_e
     {
+        gtNOErr = 0,
     }
 
     public interface gtcocswGeometryAnalysis : IgtcocswGeometryAnalysis

@@ -337,7 +337,7 @@ namespace SolidWorks.Interop.sldworks
         string ThicknessTableName { get; set; }
     }
 
-    public interface IBody2
+    public partial interface IBody2
     {
         IFaultEntity Check3 { get; }
         void CreateBodyFromSurfaces();
@@ -824,7 +824,7 @@ namespace SolidWorks.Interop.sldworks
         bool Visible { get; set; }
     }
 
-    public interface IDrawingDoc
+    public partial interface IDrawingDoc
     {
         bool ActivateSheet(string name);
         bool ActivateView(string name);
@@ -1004,7 +1004,7 @@ namespace SolidWorks.Interop.sldworks
         object GetFeatures();
     }
 
-    public interface IFeatureManager
+    public partial interface IFeatureManager
     {
         object CreateDefinition(int arg0);
         IFeature CreateFeature(object featureData);
@@ -1202,7 +1202,7 @@ namespace SolidWorks.Interop.sldworks
         object Scale(double scalar);
     }
 
-    public interface IModelDoc2
+    public partial interface IModelDoc2
     {
         object ActiveView { get; }
         object AddDimension2(double dimensionPositionX, double dimensionPositionY, double dimensionPositionZ);
@@ -1291,7 +1291,7 @@ namespace SolidWorks.Interop.sldworks
         bool Visible { get; set; }
     }
 
-    public interface IModelDocExtension
+    public partial interface IModelDocExtension
     {
         bool AddDisplayStateSpecificRenderMaterial(RenderMaterial arg0, int arg1, string[] arg2, out int matId, out int instId);
         int AddOrdinateDimension(int arg0, double x, double y, double z);
@@ -1418,7 +1418,7 @@ namespace SolidWorks.Interop.sldworks
         bool MoveXYZ(double x, double y, double z, int arg3);
     }
 
-    public interface INote
+    public partial interface INote
     {
         bool AllUpperCase { get; set; }
         double Angle { get; set; }
@@ -2158,7 +2158,7 @@ namespace SolidWorks.Interop.sldworks
         string Text { get; set; }
     }
 
-    public interface ISldWorks
+    public partial interface ISldWorks
     {
         object ActivateDoc3(string modelPath, bool arg1, int arg2, ref int activeErrors);
         object ActiveDoc { get; }

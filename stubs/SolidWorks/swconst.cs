@@ -54,6 +54,10 @@ namespace SolidWorks.Interop.swconst
 
     public enum swAngleUnit_e
     {
+        swDEGREES = 1,
+        swDEG_MIN = 2,
+        swDEG_MIN_SEC = 3,
+        swRADIANS = 4,
     }
 
     public enum swAngularEquationUnits_e
@@ -62,6 +66,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swAnnotationOwner_e
     {
+        swAnnotationOwnerDrawingTemplate = 1,
     }
 
     public enum swAnnotationType_e
@@ -70,6 +75,8 @@ namespace SolidWorks.Interop.swconst
 
     public enum swAnnotationVisibilityState_e
     {
+        swAnnotationHidden = 1,
+        swAnnotationVisible = 2,
     }
 
     public enum swApplicationType_e
@@ -126,10 +133,14 @@ namespace SolidWorks.Interop.swconst
 
     public enum swBalloonTextContent_e
     {
+        swBalloonTextItemNumber = 1,
     }
 
     public enum swBendAllowanceTypes_e
     {
+        swBendAllowanceDeduction = 1,
+        swBendAllowanceDirect = 2,
+        swBendAllowanceKFactor = 3,
     }
 
     public enum swBitmapControlStandardTypes_e
@@ -154,6 +165,10 @@ namespace SolidWorks.Interop.swconst
 
     public enum swBodyType_e
     {
+        swAllBodies = 1,
+        swGraphicsBody = 2,
+        swSheetBody = 3,
+        swSolidBody = 4,
     }
 
     public enum swBomTableSortMethod_e
@@ -162,6 +177,9 @@ namespace SolidWorks.Interop.swconst
 
     public enum swBomType_e
     {
+        swBomType_Indented = 1,
+        swBomType_PartsOnly = 2,
+        swBomType_TopLevelOnly = 3,
     }
 
     public enum swBreakCornerTypes_e
@@ -268,6 +286,10 @@ namespace SolidWorks.Interop.swconst
     public enum swCustomInfoAddResult_e
     {
         swCustomInfoAddResult_AddedOrChanged = 1,
+        swCustomInfoAddResult_GenericFail = 2,
+        swCustomInfoAddResult_MismatchAgainstExistingType = 3,
+        swCustomInfoAddResult_MismatchAgainstSpecifiedType = 4,
+        swCustomInfoAdd_Successful = 5,
     }
 
     public enum swCustomInfoDeleteResult_e
@@ -289,19 +311,31 @@ namespace SolidWorks.Interop.swconst
     public enum swCustomInfoType_e
     {
         swCustomInfoText = 1,
+        swCustomInfoDate = 2,
+        swCustomInfoDouble = 3,
+        swCustomInfoNumber = 4,
+        swCustomInfoUnknown = 5,
+        swCustomInfoYesNo = 6,
+        swCustomInfoYesOrNo = 7,
     }
 
     public enum swCustomPropertyAddOption_e
     {
         swCustomPropertyDeleteAndAdd = 1,
+        swCustomPropertyOnlyIfNew = 2,
     }
 
     public enum swCutListType_e
     {
+        swSheetmetalCutlist = 1,
+        swSolidBodyCutList = 2,
+        swWeldmentCutlist = 3,
     }
 
     public enum swDeleteSelectionOptions_e
     {
+        swDelete_Absorbed = 1,
+        swDelete_Children = 2,
     }
 
     public enum swDesignTableErrors_e
@@ -314,6 +348,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swDesignTableUpdateOptions_e
     {
+        swUpdateDesignTableAll = 2,
     }
 
     public enum swDestroyNotifyType_e
@@ -345,6 +380,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swDisplayStateOpts_e
     {
+        swAllDisplayState = 1,
     }
 
     public enum swDocTemplateTypes_e
@@ -419,10 +455,13 @@ namespace SolidWorks.Interop.swconst
     public enum swExportDataSheetsToExport_e
     {
         swExportData_ExportSpecifiedSheets = 1,
+        swExportData_ExportAllSheets = 2,
+        swExportData_ExportCurrentSheet = 3,
     }
 
     public enum swExportToDWG_e
     {
+        swExportToDWG_ExportSheetMetal = 1,
     }
 
     public enum swFaultEntityErrorCode_e
@@ -443,10 +482,13 @@ namespace SolidWorks.Interop.swconst
 
     public enum swFeatureNameID_e
     {
+        swFmBoundingBox = 1,
     }
 
     public enum swFeatureSuppressionAction_e
     {
+        swSuppressFeature = 4,
+        swUnSuppressFeature = 8,
     }
 
     public enum swFeatureTreeFolderType_e
@@ -528,6 +570,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swGlobalBoundingBoxFitOptions_e
     {
+        swGlobalBoundingBoxFitOptions_BestFit = 1,
     }
 
     public enum swGuideCurveInfluence_e
@@ -544,15 +587,40 @@ namespace SolidWorks.Interop.swconst
 
     public enum swImportModelItemsSource_e
     {
+        swImportModelItemsFromEntireModel = 2,
     }
 
     public enum swInConfigurationOpts_e
     {
+        swAllConfiguration = 2,
+        swThisConfiguration = 3,
         swSpecifyConfiguration = 1,
     }
 
     public enum swInsertAnnotation_e
     {
+        swInsertAnnotation_Axes = 1,
+        swInsertAnnotation_CThreads = 2,
+        swInsertAnnotation_Curves = 4,
+        swInsertAnnotation_DatumTargets = 8,
+        swInsertAnnotation_Datums = 16,
+        swInsertAnnotation_Dimensions = 32,
+        swInsertAnnotation_DimensionsForSketchItems = 64,
+        swInsertAnnotation_GTols = 128,
+        swInsertAnnotation_HoleCallout = 256,
+        swInsertAnnotation_HoleWizardLocationDimensions = 512,
+        swInsertAnnotation_HoleWizardProfileDimensions = 1024,
+        swInsertAnnotation_InstanceCounts = 2048,
+        swInsertAnnotation_Notes = 4096,
+        swInsertAnnotation_Origins = 8192,
+        swInsertAnnotation_Planes = 16384,
+        swInsertAnnotation_Points = 32768,
+        swInsertAnnotation_SFSymbols = 65536,
+        swInsertAnnotation_Surfaces = 131072,
+        swInsertAnnotation_TolerancedDims = 262144,
+        swInsertAnnotation_WeldBeadET = 524288,
+        swInsertAnnotation_WeldBeads = 1048576,
+        swInsertAnnotation_Welds = 2097152,
     }
 
     public enum swInsertNewPartErrorCode_e
@@ -573,6 +641,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swLeaderSide_e
     {
+        swLS_LEFT = 1,
     }
 
     public enum swLeaderStyle_e
@@ -583,6 +652,17 @@ namespace SolidWorks.Interop.swconst
 
     public enum swLengthUnit_e
     {
+        swANGSTROM = 1,
+        swCM = 2,
+        swFEET = 3,
+        swFEETINCHES = 4,
+        swINCHES = 5,
+        swMETER = 6,
+        swMICRON = 7,
+        swMIL = 8,
+        swMM = 9,
+        swNANOMETER = 10,
+        swUIN = 11,
     }
 
     public enum swLineStyles_e
@@ -672,6 +752,8 @@ namespace SolidWorks.Interop.swconst
 
     public enum swMoveRollbackBarTo_e
     {
+        swMoveRollbackBarToBeforeFeature = 2,
+        swMoveRollbackBarToEnd = 3,
         swMoveRollbackBarToAfterFeature = 1,
     }
 
@@ -686,6 +768,8 @@ namespace SolidWorks.Interop.swconst
     public enum swNumberingType_e
     {
         swNumberingType_None = 0,
+        swNumberingType_Detailed = 1,
+        swNumberingType_Flat = 2,
     }
 
     public enum swObjectEquality_e
@@ -709,6 +793,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swPackAndGoSaveStatus_e
     {
+        swPackAndGoNoErrors = 0,
     }
 
     public enum swPartConfigurationGroupingOption_e
@@ -826,10 +911,32 @@ namespace SolidWorks.Interop.swconst
 
     public enum swRayTraceRenderImageFormat_e
     {
+        swRayTraceRenderImageFormatFlexibleFramebufferFile = 1,
+        swRayTraceRenderImageFormatJPEG = 2,
+        swRayTraceRenderImageFormatJPEG2000 = 3,
+        swRayTraceRenderImageFormatJPEG2000_16bit = 4,
+        swRayTraceRenderImageFormatJPEG2000_16bitLossless = 5,
+        swRayTraceRenderImageFormatOpenEXRFlat32bit = 6,
+        swRayTraceRenderImageFormatOpenEXRHalf16bit = 7,
+        swRayTraceRenderImageFormatOpenEXRTiledFlat32bit = 8,
+        swRayTraceRenderImageFormatOpenEXRTiledHalf16bit = 9,
+        swRayTraceRenderImageFormatPNG = 10,
+        swRayTraceRenderImageFormatPNG16bit = 11,
+        swRayTraceRenderImageFormatSGI = 12,
+        swRayTraceRenderImageFormatTIFF = 13,
+        swRayTraceRenderImageFormatTIFF16bit = 14,
+        swRayTraceRenderImageFormatTIFF16bitUncompressed = 15,
+        swRayTraceRenderImageFormatTarga = 16,
+        swRayTraceRenderImageFormatWindowsBMP = 17,
+        swRayTraceRenderImageFormatxHDR = 18,
     }
 
     public enum swRayTraceRenderQuality_e
     {
+        swRayTraceRenderQualityGood = 1,
+        swRayTraceRenderQualityBetter = 2,
+        swRayTraceRenderQualityBest = 3,
+        swRayTraceRenderQualityMax = 4,
     }
 
     public enum swRayTraceRenderingType_e
@@ -838,6 +945,8 @@ namespace SolidWorks.Interop.swconst
 
     public enum swRebuildOptions_e
     {
+        swForceRebuildAll = 1,
+        swRebuildAll = 2,
     }
 
     public enum swRefPlaneReferenceConstraints_e
@@ -867,6 +976,8 @@ namespace SolidWorks.Interop.swconst
 
     public enum swRelativeViewCreationDirection_e
     {
+        swRelativeViewCreationDirection_FRONT = 1,
+        swRelativeViewCreationDirection_LEFT = 2,
     }
 
     public enum swRenderMaterialIlluminationTypes_e
@@ -875,6 +986,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swRendererType_e
     {
+        swRtRendererPhotoView360 = 2,
     }
 
     public enum swReorderComponentsWhere_e
@@ -920,6 +1032,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swRunMacroOption_e
     {
+        swRunMacroUnloadAfterRun = 1,
     }
 
     public enum swSMBendState_e
@@ -934,15 +1047,23 @@ namespace SolidWorks.Interop.swconst
     public enum swSaveAsOptions_e
     {
         swSaveAsOptions_Silent = 1,
+        swSaveAsOptions_Copy = 2,
+        swSaveAsOptions_SaveReferenced = 4,
     }
 
     public enum swSaveAsVersion_e
     {
         swSaveAsCurrentVersion = 1,
+        swSaveAsDetachedDrawing = 2,
     }
 
     public enum swSceneBackgroundType_e
     {
+        swBackgroundBoxreflection = 2,
+        swBackgroundGradient = 3,
+        swBackgroundImage = 4,
+        swBackgroundNone = 5,
+        swBackgroundRoombox = 6,
     }
 
     public enum swSearchFolderTypes_e
@@ -975,10 +1096,13 @@ namespace SolidWorks.Interop.swconst
 
     public enum swSheetMetalModifierError_e
     {
+        swSheetMetalModifierError_None = 0,
     }
 
     public enum swSheetMetalOverrideDefaultParameters_e
     {
+        swSheetMetalOverrideDefaultParameters_Radius = 1,
+        swSheetMetalOverrideDefaultParameters_Thickness = 2,
     }
 
     public enum swSheetMetalReliefTypes_e
@@ -1013,6 +1137,12 @@ namespace SolidWorks.Interop.swconst
 
     public enum swStandardViews_e
     {
+        swFrontView = 4,
+        swBackView = 5,
+        swLeftView = 6,
+        swRightView = 7,
+        swTopView = 8,
+        swBottomView = 9,
         swIsometricView = 1,
         swTrimetricView = 2,
         swDimetricView = 3,
@@ -1033,6 +1163,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swTableAnnotationType_e
     {
+        swTableAnnotation_BillOfMaterials = 1,
     }
 
     public enum swTableItemInsertPosition_e
@@ -1051,14 +1182,23 @@ namespace SolidWorks.Interop.swconst
 
     public enum swTextAlignmentVertical_e
     {
+        swTextAlignmentBottom = 1,
+        swTextAlignmentMiddle = 2,
+        swTextAlignmentTop = 3,
     }
 
     public enum swTextJustification_e
     {
+        swTextJustificationCenter = 1,
+        swTextJustificationLeft = 2,
+        swTextJustificationNone = 3,
+        swTextJustificationRight = 4,
     }
 
     public enum swToolBoxPartType_e
     {
+        swNotAToolboxPart = 1,
+        swToolboxStandardPart = 2,
     }
 
     public enum swToolbarDockStatePosition_e
@@ -1079,18 +1219,77 @@ namespace SolidWorks.Interop.swconst
 
     public enum swUnitsForce_e
     {
+        swUnitsForce_Dynes = 1,
+        swUnitsForce_KilogramForce = 2,
+        swUnitsForce_Kilonewtons = 3,
+        swUnitsForce_Meganewtons = 4,
+        swUnitsForce_Millinewtons = 5,
+        swUnitsForce_Newtons = 6,
+        swUnitsForce_OunceForce = 7,
+        swUnitsForce_PoundForce = 8,
     }
 
     public enum swUnitsTimeUnit_e
     {
+        swUnitsTimeUnit_Hour = 1,
+        swUnitsTimeUnit_Microsecond = 2,
+        swUnitsTimeUnit_Millisecond = 3,
+        swUnitsTimeUnit_Minute = 4,
+        swUnitsTimeUnit_Nanosecond = 5,
+        swUnitsTimeUnit_Second = 6,
     }
 
     public enum swUserPreferenceDoubleValue_e
     {
+        swDxfMergingDistance = 1,
+        swTiffPrintDrawingPaperHeight = 2,
+        swTiffPrintDrawingPaperWidth = 3,
     }
 
     public enum swUserPreferenceIntegerValue_e
     {
+        swAcisVersion = 1,
+        swDxfMultiSheetOption = 2,
+        swDxfOutputFonts = 3,
+        swDxfOutputLineStyles = 4,
+        swDxfVersion = 5,
+        swExportStlQuality = 6,
+        swExportStlUnit = 7,
+        swExportVrmlOutput = 8,
+        swExportVrmlUnits = 9,
+        swHLRQualityResolution = 10,
+        swIGESCurveRepresentation = 11,
+        swIGESSystem = 12,
+        swIfc4ExportType = 13,
+        swIfcExportUnits = 14,
+        swIgesRepresentation = 15,
+        swJPEGCompression = 16,
+        swParasolidOutputVersion = 17,
+        swPartSaveAsAssemblyOption = 18,
+        swPdf3DExportAccuracy = 19,
+        swPdfExportShadedDrafDpi = 20,
+        swPdfExportSharpenedOleDpi = 21,
+        swRevisionTableShowRowIDs = 22,
+        swStepAP = 23,
+        swStepExportAs = 24,
+        swTiffCompressionScheme = 25,
+        swTiffImageType = 26,
+        swTiffPrintDPI = 27,
+        swTiffPrintPaperSize = 28,
+        swTiffPrintScaleFactor = 29,
+        swTiffScreenOrPrintCapture = 30,
+        swUnitSystem = 31,
+        swUnits = 32,
+        swUnitsAngular = 33,
+        swUnitsDualLinear = 34,
+        swUnitsEnergyUnits = 35,
+        swUnitsForce = 36,
+        swUnitsLinear = 37,
+        swUnitsMassPropLength = 38,
+        swUnitsMassPropMass = 39,
+        swUnitsMassPropVolume = 40,
+        swUnitsPowerUnits = 41,
+        swUnitsTimeUnits = 42,
     }
 
     public enum swUserPreferenceOption_e
@@ -1120,6 +1319,56 @@ namespace SolidWorks.Interop.swconst
         swSketchSnapping = 1,
         swSketchNumericInputOnEntityCreation = 2,
         swInputDimValOnCreate = 3,
+        swAcisExportAttribute = 4,
+        swAcisExportSplitPeriodic = 5,
+        swAcisWriteMultiBodyAsSingleBody = 6,
+        swConvOptimizeEdgeLength = 7,
+        swDXFHighQualityExport = 8,
+        swDxfEndPointMerge = 9,
+        swDxfExportAllSheetsToPaperSpace = 10,
+        swDxfExportSplinesAsSplines = 11,
+        swEDrawingExportAllowMeasure = 12,
+        swEDrawingExportAllowSTLExport = 13,
+        swEDrawingExportRecalcMotionStudies = 14,
+        swEDrawingExportSaveAnimation = 15,
+        swEDrawingExportSaveAnimationIn1File = 16,
+        swEDrawingExportSaveBom = 17,
+        swEDrawingsExportIncludeLayersNotToPrint = 18,
+        swEDrawingsSaveAnimationToAllConfigs = 19,
+        swEDrawingsSaveShadedData = 20,
+        swExportStlOutput = 21,
+        swExportStlPreview = 22,
+        swExportStlWritePart = 23,
+        swExportVrmlWritePart = 24,
+        swHLRImproveCurveQualityAtHigherSettings = 25,
+        swIGESExportSplitPeriodicFaces = 26,
+        swIfcExportCustomProperties = 27,
+        swIfcExportMaterialAndMassProperties = 28,
+        swIfcExportOmniClass = 29,
+        swIfcExportUniClass = 30,
+        swIgesExport3DCurves = 31,
+        swIgesExportAsWireframe = 32,
+        swIgesExportSaveFileOption = 33,
+        swIgesExportSketchEntities = 34,
+        swIgesExportSolidAndSurface = 35,
+        swIgesFlattenAssemblyOption = 36,
+        swIgesHighTrimCurveAccuracy = 37,
+        swPdf3DExportCompression = 38,
+        swPdfExportEmbedFonts = 39,
+        swPdfExportHeaderFooter = 40,
+        swPdfExportHighQualityLines = 41,
+        swPdfExportInColor = 42,
+        swPdfExportIncludeLayersNotToPrint = 43,
+        swPdfExportUseCurrentPrintLineWeights = 44,
+        swSTLBinaryFormat = 45,
+        swSaveGeometryAndDatumAxissAsDumbGeometry = 46,
+        swStepExport3DCurveFeatures = 47,
+        swStepExportFaceEdgeProps = 48,
+        swStepExportSTEPConfigurationData = 49,
+        swStepExportSplitPeriodic = 50,
+        swTiffExportIncludeLayersNotToPrint = 51,
+        swTiffPrintScaleToFit = 52,
+        swXTAssemSaveFormat = 53,
     }
 
     public enum swViewAlignment_e
@@ -1128,6 +1377,11 @@ namespace SolidWorks.Interop.swconst
 
     public enum swViewDisplayMode_e
     {
+        swDisplayModeHiddenLinesRemoved = 1,
+        swDisplayModeHiddenLinesVisible = 2,
+        swDisplayModeWireframe = 3,
+        swShaded = 4,
+        swShadedWithEdge = 5,
     }
 
     public enum swViewEntityType_e

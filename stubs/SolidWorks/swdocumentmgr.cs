@@ -295,6 +295,7 @@ namespace SolidWorks.Interop.swdocumentmgr
 
     public enum SwDmMassPropError
     {
+        swDmMassPropErrFileSavedInOldVersion = 1,
     }
 
     public enum SwDmReferenceStatus
@@ -307,6 +308,8 @@ namespace SolidWorks.Interop.swdocumentmgr
 
     public enum SwDmToolboxPartType
     {
+        swDmNotAToolboxPart = 1,
+        swDmToolboxStandardPart = 2,
     }
 
     public enum swDMPartConfigurationGrouping

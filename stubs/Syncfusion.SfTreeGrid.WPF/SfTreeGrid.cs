@@ -72,7 +72,7 @@ namespace Syncfusion.UI.Xaml.TreeGrid
     public double RowHeight { get; set; } = 24;
     public TreeGridView View { get; } = new TreeGridView();
 
-    public event EventHandler<ResizingColumnsEventArgs> ResizingColumns;
+    public event EventHandler<ResizingColumnsEventArgs> ResizingColumns { add { } remove { } }
 
     public void ScrollInView(RowColumnIndex rowColumnIndex)
     {

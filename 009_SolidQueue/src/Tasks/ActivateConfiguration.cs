@@ -1,13 +1,11 @@
-using SolidQueue.Core;
-using SolidQueue.ProcessingEngine.Interfaces;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 
 namespace SolidQueue.Tasks
 {
-    [SolidQueueTask(taskName: "Activate Configuration",
-                icon: "SolidQueue.Tasks.Icons.ActivateConfiguration-20x20.png",
-                 category: TaskCategories.Configuration,
+    [SolidQueueTask(name: "Activate Configuration",
+                image: "SolidQueue.Tasks.Icons.ActivateConfiguration-20x20.png",
+                 category: ConfigurationCategory,
                  description: "Activates a specified configuration")]
     public class ActivateConfiguration : SolidQueueTask
     {
@@ -19,7 +17,7 @@ namespace SolidQueue.Tasks
         public ActivateConfiguration() : base(applicationData: null)
         {
             TaskParameters!.RegisterParameter(new SolidQueueStringParameter(id: CONFIGURATION_NAME_PARAM_ID,
-                                                                                        name: "Configuration Name",
+                                                                                        title: "Configuration Name",
                                                                                         description: "The name of the configuration to activate"));
         }
 
@@ -33,7 +31,7 @@ namespace SolidQueue.Tasks
         /// <summary>
         /// Always opens assemblies in Graphical mode, whatever else the task does.
         /// </summary>
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Graphical;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
@@ -52,13 +50,13 @@ namespace SolidQueue.Tasks
             }
             else
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Failure, "Failed to activate configuration '" + configurationName + "'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to activate configuration '" + configurationName + "'"));
             }
         }
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.FreeTier;
+            return tier >= SolidQueueTierE.Standard;
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 
@@ -38,9 +37,9 @@ namespace SolidQueue.Tasks
                 "The number of the sheet to activate (from 1 - number of sheets). If set to be greater than the number of sheets, then the last sheet will be activated", 
                 1, int.MaxValue, 1, 1));
             
-            var sheetNameParam = TaskParameters.GetParameter(SHEET_NAME_PARAM_ID);
+            var sheetNameParam = TaskParameters.GetSingleParameter(SHEET_NAME_PARAM_ID);
             var sheetActivationMethod = TaskParameters.GetParameter<SolidQueueEnumParameter<SheetActivationMethodE>>(SHEET_ACTIVATION_METHOD_PARAM_ID);
-            var sheetNumberParam = TaskParameters.GetParameter(SHEET_NUMBER_PARAM_ID);
+            var sheetNumberParam = TaskParameters.GetSingleParameter(SHEET_NUMBER_PARAM_ID);
             // Only the parameter that matches the chosen method is shown. This runs once at
             // construction and again whenever the method value changes.
             void UpdateVisibility()
@@ -82,7 +81,7 @@ namespace SolidQueue.Tasks
                     // parameter's minimum of 1 keeps the index below from going negative.
                     if (sheets.Count < sheetNumber)
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Hint, "Sheet number was greater than the number of sheets, activating the last sheet"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Information, "Sheet number was greater than the number of sheets, activating the last sheet"));
                         sheetName = sheets.Last();
                     }
                     else
@@ -100,17 +99,17 @@ namespace SolidQueue.Tasks
             // The name method passes the entered text straight through. A blank or unknown name is
             // only caught here, when activation fails.
             if (drawing.ActivateSheet(sheetName))
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, "Successfully activated sheet '" + sheetName + "'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Successfully activated sheet '" + sheetName + "'"));
             else
                 logger.Log(new ReportEntry(ReportEntryTypeE.Warning,"Failed to activate sheet '" + sheetName + "'"));
         }
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Free;
+            return tier >= SolidQueueTierE.Standard;
         }
 
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.SolidWorksReadWrite;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
         
         internal enum SheetActivationMethodE
         {

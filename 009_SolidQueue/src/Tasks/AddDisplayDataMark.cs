@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using SolidQueue.Core;
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SwConst = SolidWorks.Interop.swconst;
 
@@ -61,7 +59,7 @@ namespace SolidQueue.Tasks
 
         public override bool SupportsSolidTask => true;
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
 
         private enum ConfigurationsToApplyToE
@@ -150,12 +148,12 @@ namespace SolidQueue.Tasks
                 // warning rather than a success.
                 config.LargeDesignReviewMark = addMark;
                 if (config.LargeDesignReviewMark == addMark)
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"{(addMark ? "Added" : "Removed")} '{markName}' mark for configuration '{configurationName}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"{(addMark ? "Added" : "Removed")} '{markName}' mark for configuration '{configurationName}'"));
                 else
                     logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"Failed to {(addMark ? "add" : "remove")} '{markName}' mark for configuration '{configurationName}'"));
             }
         }
 
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Small;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Professional;
     }
 }

@@ -1,7 +1,6 @@
 using Geo.NET.Geometry;
 using Geo.NET.Shapes;
 using Geo.NET.Units;
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -65,8 +64,7 @@ public class AddNote : SolidQueueTask
                                                                                            0,
                                                                                            double.MaxValue,
                                                                                            1,
-                                                                                           0,
-                                                                                           includeUnspecifiedOption: false)
+                                                                                           0)
         {
             Category = NOTE_LOCATION_CATEGORY_NAME
         });
@@ -76,8 +74,7 @@ public class AddNote : SolidQueueTask
                                                                                            0,
                                                                                            double.MaxValue,
                                                                                            1,
-                                                                                           0,
-                                                                                           includeUnspecifiedOption: false)
+                                                                                           0)
         {
             Category = NOTE_LOCATION_CATEGORY_NAME
         });
@@ -98,6 +95,34 @@ public class AddNote : SolidQueueTask
         {
             Category = SHEET_SETTINGS_CATEGORY_NAME
         });
+    }
+
+    /// <summary>
+    /// The sheet names are only read for "Specific Sheet(s)", so they are enabled only then.
+    /// </summary>
+    protected override void RegisterParameterEvents()
+    {
+        var sheetsToProcessOptionParam = TaskParameters.GetParameter<SolidQueueEnumParameter<SheetsToProcessE>>(SHEETS_TO_PROCESS_OPTION_PARAM_ID);
+        var sheetNamesParam = TaskParameters.GetSingleParameter(SHEET_NAMES_PARAM_ID);
+
+        sheetsToProcessOptionParam.PropertyChanged += SheetsToProcessOptionParam_PropertyChanged;
+
+        UpdateSheetNamesParamEnabledState();
+
+        void SheetsToProcessOptionParam_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(SolidQueueEnumParameter<SheetsToProcessE>.Value))
+            {
+                UpdateSheetNamesParamEnabledState();
+            }
+        }
+
+        // Local function, so it captures both parameter objects instead of looking them up
+        // again on each change.
+        void UpdateSheetNamesParamEnabledState()
+        {
+            sheetNamesParam.Enabled = sheetsToProcessOptionParam.Value == SheetsToProcessE.CustomSheets;
+        }
     }
 
     #region Execute
@@ -224,7 +249,7 @@ public class AddNote : SolidQueueTask
                 note.SetTextHorizontalJustification(horizontalAlign);
                 note.SetTextVerticalJustification(verticalAlign);
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Successfully added note '{text}' to sheet '{sheetName}'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully added note '{text}' to sheet '{sheetName}'"));
             }
             else
                 logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to add note '{text}' to sheet '{sheetName}'"));
@@ -240,7 +265,7 @@ public class AddNote : SolidQueueTask
 
     #region Helpers
 
-    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.PrintOnly;
+    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
     #endregion
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using SolidQueue.Core;
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SwConst = SolidWorks.Interop.swconst;
 
@@ -56,7 +54,7 @@ namespace SolidQueue.Tasks
             SwConst.swDocumentTypes_e.swDocASSEMBLY,
             SwConst.swDocumentTypes_e.swDocPART
         };
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
         public override bool SupportsSolidTask => true;
 
 
@@ -129,10 +127,10 @@ namespace SolidQueue.Tasks
                 // Unlike the display data task, the value is not read back, so success is logged
                 // whenever the configuration exists.
                 config.AddRebuildSaveMark = addMark;
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"{(addMark ? "Added" : "Removed")} 'Rebuild on Save' mark for configuration '{configurationName}'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"{(addMark ? "Added" : "Removed")} 'Rebuild on Save' mark for configuration '{configurationName}'"));
             }
         }
 
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Small;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Professional;
     }
 }

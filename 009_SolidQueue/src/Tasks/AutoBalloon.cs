@@ -38,9 +38,9 @@ namespace SolidQueue.Tasks
 
                 // The balloon count is logged first, then each balloon's text on its own entry, so
                 // an empty result still leaves one line in the report.
-                logger.Log(new ReportEntry(ReportEntryTypeE.Info, balloons.Count.ToString()));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, balloons.Count.ToString()));
                 balloons.ForEach(b => { 
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Info, "text: " + b.GetText()));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, "text: " + b.GetText()));
                 });
             }
         }

@@ -1,5 +1,4 @@
 using SolidQueue;
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using PrivaLor.SolidWorks.DocumentManager;
 using SolidWorks.Interop.swconst;
@@ -38,11 +37,11 @@ namespace SolidQueue.Tasks
             TaskParameters.RegisterParameter(actionParam);
 
             TaskParameters.RegisterParameter(new SolidQueueComboBoxParameter<string>(PROPERTY_NAME_PARAM_ID, "Property Name", "The name of the custom property",
-                ComboBoxSourceData<string>.GetStringSource(CustomProperty.SolidWorksStandardPropertyNames), onlyAllowable: true)
+                ComboBoxSourceData<string>.GetStringSource(CustomProperty.SolidWorksStandardPropertyNames))
             { IsEditable = true });
 
             TaskParameters.RegisterParameter(new SolidQueueComboBoxParameter<string>(PROPERTY_VALUE_PARAM_ID, "Property Value", "The value of the custom property (only used if action is set to 'Add')",
-                ComboBoxSourceData<string>.GetStringSource(CustomProperty.SolidWorksLinkedPropertyValues), onlyAllowable: true)
+                ComboBoxSourceData<string>.GetStringSource(CustomProperty.SolidWorksLinkedPropertyValues))
             { IsEditable = true, Enabled = actionParam.Value != CustomPropertyActionE.Remove });
 
             TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(CREATE_STATIC_VALUE_PARAM_ID, "Create Static Value", "If checked then the value of the custom property will be created as a static value. This would only affect cases where a dynamic value is specified (such as the mass \"SW-Mass\") and would prevent the value from being recalculated within SolidWorks. This setting also requires SolidWorks to be open and thus is much slower than having properties added via the document manager.", false));
@@ -67,7 +66,7 @@ namespace SolidQueue.Tasks
 
         public override bool SupportsSolidTask => true;
         public override bool SupportsRunOnAllConfigurations => true;
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Model;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
         /// <summary>
         /// A static value can only be evaluated through the full CAD application, so Document
         /// Manager execution is turned off whenever that option is checked.
@@ -278,7 +277,7 @@ namespace SolidQueue.Tasks
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
             // This task is included in the Basic tier and in every tier ranked above it.
-            return tier >= SolidQueueTierE.Basic;
+            return tier >= SolidQueueTierE.Standard;
         }
     }
 }

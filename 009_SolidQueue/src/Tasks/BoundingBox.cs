@@ -1,21 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using SolidQueue.Core;
-using SolidQueue.Core.Attributes;
-using SolidQueue.Core.Parameters;
 using SolidQueue.Documents;
 
 using PrivaLor.SolidWorks;
-using PrivaLor.SolidWorks.API;
-using PrivaLor.SolidWorks.Service;
 
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 
 namespace SolidQueue.Tasks;
 
-[SolidQueueTask( "Bounding Box", solidworksatlocation: "SolidQueue.Tasks.Icons.BoundingBox-20x20.png", solidcamlocation: "", isatq: false, preferredtab: "Model", tooltip: "Creates (updates if exists) a best fit bounding box feature (available in SOLIDWORKS 2019 or later)" )]
+[SolidQueueTask( "Bounding Box", image: "SolidQueue.Tasks.Icons.BoundingBox-20x20.png", category: "Model", description: "Creates (updates if exists) a best fit bounding box feature (available in SOLIDWORKS 2019 or later)" )]
 public class BoundingBox : SolidQueueTask
 {
 	public BoundingBox()
@@ -131,7 +126,7 @@ public class BoundingBox : SolidQueueTask
 		swDocumentTypes_e.swDocPART
 	};
 
-	public override bool IsIncludedInTier( SolidQueueTierE tier ) => tier >= SolidQueueTierE.Basic;
+	public override bool IsIncludedInTier( SolidQueueTierE tier ) => tier >= SolidQueueTierE.Standard;
 
 	public override bool SupportsSolidTask => true;
 

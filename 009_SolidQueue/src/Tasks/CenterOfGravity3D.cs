@@ -43,7 +43,7 @@ namespace SolidQueue.Tasks
                 // The sketch has to be open before the point is drawn, and it must be closed
                 // afterwards, or the document is left in sketch-edit mode.
                 model.SketchManager.CreateSketch(swApp, true, false, null, null, true);
-                model.SketchManager.Draw(Point3D.FromArray(pointCenterOfGravity), append: true);
+                model.SketchManager.Draw(Point3D.FromArray(pointCenterOfGravity));
                 model.SketchManager.CloseSketch(swApp, true);
             }
         }

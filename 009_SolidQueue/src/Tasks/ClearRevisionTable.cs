@@ -1,9 +1,7 @@
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Windows;
 
 namespace SolidQueue.Tasks;
 
@@ -120,7 +118,7 @@ public class ClearRevisionTable : SolidQueueTask
             // otherwise one cleared table stands for all sheets.
             string locationString = showRowIdsOption ? $" '{revisionTable.RevisionTableFeature.GetFeature().Name}' on sheet '{sheet.Name}'" : string.Empty;
 
-            logger.Log(new ReportEntry(ReportEntryTypeE.Update, $"Successfully cleared all revisions in the revision table{locationString}"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully cleared all revisions in the revision table{locationString}"));
             // Add a new revision if specified by the user
             if (addNewRevision)
             {
@@ -132,7 +130,7 @@ public class ClearRevisionTable : SolidQueueTask
                 // Columns 1 and 2 are assumed to hold the description and the author.
                 revisionTable.TableAnnotation.SetText(newRowIdx, 1, revisionDesc, false);
                 revisionTable.TableAnnotation.SetText(newRowIdx, 2, revisionCompleted, false);
-                logger.Log(new ReportEntry(ReportEntryTypeE.Update, $"Successfully added new revision to the revision table{locationString}"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully added new revision to the revision table{locationString}"));
             }
 
             // RevisionTableShowRowIDs option is not enabled, all sheets contain the same revision table
@@ -150,7 +148,7 @@ public class ClearRevisionTable : SolidQueueTask
 
     #region Helpers
 
-    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.PrintOnly;
+    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
     #endregion
 }

@@ -1,11 +1,10 @@
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 
 namespace SolidQueue.Tasks
 {
     [SolidQueueTask(name: "Close SolidWorks",
-             iconResource: "SolidQueue.Tasks.Icons.CALDAVIOLogo-20x20.png",
-         category: TaskCategories.Testing,
+             image: "SolidQueue.Tasks.Icons.CALDAVIOLogo-20x20.png",
+         category: "Testing",
      description: "Test the automatic restarting of SolidWorks")]
     public class CloseSolidWorksTask : SolidQueueTask
     {
@@ -20,7 +19,7 @@ namespace SolidQueue.Tasks
         /// </summary>
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"Killing SolidWorks Process"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Killing SolidWorks Process"));
             SolidWorksApplication.GetSolidWorksApplication(out int pid);
             var proc = System.Diagnostics.Process.GetProcessById(pid);
             proc.Kill();

@@ -1,6 +1,4 @@
 using SolidQueue;
-using SolidQueue.Core;
-using SolidQueue.SolidWorks;
 
 using PrivaLor.SolidWorks;
 using PrivaLor.SolidWorks.DocumentManager;
@@ -39,8 +37,7 @@ namespace SolidQueue.Tasks
                 PROPERTIES_TO_COPY_FROM_ID,
                 "Copy From",
                 "The type of properties to copy from",
-                defaultValue: default,
-                required: true);
+                defaultValue: default);
 
             this.TaskParameters.RegisterParameter(propertiesToCopyFromParam);
 
@@ -64,8 +61,7 @@ namespace SolidQueue.Tasks
                 "Copy To",
                 "The type of properties to copy to",
                 destinationSourceData,
-                defaultValue: default,
-                required: true);
+                defaultValue: default);
 
             this.TaskParameters.RegisterParameter(propertiesToCopyToParam);
 
@@ -140,7 +136,7 @@ namespace SolidQueue.Tasks
         /// Assemblies are opened in simplified mode, since the task only reads and writes
         /// document-level custom properties.
         /// </summary>
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Simplified;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -254,7 +250,7 @@ namespace SolidQueue.Tasks
                         propertyToCopy.Name,
                         propertyToCopy.Text,
                         out _,
-                        customPropertyAddOption: global::SolidWorks.Interop.swconst.swCustomPropertyAddOption_e.swCustomPropertyDeleteAndAdd,
+                        overwriteExisting: global::SolidWorks.Interop.swconst.swCustomPropertyAddOption_e.swCustomPropertyDeleteAndAdd,
                         propertyToCopy.Type);
 
                     // A failed add is logged as an error and the loop goes on with the next
@@ -262,7 +258,7 @@ namespace SolidQueue.Tasks
                     var operationText = succeeded ? "Successfully copied" : "Failed to add";
 
                     logger.Log(new ReportEntry(
-                        succeeded ? ReportEntryTypeE.Success : ReportEntryTypeE.Error,
+                        succeeded ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error,
                         $"{operationText} property '{propertyToCopy.Name}' with value '{propertyToCopy.Text}' to the {(string.IsNullOrWhiteSpace(configurationName) ? "general custom properties" : $"configuration '{configurationName}'")}"));
                 }
             }
@@ -410,7 +406,7 @@ namespace SolidQueue.Tasks
                     var operationText = succeeded ? "Successfully copied" : "Failed to add";
 
                     logger.Log(new ReportEntry(
-                        succeeded ? ReportEntryTypeE.Success : ReportEntryTypeE.Error,
+                        succeeded ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error,
                         $"{operationText} property '{propertyToCopy.Name}' with value '{evaluatedValueOfPropertyToCopy}' to the {(string.IsNullOrWhiteSpace(configurationName) ? "general custom properties" : $"configuration '{configurationName}'")}"));
                 }
             };

@@ -1,4 +1,3 @@
-using SolidQueue.Extensions.SolidWorks;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 using System;
@@ -42,7 +41,7 @@ namespace SolidQueue.Tasks
             var propertyNamesToCopy = TaskParameters.GetParameter<SolidQueueStringParameter>(MATERIAL_CUSTOM_PROPERTY_NAMES).Value?.Split(['|'], StringSplitOptions.RemoveEmptyEntries)?.ToList();
             if (propertyNamesToCopy == null || propertyNamesToCopy.Count == 0)
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.warning, "No material custom property names specified."));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Warning, "No material custom property names specified."));
                 return;
             }
 
@@ -51,7 +50,7 @@ namespace SolidQueue.Tasks
             var materialName = part.GetMaterialPropertyName(configurationName, out string databaseName);
             if (string.IsNullOrWhiteSpace(materialName))
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.information, "No material applied for this configuration"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, "No material applied for this configuration"));
                 return;
             }
 
@@ -69,7 +68,7 @@ namespace SolidQueue.Tasks
             var materialDatabases = solidworksApplication.GetMaterialDatabases().Where(d => d.Name.Equals(databaseName, StringComparison.OrdinalIgnoreCase)).ToList();
             if (materialDatabases.Count == 0)
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.warning, $"The material database '{databaseName}' could not be found, it may have been removed since setting the material '{materialName}'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"The material database '{databaseName}' could not be found, it may have been removed since setting the material '{materialName}'"));
                 return;
             }
 
@@ -88,7 +87,7 @@ namespace SolidQueue.Tasks
             }
 
             // Reached only when none of the matching databases contains the material.
-            logger.Log(new ReportEntry(ReportEntryTypeE.information, $"The material '{materialName}' could not be found in the material database '{databaseName}', it may have been removed or renamed since it was originally set"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"The material '{materialName}' could not be found in the material database '{databaseName}', it may have been removed or renamed since it was originally set"));
         }
 
         private void CopyProperties(ModelCustomPropertyManager customPropertyManager, IReportLogger logger, IEnumerable<MaterialCustomProperty> materialCustomProperties, IEnumerable<string> propertyNamesToCopy)
@@ -100,7 +99,7 @@ namespace SolidQueue.Tasks
                 var selectedMaterialProperty = materialCustomProperties.FirstOrDefault(p => p.Name.Equals(propertyToCopy, StringComparison.OrdinalIgnoreCase));
                 if (selectedMaterialProperty == null)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.information, $"The material property '{propertyToCopy}' was not present"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"The material property '{propertyToCopy}' was not present"));
                     continue;
                 }
 
@@ -109,11 +108,11 @@ namespace SolidQueue.Tasks
                 // the remaining names.
                 if (customPropertyManager.Add(propertyToCopy, selectedMaterialProperty.Value, out swCustomInfoAddResult_e _, swCustomPropertyAddOption_e.swCustomPropertyDeleteAndAdd, swCustomInfoType_e.swCustomInfoText))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.success, $"Successfully copied material custom property '{propertyToCopy}' to a configuration specific model property with value '{selectedMaterialProperty.Value}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully copied material custom property '{propertyToCopy}' to a configuration specific model property with value '{selectedMaterialProperty.Value}'"));
                 }
                 else
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.warning, $"Failed to copy material custom property '{propertyToCopy}' to a configuration specific model property"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"Failed to copy material custom property '{propertyToCopy}' to a configuration specific model property"));
                 }
             }
         }
@@ -128,7 +127,7 @@ namespace SolidQueue.Tasks
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Business;
+            return tier >= SolidQueueTierE.Professional;
         }
     }
 }

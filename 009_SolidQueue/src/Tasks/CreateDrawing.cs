@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -41,13 +40,13 @@ namespace SolidQueue.Tasks
 			var fileOptionsCategory = "File Options";
 			// The default folder is the model's own folder, resolved from the special variable.
 			this.TaskParameters.RegisterParameter(
-				new SolidQueueFolderBrowserParameter(CreateDrawing.SAVE_DIRECTORY_PATH_PARAM_ID, "Export Folder", "The folder to export the drawing to", null, null, new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.ModelFolderPath, "") })
+				new SolidQueueFolderBrowserParameter(CreateDrawing.SAVE_DIRECTORY_PATH_PARAM_ID, "Export Folder", "The folder to export the drawing to", null, null, new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileDirectory, "") })
 				{
 					Category = fileOptionsCategory
 				});
 			
 			//export file name
-			this.TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(CreateDrawing.SAVE_FILE_NAME_PARAM_ID, "Export File Name", "The file name to export the drawing as", null, new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.ModelFileName, "") })
+			this.TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(CreateDrawing.SAVE_FILE_NAME_PARAM_ID, "Export File Name", "The file name to export the drawing as", null, new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileName, "") })
 				{
 					Category = fileOptionsCategory,
 					AllowUniqueNumber = true
@@ -155,7 +154,7 @@ namespace SolidQueue.Tasks
 		public override bool RequiresSaveAfterExecution => false;
 
 		//Override properties to indicate what the task requires with respect to opening assembly components 
-		public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.OpenAssemblyComponents;
+		public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
 		//Override the Execute method to implement the task's behavior
 		public override void Execute(SwProcessingFile file, IReportLogger logger)
@@ -369,6 +368,6 @@ namespace SolidQueue.Tasks
 		}
 
 		//Override the IsIncludedInTier to state which tiers this task should be available in
-		public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Core;
+		public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Standard;
 	}
 }

@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using Geo.NET.Geometry;
 using Geo.NET.Shapes;
-using SolidQueue.Core;
-using SolidQueue.ProcessingEngine.Models;
 using SolidWorks.Interop.swconst;
 using PrivaLor.SolidWorks;
 
@@ -53,7 +51,7 @@ namespace SolidQueue.Tasks
             TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(SAVE_DIRECTORY_PATH_PARAM_ID, "Export Folder",
                 "The folder to create the drawing in", null, null, new List<SpecialVariableItem>
                 {
-                    new SpecialVariableItem(SpecialVariableE.FolderPath, "")
+                    new SpecialVariableItem(SpecialVariableE.FileDirectory, "")
                 }));
             TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(SAVE_FILE_NAME_PARAM_ID, "Export File Name",
                 "The file name to use for the created drawing", null, new List<SpecialVariableItem>
@@ -203,7 +201,7 @@ namespace SolidQueue.Tasks
             // the reason is logged by ValidateSavePath.
             if (!ValidateSavePath(SAVE_DIRECTORY_PATH_PARAM_ID, SAVE_FILE_NAME_PARAM_ID, ".slddrw",
                     OVERWRITE_PARAM_ID, file.ModelDoc, logger,
-                    ref derivedExportFilePath, ref validateSavePathResult, null))
+                    out derivedExportFilePath, out validateSavePathResult, null))
             {
                 return;
             }
@@ -232,7 +230,7 @@ namespace SolidQueue.Tasks
             // Weldments and parts with any sheet metal body are grouped by cut list folder, so
             // labels come from cut list properties; other parts are grouped by geometric
             // coincidence.
-            var hasSheetMetalBodyWithLabels = part.GetBodies(allSolidBodies: true)
+            var hasSheetMetalBodyWithLabels = part.GetBodies(swBodyType_e.swSolidBody, visibleOnly: false)
                 .Any(bodiesWithLabels => bodiesWithLabels.IsSheetMetal());
 
             List<(PartBody Body, string Label)> partBodies;
@@ -378,7 +376,7 @@ namespace SolidQueue.Tasks
 
                 // Views are laid out only after all of them exist, so the positioner sees every
                 // view, including flat patterns, on the sheet at once.
-                positioner.PositionViews(drawing, currentSheet);
+                positioner.PositionViews(drawing, currentSheet, createNewSheets: false);
 
                 if (drawingModel.Extension.SaveAs(derivedExportFilePath, out var errors, out var warnings))
                 {
@@ -486,7 +484,7 @@ namespace SolidQueue.Tasks
         {
             var uniqueCutListBodies = new List<(PartBody Body, string Label)>();
 
-            var bodyFolders = model.FeatureManager.GetSpecificFeatures<BodyFolder, PartBodyFolder>(corpBodiesOnly: true);
+            var bodyFolders = model.FeatureManager.GetSpecificFeatures<SolidWorks.Interop.sldworks.BodyFolder, PartBodyFolder>(topLevelOnly: true);
             var firstBodyFolder = bodyFolders.FirstOrDefault();
             // Automatic cut list update is switched off while the cut list is refreshed and read,
             // and the user's original setting is restored before returning.
@@ -502,7 +500,7 @@ namespace SolidQueue.Tasks
                 var subFeature = bodyFolder.GetFeature().GetFirstSubFeature();
                 while (subFeature != null)
                 {
-                    var subBodies = subFeature.GetSpecificFeature<BodyFolder, PartBodyFolder>()?.GetBodies();
+                    var subBodies = subFeature.GetSpecificFeature<SolidWorks.Interop.sldworks.BodyFolder, PartBodyFolder>()?.GetBodies();
                     if (subBodies != null && subBodies.Any())
                     {
                         string material = subFeature.CustomPropertyManager.Get("Material")?.Value;
@@ -534,7 +532,7 @@ namespace SolidQueue.Tasks
         /// </summary>
         private List<(PartBody Body, string Label)> GetUniqueBodies(Part part)
         {
-            var allBodies = part.GetBodies(allSolidBodies: true);
+            var allBodies = part.GetBodies(swBodyType_e.swSolidBody, visibleOnly: false);
 
             var uniqueBodies = new List<(PartBody Body, string Label)>();
             foreach (var body in allBodies)
@@ -616,7 +614,7 @@ namespace SolidQueue.Tasks
                 // When no second planar face exists, a standard plane supplies the orientation;
                 // the top plane is used unless it is parallel to the main face, in which case the
                 // front plane is used.
-                var planeToUse = !topPlane.GetPlane(alignToAxes: false).Normal.IsParallelTo(normal) ? topPlane : frontPlane;
+                var planeToUse = !topPlane.GetPlane(inMillimetres: false).Normal.IsParallelTo(normal) ? topPlane : frontPlane;
 
                 planeToUse.ModelFeature.Select(true, 2);
             }
@@ -667,7 +665,7 @@ namespace SolidQueue.Tasks
 
                 // A BOM balloon needs an attached entity, so the first visible edge of the view is
                 // selected first; if no edge is visible, nothing is selected before insertion.
-                var visibleEntities = view.GetVisibleEntities<Edge, FaceEdge>(view.ReferencedModel.ConfigurationManager.ActiveConfiguration.GetRootComponent(true));
+                var visibleEntities = view.GetVisibleEntities<SolidWorks.Interop.sldworks.Edge, FaceEdge>(view.ReferencedModel.ConfigurationManager.ActiveConfiguration.GetRootComponent(true));
                 if (visibleEntities.Any())
                 {
                     view.SelectEntity(visibleEntities.First().ModelEntity, false);
@@ -699,7 +697,7 @@ namespace SolidQueue.Tasks
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
             // The task is offered only at Premier tier or above.
-            return tier >= SolidQueueTierE.Premier;
+            return tier >= SolidQueueTierE.Premium;
         }
     }
 }

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using SolidQueue.Core;
-using SolidQueue.Core.Attributes;
 using SolidQueue.Documents;
 
 using PrivaLor.SolidWorks;
@@ -10,7 +8,7 @@ using SolidWorks.Interop.swconst;
 
 namespace SolidQueue.Tasks;
 
-[SolidQueueTask("Delete All Equations", solidworksatlocation: "SolidQueue.Tasks.Icons.DeleteEquations-20x20.png", solidcamlocation: "", isatq: false, preferredtab: "Model", tooltip: "Deletes all equations in a part or assembly document.")]
+[SolidQueueTask("Delete All Equations", image: "SolidQueue.Tasks.Icons.DeleteEquations-20x20.png", category: "Model", description: "Deletes all equations in a part or assembly document.")]
 public class DeleteAllEquations : SolidQueueTask
 {
 	public DeleteAllEquations()
@@ -53,7 +51,7 @@ public class DeleteAllEquations : SolidQueueTask
 		}
 	}
 
-	public override bool IsIncludedInTier( SolidQueueTierE tier ) => tier >= SolidQueueTierE.Basic;
+	public override bool IsIncludedInTier( SolidQueueTierE tier ) => tier >= SolidQueueTierE.Standard;
 
-	public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+	public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 }

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SolidQueue.Core;
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using SolidUtilities;
 
 
 namespace SolidQueue.Tasks
@@ -44,7 +41,7 @@ namespace SolidQueue.Tasks
             swDocumentTypes_e.swDocASSEMBLY
         };
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -76,16 +73,16 @@ namespace SolidQueue.Tasks
                 // The active configuration is switched before deleting because the deletion runs
                 // only after another configuration has been shown.
                 model.ShowConfiguration(newActiveConfig);
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"The currently active configuration is '{configurationName}'. Activated configuration '{newActiveConfig}' so that it can be deleted."));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"The currently active configuration is '{configurationName}'. Activated configuration '{newActiveConfig}' so that it can be deleted."));
             }
 
             // The boolean result of the call decides whether success or a warning is logged; no
             // exception is expected here.
             if (model.COMObject.DeleteConfiguration2(configurationName))
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, "Successfully deleted configuration '" + configurationName + "'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Successfully deleted configuration '" + configurationName + "'"));
             else
                 logger.Log(new ReportEntry(ReportEntryTypeE.Warning, "Failed to deleted configuration '" + configurationName + "'"));
         }
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Small;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Professional;
     }
 }

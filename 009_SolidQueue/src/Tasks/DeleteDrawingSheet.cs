@@ -65,17 +65,17 @@ public class DeleteDrawingSheet : SolidQueueTask
             return;
         }
 
-        logger.Log(new ReportEntry(ReportEntryTypeE.Success, "Successfully deleted sheet '" + sheetName + "'"));
+        logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Successfully deleted sheet '" + sheetName + "'"));
     }
 
     /// <inheritdoc/>
     public override List<swDocumentTypes_e> SupportedDocumentTypes => new List<swDocumentTypes_e> { swDocumentTypes_e.swDocDRAWING };
 
     /// <inheritdoc/>
-    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Silent;
+    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
     /// <inheritdoc/>
-    public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Tier1;
+    public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Professional;
 
     /// <inheritdoc/>
     public override bool SupportsSolidTask => true;

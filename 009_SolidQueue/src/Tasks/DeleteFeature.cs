@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using SolidQueue.Core;
-using SolidQueue.Core.Attributes;
-using SolidQueue.Core.Parameters;
 using SolidQueue.Documents;
 
 using PrivaLor.SolidWorks;
@@ -12,7 +9,7 @@ using SolidWorks.Interop.swconst;
 
 namespace SolidQueue.Tasks;
 
-[SolidQueueTask( "Delete Feature(s)", solidworksatlocation: "SolidQueue.Tasks.Icons.Delete-20x20.png", solidcamlocation: "", isatq: false, preferredtab: "Model", tooltip: "Delete features that match a given name" )]
+[SolidQueueTask( "Delete Feature(s)", image: "SolidQueue.Tasks.Icons.Delete-20x20.png", category: "Model", description: "Delete features that match a given name" )]
 public class DeleteFeature : SolidQueueTask
 {
 	public DeleteFeature()
@@ -85,7 +82,7 @@ public class DeleteFeature : SolidQueueTask
 		var deletionOptions = deleteSelectionOptions > 0 ? $" including {( deleteAbsorbedFeatures ? "absorbed features" + ( deleteChildFeatures ? " and " : "" ) : "" )}{( deleteChildFeatures ? "child features" : "" )}" : string.Empty;
 
 		var model = new Model( file.ModelDoc );
-		var features = model.FeatureManager.GetAllFeatures();
+		var features = model.FeatureManager.GetAllFeatures(topLevelOnly: false);
 		// Without a name filter every feature starts as a candidate, and the type filter then
 		// narrows the list.
 		var matchedFeatures = features.ToList();
@@ -116,7 +113,7 @@ public class DeleteFeature : SolidQueueTask
 		// is logged and the rest still proceed.
 		foreach( var feature in matchedFeatures )
 		{
-			if( !feature.Select() )
+			if( !feature.Select(append: false) )
 			{
 				logger.Log( new ReportEntry( ReportEntryTypeE.Error, $"Failed to select feature '{feature.Name}', it will not be deleted" ) );
 				continue;
@@ -163,7 +160,7 @@ public class DeleteFeature : SolidQueueTask
 		UpdateFilterByNameParamState();
 	}
 
-	public override bool IsIncludedInTier( SolidQueueTierE tier ) => tier >= SolidQueueTierE.Basic;
+	public override bool IsIncludedInTier( SolidQueueTierE tier ) => tier >= SolidQueueTierE.Standard;
 
 	internal const string FILTER_ON_NAME_PARAM_ID = "FilterByName";
 	internal const string SEARCH_CONDITION_PARAM_ID = "SearchCondition";

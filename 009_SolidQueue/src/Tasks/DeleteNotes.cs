@@ -63,6 +63,33 @@ public class DeleteNotes : SolidQueueTask
             { Category = sheetSettingsCategory });
     }
 
+    /// <summary>
+    /// Enables the sheet names box only while "Specific Sheet(s)" is chosen, both when
+    /// registered and whenever that choice changes.
+    /// </summary>
+    protected override void RegisterParameterEvents()
+    {
+        var sheetsToProcessOptionParam = TaskParameters.GetParameter<SolidQueueEnumParameter<SheetsToProcessE>>(SHEETS_TO_PROCESS_OPTION_PARAM_ID);
+        var sheetNamesParam = TaskParameters.GetSingleParameter(SHEET_NAMES_PARAM_ID);
+
+        sheetsToProcessOptionParam.PropertyChanged += SheetsToProcessOptionParam_PropertyChanged;
+
+        UpdateSheetNamesParamEnabledState();
+
+        void SheetsToProcessOptionParam_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(SolidQueueEnumParameter<SheetsToProcessE>.Value))
+            {
+                UpdateSheetNamesParamEnabledState();
+            }
+        }
+
+        void UpdateSheetNamesParamEnabledState()
+        {
+            sheetNamesParam.Enabled = sheetsToProcessOptionParam.Value == SheetsToProcessE.CustomSheets;
+        }
+    }
+
 
     /// <inheritdoc/>
     public override List<swDocumentTypes_e> SupportedDocumentTypes =>
@@ -71,7 +98,7 @@ public class DeleteNotes : SolidQueueTask
     /// <inheritdoc/>
     public override bool SupportsSolidTask => true;
 
-    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Silent;
+    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
     /// <inheritdoc/>
     public override void Execute(SwProcessingFile file, IReportLogger logger)
@@ -181,7 +208,7 @@ public class DeleteNotes : SolidQueueTask
                 }
 
                 // The count includes only successful deletes; zero and one both print "note".
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Deleted {deletedNotesCount} note{(deletedNotesCount > 1 ? "s" : "")} from sheet '{sheetName}'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Deleted {deletedNotesCount} note{(deletedNotesCount > 1 ? "s" : "")} from sheet '{sheetName}'"));
             }
         }
 
@@ -196,5 +223,5 @@ public class DeleteNotes : SolidQueueTask
     }
 
     /// <inheritdoc/>
-    public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Tier1;
+    public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Professional;
 }

@@ -1,5 +1,3 @@
-using SolidQueue.Core;
-using SolidQueue.Tasks.Products;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 
@@ -49,7 +47,7 @@ namespace SolidQueue.Tasks
         /// <summary>
         /// Whether to open assemblies when running the task in a recursive batch
         /// </summary>
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.OpenAssemblies;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         /// <summary>
         /// Executes the task
@@ -70,7 +68,7 @@ namespace SolidQueue.Tasks
         /// </summary>
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Free;
+            return tier >= SolidQueueTierE.Standard;
         }
     }
 }

@@ -1,4 +1,3 @@
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -6,8 +5,8 @@ using SolidWorks.Interop.swconst;
 namespace SolidQueue.Tasks
 {
     [SolidQueueTask(name: "Doc Manager",
-             iconResource: "SolidQueue.Tasks.Icons.CALDAVIOLogo-20x20.png",
-         category: TaskCategories.Testing,
+             image: "SolidQueue.Tasks.Icons.CALDAVIOLogo-20x20.png",
+         category: "Testing",
      description: "Supports document manager execution")]
     public class DocManagerTask : SolidQueueTask
     {
@@ -18,13 +17,13 @@ namespace SolidQueue.Tasks
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
             var model = new PrivaLor.SolidWorks.Model(file.ModelDoc);
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"Is Saved: {model.HasBeenSaved}"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Is Saved: {model.HasBeenSaved}"));
         }
 
         public override void Execute(DmProcessingFile file, IReportLogger logger)
         {
             var dmDoc = new PrivaLor.SolidWorks.DocumentManager.DMDocument(file.DMDocument);
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, dmDoc.LastSavedBy));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, dmDoc.LastSavedBy));
         }
 
         /// <summary>

@@ -1,8 +1,5 @@
 using System.Linq;
 
-using SolidQueue.Core;
-using SolidQueue.Core.Attributes;
-using SolidQueue.Core.Parameters;
 using SolidQueue.Documents;
 
 using PrivaLor.SolidWorks;
@@ -15,7 +12,7 @@ namespace SolidQueue.Tasks;
 ///     https://help.solidworks.com/2025/english/api/sldworksapi/SOLIDWORKS.Interop.sldworks~SOLIDWORKS.Interop.sldworks.IModelDocExtension~SetUserPreferenceToggle.html
 ///     https://help.solidworks.com/2025/English/api/sldworksapi/SOLIDWORKS.Interop.swconst~SOLIDWORKS.Interop.swconst.swUserPreferenceToggle_e.html
 /// </summary>
-[SolidQueueTask( "Document Properties - Toggle Option", solidworksatlocation: "SolidQueue.Tasks.Icons.Options-20x20.png", solidcamlocation: "", isatq: false, preferredtab: "Model", tooltip: "Sets a given document property toggle option" )]
+[SolidQueueTask( "Document Properties - Toggle Option", image: "SolidQueue.Tasks.Icons.Options-20x20.png", category: "Model", description: "Sets a given document property toggle option" )]
 public class DocumentPropertiesToggleOption : SolidQueueTask
 {
 	public DocumentPropertiesToggleOption()
@@ -30,7 +27,7 @@ public class DocumentPropertiesToggleOption : SolidQueueTask
 		this.TaskParameters.RegisterParameter( value );
 	}
 
-	public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+	public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
 	public override void Execute( SwProcessingFile file, IReportLogger logger )
 	{
@@ -53,10 +50,10 @@ public class DocumentPropertiesToggleOption : SolidQueueTask
 
 		// This step reports Success, whereas the other steps use Information for a successful
 		// result.
-		logger.Log( new ReportEntry( ReportEntryTypeE.Success, $"Successfully set toggle preference '{pref}' to '{value}'" ) );
+		logger.Log( new ReportEntry( ReportEntryTypeE.KeyInformation, $"Successfully set toggle preference '{pref}' to '{value}'" ) );
 	}
 
-	public override bool IsIncludedInTier( SolidQueueTierE tier ) => tier >= SolidQueueTierE.Basic;
+	public override bool IsIncludedInTier( SolidQueueTierE tier ) => tier >= SolidQueueTierE.Standard;
 
 	internal const string TOGGLE_PREFERENCE_OPTION_PARAM_ID = "TogglePreference.Option";
 	internal const string TOGGLE_PREFERENCE_VALUE_PARAM_ID = "TogglePreference.Value";

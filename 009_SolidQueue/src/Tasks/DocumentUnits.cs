@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using PrivaLor.SolidWorks;
-using PrivaLor.SolidWorks.Interop;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 
@@ -346,7 +345,7 @@ namespace SolidQueue.Tasks
 
             // Set the state of the units to be disabled or enabled depending on the unit system.
 
-            var taskParams = this.TaskParameters.GetParameterIds().Select(id => this.TaskParameters.GetSingleParameter(id)).ToList();
+            var taskParams = this.TaskParameters.GetParameters<ISolidQueueParameter>(includeMultiParameters: false);
 
             // The handler toggles every parameter captured in the snapshot taken just above, so it
             // only reaches parameters registered before that snapshot. A parameter registered
@@ -385,7 +384,7 @@ namespace SolidQueue.Tasks
         {
             get
             {
-                return OpenAssemblyModeE.AsModel;
+                return OpenAssemblyModeE.Resolved;
             }
         }
 
@@ -552,7 +551,7 @@ namespace SolidQueue.Tasks
         {
             // Return TRUE to make this task available for ALL tiers of client licensing
 
-            return (tier >= SolidQueueTierE.Trial);
+            return (tier >= SolidQueueTierE.Standard);
         }
     }
 

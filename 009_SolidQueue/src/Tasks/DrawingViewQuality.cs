@@ -39,7 +39,7 @@ public class DrawingViewQuality : SolidQueueTask
     /// <inheritdoc/>
     public override bool SupportsSolidTask => true;
 
-    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Silent;
+    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
     /// <inheritdoc/>
     public override void Execute(SwProcessingFile file, IReportLogger logger)
@@ -54,7 +54,7 @@ public class DrawingViewQuality : SolidQueueTask
 
         foreach (var sheet in drawingDoc.GetSheets())
         {
-            logger.Log(new ReportEntry(ReportEntryTypeE.Success, "Processing sheet '" + sheet.Name + "'"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Processing sheet '" + sheet.Name + "'"));
 
             foreach (var view in sheet.GetViews())
             {
@@ -63,7 +63,7 @@ public class DrawingViewQuality : SolidQueueTask
                 // hence the negation.
                 if (view.SetDisplayMode(false, view.GetDisplayMode(), !setHighQuality, view.GetDisplayEdgesInShadedMode()))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
                         "Successfully set view '" + view.Name + "' to " + qualityAsString));
                 }
                 else
@@ -77,5 +77,5 @@ public class DrawingViewQuality : SolidQueueTask
     }
 
     /// <inheritdoc/>
-    public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Tier1;
+    public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Professional;
 }

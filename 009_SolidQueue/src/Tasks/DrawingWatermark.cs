@@ -95,7 +95,7 @@ public class DrawingWatermark : SolidQueueTask
     /// <inheritdoc/>
     public override bool SupportsSolidTask => true;
 
-    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Silent;
+    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
     /// <inheritdoc />
     public override void Execute(SwProcessingFile file, IReportLogger logger)
@@ -129,7 +129,7 @@ public class DrawingWatermark : SolidQueueTask
 
         foreach (var sheet in allSheets)
         {
-            logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Processing sheet '{sheet.Name}' ({allSheets.IndexOf(sheet) + 1} / {allSheets.Count})"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Processing sheet '{sheet.Name}' ({allSheets.IndexOf(sheet) + 1} / {allSheets.Count})"));
 
             bool sheetIsEditable = drawingDoc.ActivateSheet(sheet);
             if (!sheetIsEditable)
@@ -146,7 +146,7 @@ public class DrawingWatermark : SolidQueueTask
                 string text = existingWatermark.GetText();
                 if (existingWatermark.GetAnnotation().Select(false) && drawingModel.Extension.DeleteSelection(0))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success, "Deleted existing watermark '" + text + "'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Deleted existing watermark '" + text + "'"));
                 }
                 else
                 {
@@ -200,11 +200,11 @@ public class DrawingWatermark : SolidQueueTask
 
                 drawingDoc.EditSheet();
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, "Successfully added watermark '" + text + "'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Successfully added watermark '" + text + "'"));
             }
         }
     }
 
     /// <inheritdoc/>
-    public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Tier0;
+    public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Standard;
 }

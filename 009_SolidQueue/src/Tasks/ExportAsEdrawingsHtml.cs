@@ -12,10 +12,10 @@ using PrivaLor.Licensing.Client;
 
 namespace SolidQueue.Tasks
 {
-    [SolidQueueTask(label: "Export as eDrawings HTML",
-               iconFilePath: "SolidQueue.Tasks.Icons.eDrawings-20x20.png",
+    [SolidQueueTask(name: "Export as eDrawings HTML",
+               image: "SolidQueue.Tasks.Icons.eDrawings-20x20.png",
                category: "Model",
-               helpText: "Exports the model as an eDrawings HTML file for display on the web.")]
+               description: "Exports the model as an eDrawings HTML file for display on the web.")]
     public class ExportAsEdrawingsHtml : SolidQueueTask
     {
         internal const string SAVE_DIRECTORY_PATH_PARAM_ID = "SaveFolder";
@@ -31,7 +31,7 @@ namespace SolidQueue.Tasks
                                                                                         null,
                                                                                         new List<SpecialVariableItem>()
                                                                                         {
-                                                                                            new SpecialVariableItem(SpecialVariableE.ModelFolder, "")
+                                                                                            new SpecialVariableItem(SpecialVariableE.FileDirectory, "")
                                                                                         }));
 
             this.TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(SAVE_FILE_NAME_PARAM_ID,
@@ -41,9 +41,9 @@ namespace SolidQueue.Tasks
                                                                                         new List<SpecialVariableItem>()
                                                                                         {
                                                                                             new SpecialVariableItem(SpecialVariableE.FileName, ""),
-                                                                                            new SpecialVariableItem(SpecialVariableE.SimpleText, " ("),
-                                                                                            new SpecialVariableItem(SpecialVariableE.Configuration, ""),
-                                                                                            new SpecialVariableItem(SpecialVariableE.SimpleText, ")")
+                                                                                            new SpecialVariableItem(SpecialVariableE.None, " ("),
+                                                                                            new SpecialVariableItem(SpecialVariableE.ActiveConfigurationName, ""),
+                                                                                            new SpecialVariableItem(SpecialVariableE.None, ")")
                                                                                         })
             { AllowUniqueNumber = true });
 
@@ -195,7 +195,7 @@ namespace SolidQueue.Tasks
                 // The name and folder are resolved against the model while the configuration is
                 // active, so a configuration token in the file name gives a distinct name per
                 // configuration.
-                if (ValidateSavePath(SAVE_DIRECTORY_PATH_PARAM_ID, SAVE_FILE_NAME_PARAM_ID, ".html", OVERWRITE_PARAM_ID, model.COMObject, logger, ref saveFilePath, ref validateSavePathResult, null))
+                if (ValidateSavePath(SAVE_DIRECTORY_PATH_PARAM_ID, SAVE_FILE_NAME_PARAM_ID, ".html", OVERWRITE_PARAM_ID, model.COMObject, logger, out saveFilePath, out validateSavePathResult, null))
                 {
                     SaveFilePath = saveFilePath;
                 }
@@ -245,7 +245,7 @@ namespace SolidQueue.Tasks
         {
             // The task is enabled only if the eDrawings interop can be loaded dynamically, so
             // machines without it simply hide the export.
-            return this.DynamicInterop.LoadDyanmicInterop("{22945A69-1191-4DCF-9E6F-409BDE94D101}", "EModelView");
+            return DynamicInterop.LoadDyanmicInterop("{22945A69-1191-4DCF-9E6F-409BDE94D101}", "EModelView");
         }
     }
 }

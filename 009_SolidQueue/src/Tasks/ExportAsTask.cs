@@ -1,4 +1,3 @@
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 using System;
@@ -131,10 +130,10 @@ namespace SolidQueue.Tasks
 		/// </summary>
 		public ExportAsTask(IApplicationData applicationData) : base(applicationData)
 		{
-			TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(SAVE_DIRECTORY_PATH_PARAM_ID, "Export Folder", "The folder to export the file to", specialVariables: new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.SaveFolder, "") }));
+			TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(SAVE_DIRECTORY_PATH_PARAM_ID, "Export Folder", "The folder to export the file to", defaultDirectory: new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileDirectory, "") }));
 			// AllowUniqueNumber lets the file name parameter add a unique number, so repeated
 			// exports do not have to collide on the same name.
-			TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(SAVE_FILE_NAME_PARAM_ID, "Export File Name", "The file name to export the file as", specialVariables: new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileName, "") })
+			TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(SAVE_FILE_NAME_PARAM_ID, "Export File Name", "The file name to export the file as", defaultValue: new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileName, "") })
 			{
 				AllowUniqueNumber = true
 			});

@@ -1,16 +1,13 @@
-using SolidQueue.Core;
-using SolidQueue.ProcessingEngine.Interfaces;
 using PrivaLor.SolidWorks;
-using PrivaLor.SolidWorks.Exceptions;
 using PrivaLor.SolidWorks.Utilities;
 using SolidWorks.Interop.swconst;
 using System.ComponentModel;
 
 namespace SolidQueue.Tasks;
 
-[SolidQueueTask(taskName: "Export Assembly As",
-                icon: "SolidQueue.Tasks.Icons.Save-20x20.png",
-                category: TaskCategories.Assembly,
+[SolidQueueTask(name: "Export Assembly As",
+                image: "SolidQueue.Tasks.Icons.Save-20x20.png",
+                category: AssemblyCategory,
                 description: "Exports the assembly to a different format")]
 public class ExportAssemblyAs : ExportAsTask
 {
@@ -117,11 +114,11 @@ public class ExportAssemblyAs : ExportAsTask
         // Registered as hidden, so the file type is not shown with the other parameters. Its value
         // decides which option parameters become visible.
         SolidQueueEnumParameter<AssemblyExportFileTypeE> fileTypeParameter = new SolidQueueEnumParameter<AssemblyExportFileTypeE>(id: FILE_TYPE_PARAM_ID,
-                                                                                                                       name: "Export File Type",
+                                                                                                                       title: "Export File Type",
                                                                                                                        description: "The file type to export",
-                                                                                                                       defaultValue: AssemblyExportFileTypeE.STL,
-                                                                                                                       isHidden: true)
+                                                                                                                       defaultValue: AssemblyExportFileTypeE.STL)
         {
+            Visible = false,
             Category = category
         };
         TaskParameters.RegisterParameter(fileTypeParameter);
@@ -129,16 +126,16 @@ public class ExportAssemblyAs : ExportAsTask
 
         category = "SolidWorks Part Export Options";
         TaskParameters!.RegisterParameter(new SolidQueueComboBoxParameter<swSaveAsmAsPartOptions_e>(id: SLDPRT_GEOMETRY_TO_SAVE,
-                                                                                              name: "Geometry to save",
+                                                                                              title: "Geometry to save",
                                                                                               description: "The geometry to export",
                                                                                               source: _sldprtGeometryToSaveComboBoxSource,
-                                                                                              defaultValue: swSaveAsmAsPartOptions_e.swSaveAsmAsPartAllComponents,
-                                                                                              isHidden: true)
+                                                                                              defaultValue: swSaveAsmAsPartOptions_e.swSaveAsmAsPartAllComponents)
         {
+            Visible = false,
             Category = category,
         });
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(id: SLDPRT_PRESERVE_GEOMETRY_REFERENCES,
-                                                                  name: "Preserve geometry references",
+                                                                  title: "Preserve geometry references",
                                                                   description: "If checked then geometry references are preserved in the exported part",
                                                                   defaultValue: false)
         {
@@ -151,9 +148,9 @@ public class ExportAssemblyAs : ExportAsTask
         // extension. This matters because the task can run on every configuration, so each one
         // gets its own file.
         SolidQueueSpecialVariableParameter saveFileNameParam = TaskParameters!.GetParameter<SolidQueueSpecialVariableParameter>(SAVE_FILE_NAME_PARAM_ID);
-        saveFileNameParam.Value.Add(new(SpecialVariableE.Text, " ("));
-        saveFileNameParam.Value.Add(new(SpecialVariableE.Configuration, ""));
-        saveFileNameParam.Value.Add(new(SpecialVariableE.Text, ")"));
+        saveFileNameParam.Value.Add(new(SpecialVariableE.None, " ("));
+        saveFileNameParam.Value.Add(new(SpecialVariableE.ActiveConfigurationName, ""));
+        saveFileNameParam.Value.Add(new(SpecialVariableE.None, ")"));
     }
 
     /// <summary>
@@ -176,7 +173,7 @@ public class ExportAssemblyAs : ExportAsTask
         {
             AssemblyExportFileTypeE exportType = TaskParameters.GetParameter<SolidQueueEnumParameter<AssemblyExportFileTypeE>>(FILE_TYPE_PARAM_ID).Value;
 
-            return ResolvedOnlyOptions.Contains(exportType) ? OpenAssemblyModeE.Silent : OpenAssemblyModeE.Graphical;
+            return ResolvedOnlyOptions.Contains(exportType) ? OpenAssemblyModeE.Resolved : OpenAssemblyModeE.Lightweight;
         }
     }
 
@@ -284,7 +281,7 @@ public class ExportAssemblyAs : ExportAsTask
 
         // Overriding is allowed at Professional tier or above, or when IsLicensed is true. If
         // ApplicationData is null, only the licence check counts.
-        bool allowOverrideExportSettings = ApplicationData != null && ApplicationData.Tier >= SolidQueueTierE.ProfessionalTier
+        bool allowOverrideExportSettings = ApplicationData != null && ApplicationData.Tier >= SolidQueueTierE.Professional
                                                                 ||
                                                                 IsLicensed();
 
@@ -478,7 +475,7 @@ public class ExportAssemblyAs : ExportAsTask
             // instead of using settings other than the ones asked for.
             if (exportOptions == null)
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Failure, "Failed to determine the export options to set"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to determine the export options to set"));
                 return;
             }
 
@@ -574,7 +571,7 @@ public class ExportAssemblyAs : ExportAsTask
                         );
                     break;
                 default:
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Failure, $"Export file type '{exportType}' was not known"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Export file type '{exportType}' was not known"));
                     return;
             }
 
@@ -587,14 +584,14 @@ public class ExportAssemblyAs : ExportAsTask
             }
             else
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Failure, "Failed to export the part as '" + ((Enum)exportType).GetEnumDescription() + "'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to export the part as '" + ((Enum)exportType).GetEnumDescription() + "'"));
             }
 
             // Errors and warnings are logged whether the save succeeded or not, because a
             // successful save can still carry warnings.
             if (fileSaveError != 0)
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Failure, "Save error(s): " + string.Join(", ", ErrorChecking.GetFileSaveErrorMessages(fileSaveError))));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Save error(s): " + string.Join(", ", ErrorChecking.GetFileSaveErrorMessages(fileSaveError))));
             }
             if (fileSaveWarning != 0)
             {
@@ -622,6 +619,6 @@ public class ExportAssemblyAs : ExportAsTask
 
     public override bool IsIncludedInTier(SolidQueueTierE tier)
     {
-        return tier >= SolidQueueTierE.FreeTier;
+        return tier >= SolidQueueTierE.Standard;
     }
 }

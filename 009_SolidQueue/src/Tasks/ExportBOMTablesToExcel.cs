@@ -3,7 +3,6 @@ using OfficeOpenXml.Style;
 using SolidQueue.Documents;
 using PrivaLor;
 using PrivaLor.SolidWorks;
-using PrivaLor.SolidWorks.ModelDocument.Drawing;
 using SolidWorks.Interop.swconst;
 using System;
 using System.Collections.Generic;
@@ -13,8 +12,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
-using System.Windows.Forms;
-using SolidQueue.Core.Attributes;
 
 namespace SolidQueue.Tasks
 {
@@ -34,9 +31,9 @@ namespace SolidQueue.Tasks
         internal const string BOM_TABLE_NAMES_PARAM_ID = "BOMTableName.Names";
         public ExportBOMTablesToExcel() : base(null)
         {
-            this.TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(SAVE_DIRECTORY_PATH_PARAM_ID, "Export Folder", "The folder to export the Excel file to", null, null, new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.ModelFileLocation, "") }));
+            this.TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(SAVE_DIRECTORY_PATH_PARAM_ID, "Export Folder", "The folder to export the Excel file to", null, null, new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileDirectory, "") }));
             this.TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(SAVE_FILE_NAME_PARAM_ID, "Export File Name", "The file name to export the Excel file as (include the file extension)", null,
-                new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.ModelName, ""), new SpecialVariableItem(SpecialVariableE.FixedText, " (BOM Tables)") })
+                new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileName, ""), new SpecialVariableItem(SpecialVariableE.None, " (BOM Tables)") })
             { AllowUniqueNumber = true });
             this.TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(OVERWRITE_PARAM_ID, OVERWRITE_PARAM_ID, "If checked then any existing file will be overwritten", false));
             // BOM Table Name(s)
@@ -100,7 +97,7 @@ namespace SolidQueue.Tasks
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Match table name(s) is checked, however no table name(s) have been specified"));
                     return;
                 }
-                logger.Log(new ReportEntry(ReportEntryTypeE.Verbose, "Searching for BOM tables with the following name" + (tableNames.Length > 1 ? "s" : "") + ": " + string.Join(", ", tableNames)));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Searching for BOM tables with the following name" + (tableNames.Length > 1 ? "s" : "") + ": " + string.Join(", ", tableNames)));
             }
             foreach (DrawingSheet sheet in drawing.GetSheets())
             {
@@ -118,7 +115,7 @@ namespace SolidQueue.Tasks
                     bomTables = bomTables.
                         Where(t => !matchTableNames || tableNames.Any(n => t.Title.Equals(n, StringComparison.OrdinalIgnoreCase))).
                         ToList();
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Verbose, $"Identified {bomTables.Count}" + (matchTableNames ? " matching" : "") + $" BOM table{(bomTables.Count > 1 ? "s" : "")} on sheet '{sheet.Name}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Identified {bomTables.Count}" + (matchTableNames ? " matching" : "") + $" BOM table{(bomTables.Count > 1 ? "s" : "")} on sheet '{sheet.Name}'"));
                     tables.AddRange(bomTables);
                 }
             }
@@ -143,7 +140,7 @@ namespace SolidQueue.Tasks
                 try
                 {
                     File.Delete(filePath);
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Verbose, $"Existing file '{filePath}' was deleted (overwrite was checked)"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Existing file '{filePath}' was deleted (overwrite was checked)"));
                 }
                 catch (Exception ex)
                 {
@@ -161,7 +158,7 @@ namespace SolidQueue.Tasks
             }
 
             // Export the tables
-            logger.Log(new ReportEntry(ReportEntryTypeE.Verbose, $"Exporting BOM tables to excel spreadsheet '{filePath}'"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Exporting BOM tables to excel spreadsheet '{filePath}'"));
             ExportMethods.ExportSWTablesToExcelFile(filePath, tables);
 
             // The workbook is registered as an export of the processed file only after it has been
@@ -179,7 +176,7 @@ namespace SolidQueue.Tasks
         /// Drawings are opened read-only, since the task only reads tables.
         /// RequiresSaveAfterExecution is also false.
         /// </summary>
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.ReadOnly;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
         private static class ExportMethods
         {

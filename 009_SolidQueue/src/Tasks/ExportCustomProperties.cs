@@ -1,7 +1,4 @@
 using OfficeOpenXml;
-using SolidQueue.Extensions.Excel;
-using SolidQueue.Shared;
-using PrivaLor.SolidWorks.Extensions;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using PrivaLor.SolidWorks;
@@ -38,19 +35,18 @@ namespace SolidQueue.Tasks
         {
             TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(SAVE_DIRECTORY_PATH_PARAM_ID,
                 "Export Folder",
-                "The folder to export the file to", specialVariables: new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.Directory) }));
+                "The folder to export the file to", defaultDirectory: new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileDirectory) }));
 
             TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(SAVE_FILE_NAME_PARAM_ID,
                 "Export File Name",
                 "The file name to export the file as",
-                specialVariables: new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileName), new(SpecialVariableE.Custom, " (Custom Properties)") })
+                defaultValue: new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileName), new(SpecialVariableE.None, " (Custom Properties)") })
             { AllowUniqueNumber = true });
 
             TaskParameters.RegisterParameter(new SolidQueueEnumParameter<SaveTypeE>(SAVE_FILE_TYPE_PARAM_ID,
                 "Export File Type",
                 "The type of file to export",
-                defaultValue: SaveTypeE.Excel,
-                showAsDropDown: true));
+                defaultValue: SaveTypeE.Excel));
 
             TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(OVERWRITE_PARAM_ID,
                 OVERWRITE_PARAM_ID,
@@ -74,7 +70,7 @@ namespace SolidQueue.Tasks
 
         public override bool SupportsSolidTask => true;
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Never;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         protected override void RegisterParameterEvents()
         {
@@ -112,7 +108,7 @@ namespace SolidQueue.Tasks
                     extension = ".csv";
                     break;
                 default:
-                    logger.Log(new ReportEntry(ReportEntryTypeE.warning, $"The file save type '{saveTypeE}' was not recognised"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"The file save type '{saveTypeE}' was not recognised"));
                     return;
             }
 
@@ -125,8 +121,8 @@ namespace SolidQueue.Tasks
                 OVERWRITE_PARAM_ID,
                 file.ModelDoc,
                 logger,
-                ref fullSaveFilePath,
-                ref validateSavePathResult))
+                out fullSaveFilePath,
+                out validateSavePathResult))
             {
                 return;
             }
@@ -158,7 +154,7 @@ namespace SolidQueue.Tasks
                 }
                 catch (Exception ex)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.warning, $"Failed to delete '{filePath}', export failed. Error message: {ex.Message}"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"Failed to delete '{filePath}', export failed. Error message: {ex.Message}"));
                     return;
                 }
             }
@@ -383,7 +379,7 @@ namespace SolidQueue.Tasks
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Business;
+            return tier >= SolidQueueTierE.Professional;
         }
     }
 }

@@ -1,8 +1,6 @@
 using OfficeOpenXml;
 using OfficeOpenXml.Style;
-using SldWorks;
 using SolidQueue.Documents;
-using SolidQueueProcessingEngine.Core;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 using System.ComponentModel;
@@ -39,7 +37,7 @@ namespace SolidQueue.Tasks
 
         }
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.OpenAssemblyForParts;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {

@@ -1,4 +1,3 @@
-using PrivaLor.Software.SolidQueue.ProcessingEngine.Models;
 using PrivaLor.Licensing.Client;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
@@ -13,11 +12,10 @@ namespace SolidQueue.Tasks
     /// Exports a drawing as a DXF, DWG or PDF
     /// </summary>
     [SolidQueueTask(
-        taskTypeName : "Export Drawing As",
-        iconResource : "SolidQueue.Tasks.Icons.Save-20x20.png",
+        name : "Export Drawing As",
+        image : "SolidQueue.Tasks.Icons.Save-20x20.png",
         category : "Drawing",
-        description : "Exports the drawing to a different format",
-        documentationLink : "https://docs.example/wiki/spaces/SQ/pages/2349317" )]
+        description : "Exports the drawing to a different format" )]
     public partial class ExportDrawingAs : SolidQueueTask
     {
         #region Enums
@@ -281,9 +279,9 @@ namespace SolidQueue.Tasks
         /// </summary>
         internal readonly List<ComboBoxSourceData<swTiffImageType_e>> TifImageTypeComboBoxSourceData = new()
         {                                                                                        
-            new ComboBoxSourceData<swTiffImageType_e>(swTiffImageType_e.swTiffImageBlackWhite, "Black & white (bilevel)"),
-            new ComboBoxSourceData<swTiffImageType_e>(swTiffImageType_e.swTiffImageRGB       , "RGB full colour"),
-            new ComboBoxSourceData<swTiffImageType_e>(swTiffImageType_e.swTiffImageGrayscale , "Gray scale"),
+            new ComboBoxSourceData<swTiffImageType_e>(swTiffImageType_e.swTiffImageType_BlackWhite, "Black & white (bilevel)"),
+            new ComboBoxSourceData<swTiffImageType_e>(swTiffImageType_e.swTiffImageType_RgbFullColor       , "RGB full colour"),
+            new ComboBoxSourceData<swTiffImageType_e>(swTiffImageType_e.swTiffImageType_GrayScale , "Gray scale"),
         };
 
         /// <summary>
@@ -291,9 +289,9 @@ namespace SolidQueue.Tasks
         /// </summary>
         internal readonly List<ComboBoxSourceData<swTiffCompressionScheme_e>> TifCompressionSchemeComboBoxSourceData = new()
         {                                                                                        
-            new ComboBoxSourceData<swTiffCompressionScheme_e>(swTiffCompressionScheme_e.swTiffUncompressed        , "Uncompressed"),
-            new ComboBoxSourceData<swTiffCompressionScheme_e>(swTiffCompressionScheme_e.swTiffPackbitsCompression , "Packbits"),
-            new ComboBoxSourceData<swTiffCompressionScheme_e>(swTiffCompressionScheme_e.swTiffGroup4FaxCompression, "Group 4 Fax"),
+            new ComboBoxSourceData<swTiffCompressionScheme_e>(swTiffCompressionScheme_e.swTiffCompressionScheme_Uncompressed        , "Uncompressed"),
+            new ComboBoxSourceData<swTiffCompressionScheme_e>(swTiffCompressionScheme_e.swTiffCompressionScheme_Packbits , "Packbits"),
+            new ComboBoxSourceData<swTiffCompressionScheme_e>(swTiffCompressionScheme_e.swTiffCompressionScheme_Group4, "Group 4 Fax"),
         };
         #endregion
 
@@ -308,13 +306,13 @@ namespace SolidQueue.Tasks
                 SAVE_DIRECTORY_PATH_PARAM_ID,
                 "Export Folder",
                 "The folder to export the file to",
-                specialVariables: new List<SpecialVariableItem>(){ new SpecialVariableItem(SpecialVariableE.Folder)}));
+                defaultDirectory: new List<SpecialVariableItem>(){ new SpecialVariableItem(SpecialVariableE.FileDirectory)}));
 
             TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(
                 SAVE_FILE_NAME_PARAM_ID,
                 "Export File Name",
                 "The file name to export the file as (do not include the file extension)",
-                specialVariables : new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.DrawingFileName) })
+                defaultValue : new List<SpecialVariableItem>() { new SpecialVariableItem(SpecialVariableE.FileName) })
             {
                 // A unique number may be added to the file name. How it is added is handled by the
                 // parameter type.
@@ -417,10 +415,10 @@ namespace SolidQueue.Tasks
                 DXFDWG_END_POINT_MERGING_TOLERANCE_PARAM_ID,
                 "End Point Merging Distance",
                 "The tolerance within which gaps between line endpoints are eliminated",
-                minimum : 0d,
-                maximum : double.MaxValue,
+                minValue : 0d,
+                maxValue : double.MaxValue,
                 interval : 0.1d,
-                value : 0d)
+                defaultValue : 0d)
             {
                 Category = exportOptionsCategory
             });
@@ -640,7 +638,7 @@ namespace SolidQueue.Tasks
                 "Image Type",
                 "The type of image to export",
                 TifImageTypeComboBoxSourceData,
-                swTiffImageType_e.swTiffImageRGB)
+                swTiffImageType_e.swTiffImageType_RgbFullColor)
             {
                 Category = exportOptionsCategory
             });
@@ -682,7 +680,7 @@ namespace SolidQueue.Tasks
                 "Compression Scheme",
                 "The compression scheme to use when saving the Tiff image",
                 TifCompressionSchemeComboBoxSourceData,
-                swTiffCompressionScheme_e.swTiffUncompressed)
+                swTiffCompressionScheme_e.swTiffCompressionScheme_Uncompressed)
             {
                 Category = exportOptionsCategory
             });
@@ -796,18 +794,18 @@ namespace SolidQueue.Tasks
         {
             get
             {
-                // Both lists are currently empty, so every export type opens in Rapid mode. If a
+                // Both lists are currently empty, so every export type opens in Lightweight mode. If a
                 // type is added to both lists, the resolved check wins because it is tested first.
                 bool resolved = MustBeAtleastResolvedOptions.Contains(((SolidQueueEnumParameter<DrawingExportFileTypeE>)(TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID))).Value);
                 bool lightweight = MustBeAtleastLightweightOptions.Contains(((SolidQueueEnumParameter<DrawingExportFileTypeE>)(TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID))).Value);
 
                 if(resolved)
-                    return OpenDrawingModeE.FullyResolved;
+                    return OpenDrawingModeE.Resolved;
 
                 if(lightweight)
                     return OpenDrawingModeE.Lightweight;
 
-                return OpenDrawingModeE.Rapid;
+                return OpenDrawingModeE.Lightweight;
             }
         }
 
@@ -954,7 +952,7 @@ namespace SolidQueue.Tasks
 
             // The override needs either a high enough tier or a separate license. IsLicensed
             // blocks on an async call, so this visibility refresh waits for that check.
-            var allowed = ((ApplicationData.Tier >= SolidQueueTierE.ProfessionalPlus) || (IsLicensed()));
+            var allowed = ((ApplicationData.Tier >= SolidQueueTierE.Premium) || (IsLicensed()));
             // If the tier is lower, hide the parameter, and ensure it is false
             if (!allowed)
             {
@@ -1111,7 +1109,7 @@ namespace SolidQueue.Tasks
             SolidQueueTask.ValidateSavePathResultE result = default;
             // A failed validation returns before the override is applied, so there is nothing to
             // restore on that path. The path is only usable when this call returns true.
-            if (!ValidateSavePath(SAVE_DIRECTORY_PATH_PARAM_ID, SAVE_FILE_NAME_PARAM_ID, extension, OVERWRITE_PARAM_ID, file.ModelDoc, logger, ref path, ref result, null)) { return; }
+            if (!ValidateSavePath(SAVE_DIRECTORY_PATH_PARAM_ID, SAVE_FILE_NAME_PARAM_ID, extension, OVERWRITE_PARAM_ID, file.ModelDoc, logger, out path, out result, null)) { return; }
 
             // The override flag is read after path validation. The visibility logic forces it to
             // false when the override is not allowed.
@@ -1135,14 +1133,14 @@ namespace SolidQueue.Tasks
                     return;
                 }
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Overwriting system export options to user defined values"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Overwriting system export options to user defined values"));
 
                 // Apply the task options; the installed options are restored after the export has been completed
                 existingOptions.SetExportOptions(solidworksApplication);
             }
             else
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Exporting with existing system export options"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Exporting with existing system export options"));
             }       
                         
             try
@@ -1196,7 +1194,7 @@ namespace SolidQueue.Tasks
                         }
                         else
                         {
-                            exportData.SetSheets(sheetsToExport);
+                            exportData.SetSheets(sheetsToExport, sheetNames: null);
                         }
                         
                         // Specify that the PDF should be used for export data, otherwise it could just export as an Adobe part file (!)
@@ -1214,7 +1212,7 @@ namespace SolidQueue.Tasks
                 // success.
                 if (success)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Successfully exported the drawing as '" + exportType.GetEnumDescription() + "'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Successfully exported the drawing as '" + exportType.GetEnumDescription() + "'"));
 
                     DocumentManager.RegisterExportFile(
                         path,
@@ -1256,7 +1254,7 @@ namespace SolidQueue.Tasks
                 if (overrideExportOptions && taskExportOptions is not null)
                 {
                     taskExportOptions.SetExportOptions(solidworksApplication);
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Reset system export options to original values"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Reset system export options to original values"));
                 }
             }
         }
@@ -1466,13 +1464,13 @@ namespace SolidQueue.Tasks
                 var allConfigs = solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsSaveAnimationToAllConfigs);
 
                 return new EDrawingsExportOptions(
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsOkayToMeasure),
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsOkayToExportSTL),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportAllowMeasure),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportAllowSTLExport),
                     solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsSaveShadedData),
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsSaveBOM),
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsSaveAnimation),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportSaveBom),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportSaveAnimation),
                     allConfigs ? EDrawingsSaveAnimationToAllConfigsE.AllConfigs : EDrawingsSaveAnimationToAllConfigsE.LastCalculatedOnly,
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsRecalculateAnimation),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportRecalcMotionStudies),
                     solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsExportIncludeLayersNotToPrint));
             }
 
@@ -1482,14 +1480,14 @@ namespace SolidQueue.Tasks
             /// </summary>
             public void SetExportOptions(SolidWorksApplication solidworksApplication)
             {
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsOkayToMeasure, AllowMeasure);
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsOkayToExportSTL, AllowExportToSTL);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportAllowMeasure, AllowMeasure);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportAllowSTLExport, AllowExportToSTL);
                 solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsSaveShadedData, SaveShadedDataInDrawings);
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsSaveBOM, SaveBom);
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsSaveAnimation, SaveAnimation);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportSaveBom, SaveBom);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportSaveAnimation, SaveAnimation);
                 // AllConfigs is written as true. The other value is written as false.
                 solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsSaveAnimationToAllConfigs, SaveAnimationToAllConfigs == EDrawingsSaveAnimationToAllConfigsE.AllConfigs);
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsRecalculateAnimation, RecalculateAnimation);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingExportRecalcMotionStudies, RecalculateAnimation);
                 solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swEDrawingsExportIncludeLayersNotToPrint, IncludeLayersSetNotToPrint);
             }
         }
@@ -1554,14 +1552,14 @@ namespace SolidQueue.Tasks
             public IExportOptions GetExportOptions(SolidWorksApplication solidworksApplication)
             {
                 return new PDFExportOptions(
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportInColor),
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportEmbedFonts),
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportHighQuality),
-                    solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swPDFExportShadedDraftDPI),
-                    solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swPDFExportOleDPI),
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportPrintHeaderFooter),
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportUseCurrentPrintLineWeights),
-                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportIncludeLayersNotToPrint));
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportInColor),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportEmbedFonts),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportHighQualityLines),
+                    solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swPdfExportShadedDrafDpi),
+                    solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swPdfExportSharpenedOleDpi),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportHeaderFooter),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportUseCurrentPrintLineWeights),
+                    solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportIncludeLayersNotToPrint));
             }
 
             /// <summary>
@@ -1570,14 +1568,14 @@ namespace SolidQueue.Tasks
             /// </summary>
             public void SetExportOptions(SolidWorksApplication solidworksApplication)
             {
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportInColor, ExportInColour);
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportEmbedFonts, EmbedFonts);
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportHighQuality, HighQualityLines);
-                solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swPDFExportShadedDraftDPI, ShadedGeometryDPI);
-                solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swPDFExportOleDPI, SharpenedOLEDPI);
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportPrintHeaderFooter, PrintHeaderAndFooter);
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportUseCurrentPrintLineWeights, UseSpecifiedPrinterLineWeights);
-                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPDFExportIncludeLayersNotToPrint, IncludeLayersNotSetToPrint);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportInColor, ExportInColour);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportEmbedFonts, EmbedFonts);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportHighQualityLines, HighQualityLines);
+                solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swPdfExportShadedDrafDpi, ShadedGeometryDPI);
+                solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swPdfExportSharpenedOleDpi, SharpenedOLEDPI);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportHeaderFooter, PrintHeaderAndFooter);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportUseCurrentPrintLineWeights, UseSpecifiedPrinterLineWeights);
+                solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swPdfExportIncludeLayersNotToPrint, IncludeLayersNotSetToPrint);
             }
         }
 
@@ -1727,7 +1725,7 @@ namespace SolidQueue.Tasks
 
             public override IExportOptions GetExportOptions(SolidWorksApplication solidworksApplication)
             {
-                var compression = solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swExportJpegCompression);
+                var compression = solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swJPEGCompression);
                 // The application values are read in the same way as the task values, so the
                 // restore covers both the compression and the shared image settings.
                 return new JPGExportOptions(compression, (PSDPNGExportOptions)base.GetExportOptions(solidworksApplication));
@@ -1737,7 +1735,7 @@ namespace SolidQueue.Tasks
             {
                 // Compression is written first, then the shared image settings through the base
                 // class. The restore uses this same method.
-                solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swExportJpegCompression, Compression);
+                solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swJPEGCompression, Compression);
                 base.SetExportOptions(solidworksApplication);
             }
         }

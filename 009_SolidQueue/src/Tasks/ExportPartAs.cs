@@ -2,9 +2,7 @@ using SolidQueue;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using PrivaLor.SolidWorks;
-using PrivaLor.SolidWorks.Extensions;
 using System.ComponentModel;
-using SolidQueue.Utilities;
 
 namespace SolidQueue.Tasks
 {
@@ -24,9 +22,9 @@ namespace SolidQueue.Tasks
             var fileNameParam = TaskParameters.GetParameter<SolidQueueSpecialVariableParameter>(SAVE_FILE_NAME_PARAM_ID);
             // The default file name gets " (<configuration name>)" appended, so files exported
             // from different configurations of one part get distinct names.
-            fileNameParam.Value.Add(new SpecialVariableItem(SpecialVariableE.TEXT, " ("));
-            fileNameParam.Value.Add(new SpecialVariableItem(SpecialVariableE.CONFIGURATION_NAME, ""));
-            fileNameParam.Value.Add(new SpecialVariableItem(SpecialVariableE.TEXT, ")"));
+            fileNameParam.Value.Add(new SpecialVariableItem(SpecialVariableE.None, " ("));
+            fileNameParam.Value.Add(new SpecialVariableItem(SpecialVariableE.ActiveConfigurationName, ""));
+            fileNameParam.Value.Add(new SpecialVariableItem(SpecialVariableE.None, ")"));
         }
 
         public enum PartExportFileTypeE
@@ -158,7 +156,7 @@ namespace SolidQueue.Tasks
 
             // Tier is compared by its integer value, so every tier at or above PROFESSIONAL is
             // licensed. Lower tiers pass only if IsLicensed() returns true.
-            bool licensed = (int)ApplicationData.Tier >= (int)SolidQueueTierE.PROFESSIONAL || IsLicensed();
+            bool licensed = (int)ApplicationData.Tier >= (int)SolidQueueTierE.Professional || IsLicensed();
             if (!licensed)
             {
                 // Without a license the override is cleared as well as hidden, so a value saved
@@ -282,18 +280,18 @@ namespace SolidQueue.Tasks
                 // stops before anything is changed, so there is nothing to restore.
                 if (exportOptions == null)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.ERROR, "Failed to determine the export options to set"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to determine the export options to set"));
                     return;
                 }
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.INFO, "Overwriting system export options to user defined values"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, "Overwriting system export options to user defined values"));
                 // This changes the application-wide export settings. The finally block puts them
                 // back from existingExportOptions.
                 exportOptions.SetExportOptions(swApp);
             }
             else
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.INFO, "Exporting with existing system export options"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, "Exporting with existing system export options"));
             }
 
             try
@@ -356,31 +354,31 @@ namespace SolidQueue.Tasks
                     // This is reached only by an enum value added without a save case. Any
                     // overridden options are still restored by the finally block.
                     default:
-                        logger.Log(new ReportEntry(ReportEntryTypeE.ERROR, $"Export file type '{exportType}' was not known"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Export file type '{exportType}' was not known"));
                         return;
                 }
 
                 if (success)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.INFO, "Successfully exported the part as '" + exportType.GetEnumDescription() + "'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, "Successfully exported the part as '" + exportType.GetEnumDescription() + "'"));
                     // Only a successful save is registered as an export output.
                     DocumentManager.RegisterExportFile(path, this, file.File, logger);
                 }
                 else
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.ERROR, "Failed to export the part as '" + exportType.GetEnumDescription() + "'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to export the part as '" + exportType.GetEnumDescription() + "'"));
                 }
 
                 // Errors and warnings are reported whether SaveAs succeeded or failed, because a
                 // successful save can still report warnings.
                 if (saveErrors != 0)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.ERROR, "Save error(s): " + String.Join(", ", ErrorChecking.GetFileSaveErrorMessages(saveErrors))));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Save error(s): " + String.Join(", ", ErrorChecking.GetFileSaveErrorMessages(saveErrors))));
                 }
 
                 if (saveWarnings != 0)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.WARNING, "Save warning(s): " + String.Join(", ", ErrorChecking.GetFileSaveWarningMessages(saveWarnings))));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Warning, "Save warning(s): " + String.Join(", ", ErrorChecking.GetFileSaveWarningMessages(saveWarnings))));
                 }
             }
             catch
@@ -393,7 +391,7 @@ namespace SolidQueue.Tasks
                 if (overrideOptions && existingExportOptions != null)
                 {
                     existingExportOptions.SetExportOptions(swApp);
-                    logger.Log(new ReportEntry(ReportEntryTypeE.INFO, "Reset system export options to original values"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, "Reset system export options to original values"));
                 }
             }
         }
@@ -402,7 +400,7 @@ namespace SolidQueue.Tasks
         {
             // Any tier at or above FREE includes this task. The options override is still gated by
             // SetExportOptionParameterVisibility.
-            return tier >= SolidQueueTierE.FREE;
+            return tier >= SolidQueueTierE.Standard;
         }
     }
 }

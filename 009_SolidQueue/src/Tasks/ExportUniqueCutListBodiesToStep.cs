@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using PrivaLor.ProcessingEngine.Common.Interfaces;
-using PrivaLor.ProcessingEngine.Models;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 
@@ -9,10 +7,9 @@ namespace SolidQueue.Tasks;
 // ReSharper disable InconsistentNaming
 [SolidQueueTask(
     name: "Export Unique Cut List Bodies to STEP",
-    icon: "SolidQueue.Tasks.Icons.ExportUniqueCutListBodiesToStep-20x20.png",
+    image: "SolidQueue.Tasks.Icons.ExportUniqueCutListBodiesToStep-20x20.png",
     category: "Part",
-    description: "Exports all unique cut list bodies to STEP file",
-    tags: "")]
+    description: "Exports all unique cut list bodies to STEP file")]
 // ReSharper restore InconsistentNaming
 public class ExportUniqueCutListBodiesToStep : SolidQueueTask
 {
@@ -32,9 +29,9 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
 
     private readonly List<ComboBoxSourceData<swAcisOutputGeometryPreference_e>> _stepGeometryTypeComboBoxSource =
     [
-        new(swAcisOutputGeometryPreference_e.swAcisOutputAsSolidAndSurface, "Solid / Surface geometry"),
-        new(swAcisOutputGeometryPreference_e.swAcisOutputAsWireframe, "Wireframe"),
-        new(swAcisOutputGeometryPreference_e.swAcisOutputAsWireframeAndSketchEntities, "Wireframe and sketch entities")
+        new(swAcisOutputGeometryPreference_e.swAcisOutputGeometryPreferenceSolidSurface, "Solid / Surface geometry"),
+        new(swAcisOutputGeometryPreference_e.swAcisOutputGeometryPreferenceWireframe, "Wireframe"),
+        new(swAcisOutputGeometryPreference_e.swAcisOutputGeometryPreferenceWireframeSketch, "Wireframe and sketch entities")
     ];
 
     public enum STEPExportTypeE
@@ -50,42 +47,40 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
     {
         TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(
             id: _saveDirectoryPathParamId,
-            name: "Export Folder",
+            title: "Export Folder",
             description: "The folder to export the file to",
-            defaultValue: null,
-            category: null,
-            new List<SpecialVariableItem>
+            defaultDirectory: new List<SpecialVariableItem>
             {
-                new(SpecialVariableE.UserFolder, string.Empty)
+                new(SpecialVariableE.FileDirectory, string.Empty)
             }));
 
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _overwriteParamId,
-            name: _overwriteParamId,
+            title: _overwriteParamId,
             description: "If checked then any existing file will be overwritten",
             defaultValue: false));
 
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _sheetMetalBodiesParamId,
-            name: "Sheet Metal Bodies",
+            title: "Sheet Metal Bodies",
             description: "If checked then sheet metal bodies will be exported",
             defaultValue: true));
 
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _solidBodiesParamId,
-            name: "Solid Bodies",
+            title: "Solid Bodies",
             description: "If checked then solid bodies will be exported",
             defaultValue: true));
 
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _weldmentBodiesParamId,
-            name: "Weldment Bodies",
+            title: "Weldment Bodies",
             description: "If checked then weldment bodies will be exported",
             defaultValue: true));
 
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _groupWeldmentBodiesParamId,
-            name: "Group Weldment Bodies",
+            title: "Group Weldment Bodies",
             description: "If checked then weldment bodies will grouped into folders with the weldment profile name",
             defaultValue: false));
 
@@ -93,10 +88,9 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
 
         var exportSTEPFileTypeParam = new SolidQueueEnumParameter<STEPExportTypeE>(
             id: _fileTypeParamId,
-            name: "Export File Type",
+            title: "Export File Type",
             description: "The file type to export",
-            defaultValue: STEPExportTypeE.STEP_AP203,
-            visible: true)
+            defaultValue: STEPExportTypeE.STEP_AP203)
         {
             Category = stepCategory,
         };
@@ -104,18 +98,17 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
 
         TaskParameters.RegisterParameter(new SolidQueueComboBoxParameter<swAcisOutputGeometryPreference_e>(
             id: _stepGeometryTypeParamId,
-            name: "Output as",
+            title: "Output as",
             description: "The geometry to export",
-            sourceData: _stepGeometryTypeComboBoxSource,
-            defaultValue: swAcisOutputGeometryPreference_e.swAcisOutputAsSolidAndSurface,
-            visible: true)
+            source: _stepGeometryTypeComboBoxSource,
+            defaultValue: swAcisOutputGeometryPreference_e.swAcisOutputGeometryPreferenceSolidSurface)
         {
             Category = stepCategory,
         });
 
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _stepSetSTEPConfigurationData,
-            name: "Set STEP configuration data",
+            title: "Set STEP configuration data",
             description: "Specifies whether to export STEP configuration data",
             defaultValue: false)
         {
@@ -124,7 +117,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
 
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _stepExportFaceEdgePropertiesParamId,
-            name: "Export face / edge properties",
+            title: "Export face / edge properties",
             description: "Specifies whether to export face and edge properties",
             defaultValue: true)
         {
@@ -133,7 +126,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
 
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _stepSplitPeriodicFacesParamId,
-            name: "Split periodic faces",
+            title: "Split periodic faces",
             description: "Specifies whether to split periodic faces on export",
             defaultValue: true)
         {
@@ -142,7 +135,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
 
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _stepExport3DCurvesParamId,
-            name: "Export 3D Curve features",
+            title: "Export 3D Curve features",
             description: "Specifies whether to include 3D curve features in the exported file",
             defaultValue: true)
         {
@@ -210,7 +203,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
         var saveDir = savePathParam.GetEvaluatedString(specialVariables);
 
         // First, get all the cut list bodies in the model
-        var cutListBodyFolders = part.FeatureManager.GetSpecificFeatures<BodyFolder, PrivaLor.SolidWorks.PartBodyFolder>();
+        var cutListBodyFolders = part.FeatureManager.GetSpecificFeatures<BodyFolder, PrivaLor.SolidWorks.PartBodyFolder>(topLevelOnly: false);
         // Only a warning is logged; with no folders the loop does nothing, but the options are
         // still set and then restored.
         if (!cutListBodyFolders.Any())
@@ -236,8 +229,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
         // export until they are restored.
         setExportOptions.SetExportOptions(solidworksApplication);
 
-        // Shared across all iterations and passed by ref, so the state ValidateSavePath records
-        // for one file is kept for the next.
+        // Shared across all iterations; each ValidateSavePath call sets it for the file at hand.
         ValidateSavePathResultE validateSavePathResult = default;
         
         try
@@ -326,7 +318,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
                 var residualSavePath = Path.Combine(exportFolder, $"{idCustomProp}.step");
                 // May change the path; a false result skips only this folder and moves on to the
                 // next.
-                if (!ValidateSavePath(ref residualSavePath, overwrite, logger, ref validateSavePathResult))
+                if (!ValidateSavePath(ref residualSavePath, overwrite, logger, out validateSavePathResult))
                 {
                     continue;
                 }
@@ -336,7 +328,8 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
                 // the copy saved below holds just this one body. The returned feature is deleted
                 // again at the end of the iteration, which brings the other bodies back for the
                 // next folder.
-                var newFeature = PrivaLor.SolidWorks.ModelFeature.GetFeatureFromCOMObject(part.FeatureManager.COMObject.InsertDeleteBody2(true));
+                var deleteBodyFeature = part.FeatureManager.COMObject.InsertDeleteBody2(true);
+                var newFeature = deleteBodyFeature == null ? null : new PrivaLor.SolidWorks.ModelFeature(deleteBodyFeature);
                 if (newFeature == null)
                 {
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to isolate cut list item '{featureName}' to be saved as '{idCustomProp}'"));
@@ -358,7 +351,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
                 }
                 else
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Regular, $"Successfully exported the cut list item '{featureName}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully exported the cut list item '{featureName}'"));
 
                     DocumentManager.RegisterExportFile(residualSavePath, this, file.File, logger);
                 }
@@ -393,7 +386,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
         {
             // Set the original STEP export properties back
             currentExportOptions.SetExportOptions(solidworksApplication);
-            logger.Log(new ReportEntry(ReportEntryTypeE.Regular, "Reset system STEP export options to original values"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Information, "Reset system STEP export options to original values"));
         }
     }
 
@@ -459,20 +452,20 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
         public STEPExportOptions GetExportOptions(PrivaLor.SolidWorks.SolidWorksApplication solidworksApplication)
         {
             return new STEPExportOptions(
-                geometryType: (swAcisOutputGeometryPreference_e) solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swAcisOutputGeometryPreference),
-                setSTEPConfigurationData: solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swSaveAsExportSTEPConfigData),
-                exportFaceEdgeProperties: solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swSaveStepExportFaceEdgeProp),
-                splitPeriodicFaces: solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swSaveAsSplitPeriodicFacesOnStepExport),
-                export3DCurves: solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExport3DCurve));
+                geometryType: (swAcisOutputGeometryPreference_e) solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swStepExportAs),
+                setSTEPConfigurationData: solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExportSTEPConfigurationData),
+                exportFaceEdgeProperties: solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExportFaceEdgeProps),
+                splitPeriodicFaces: solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExportSplitPeriodic),
+                export3DCurves: solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExport3DCurveFeatures));
         }
 
         public void SetExportOptions(PrivaLor.SolidWorks.SolidWorksApplication solidworksApplication)
         {
-            solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swAcisOutputGeometryPreference, (int) GeometryType);
-            solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swSaveAsExportSTEPConfigData, SetSTEPConfigurationData);
-            solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swSaveStepExportFaceEdgeProp, ExportFaceEdgeProperties);
-            solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swSaveAsSplitPeriodicFacesOnStepExport, SplitPeriodicFaces);
-            solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExport3DCurve, Export3DCurves);
+            solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swStepExportAs, (int) GeometryType);
+            solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExportSTEPConfigurationData, SetSTEPConfigurationData);
+            solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExportFaceEdgeProps, ExportFaceEdgeProperties);
+            solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExportSplitPeriodic, SplitPeriodicFaces);
+            solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swStepExport3DCurveFeatures, Export3DCurves);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using PrivaLor.SolidWorks;
-using static System.Net.Mime.MediaTypeNames;
 
 namespace SolidQueue.Tasks
 {

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using PrivaLor.SolidWorksAPIHelper;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using Geo;

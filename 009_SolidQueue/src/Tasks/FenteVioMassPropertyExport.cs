@@ -1,5 +1,4 @@
 using System;
-using SolidQueue.Core;
 using SolidQueue.Documents;
 using System.Collections.Generic;
 using OfficeOpenXml;
@@ -54,18 +53,18 @@ namespace SolidQueue.Tasks
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Basic && IsLicensed();
+            return tier >= SolidQueueTierE.Standard && IsLicensed();
         }
 
         public override bool IsLicensed()
         {
             // Blocks on the async licence check and treats any returned licence file as licensed.
-            return (new ApplicationLicensing()).IsFixedProductLicensedAsync(productReference: ("SolidQueue-MassPropertyExport")).Result.LicenseFile != null;
+            return (new ApplicationLicensing()).IsFixedProductLicensedAsync(productName: ("SolidQueue-MassPropertyExport")).Result.LicenseFile != null;
         }
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
-            var specialVariables = Core.SpecialVariables.GetSpecialVariables(file.ModelDoc, logger);
+            var specialVariables = SpecialVariables.GetSpecialVariables(file.ModelDoc, logger);
             var model = new Model(file.ModelDoc);
             
             double volume = 0, surfaceArea = 0;
@@ -99,7 +98,7 @@ namespace SolidQueue.Tasks
             if (!successfullyGotMassData)
             {
                 string errorMessage = "No mass data present (i.e. no bodies or components)";
-                logger.Log(new ReportEntry(ReportEntryTypeE.Hint, errorMessage));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, errorMessage));
                 exportData = new ErrorLineItem(file.File.FilePath, specialVariables.ActiveConfigurationName,
                     errorMessage);
             }
@@ -117,7 +116,7 @@ namespace SolidQueue.Tasks
         {
             // The Document Manager path reads stored mass data without opening the model in
             // SOLIDWORKS.
-            var specialVariables = Core.SpecialVariables.GetSpecialVariables(file.DMDocument, file.DMConfiguration, logger);
+            var specialVariables = SpecialVariables.GetSpecialVariables(file.DMDocument, file.DMConfiguration, logger);
             var config = new DMConfiguration(file.DMConfiguration);
             var massProperties = config.GetMassProperties(out var result);
             
@@ -137,7 +136,7 @@ namespace SolidQueue.Tasks
                     errorMessage = "No mass data present (i.e. no bodies or components)";
                 }
                 
-                logger.Log(new ReportEntry(ReportEntryTypeE.Hint, errorMessage));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, errorMessage));
                 exportData = new ErrorLineItem(file.File.FilePath, specialVariables.ActiveConfigurationName,
                     errorMessage);
             }
@@ -282,7 +281,7 @@ namespace SolidQueue.Tasks
             exportLineItem.Export(document);
             // Error rows have already logged a hint, so success is logged only for real data rows.
             if (exportLineItem is PropertyExportData)
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, "Successfully exported mass property data"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Successfully exported mass property data"));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 
-using SolidQueue.ProcessingEngine.Models;
 
 using PrivaLor.SolidWorks;
 
@@ -117,7 +116,7 @@ namespace SolidQueue.Tasks
             }
         }
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.OnlyOpenThisAssembly;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
@@ -166,19 +165,19 @@ namespace SolidQueue.Tasks
 
                 if (!this.Selected.IsAtLeastOneSelected)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Failed, "No elements selected for rename"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "No elements selected for rename"));
                     success = false;
                 }
 
                 if (string.IsNullOrEmpty(this.SearchText))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Failed, "Search text is empty"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Search text is empty"));
                     success = false;
                 }
 
                 if (this.SearchMethod == SearchMethodE.Normal && this.SearchText == this.ReplaceText)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Failed, "Search text is the same as replace text"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Search text is the same as replace text"));
                     success = false;
                 }
 
@@ -193,7 +192,7 @@ namespace SolidQueue.Tasks
                 }
                 catch (ArgumentException)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Failed, "Regex pattern is not valid"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Regex pattern is not valid"));
                     return false;
                 }
 
@@ -204,7 +203,7 @@ namespace SolidQueue.Tasks
             {
                 if (model == null)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Failed, "Model is empty, the file is likely in lightweight mode"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Model is empty, the file is likely in lightweight mode"));
                     return;
                 }
 
@@ -246,7 +245,7 @@ namespace SolidQueue.Tasks
                     return;
                 }
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.Result, $"{this._changes} occurrences were replaced in the model."));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"{this._changes} occurrences were replaced in the model."));
             }
 
             private void ProcessMates(Model model, IReportLogger logger)
@@ -262,10 +261,10 @@ namespace SolidQueue.Tasks
 
                     if (!mates.Any())
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Result, "No mates found in this file"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "No mates found in this file"));
                     }
 
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Result, "Find and replace complete for mates"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Find and replace complete for mates"));
                 }
             }
 
@@ -282,10 +281,10 @@ namespace SolidQueue.Tasks
 
                     if (!planes.Any())
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Result, "No reference planes found in this file"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "No reference planes found in this file"));
                     }
 
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Result, "Find and replace complete for reference planes"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Find and replace complete for reference planes"));
                 }
             }
 
@@ -296,7 +295,7 @@ namespace SolidQueue.Tasks
                     var sketches = model.FeatureManager.GetSpecificFeatures<Sketch, ModelSketch>(this.TopLevelOnly, false, false);
                     if (!sketches.Any())
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Result, "No sketches found in this file"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "No sketches found in this file"));
                     }
 
                     foreach (var sketch in sketches)
@@ -305,7 +304,7 @@ namespace SolidQueue.Tasks
                         sketch.ModelFeature.Select(true);
                     }
 
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Result, "Find and replace complete for sketches"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Find and replace complete for sketches"));
                 }
             }
 

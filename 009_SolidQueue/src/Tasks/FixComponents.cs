@@ -1,9 +1,7 @@
 using Geo.NET.Geometry;
 
-using SolidQueue.ProcessingEngine.Models;
 
 using PrivaLor.SolidWorks;
-using PrivaLor.SolidWorks.API;
 
 using SolidWorks.Interop.sldworks;
 
@@ -46,7 +44,7 @@ namespace SolidQueue.Tasks
             }
         }
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.SecondaryToLoadedAssemblyMustBeSuppressed;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -84,7 +82,7 @@ namespace SolidQueue.Tasks
             model.Extension.MultiSelect(components, true, selectData);
             assembly.FixComponent();
 
-            logger.Log(new ReportEntry(ReportEntryTypeE.Result, $"Fixed {components.Count} components in place"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Fixed {components.Count} components in place"));
         }
 
         private void DeleteMates(Model model, IReportLogger logger)
@@ -101,11 +99,11 @@ namespace SolidQueue.Tasks
 
             if (!model.Extension.DeleteSelection(0))
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Failed, "Failed to deleted mates"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to deleted mates"));
                 return;
             }
 
-            logger.Log(new ReportEntry(ReportEntryTypeE.Result, $"Deleted {mates.Count} mates"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Deleted {mates.Count} mates"));
         }
 
         #endregion

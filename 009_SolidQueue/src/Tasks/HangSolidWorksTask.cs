@@ -1,4 +1,3 @@
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using System;
 using System.Runtime.InteropServices;
@@ -6,8 +5,8 @@ using System.Runtime.InteropServices;
 namespace SolidQueue.Tasks
 {
     [SolidQueueTask(name: "Hang SolidWorks",
-             iconResource: "SolidQueue.Tasks.Icons.CALDAVIOLogo-20x20.png",
-         category: TaskCategories.Testing,
+             image: "SolidQueue.Tasks.Icons.CALDAVIOLogo-20x20.png",
+         category: "Testing",
      description: "Test the unresponsive restart of SolidWorks")]
     public class HangSolidWorksTask : SolidQueueTask
     {
@@ -31,7 +30,7 @@ namespace SolidQueue.Tasks
             // Every thread is suspended, so any later COM call into the application blocks.
             ProcessManager.SuspendProcess(sw.COMObject.GetProcessID());
 
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Process suspended, now waiting indefinitely..."));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Process suspended, now waiting indefinitely..."));
 
             // This call is meant to block on the suspended process, which makes the task hang.
             var activeDoc = sw.GetActiveModel();

@@ -1,5 +1,4 @@
 using Geo.NET.Shapes;
-using SolidQueue.Tasks.Utilities;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -49,7 +48,7 @@ namespace SolidQueue.Tasks
 
             // The checkbox and the slider are registered only as items of this multi parameter,
             // not on their own, so the two always appear together as one row.
-            this.TaskParameters.RegisterParameter(new SolidQueueMultiParameter(_shadedImageQualityMultiParamId, "Shaded and draft quality HLR/HLV resolution", "Sets the shaded and draft quality resolution (values > 100% are in the 'red' zone in the SolidWorks slider)", shadedImageQuality.CreateItem("Auto"), shadedImageQualityValue.CreateItem()) { Category = category });
+            this.TaskParameters.RegisterParameter(new SolidQueueMultiParameter(_shadedImageQualityMultiParamId, "Shaded and draft quality HLR/HLV resolution", "Sets the shaded and draft quality resolution (values > 100% are in the 'red' zone in the SolidWorks slider)", new SolidQueueMultiParameterItem(shadedImageQuality, "Auto"), new SolidQueueMultiParameterItem(shadedImageQualityValue)) { Category = category });
             // This is registered on its own rather than inside the multi, but it is still enabled
             // and disabled together with the shaded checkbox.
             this.TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(_optimiseEdgeLengthParamId, "Optimize edge length (higher quality, but slower)", "Specifies whether to increase image quality", false) { Category = category });
@@ -63,7 +62,7 @@ namespace SolidQueue.Tasks
             // slider, it has no zero and no values above 100.
             SolidQueueSliderParameter<int> wireframeImageQualityValue = new SolidQueueSliderParameter<int>(_wireframeQualityParamId, "Wireframe and high quality HLR/HLV resolution", "Wireframe and high quality HLR/HLV resolution", 1, 100, 1, 50) { Category = category };
 
-            this.TaskParameters.RegisterParameter(new SolidQueueMultiParameter(_wireframeQualityMultiParamId, "Wireframe and high quality HLR/HLV resolution", "Wireframe and high quality HLR/HLV resolution", wireframeImageQuality.CreateItem("Auto"), wireframeImageQualityValue.CreateItem()) { Category = category });
+            this.TaskParameters.RegisterParameter(new SolidQueueMultiParameter(_wireframeQualityMultiParamId, "Wireframe and high quality HLR/HLV resolution", "Wireframe and high quality HLR/HLV resolution", new SolidQueueMultiParameterItem(wireframeImageQuality, "Auto"), new SolidQueueMultiParameterItem(wireframeImageQualityValue)) { Category = category });
             // This only matters for slider values from 92 to 100, so it is greyed out together
             // with the wireframe slider.
             this.TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(_improveCurveQualityAtHigherSettingsParamId, "Improve curve quality at higher settings", "Specifies whether to improve a curve's angular tolerance at the high end of wireframe quality resolution; for wireframe quality slider settings between 92 and 100", false) { Category = category });
@@ -182,7 +181,7 @@ namespace SolidQueue.Tasks
 
                 // The redraw runs once after both groups, so the new tessellation shows in the
                 // active view.
-                model.ActiveView.GraphicsRedraw(hWnd: null);
+                model.ActiveView.GraphicsRedraw();
             }
             catch (System.Exception)
             {
@@ -195,7 +194,7 @@ namespace SolidQueue.Tasks
         /// </summary>
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Free;
+            return tier >= SolidQueueTierE.Standard;
         }
     }
 }

@@ -1,9 +1,7 @@
-using IReportEntry = SolidQueue.ProcessingEngine.Models.IReportEntry;
-using ReportEntry = SolidQueue.ProcessingEngine.Models.ReportEntry;
-using ReportEntryTypeE = SolidQueue.ProcessingEngine.Models.ReportEntryTypeE;
+using IReportEntry = SolidQueue.IReportEntry;
+using ReportEntry = SolidQueue.ReportEntry;
+using ReportEntryTypeE = SolidQueue.ReportEntryTypeE;
 using SolidQueue.Documents;
-using SolidQueue.ProcessingEngine.Models;
-using SolidQueue.SolidWorksApi;
 using PrivaLor.SolidWorks;
 using System;
 using System.Collections.Generic;
@@ -43,7 +41,7 @@ public class ImportCustomProperties : SolidQueueTask
         return false;
     }
 
-    public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.None;
+    public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
     public override void Execute(SwProcessingFile file, IReportLogger logger)
     {
@@ -200,7 +198,7 @@ public class ImportCustomProperties : SolidQueueTask
             // path. AddFromRow keeps one ImportFile per path, so at most one entry matches here.
             var matchingFiles = ImportFiles.Where(f => f.FileFullPath == fileFullPath);
             if (matchingFiles.Any() is false)
-                logger.Log(new ReportEntry(ReportEntryTypeE.Skipped, "File not found in spreadsheet"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, "File not found in spreadsheet"));
 
             matchingFiles.ToList().ForEach(f => f.ProcessFile(model, logger));
         }

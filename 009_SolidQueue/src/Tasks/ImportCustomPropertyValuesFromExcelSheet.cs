@@ -1,11 +1,9 @@
-using SolidQueue.Core;
 using OfficeOpenXml;
 using PrivaLor.SolidWorks;
 using PrivaLor.SolidWorks.DocumentManager;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using SolidWorks.Interop.swdocumentmgr;
-using SolidQueue.ProcessingEngine.Interfaces.Reporting;
 
 
 namespace SolidQueue.Tasks
@@ -41,7 +39,7 @@ namespace SolidQueue.Tasks
             swDocumentTypes_e.swDocASSEMBLY
         };
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         /// <summary>
         /// Runs through the CAD application; the file path may hold special variables, so it is
@@ -73,7 +71,7 @@ namespace SolidQueue.Tasks
 
             // A relative path is refused, since it would resolve against whatever working
             // directory the queue process has.
-            if (!importFilePath.IsPathFullyQualified())
+            if (!PathEx.IsPathFullyQualified(importFilePath))
             {
                 logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"The import file path '{importFilePath}' is not a qualified path (it does not reference a drive or UNC path)"));
                 return;
@@ -225,7 +223,7 @@ namespace SolidQueue.Tasks
             }
 
 
-            if (!importFilePath.IsPathFullyQualified())
+            if (!PathEx.IsPathFullyQualified(importFilePath))
             {
                 logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"The import file path '{importFilePath}' is not a qualified path (it does not reference a drive or UNC path)"));
                 return;

@@ -1,22 +1,20 @@
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Log = SolidQueue.Core.ReportEntry;
-using ReportEntryType = SolidQueue.Core.ReportEntryTypeE;
+using Log = SolidQueue.ReportEntry;
+using ReportEntryType = SolidQueue.ReportEntryTypeE;
 using SolidWorks.Interop.sldworks;
 using System.IO;
 
 namespace SolidQueue.Tasks;
 
 [SolidQueueTask(name: "Import Custom Properties from Excel",
-         iconResource: "SolidQueue.Tasks.Icons.ImportPropertiesFromExcel-20x20.png",
-     category: TaskCategories.Testing,
-     description: "Imports Custom Properties from an Excel spreadsheet.",
-     instructions: TaskInstructions.ImportCustomPropertiesFromExcel)]
+         image: "SolidQueue.Tasks.Icons.ImportPropertiesFromExcel-20x20.png",
+     category: "Testing",
+     description: "Imports Custom Properties from an Excel spreadsheet.")]
 public class ImportPropertiesFromExcel : SolidQueueTask
 {
 	public ImportPropertiesFromExcel() : base(null)
@@ -31,20 +29,20 @@ public class ImportPropertiesFromExcel : SolidQueueTask
 
         TaskParameters.RegisterParameter(
             new SolidQueueBooleanParameter(id: _importConfigSpecificParamId,
-            name: "Import Configuration Specific Properties",
+            title: "Import Configuration Specific Properties",
             description: "If checked then configuration specific properties will be imported as well.",
             defaultValue: true)
         );
 
         var cleanOutExistingParam = new SolidQueueBooleanParameter(id: _cleanOutExistingParamId,
-            name: "Delete all existing properties",
+            title: "Delete all existing properties",
             description: "If checked then any existing custom property will be deleted before the import.",
             defaultValue: false);
 
         TaskParameters.RegisterParameter(cleanOutExistingParam);
 
         var overwriteExistingParam = new SolidQueueBooleanParameter(id: _overwriteExistingParamId,
-           name: "Overwrite existing properties",
+           title: "Overwrite existing properties",
            description: "If checked then existing custom properties will be overwritten",
            defaultValue: false)
         {
@@ -175,7 +173,7 @@ public class ImportPropertiesFromExcel : SolidQueueTask
 			{
 				propertyManager.Delete(propertyName, out swCustomInfoDeleteResult_e errors);
 
-				if (errors != swCustomInfoDeleteResult_e.swCustomInfoDelete_Successful)
+				if (errors != swCustomInfoDeleteResult_e.swCustomInfoDeleteResult_OK)
 				{
 					var errMsg = $"Configuration: [{configurationName}] Property: [{propertyName}]. Failed to delete existing property, reason: [{errors}]";
 					logger.Log(new Log(ReportEntryType.Warning, errMsg));

@@ -1,4 +1,3 @@
-using PrivaLor.ProcessingEngine.Common.Interfaces;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -8,10 +7,9 @@ namespace SolidQueue.Tasks;
 // ReSharper disable once InconsistentNaming
 [SolidQueueTask(
     name: "Include / Exclude Cut List Items",
-    icon: "SolidQueue.Tasks.Icons.SheetMetalGaugeTable-20x20.png",
+    image: "SolidQueue.Tasks.Icons.SheetMetalGaugeTable-20x20.png",
     category: "Part",
-    description: "Sets all cut list items to be included or excluded in the cut list.",
-    tags: "")]
+    description: "Sets all cut list items to be included or excluded in the cut list.")]
 public class IncludeExcludeCutListItems : SolidQueueTask
 {
     protected const string _includeInCutListParamId = "IncludeInCutList";
@@ -20,7 +18,7 @@ public class IncludeExcludeCutListItems : SolidQueueTask
     {
         TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
             id: _includeInCutListParamId,
-            name: "Include in cut list",
+            title: "Include in cut list",
             description: "If checked then the cut list items will be included in the cut list; otherwise the items will be set to be excluded from the cut list.",
             defaultValue: false));
     }
@@ -40,7 +38,7 @@ public class IncludeExcludeCutListItems : SolidQueueTask
         // Folders are matched on the "CutListFolder" type name. Each feature name is captured
         // first so it can still be logged if GetFeature returns null.
         var cutListFeatures = part.FeatureManager
-            .GetAllFeatures()
+            .GetAllFeatures(false)
             .Where(f => f.GetFeatureTypeName() == "CutListFolder")
             .Select(f => (featureName: f.Name, feature: f.GetSpecificFeature<BodyFolder, PartBodyFolder>()))
             .ToList();
@@ -66,7 +64,7 @@ public class IncludeExcludeCutListItems : SolidQueueTask
                 // here.
                 feature.ExcludeFromCutList = !includeInCutList; // "ExcludeFromCutList" is inverted from the description of the task
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.Regular, $"Set cut list item '{featureName}' to be {(includeInCutList ? "included in" : "excluded from")} the cut list"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Set cut list item '{featureName}' to be {(includeInCutList ? "included in" : "excluded from")} the cut list"));
             }
         }
     }

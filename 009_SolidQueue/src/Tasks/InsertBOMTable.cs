@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using SolidQueue.Core;
-using SolidQueue.Core.Attributes;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using SwProcessingFile = SolidQueue.ProcessingEngine.Common.SolidWorksProcessingFile;
 using Geo.NET.Geometry;
 using System.IO;
 using Point2D = Geo.NET.Geometry.Point2D;
-using PrivaLor.SolidWorks.Services;
 
 namespace SolidQueue.Tasks
 {
@@ -21,8 +17,7 @@ namespace SolidQueue.Tasks
         public InsertBOMTable() : base()
         {
             const string SHEET_SETTINGS_CATEGORY = "Sheet Settings";
-            // canBeNull is set, but Execute reads .Value directly into a non-nullable enum.
-            TaskParameters.RegisterParameter(new SolidQueueEnumParameter<SheetsToProcessE>(SHEETS_TO_PROCESS_ID, "Sheets to add BOM to", "The sheets to which add BOM Table to", SheetsToProcessE.AllSheets, canBeNull: true) { Category = SHEET_SETTINGS_CATEGORY });
+            TaskParameters.RegisterParameter(new SolidQueueEnumParameter<SheetsToProcessE>(SHEETS_TO_PROCESS_ID, "Sheets to add BOM to", "The sheets to which add BOM Table to", SheetsToProcessE.AllSheets) { Category = SHEET_SETTINGS_CATEGORY });
             TaskParameters.RegisterParameter(new SolidQueueStringParameter(SHEET_NAMES_ID, "Sheet Names", "The names of specific sheets on which to add model items (pipe bar delimited list)", "Sheet1|Sheet2") { Category = SHEET_SETTINGS_CATEGORY });
 
             const string BOM_TEMPLATE_CATEGORY = "Template Settings";
@@ -34,8 +29,8 @@ namespace SolidQueue.Tasks
             TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(USE_ANCHOR_POINT_ID, "Use sheet anchor point", "If checked the BOM table will be place on the anchor point defined in the sheet format", true) { Category = BOM_POSITION_CATEGORY });
             // The lower bound of 0 keeps the offsets from going negative, so the table cannot be
             // placed left of or below the sheet origin this way.
-            TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(BOM_POSITION_X_OFFSET_ID, "BOM Position X offset (mm)", "The horizontal offset from the left edge of the sheet to the table anchor", 0, double.MaxValue, 1.0) { Category = BOM_POSITION_CATEGORY });
-            TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(BOM_POSITION_Y_OFFSET_ID, "BOM Position Y offset (mm)", "The vertical offset from the bottom edge of the sheet to the table anchor", 0, double.MaxValue, 1.0) { Category = BOM_POSITION_CATEGORY });
+            TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(BOM_POSITION_X_OFFSET_ID, "BOM Position X offset (mm)", "The horizontal offset from the left edge of the sheet to the table anchor", 0, double.MaxValue, 1.0, 0) { Category = BOM_POSITION_CATEGORY });
+            TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(BOM_POSITION_Y_OFFSET_ID, "BOM Position Y offset (mm)", "The vertical offset from the bottom edge of the sheet to the table anchor", 0, double.MaxValue, 1.0, 0) { Category = BOM_POSITION_CATEGORY });
 
             const string BOM_TABLE_CATEGORY = "BOM Table Settings";
             TaskParameters.RegisterParameter(new SolidQueueComboBoxParameter<swBomType_e>(BOM_TYPE_PARAM_ID, "BOM Type", "Specifies the type of the Bill of Materials table", BomTypeComboBoxSource, swBomType_e.swBomType_Indented) { Category = BOM_TABLE_CATEGORY });
@@ -103,7 +98,7 @@ namespace SolidQueue.Tasks
         /// Drawings are opened with active configurations, which gives each view's referenced model
         /// for the BOM.
         /// </summary>
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.WithActiveConfigs;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -127,12 +122,12 @@ namespace SolidQueue.Tasks
                 // run is not reported as a failure and no sheet is processed.
                 if (string.IsNullOrWhiteSpace(bomTemplateFilePath))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.DONE, "The custom BOM template file was not specified"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "The custom BOM template file was not specified"));
                     return;
                 }
                 else if (!File.Exists(bomTemplateFilePath))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.FAILED, $"The custom BOM template file '{bomTemplateFilePath}' does not exist"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"The custom BOM template file '{bomTemplateFilePath}' does not exist"));
                     return;
                 }
             }
@@ -144,14 +139,14 @@ namespace SolidQueue.Tasks
 
                 if (string.IsNullOrWhiteSpace(bomTemplateFilePath) || !File.Exists(bomTemplateFilePath))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.FAILED, $"The default BOM template file was not found, or does not exist"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"The default BOM template file was not found, or does not exist"));
                     return;
                 }
             }
 
             // Template resolution happens once, before any sheet is touched, so a missing template
             // stops the task with no sheet activated.
-            logger.Log(new ReportEntry(ReportEntryTypeE.DONE, $"Using the {(useCustomBOMTemplate ? "custom" : "default")} BOM template file '{bomTemplateFilePath}'"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Using the {(useCustomBOMTemplate ? "custom" : "default")} BOM template file '{bomTemplateFilePath}'"));
 
             var drawing = model.AsDrawing();
             DrawingSheet originalActiveSheet = drawing.GetCurrentSheet();
@@ -187,7 +182,7 @@ namespace SolidQueue.Tasks
 
                     if (!matchingSheetNames.Any())
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.WARNING, $"No custom sheet names found in the drawing document. The drawing contains the following sheet names: {string.Join(", ", sheetNames)}"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"No custom sheet names found in the drawing document. The drawing contains the following sheet names: {string.Join(", ", sheetNames)}"));
                     }
                     else
                     {
@@ -197,7 +192,7 @@ namespace SolidQueue.Tasks
 
                         if (nonMatchingSheetNames.Any())
                         {
-                            logger.Log(new ReportEntry(ReportEntryTypeE.WARNING, $"Did not find the following custom sheet names in the drawing document: {string.Join(", ", nonMatchingSheetNames)}"));
+                            logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"Did not find the following custom sheet names in the drawing document: {string.Join(", ", nonMatchingSheetNames)}"));
                         }
                     }
 
@@ -232,13 +227,13 @@ namespace SolidQueue.Tasks
                 // each insert acts on the sheet being processed.
                 drawing.ActivateSheet(sheet);
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.DONE, $"Processing sheet '{sheetName}'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Processing sheet '{sheetName}'"));
 
                 var views = sheet.GetViews();
 
                 if(!views.Any())
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.FAILED, $"The sheet '{sheetName}' does not contain any views. This sheet will be skipped."));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"The sheet '{sheetName}' does not contain any views. This sheet will be skipped."));
                     // The original sheet is reactivated before skipping, so the drawing is left on
                     // it even if this is the last sheet in the list.
                     drawing.ActivateSheet(originalActiveSheet);
@@ -263,11 +258,11 @@ namespace SolidQueue.Tasks
                 {
                     // Only a part holding a "CutListFolder" feature counts as a cut-list part;
                     // other parts keep the chosen BOM type, including 'Top Level Only'.
-                    bool isPartCutlist = refModel.FeatureManager.GetAllFeatures().Where(f => f.GetFeatureTypeName() == "CutListFolder").Any();
+                    bool isPartCutlist = refModel.FeatureManager.GetAllFeatures(false).Where(f => f.GetFeatureTypeName() == "CutListFolder").Any();
  
                     if (bomType == swBomType_e.swBomType_TopLevelOnly && isPartCutlist)
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.WARNING, $"'Top Level Only' BOM is not valid for a drawing of a part, 'Parts Only' will therefore be used"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"'Top Level Only' BOM is not valid for a drawing of a part, 'Parts Only' will therefore be used"));
                         adjustedBOMtype = swBomType_e.swBomType_PartsOnly;
                     }
                 }
@@ -279,7 +274,7 @@ namespace SolidQueue.Tasks
                 if (adjustedUseAnchorPoint && sheet.GetTableAnchor(swTableAnnotationType_e.swTableAnnotation_BillOfMaterials) == null)
                 {
                     adjustedUseAnchorPoint = false;
-                    logger.Log(new ReportEntry(ReportEntryTypeE.WARNING, $"The sheet '{sheetName}' does not contain a BOM anchor point. The table will be positioned using XY offset values."));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"The sheet '{sheetName}' does not contain a BOM anchor point. The table will be positioned using XY offset values."));
                 }
 
                 var propertiesPoint = default(Point2D?);
@@ -301,11 +296,11 @@ namespace SolidQueue.Tasks
 
                 if (bomTableAnnotation != null)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.DONE, $"Successfully added BOM table to sheet '{sheetName}' using view '{refView.Name}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully added BOM table to sheet '{sheetName}' using view '{refView.Name}'"));
                 }
                 else
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.FAILED, $"Failed to add BOM table to sheet '{sheetName}' using view '{refView.Name}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to add BOM table to sheet '{sheetName}' using view '{refView.Name}'"));
                 }
             }
 
@@ -318,7 +313,7 @@ namespace SolidQueue.Tasks
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
             // The task is available at BASIC and every tier ranked above it.
-            return tier >= SolidQueueTierE.BASIC;
+            return tier >= SolidQueueTierE.Standard;
         }
     }    
 }

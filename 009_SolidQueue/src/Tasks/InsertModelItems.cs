@@ -1,23 +1,17 @@
 using SolidWorks.Interop.swconst;
 using SolidQueue.Documents;
 using PrivaLor.SolidWorks;
-using SolidQueue.Core.Attributes;
-using SolidQueue.Core.Exceptions;
-using SolidQueue.Core.Utils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using SolidQueue.ProcessingEngine.Models;
-using static SolidQueue.Core.Utils.TranslationUtils;
 
 namespace SolidQueue.Tasks
 {
     [SolidQueueTask(name: "Insert Model Items",
-                    icon: @"SolidQueue.Tasks.Icons.InsertModelItems-20x20.png",
-                    categories: new[] { "Drawing" },
-                    description: "Imports model annotations to all views of the drawing on the specified sheet(s)",
-                    helpUrl: "")]
+                    image: @"SolidQueue.Tasks.Icons.InsertModelItems-20x20.png",
+                    category: "Drawing",
+                    description: "Imports model annotations to all views of the drawing on the specified sheet(s)")]
     public class InsertModelItems : SolidQueueTask
     {
         #region parameter IDs
@@ -53,39 +47,38 @@ namespace SolidQueue.Tasks
             string sheetsCategory = "Sheets to process";
             TaskParameters.RegisterParameter(new SolidQueueEnumParameter<SheetsToProcessE>(
                 id: SHEETS_TO_PROCESS_OPTION_ID,
-                name: "Sheets to process",
+                title: "Sheets to process",
                 description: "The sheets on which to add model items to the views",
-                value: SheetsToProcessE.AllSheets,
-                valueDescriptions: true)
+                defaultValue: SheetsToProcessE.AllSheets)
             { Category = sheetsCategory });
             // Read only when the sheet option is SpecificSheets. The names are split on '|' and
             // blank entries are dropped.
             TaskParameters.RegisterParameter(new SolidQueueStringParameter(
                 id: SHEET_NAMES_ID,
-                name: "Sheet Names",
+                title: "Sheet Names",
                 description: "The names of specific sheets on which to add model items (pipe bar delimited list)",
-                value: "Sheet1|Sheet2")
+                defaultValue: "Sheet1|Sheet2")
             { Category = sheetsCategory });
 
             // Register dimension insertion options parameters.
             string generalOptionsCategory = "Dimension Options";
             TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
                 id: REMOVE_DUPLICATE_DIMENSIONS_ID,
-                name: "Eliminate duplicate dimensions",
+                title: "Eliminate duplicate dimensions",
                 description: "If checked then removes duplicate dimensions",
-                value: true)
+                defaultValue: true)
             { Category = generalOptionsCategory });
             TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
                 id: INSERT_HIDDEN_FEATURE_DIMENSIONS_ID,
-                name: "Insert hidden feature dimensions",
+                title: "Insert hidden feature dimensions",
                 description: "If checked then inserts dimensions from features that are hidden",
-                value: false)
+                defaultValue: false)
             { Category = generalOptionsCategory });
             TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(
                 id: USE_SKETCH_DIMENSIONS_PLACEMENT_ID,
-                name: "Use dimension placement in sketch",
+                title: "Use dimension placement in sketch",
                 description: "If checked then inserts dimensions as they were placed in the sketch",
-                value: false)
+                defaultValue: false)
             { Category = generalOptionsCategory });
             
             // Register annotation type parameters.
@@ -102,63 +95,63 @@ namespace SolidQueue.Tasks
                     swInsertAnnotation_e.swInsertAnnotation_Dimensions,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.DimensionsMarkedForDrawing",
-                        name: "Dimensions marked for drawing",
+                        title: "Dimensions marked for drawing",
                         description: "The dimensions marked for drawing",
-                        value: true)
+                        defaultValue: true)
                     { Category = dimensionsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_DimensionsForSketchItems,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.DimensionsNotMarkedForDrawing",
-                        name: "Dimensions not marked for drawing",
+                        title: "Dimensions not marked for drawing",
                         description: "The dimensions that have not been marked for drawing",
-                        value: false)
+                        defaultValue: false)
                     { Category = dimensionsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_InstanceCounts,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.InstanceCounts",
-                        name: "Instance / revolution counts",
+                        title: "Instance / revolution counts",
                         description: "The number of instances for patterns",
-                        value: false)
+                        defaultValue: false)
                     { Category = dimensionsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_TolerancedDims,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.TolerancedDims",
-                        name: "Toleranced dimensions",
+                        title: "Toleranced dimensions",
                         description: "The dimensions configured with a tolerance",
-                        value: false)
+                        defaultValue: false)
                     { Category = dimensionsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_HoleWizardProfileDimensions,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.HoleWizardProfileDimensions",
-                        name: "Hole wizard profiles",
+                        title: "Hole wizard profiles",
                         description: "The hole wizard profile dimensions",
-                        value: false)
+                        defaultValue: false)
                     { Category = dimensionsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_HoleWizardLocationDimensions,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.HoleWizardLocationDimensions",
-                        name: "Hole wizard locations",
+                        title: "Hole wizard locations",
                         description: "The hole wizard location dimensions",
-                        value: false)
+                        defaultValue: false)
                     { Category = dimensionsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_HoleCallout,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.HoleCallout",
-                        name: "Hole callouts",
+                        title: "Hole callouts",
                         description: "The hole callouts",
-                        value: false)
+                        defaultValue: false)
                     { Category = dimensionsCategory })
                 ),
 
@@ -167,81 +160,81 @@ namespace SolidQueue.Tasks
                     swInsertAnnotation_e.swInsertAnnotation_Notes,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.Notes",
-                        name: "Notes",
+                        title: "Notes",
                         description: "The notes",
-                        value: false)
+                        defaultValue: false)
                     { Category = annotationsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_SFSymbols,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.SFSymbols",
-                        name: "Surface finish symbols",
+                        title: "Surface finish symbols",
                         description: "The surface finish symbols",
-                        value: false)
+                        defaultValue: false)
                     { Category = annotationsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_GTols,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.GTols",
-                        name: "Geometric tolerances",
+                        title: "Geometric tolerances",
                         description: "The geometric tolerance symbols",
-                        value: false)
+                        defaultValue: false)
                     { Category = annotationsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_Datums,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.Datums",
-                        name: "Datums",
+                        title: "Datums",
                         description: "The datums",
-                        value: false)
+                        defaultValue: false)
                     { Category = annotationsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_DatumTargets,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.DatumTargets",
-                        name: "Datum targets",
+                        title: "Datum targets",
                         description: "The datum targets",
-                        value: false)
+                        defaultValue: false)
                     { Category = annotationsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_Welds,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.Welds",
-                        name: "Weld symbols",
+                        title: "Weld symbols",
                         description: "The weld symbols",
-                        value: false)
+                        defaultValue: false)
                     { Category = annotationsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_WeldBeads,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.WeldBeads",
-                        name: "Caterpillar",
+                        title: "Caterpillar",
                         description: "The weld beads (caterpillar)",
-                        value: false)
+                        defaultValue: false)
                     { Category = annotationsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_WeldBeadET,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.WeldBeadET",
-                        name: "End Treatment",
+                        title: "End Treatment",
                         description: "The weld beads (end treatment)",
-                        value: false)
+                        defaultValue: false)
                     { Category = annotationsCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_CThreads,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.CThreads",
-                        name: "Cosmetic threads",
+                        title: "Cosmetic threads",
                         description: "The cosmetic threads",
-                        value: false)
+                        defaultValue: false)
                     { Category = annotationsCategory })
                 ),
 
@@ -250,54 +243,54 @@ namespace SolidQueue.Tasks
                     swInsertAnnotation_e.swInsertAnnotation_Planes,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.Planes",
-                        name: "Planes",
+                        title: "Planes",
                         description: "The planes",
-                        value: false)
+                        defaultValue: false)
                     { Category = referenceGeometryCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_Axes,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.Axes",
-                        name: "Axis",
+                        title: "Axis",
                         description: "The axes",
-                        value: false)
+                        defaultValue: false)
                     { Category = referenceGeometryCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_Origins,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.Origins",
-                        name: "Origins",
+                        title: "Origins",
                         description: "The origins",
-                        value: false)
+                        defaultValue: false)
                     { Category = referenceGeometryCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_Points,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.Points",
-                        name: "Points",
+                        title: "Points",
                         description: "The points",
-                        value: false)
+                        defaultValue: false)
                     { Category = referenceGeometryCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_Surfaces,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.Surfaces",
-                        name: "Surfaces",
+                        title: "Surfaces",
                         description: "The surfaces",
-                        value: false)
+                        defaultValue: false)
                     { Category = referenceGeometryCategory })
                 ),
                 (
                     swInsertAnnotation_e.swInsertAnnotation_Curves,
                     RegisterParameterAndReturnId(new SolidQueueBooleanParameter(
                         id: "AnnotationType.Curves",
-                        name: "Curves",
+                        title: "Curves",
                         description: "The curves",
-                        value: false)
+                        defaultValue: false)
                     { Category = referenceGeometryCategory })
                 )
             };
@@ -307,7 +300,7 @@ namespace SolidQueue.Tasks
         // sheets.
         public override List<swDocumentTypes_e> SupportedDocumentTypes => [swDocumentTypes_e.swDocDRAWING];
 
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.UnloadReferences;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
         // Inserts the selected model items into all views of each chosen sheet, then reactivates
         // the sheet that was active at the start. It returns early, without changing sheets, when
@@ -410,12 +403,12 @@ namespace SolidQueue.Tasks
 
                 // Insert any any available model items for the entire drawing onto the active sheet and check that items were successfully added onto the sheet.
                 List<ModelAnnotation> importedAnnotations = drawing.InsertModelAnnotations(
-                    Source: swImportModelItemsSource_e.swImportModelItemsFromEntireModel,
-                    AnnotationTypes: annotationsToInsert,
-                    AllViews: true,
-                    eliminateDuplicateDimensions: removeDuplicateDimensions,
-                    insertHiddenDimensions: insertHiddenDimensions,
-                    useSketchDimensionsPlacement: useSketchDimensionsPlacement);
+                    sourceOption: swImportModelItemsSource_e.swImportModelItemsFromEntireModel,
+                    annotationTypes: annotationsToInsert,
+                    allViews: true,
+                    removeDuplicateDimensions: removeDuplicateDimensions,
+                    hiddenFeatureDimensions: insertHiddenDimensions,
+                    usePlacementInSketch: useSketchDimensionsPlacement);
                 
                 // A null result means the import failed, which is logged as an error. An empty
                 // list means it ran but found nothing to add, which is still logged as success.
@@ -427,18 +420,18 @@ namespace SolidQueue.Tasks
 
                 if (importedAnnotations.Any())
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Model items were successfully added to the sheet '{sheetName}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Model items were successfully added to the sheet '{sheetName}'"));
                 }
                 else
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"No model items found to insert on sheet '{sheetName}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"No model items found to insert on sheet '{sheetName}'"));
                 }
             }
             // Reactivate the sheet that was active before processing
             drawing.ActivateSheet(currentSheet);
         }
 
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Tier1;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Professional;
 
         // Stored as the enum parameter's value. The Description text is the label shown for each
         // choice.

@@ -1,5 +1,3 @@
-using SolidQueue.Core;
-using SolidQueue.Tasks.Products;
 using PrivaLor.SolidWorks;
 using System.IO;
 using System.Linq;
@@ -39,7 +37,7 @@ namespace SolidQueue.Tasks
             SolidQueueOpenFileBrowserParameter customSceneFilePath = new(CUSTOM_SCENE_FILEPATH_PARAM_ID, "Scene File", "The scene file to insert", "Scene File (*.p2s)|*.p2s");
             // The "Auto" checkbox and the file path share one row. The checkbox decides between
             // this path and the standard combo.
-            this.TaskParameters.RegisterParameter(new SolidQueueMultiParameter(CUSTOM_SCENE_MULTI_PARAM_ID, "Custom Scene File", "Allows a custom scene file to be specified", useCustomScene.CreateItem("Auto"), customSceneFilePath.CreateItem()));
+            this.TaskParameters.RegisterParameter(new SolidQueueMultiParameter(CUSTOM_SCENE_MULTI_PARAM_ID, "Custom Scene File", "Allows a custom scene file to be specified", new SolidQueueMultiParameterItem(useCustomScene, "Auto"), new SolidQueueMultiParameterItem(customSceneFilePath)));
 
             // Populate the standard scenes
             this.PopulateStandardScenes();
@@ -101,14 +99,14 @@ namespace SolidQueue.Tasks
         /// <summary>
         /// Whether to open assemblies when running the task in a recursive batch
         /// </summary>
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.OpenAssemblies;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         /// <summary>
         /// Only the Pro tier and above include this task.
         /// </summary>
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Pro;
+            return tier >= SolidQueueTierE.Professional;
         }
 
         /// <summary>

@@ -1,20 +1,16 @@
 using SolidWorks.Interop.swconst;
 using SolidQueue.Documents;
 using PrivaLor.SolidWorks;
-using SolidQueue.Core.Attributes;
-using SolidQueue.Core.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static SolidQueue.Core.Utils.TranslationUtils;
 
 namespace SolidQueue.Tasks
 {
     [SolidQueueTask(name: "Layer Visibility",
-                    icon: @"SolidQueue.Tasks.Icons.LayerVisibility-20x20.png",
-                    categories: new[] { "Drawing" },
-                    description: "Sets the visibility of layers in a drawing.",
-                    helpUrl: "")]
+                    image: @"SolidQueue.Tasks.Icons.LayerVisibility-20x20.png",
+                    category: "Drawing",
+                    description: "Sets the visibility of layers in a drawing.")]
     public class LayerVisibility : SolidQueueTask
     {
         #region Parameter IDs:
@@ -32,16 +28,16 @@ namespace SolidQueue.Tasks
 
             TaskParameters.RegisterParameter(new SolidQueueStringParameter(
                 id: LAYERS_TO_HIDE_ID,
-                name: "Layers to hide",
+                title: "Layers to hide",
                 description: "The names of the layers to be hidden (pipe bar delimited list).",
-                value: "Layer 0|Tables")
+                defaultValue: "Layer 0|Tables")
             { Category = category });
 
             TaskParameters.RegisterParameter(new SolidQueueStringParameter(
                 id: LAYERS_TO_SHOW_ID,
-                name: "Layers to show",
+                title: "Layers to show",
                 description: "The names of the layers to be shown (pipe bar delimited list).",
-                value: "FORMAT|Layer 4|Layer5")
+                defaultValue: "FORMAT|Layer 4|Layer5")
             { Category = category });
         }
 
@@ -49,7 +45,7 @@ namespace SolidQueue.Tasks
 
         public override bool SupportsSolidTask => true;
 
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.UnloadReferences;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
         // Hides layers first, then shows layers. A name that appears in both lists therefore ends
         // up visible.
@@ -80,7 +76,7 @@ namespace SolidQueue.Tasks
                 if (layer != null)
                 {
                     layer.Visible = visible;
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Layer '{layerName}' was {(visible ? "shown" : "hidden")}"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Layer '{layerName}' was {(visible ? "shown" : "hidden")}"));
                 }
                 else
                 {
@@ -93,10 +89,10 @@ namespace SolidQueue.Tasks
 
             // Forces a full rebuild, not only dirty items, so the layer visibility changes are
             // applied to the whole drawing.
-            model.EditRebuild(onlyDirty: false);
+            model.ForceRebuild();
         }
 
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Tier0;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Standard;
 
         // A null input gives an empty list. Blank entries are removed. Duplicates are removed
         // case-sensitively, so "A|a" keeps both. For example, "Layer 0||Tables|Tables" gives

@@ -1,9 +1,5 @@
-using SolidQueue.Core;
-using SolidQueue.Core.Models;
-using SolidQueue.Tasks.Utilities.Parameters;
 using PrivaLor.SolidWorks;
 using System.IO;
-using SolidQueue.Core.Interfaces;
 
 namespace SolidQueue.Tasks
 {
@@ -46,7 +42,7 @@ namespace SolidQueue.Tasks
             // A false result from the API is logged as an error but does not throw, so the queue
             // goes on to the next task or file.
             if (model.Extension.LoadDraftingStandard(draftingStandardFilePath))
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Successfully loaded the drafting standard"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully loaded the drafting standard"));
             else
                 logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to load the drafting standard"));
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using SolidQueue.Core;
 using PrivaLor;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;

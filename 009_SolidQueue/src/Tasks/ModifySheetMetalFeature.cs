@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using PrivaLor.SolidWorks;
-using SolidQueue.ProcessingEngine.Models;
-using SolidQueue.Core;
 using System.Linq;
 
 namespace SolidQueue.Tasks
@@ -145,8 +143,7 @@ namespace SolidQueue.Tasks
                 "Bend Allowance Type",
                 "The bend allowance type to set",
                 _bendAllowanceTypeComboBoxSource,
-                swBendAllowanceTypes_e.swBendAllowanceKFactor,
-                selectedParamAffectingVisibility: true)
+                swBendAllowanceTypes_e.swBendAllowanceKFactor)
             {
                  Category = configParametersCategory 
             };
@@ -352,7 +349,7 @@ namespace SolidQueue.Tasks
                 // definition back.
                 if (feature.ModifyDefinition(definition, model))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success, "Sheet metal folder parameters modified successfully"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Sheet metal folder parameters modified successfully"));
                 }
                 else
                 {
@@ -424,7 +421,7 @@ namespace SolidQueue.Tasks
 
                             if (modelFeature.ModifyDefinition(definition, model))
                             {
-                                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Sheet metal feature '{modelFeature.Name}' bend allowance modified successfully"));
+                                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Sheet metal feature '{modelFeature.Name}' bend allowance modified successfully"));
                             }
                             else
                             {
@@ -466,7 +463,7 @@ namespace SolidQueue.Tasks
 
                             if (modelFeature.ModifyDefinition(definition, model))
                             {
-                                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Sheet metal feature '{modelFeature.Name}' {successMessage} modified successfully"));
+                                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Sheet metal feature '{modelFeature.Name}' {successMessage} modified successfully"));
                             }
                             else
                             {
@@ -521,6 +518,6 @@ namespace SolidQueue.Tasks
             return customBendAllowance;
         }
 
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Basic;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Standard;
     }
 }

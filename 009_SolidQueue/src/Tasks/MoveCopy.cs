@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Geo.NET.Geometry;
-using SolidQueue.Core;
-using SolidQueue.Core.Application;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -10,6 +8,10 @@ using Angle=Geo.NET.Units.Angle;
 
 namespace SolidQueue.Tasks;
 
+/// <summary>
+/// Task that selects every solid, surface and graphics body in a part and adds one move/copy
+/// body feature, either as a translation or as a rotation about a chosen point.
+/// </summary>
 [SolidQueueTask("Move/Copy", "SolidQueue.Tasks.Icons.MoveCopy-20x20.png", "Part", "Move, rotate, and copy all solid and surface bodies within a part.")]
 public class MoveCopy : SolidQueueTask
 {
@@ -17,19 +19,21 @@ public class MoveCopy : SolidQueueTask
 
     public MoveCopy(IApplicationData applicationData) : base(applicationData)
     {
-        // Rotate is the default operation. Angles are limited to -360 to 360 degrees, and
-        // positions and distances to -10000 to 10000.
+        // Rotate is the default operation, so a new task shows the rotation fields until the user
+        // switches to Translate. Angles are limited to -360 to 360 degrees, and positions and
+        // distances to -10000 to 10000; all default to 0, so a rotation with defaults pivots about
+        // the origin.
         TaskParameters.RegisterParameter(new SolidQueueEnumParameter<MoveCopyOptions>(_moveCopyOptionsId, "Move / copy options", "The type of operation.", MoveCopyOptions.Rotate, true));
-        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_xDegreesId, "X axis rotation", "The rotation around the X axis (degrees)", -360, 360, 10));
-        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_yDegreesId, "Y axis rotation", "The rotation around the Y axis (degrees)", -360, 360, 10));
-        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_zDegreesId, "Z axis rotation", "The rotation around the Z axis (degrees)", -360, 360, 10));
-        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_xRotationPointId, "X rotation point", "The X position (mm) where the rotation takes place (0 is origin)", -10000, 10000, 1));
-        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_yRotationPointId, "Y rotation point", "The Y position (mm) where the rotation takes place (0 is origin)", -10000, 10000, 1));
-        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_zRotationPointId, "Z rotation point", "The Z position (mm) where the rotation takes place (0 is origin)", -10000, 10000, 1));
-        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_xTranslateId, "X translate distance", "The translation distance from the X axis (mm)", -10000, 10000, 1));
-        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_yTranslateId, "Y translate distance", "The translation distance from the Y axis (mm)", -10000, 10000, 1));
-        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_zTranslateId, "Z translate distance", "The translation distance from the Z axis (mm)", -10000, 10000, 1));
-        TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(_copyCheckedId, "Copy body / bodies", "Creates copies of the body / bodies"));
+        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_xDegreesId, "X axis rotation", "The rotation around the X axis (degrees)", -360, 360, 10, 0));
+        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_yDegreesId, "Y axis rotation", "The rotation around the Y axis (degrees)", -360, 360, 10, 0));
+        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_zDegreesId, "Z axis rotation", "The rotation around the Z axis (degrees)", -360, 360, 10, 0));
+        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_xRotationPointId, "X rotation point", "The X position (mm) where the rotation takes place (0 is origin)", -10000, 10000, 1, 0));
+        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_yRotationPointId, "Y rotation point", "The Y position (mm) where the rotation takes place (0 is origin)", -10000, 10000, 1, 0));
+        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_zRotationPointId, "Z rotation point", "The Z position (mm) where the rotation takes place (0 is origin)", -10000, 10000, 1, 0));
+        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_xTranslateId, "X translate distance", "The translation distance from the X axis (mm)", -10000, 10000, 1, 0));
+        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_yTranslateId, "Y translate distance", "The translation distance from the Y axis (mm)", -10000, 10000, 1, 0));
+        TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(_zTranslateId, "Z translate distance", "The translation distance from the Z axis (mm)", -10000, 10000, 1, 0));
+        TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(_copyCheckedId, "Copy body / bodies", "Creates copies of the body / bodies", false));
     }
 
     #endregion
@@ -133,7 +137,7 @@ public class MoveCopy : SolidQueueTask
 
     public override bool IsIncludedInTier(SolidQueueTierE tier)
     {
-        return tier >= SolidQueueTierE.Community;
+        return tier >= SolidQueueTierE.Standard;
     }
     
     public override bool IsLicensed()
@@ -142,6 +146,50 @@ public class MoveCopy : SolidQueueTask
         // Blocks on the asynchronous licence check; the task counts as licensed only when a
         // licence file is returned.
         return licensing.IsFixedProductLicensedAsync("SolidQueue-TormeLio").Result.LicenseFile != null;
+    }
+
+    /// <summary>
+    /// Shows only the fields that apply to the selected option and keeps them in step whenever
+    /// that option changes.
+    /// </summary>
+    protected override void RegisterParameterEvents()
+    {
+        ISolidQueueParameter xDegrees = TaskParameters.GetSingleParameter(_xDegreesId);
+        SolidQueueEnumParameter<MoveCopyOptions> moveCopyOptions = TaskParameters.GetParameter<SolidQueueEnumParameter<MoveCopyOptions>>(_moveCopyOptionsId);
+        ISolidQueueParameter yDegrees = TaskParameters.GetSingleParameter(_yDegreesId);
+        ISolidQueueParameter zDegrees = TaskParameters.GetSingleParameter(_zDegreesId);
+        ISolidQueueParameter xRotationPoint = TaskParameters.GetSingleParameter(_xRotationPointId);
+        ISolidQueueParameter yRotationPoint = TaskParameters.GetSingleParameter(_yRotationPointId);
+        ISolidQueueParameter zRotationPoint = TaskParameters.GetSingleParameter(_zRotationPointId);
+        ISolidQueueParameter xTranslate = TaskParameters.GetSingleParameter(_xTranslateId);
+        ISolidQueueParameter yTranslate = TaskParameters.GetSingleParameter(_yTranslateId);
+        ISolidQueueParameter zTranslate = TaskParameters.GetSingleParameter(_zTranslateId);
+
+        moveCopyOptions.PropertyChanged += MoveCopyOptions_PropertyChanged;
+        // Runs once straight away so the visibility matches the starting value before any
+        // change event fires.
+        UpdateFields();
+
+        void UpdateFields()
+        {
+            xDegrees.Visible = moveCopyOptions.Value == MoveCopyOptions.Rotate;
+            yDegrees.Visible = moveCopyOptions.Value == MoveCopyOptions.Rotate;
+            zDegrees.Visible = moveCopyOptions.Value == MoveCopyOptions.Rotate;
+            xRotationPoint.Visible = moveCopyOptions.Value == MoveCopyOptions.Rotate;
+            yRotationPoint.Visible = moveCopyOptions.Value == MoveCopyOptions.Rotate;
+            zRotationPoint.Visible = moveCopyOptions.Value == MoveCopyOptions.Rotate;
+            xTranslate.Visible = moveCopyOptions.Value == MoveCopyOptions.Translate;
+            yTranslate.Visible = moveCopyOptions.Value == MoveCopyOptions.Translate;
+            zTranslate.Visible = moveCopyOptions.Value == MoveCopyOptions.Translate;
+        }
+
+        void MoveCopyOptions_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+        {
+            // Other property changes on the option parameter are ignored; only a change of
+            // Value alters which fields are visible.
+            if (e.PropertyName == nameof(moveCopyOptions.Value))
+                UpdateFields();
+        }
     }
 
     #endregion

@@ -8,10 +8,10 @@ using SolidWorks.Interop.swconst;
 
 namespace SolidQueue.Tasks
 {
-    [SolidQueueTask(label: "Move Freeze Bar",
-               iconFilePath: "SolidQueue.Tasks.Icons.MoveFreezeBar-20x20.png",
+    [SolidQueueTask(name: "Move Freeze Bar",
+               image: "SolidQueue.Tasks.Icons.MoveFreezeBar-20x20.png",
                category: "Model",
-               helpText: "Moves the freeze bar to the specified location in the feature tree")]
+               description: "Moves the freeze bar to the specified location in the feature tree")]
     public class MoveFreezeBar : SolidQueueTask
     {
         private const string _freezeBarLocationParamId = "FreezeBarLocation";
@@ -101,7 +101,7 @@ namespace SolidQueue.Tasks
             // raised, so the queue carries on with other files and tasks.
             if (model.FeatureManager.EditFreeze(swMoveFreezeBarTo, featureName, true, true))
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Successfully moved the freeze bar to be positioned {actionString}"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully moved the freeze bar to be positioned {actionString}"));
             }
             else
             {
@@ -116,7 +116,7 @@ namespace SolidQueue.Tasks
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Free;
+            return tier >= SolidQueueTierE.Standard;
         }
 
         /// <summary>

@@ -9,10 +9,10 @@ using SolidQueue;
 
 namespace SolidQueue.Tasks
 {
-    [SolidQueueTask(label: "Move Rollback Bar",
-               iconFilePath: "SolidQueue.Tasks.Icons.MoveRollbackBar-20x20.png",
+    [SolidQueueTask(name: "Move Rollback Bar",
+               image: "SolidQueue.Tasks.Icons.MoveRollbackBar-20x20.png",
                category: "Model",
-               helpText: "Moves the rollback bar to the specified location in the feature tree")]
+               description: "Moves the rollback bar to the specified location in the feature tree")]
     public class MoveRollbackBar : SolidQueueTask
     {
         internal const string ROLLBACK_BAR_LOCATION_PARAM_ID = "RollbackBarLocation";
@@ -48,7 +48,7 @@ namespace SolidQueue.Tasks
         /// <summary>
         /// Assemblies are opened in the FileNotSaved mode for this task.
         /// </summary>
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.FileNotSaved;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
@@ -136,7 +136,7 @@ namespace SolidQueue.Tasks
             // raised, so processing continues.
             if (model.FeatureManager.EditRollback(swMoveRollbackBarTo, featureName))
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Successfully moved the rollback bar to be positioned {actionString}"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully moved the rollback bar to be positioned {actionString}"));
             }
             else
             {
@@ -146,7 +146,7 @@ namespace SolidQueue.Tasks
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Free;
+            return tier >= SolidQueueTierE.Standard;
         }
 
         /// <summary>

@@ -1,6 +1,4 @@
 using Geo.NET.Geometry;
-using SolidQueue.Core;
-using SolidQueue.Tasks.Products;
 using PrivaLor.SolidWorks;
 using PrivaLor.Licensing.Client;
 using SolidWorks.Interop.swconst;
@@ -61,7 +59,7 @@ namespace SolidQueue.Tasks
         /// <summary>
         /// Whether to open assemblies when running the task in a recursive batch
         /// </summary>
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.OpenAssemblies;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         /// <summary>
         /// Executes the task
@@ -91,7 +89,7 @@ namespace SolidQueue.Tasks
             }
 
             // Re-draw
-            model.ActiveView.GraphicsRedraw(hWnd: null);
+            model.ActiveView.GraphicsRedraw();
 
             // Update the standard views
             model.Extension.UpdateStandardViews(swStandardViews_e.swFrontView);
@@ -102,7 +100,7 @@ namespace SolidQueue.Tasks
         /// </summary>
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Pro;
+            return tier >= SolidQueueTierE.Professional;
         }
 
       

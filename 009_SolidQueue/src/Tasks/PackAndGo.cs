@@ -1,7 +1,6 @@
 namespace SolidQueue.Tasks
 {
     using PrivaLor.SolidWorks;
-    using PrivaLor.SolidWorksAPIHelper;
 
     using SolidWorks.Interop.sldworks;
     using SolidWorks.Interop.swconst;
@@ -31,12 +30,12 @@ namespace SolidQueue.Tasks
         {
             // The default export folder is the model's own folder.
             this.TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(SAVE_DIRECTORY_PATH_PARAM_ID, "Export Folder", "The folder to export the file to", null, null,
-                new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.FileFolder, "") }));
+                new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.FileDirectory, "") }));
             this.TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(SAVE_TO_ZIP_FILE, "Save to Zip file", "Saves the Pack & Go to the zip file", false));
             // AllowUniqueNumber lets the evaluated name take a number so it does not clash with an
             // existing file.
             this.TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(SAVE_FILE_NAME_PARAM_ID, "Zip file name", "The file name for the ZIP file ", null,
-                new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.FileName, ""), new SpecialVariableItem(SpecialVariableE.Text, ".zip") }) { AllowUniqueNumber = true });
+                new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.FileName, ""), new SpecialVariableItem(SpecialVariableE.None, ".zip") }) { AllowUniqueNumber = true });
             this.TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(OVERWRITE_PARAM_ID, OVERWRITE_PARAM_ID, "If checked then any existing file will be overwritten", false));
 
             string categoryName = "Options";
@@ -59,7 +58,7 @@ namespace SolidQueue.Tasks
         /// <summary>
         /// The task supports opening assemblies in Large mode.
         /// </summary>
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Large;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         protected override void RegisterParameterEvents()
         {
@@ -181,7 +180,7 @@ namespace SolidQueue.Tasks
             // An empty result counts as full success here, since All is true on an empty sequence.
             if (result.All(s => s == swPackAndGoSaveStatus_e.swPackAndGoNoErrors))
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Successfully saved Pack & Go with no errors"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Successfully saved Pack & Go with no errors"));
             }
             else if (result.Any(s => s == swPackAndGoSaveStatus_e.swPackAndGoNoErrors))
             {

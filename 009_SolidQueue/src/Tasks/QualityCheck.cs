@@ -328,7 +328,7 @@ namespace SolidQueue.Tasks
         /// The checks only read the model, so no save is requested afterwards.
         /// </summary>
         public override bool RequiresSaveAfterExecution => false;
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Sldworks;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -337,7 +337,7 @@ namespace SolidQueue.Tasks
             string saveFilePath = null;
             // When the save path is rejected the task returns before any check runs, and nothing
             // is exported for this model.
-            if (!ValidateSavePath(EXPORT_FILE_PATH_PARAM_ID, OVERWRITE_PARAM_ID, file.ModelDoc, logger, ref saveFilePath, ref eqPathResult))
+            if (!ValidateSavePath(EXPORT_FILE_PATH_PARAM_ID, OVERWRITE_PARAM_ID, file.ModelDoc, logger, out saveFilePath, out eqPathResult))
                 return;
             // The overwrite flag is passed on to the document manager, which decides whether an
             // existing report is replaced.
@@ -392,7 +392,7 @@ namespace SolidQueue.Tasks
                 exportData.RebuildErrorResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                 exportData.RebuildErrorsFound = actualErrorsCount;
                 
-                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed, $"Found {actualErrorsCount} rebuild error(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
+                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error, $"Found {actualErrorsCount} rebuild error(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
             }
             #endregion
 
@@ -426,7 +426,7 @@ namespace SolidQueue.Tasks
                 exportData.ImportedBodyFeaturesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                 exportData.ImportedBodyFeaturesFound = actualImportedBodyFeaturesCount;
                 
-                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed, $"Found {actualImportedBodyFeaturesCount} import body feature(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
+                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error, $"Found {actualImportedBodyFeaturesCount} import body feature(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
             }
             #endregion
 
@@ -438,14 +438,14 @@ namespace SolidQueue.Tasks
                 int allowedInvalidBodies = invalidBodiesParameters[1].Parameter.GetValue<int>();
                 // A body counts as invalid when its Check result has any entries at all, however
                 // many entries there are.
-                int actualInvalidBodies = part.GetBodies().Count(b => b.Check.Count > 0);
+                int actualInvalidBodies = part.GetBodies(swBodyType_e.swAllBodies, false).Count(b => b.Check.Count > 0);
                 bool logAsPassed = actualInvalidBodies <= allowedInvalidBodies;
 
                 // Write the result to the export data so we can export it later if we need to
                 exportData.InvalidBodiesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                 exportData.InvalidBodiesFound = actualInvalidBodies;
                 
-                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed, $"Found {actualInvalidBodies} invalid body(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
+                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error, $"Found {actualInvalidBodies} invalid body(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
             }
             
             // gaps in bodies
@@ -456,14 +456,14 @@ namespace SolidQueue.Tasks
                 // The allowance applies per body, so only the highest gap count on any single body
                 // is compared. DefaultIfEmpty(0) keeps Max from throwing when the part has no
                 // bodies; an empty part reports 0 gaps and passes.
-                int actualGapsMax = part.GetBodies().Select(b => b.COMObject.Diagnose().GetGapsCount()).DefaultIfEmpty(0).Max();
+                int actualGapsMax = part.GetBodies(swBodyType_e.swAllBodies, false).Select(b => b.COMObject.Diagnose().GetGapsCount()).DefaultIfEmpty(0).Max();
                 bool logAsPassed = actualGapsMax <= allowedGapsInBody;
 
                 // Write the result to the export data so we can export it later if we need to
                 exportData.GapsInBodiesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                 exportData.GapsInBodiesFound = actualGapsMax;
                 
-                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed, $"Found {actualGapsMax} gaps in a single body [{(logAsPassed ? "Pass" : "Fail")}]"));
+                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error, $"Found {actualGapsMax} gaps in a single body [{(logAsPassed ? "Pass" : "Fail")}]"));
             }
             
             // invalid faces
@@ -473,14 +473,14 @@ namespace SolidQueue.Tasks
                 int allowedInvalidFaces = invalidFacesParameters[1].Parameter.GetValue<int>();
                 // Faces are gathered across every body and counted individually, so the allowance
                 // covers the whole part rather than each body.
-                int actualInvalidFaces = part.GetBodies().SelectMany(b => b.GetFaces()).Count(f => f.Check.Count > 0);
+                int actualInvalidFaces = part.GetBodies(swBodyType_e.swAllBodies, false).SelectMany(b => b.GetFaces()).Count(f => f.Check.Count > 0);
                 bool logAsPassed = actualInvalidFaces <= allowedInvalidFaces;
 
                 // Write the result to the export data so we can export it later if we need to
                 exportData.InvalidFacesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                 exportData.InvalidFacesFound = actualInvalidFaces;
                 
-                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed, $"Found {actualInvalidFaces} invalid face(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
+                logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error, $"Found {actualInvalidFaces} invalid face(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
             }
             #endregion
 
@@ -551,7 +551,7 @@ namespace SolidQueue.Tasks
                     exportData.ShortEdgesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                     exportData.ShortEdgesFound = actualShortEdgesCount;
 
-                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed,
+                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error,
                         $"Found {actualShortEdgesCount} short edge(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
                 }
                 
@@ -568,7 +568,7 @@ namespace SolidQueue.Tasks
                     exportData.SmallFacesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                     exportData.SmallFacesFound = actualSmallFacesCount;
 
-                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed,
+                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error,
                         $"Found {actualSmallFacesCount} small face(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
                 }
                 
@@ -585,7 +585,7 @@ namespace SolidQueue.Tasks
                     exportData.SliverFacesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                     exportData.SliverFacesFound = actualSliverFacesCount;
 
-                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed,
+                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error,
                         $"Found {actualSliverFacesCount} sliver face(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
                 }
                 
@@ -603,7 +603,7 @@ namespace SolidQueue.Tasks
                     exportData.KnifeEdgesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                     exportData.KnifeEdgesFound = actualKnifeEdgesCount;
 
-                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed,
+                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error,
                         $"Found {actualKnifeEdgesCount} knife edge(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
                 }
                 
@@ -619,7 +619,7 @@ namespace SolidQueue.Tasks
                     exportData.KnifeVerticesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                     exportData.KnifeVerticesFound = actualKnifeVerticesCount;
 
-                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed,
+                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error,
                         $"Found {actualKnifeVerticesCount} knife vertice(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
                 }
                 
@@ -635,7 +635,7 @@ namespace SolidQueue.Tasks
                     exportData.DiscontinuousEdgesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                     exportData.DiscontinuousEdgesFound = actualDiscontinuousEdgesCount;
 
-                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed,
+                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error,
                         $"Found {actualDiscontinuousEdgesCount} discontinuous edge(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
                 }
                 
@@ -649,7 +649,7 @@ namespace SolidQueue.Tasks
                     exportData.DiscontinuousFacesResult = logAsPassed ? QualityCheckResultE.Pass : QualityCheckResultE.Fail;
                     exportData.DiscontinuousFacesFound = actualDiscontinuousFacesCount;
 
-                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.Success : ReportEntryTypeE.Failed,
+                    logger.Log(new ReportEntry(logAsPassed ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Error,
                         $"Found {actualDiscontinuousFacesCount} discontinuous face(s) [{(logAsPassed ? "Pass" : "Fail")}]"));
                 }
             }
@@ -671,7 +671,7 @@ namespace SolidQueue.Tasks
         /// <summary>
         /// The task is offered only at tier L4 and above.
         /// </summary>
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.L4;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Premium;
 
         private class QualityCheckExportData
         {

@@ -44,7 +44,7 @@ public class ReadParametersTask : SolidQueueTask
 
    public ReadParametersTask() : base(null)
    {
-      TaskParameters.RegisterParameter(new SolidQueueStringParameter(_projectNameId, "String", "Testing", watermarkText: "TestValue"));
+      TaskParameters.RegisterParameter(new SolidQueueStringParameter(_projectNameId, "String", "Testing", watermark: "TestValue"));
 
       TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(_testBoolId, "Test bool", "Testing"));
 
@@ -65,7 +65,8 @@ public class ReadParametersTask : SolidQueueTask
       TaskParameters.RegisterParameter(new SolidQueueOpenFileBrowserParameter(_openFileBrowserId, "Open File Browser", "Testing", "All files (*.*)|*.*"));
 
       // Filter is passed by name here, unlike the open-file browser, which passes it by position.
-      TaskParameters.RegisterParameter(new SolidQueueSaveFileBrowserParameter(_saveFileBrowserId, "Save File Browser", "Testing", filter: "All files (*.*)|*.*"));
+      // With the "All files" filter there is no default extension to add.
+      TaskParameters.RegisterParameter(new SolidQueueSaveFileBrowserParameter(_saveFileBrowserId, "Save File Browser", "Testing", defaultExtension: "", filter: "All files (*.*)|*.*"));
 
       TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(_folderBrowserId, "Folder Browser", "Testing"));
 
@@ -92,34 +93,34 @@ public class ReadParametersTask : SolidQueueTask
    }
 
    /// <summary>
-   /// Every entry is logged as Success whatever its value, including empty or unset ones, because
-   /// the task only reports settings.
+   /// Every entry is logged as KeyInformation whatever its value, including empty or unset ones,
+   /// because the task only reports settings.
    /// </summary>
    private void LogSelections(IReportLogger logger)
    {
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success, "Project Name: " +
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, "Project Name: " +
          TaskParameters.GetParameter<SolidQueueStringParameter>(_projectNameId).Value));
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Bool: {TaskParameters.GetParameter<SolidQueueBooleanParameter>(_testBoolId).Value}"));
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Enum: {TaskParameters.GetParameter<SolidQueueEnumParameter<TestE>>(_testEnumId).Value}"));
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Slider (Int): {TaskParameters.GetParameter<SolidQueueSliderParameter<int>>(_testSliderIntId).Value}"));
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Slider (Double): {TaskParameters.GetParameter<SolidQueueSliderParameter<double>>(_testSliderDoubleId).Value}"));
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Numeric Up Down (Int): {TaskParameters.GetParameter<SolidQueueNumericUpDownParameter<int>>(_testNumericUpDownIntId).Value}"));
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Numeric Up Down (Double): {TaskParameters.GetParameter<SolidQueueNumericUpDownParameter<double>>(_testNumericUpDownDoubleId).Value}"));
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Open file browser: {TaskParameters.GetParameter<SolidQueueOpenFileBrowserParameter>(_openFileBrowserId).Value}"));
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Save file browser: {TaskParameters.GetParameter<SolidQueueSaveFileBrowserParameter>(_saveFileBrowserId).Value}"));
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Folder browser: {TaskParameters.GetParameter<SolidQueueFolderBrowserParameter>(_folderBrowserId).Value}"));
 
       var or = TaskParameters.GetParameter<SolidQueueComboBoxParameter<string>>(_userEditableComboBoxId).Value;
-      logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+      logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          "User editable combo box: " + TaskParameters.GetParameter<SolidQueueComboBoxParameter<string>>(_userEditableComboBoxId).Value));
    }
 

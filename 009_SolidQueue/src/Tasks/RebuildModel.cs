@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using SolidQueue.Core;
-using SolidQueue.Core.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -12,7 +10,7 @@ namespace SolidQueue.Tasks
     /// <summary>
     /// Model manipulation task that rebuilds a model
     /// </summary>
-    [SolidQueueTask("Rebuild Model", "SolidQueue.Tasks.Icons.RebuildModel-20x20.png", SolidQueueTaskGroupCore.Model,
+    [SolidQueueTask("Rebuild Model", "SolidQueue.Tasks.Icons.RebuildModel-20x20.png", ModelCategory,
         "Rebuilds the model", "")]
     public class RebuildModel : SolidQueueTask
     {
@@ -45,7 +43,7 @@ namespace SolidQueue.Tasks
         /// </summary>
         public override OpenAssemblyModeE SupportedOpenAssemblyMode
         {
-            get { return OpenAssemblyModeE.Assembly; }
+            get { return OpenAssemblyModeE.Resolved; }
         }
 
         #endregion
@@ -99,7 +97,7 @@ namespace SolidQueue.Tasks
             string msg = $"{message} a {rebuildType.GetEnumDescription().ToLower()} on {(isDrawing ? "the drawing" : (allConfigs ? "all configurations" : "the active configuration"))}" +
                         (!isDrawing ? (rebuildType != RebuildTypeE.ForceRebuild ? "" : ", " + (includeSubAssemblies ? "including" : "excluding") + " sub-assemblies") : "");
 
-            logger.Log(new ReportEntry(result ? ReportEntryTypeE.Info : ReportEntryTypeE.Error, msg));
+            logger.Log(new ReportEntry(result ? ReportEntryTypeE.Information : ReportEntryTypeE.Error, msg));
         }
 
         /// <summary>
@@ -109,7 +107,7 @@ namespace SolidQueue.Tasks
         /// <returns></returns>
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Base;
+            return tier >= SolidQueueTierE.Standard;
         }
 
         #endregion

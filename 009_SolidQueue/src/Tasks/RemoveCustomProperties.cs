@@ -1,10 +1,8 @@
 using System.ComponentModel;
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using PrivaLor.SolidWorks.DocumentManager;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using PrivaLor.SolidWorks.Documents.Managers;
 
 
 namespace SolidQueue.Tasks
@@ -41,7 +39,7 @@ namespace SolidQueue.Tasks
         }
 
         public override bool SupportsSolidTask => true;
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -166,7 +164,7 @@ namespace SolidQueue.Tasks
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Community;
+            return tier >= SolidQueueTierE.Standard;
         }
     }
 }

@@ -1,10 +1,8 @@
 using System.ComponentModel;
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using PrivaLor.SolidWorks.DocumentManager;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using PrivaLor.SolidWorks.Documents.Managers;
 
 namespace SolidQueue.Tasks
 {

@@ -1,5 +1,4 @@
 using PrivaLor.SolidWorks;
-using PrivaLor.Utilities;
 using SolidWorks.Interop.swconst;
 using System.ComponentModel;
 
@@ -57,7 +56,7 @@ namespace SolidQueue.Tasks
             switch (linkedDisplayState)
             {
                 case LinkedDisplayStateOptionE.MaintainExistingSetting:
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Display states are {(currentLinkedDisplayState ? "linked" : "unlinked")} to configurations. This will not be changed."));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Display states are {(currentLinkedDisplayState ? "linked" : "unlinked")} to configurations. This will not be changed."));
                     break;
                 case LinkedDisplayStateOptionE.LinkToDisplayState:
                 case LinkedDisplayStateOptionE.Unlinked:
@@ -69,11 +68,11 @@ namespace SolidQueue.Tasks
                     if (currentLinkedDisplayState != isNeededLinkedDisplayState)
                     {
                         model.Extension.LinkedDisplayState = isNeededLinkedDisplayState;
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Display states were changed to be {(isNeededLinkedDisplayState ? "linked" : "unlinked")} to configurations."));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Display states were changed to be {(isNeededLinkedDisplayState ? "linked" : "unlinked")} to configurations."));
                     }
                     else
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Display states are {(currentLinkedDisplayState ? "linked" : "unlinked")} to configurations. This matches the current selection and will not be changed."));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Display states are {(currentLinkedDisplayState ? "linked" : "unlinked")} to configurations. This matches the current selection and will not be changed."));
                     }
 
                     break;
@@ -96,7 +95,7 @@ namespace SolidQueue.Tasks
             {
                 if (currentConfiguration.DeleteDisplayState(displayState))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Deleted display state '{displayState}'{linkedDisplayStateMsg}."));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Deleted display state '{displayState}'{linkedDisplayStateMsg}."));
                 }
                 else
                 {
@@ -112,7 +111,7 @@ namespace SolidQueue.Tasks
             // keeps its materials.
             if (currentConfiguration.CreateDisplayState(defaultDisplayState))
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Created default display state '{defaultDisplayState}'{linkedDisplayStateMsg}."));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Created default display state '{defaultDisplayState}'{linkedDisplayStateMsg}."));
 
                 var renderMaterials = model.Extension.GetRenderMaterials(swDisplayStateOpts_e.swAllDisplayState, null);
 
@@ -141,7 +140,7 @@ namespace SolidQueue.Tasks
             TaskParameters.GetSingleParameter(LINKED_DISPLAY_STATE_PARAM_ID).GetValue<LinkedDisplayStateOptionE>() != LinkedDisplayStateOptionE.Unlinked;
         public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Premium;
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.AsSmallAsPossible;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         private enum LinkedDisplayStateOptionE
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 
@@ -56,11 +55,11 @@ namespace SolidQueue.Tasks
 
         public override bool SupportsRunOnAllConfigurations => true;
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.SolidWorksReadWrite;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
-            var specialVariables = Core.SpecialVariables.GetSpecialVariables(file.ModelDoc, logger);
+            var specialVariables = SpecialVariables.GetSpecialVariables(file.ModelDoc, logger);
             // The configuration name may contain special variables, so it is evaluated against the
             // current model before use.
             string configurationName = TaskParameters.GetParameter<SolidQueueSpecialVariableParameter>(CONFIG_NAME_ID)
@@ -103,7 +102,7 @@ namespace SolidQueue.Tasks
             // existing name matches itself.
             if (!overwriteExistingProperty && customPropertyManager.GetNames().Contains(newPropertyName, StringComparer.OrdinalIgnoreCase))
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Hint, "The property '" + newPropertyName + "' already exists, and overwrite was not checked"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, "The property '" + newPropertyName + "' already exists, and overwrite was not checked"));
                 return;
             }
             
@@ -127,12 +126,12 @@ namespace SolidQueue.Tasks
                 logger.Log(new ReportEntry(ReportEntryTypeE.Warning, "Successfully created the new property, but failed to delete the original property"));
             }
             else
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Successfully renamed the custom property '{existingPropertyName}' to '{newPropertyName}'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully renamed the custom property '{existingPropertyName}' to '{newPropertyName}'"));
         }
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Free;
+            return tier >= SolidQueueTierE.Standard;
         }
     }
 }

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using SolidQueue.Core;
-using SolidQueue.Core.Models;
-using SolidQueue.Tasks.Utilities.Parameters;
 using SolidWorks.Interop.swconst;
 using PrivaLor.SolidWorks;
 using System.Linq;
-using SolidQueue.Core.Interfaces;
 
 namespace SolidQueue.Tasks
 {
@@ -62,7 +58,7 @@ namespace SolidQueue.Tasks
 
             renameTypeOptionParam.PropertyChanged += (sender, e) =>
             {
-                if (e.PropertyName == nameof(ISolidQueueParameter.Value))
+                if (e.PropertyName == nameof(renameTypeOptionParam.Value))
                 {
                     UpdateVisibleState();
                 }
@@ -78,7 +74,7 @@ namespace SolidQueue.Tasks
         /// <summary>
         /// Drawings are opened silently for this task.
         /// </summary>
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Silent;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -196,7 +192,7 @@ namespace SolidQueue.Tasks
             sheet.Name = newName;
             if (sheet.Name == newName)
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Sheet '{originalName}' was successfully renamed to '{newName}'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Sheet '{originalName}' was successfully renamed to '{newName}'"));
             }
             else
             {
@@ -209,7 +205,7 @@ namespace SolidQueue.Tasks
         /// </summary>
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Team;
+            return tier >= SolidQueueTierE.Professional;
         }
 
         public enum RenameTypeE

@@ -1,6 +1,4 @@
-using SolidQueue.Core.Model;
 using PrivaLor.SolidWorks;
-using PrivaLor.Utilities;
 using SolidWorks.Interop.swconst;
 using System.IO;
 using ErrorChecking = PrivaLor.SolidWorks.ErrorChecking;
@@ -65,9 +63,9 @@ namespace SolidQueue.Tasks
                     DIRECTORY_PARAM_ID,
                     "Export Folder",
                     "The folder in which to save the rendered image",
-                    specialVariables: new List<SpecialVariableItem>()
+                    defaultDirectory: new List<SpecialVariableItem>()
                     {
-                        new SpecialVariableItem(SpecialVariableE.SourceFolder, string.Empty)
+                        new SpecialVariableItem(SpecialVariableE.FileDirectory, string.Empty)
                     })
                 );
 
@@ -75,7 +73,7 @@ namespace SolidQueue.Tasks
                     FILE_NAME_PARAM_ID,
                     "Export File Name",
                     "The file name to use for the rendered image (do not include the file extension)",
-                    specialVariables: new List<SpecialVariableItem>()
+                    defaultValue: new List<SpecialVariableItem>()
                     {
                         new SpecialVariableItem(SpecialVariableE.FileName, string.Empty)
                     })
@@ -95,7 +93,7 @@ namespace SolidQueue.Tasks
                     "Image Format",
                     "The file format of the image",
                     ImageFormatSourceData,
-                    defaultSelectedValue: swRayTraceRenderImageFormat_e.swRayTraceRenderImageFormatPNG)
+                    defaultValue: swRayTraceRenderImageFormat_e.swRayTraceRenderImageFormatPNG)
                 { Category = RENDER_SETTINGS_CATEGORY });
 
             TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<int>(
@@ -123,7 +121,7 @@ namespace SolidQueue.Tasks
                     "Render Quality",
                     "The quality of the render",
                     RenderQualitySourceData,
-                    defaultSelectedValue: swRayTraceRenderQuality_e.swRayTraceRenderQualityBetter)
+                    defaultValue: swRayTraceRenderQuality_e.swRayTraceRenderQualityBetter)
                 { Category = RENDER_SETTINGS_CATEGORY });
         }
 
@@ -167,7 +165,7 @@ namespace SolidQueue.Tasks
 
         public override bool RequiresSaveAfterExecution => false;
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Open;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -217,7 +215,7 @@ namespace SolidQueue.Tasks
                 }
                 else
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Skip, $"File exists and overwrite is unchecked so the render will not be processed: '{exportPath}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"File exists and overwrite is unchecked so the render will not be processed: '{exportPath}'"));
                     return;
                 }
             }
@@ -236,7 +234,7 @@ namespace SolidQueue.Tasks
             switch (collapseResult)
             {
                 case swLoadAddinError_e.swLoadAddinError_NoError:
-                case swLoadAddinError_e.swLoadAddinError_ERROR_PREVIOUSLY_LOADED:
+                case swLoadAddinError_e.swApplicationAlreadyLoaded:
 
                     var rayTraceRenderer = swApplication.GetRayTraceRenderer(swRendererType_e.swRtRendererPhotoView360);
                     // A successful load does not guarantee a renderer, so a null renderer is
@@ -272,7 +270,7 @@ namespace SolidQueue.Tasks
                     }
                     else
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Successfully rendered the image to '{exportPath}'"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully rendered the image to '{exportPath}'"));
                         // Only a successful render registers the output file with the document
                         // manager.
                         DocumentManager.RegisterExportFile(exportPath, this, file.File, logger);
@@ -293,6 +291,6 @@ namespace SolidQueue.Tasks
             }
         }
 
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.SmallBusiness;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Professional;
     }
 }

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using EModelViewControl;
 
 namespace SolidQueue.Tasks;
 
@@ -30,7 +28,7 @@ public class ReplaceNoteText : SolidQueueTask
     /// <summary>
     /// Drawings are opened together with their models in read-only mode.
     /// </summary>
-    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Model_and_ReadOnly;
+    public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
     public override void Execute(SwProcessingFile file, IReportLogger logger)
     {

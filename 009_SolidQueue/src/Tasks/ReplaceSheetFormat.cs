@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using SolidQueue.Core;
-using SolidQueue.Core.Models;
-using SolidQueue.Tasks.Utilities.Parameters;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
-using SolidQueue.Core.Interfaces;
 
 namespace SolidQueue.Tasks
 {
@@ -50,7 +46,7 @@ namespace SolidQueue.Tasks
 
         public override List<swDocumentTypes_e> SupportedDocumentTypes => new List<swDocumentTypes_e>() { swDocumentTypes_e.swDocDRAWING };
 
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Silent;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
         /// <summary>
         /// Paths are evaluated against this document's special variables, so one configured path
@@ -228,7 +224,7 @@ namespace SolidQueue.Tasks
                 //Set the sheet format so that it will update the sheet border
                 if (drawing.SetupSheet(sheet.Name, sheetProps.PaperSize, swDwgTemplates_e.swDwgTemplateCustom, sheetProps.ScaleNumerator, sheetProps.ScaleDenominator, sheetProps.FirstAngle, replacementSheetFormatFilePath, sheetProps.PaperWidth, sheetProps.PaperHeight, sheet.CustomPropertyView, true))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Successfully updated sheet format ({replacementSheetFormatName}) for sheet '{sheet.Name}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully updated sheet format ({replacementSheetFormatName}) for sheet '{sheet.Name}'"));
                 }
                 else
                 {

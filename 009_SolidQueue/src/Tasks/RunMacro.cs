@@ -2,20 +2,16 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using SolidQueue.Core;
-using SolidQueue.Core.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using PrivaLor.Windows;
-using PrivaLor.Windows.API;
 
 namespace SolidQueue.Tasks
 {
     /// <summary>
     /// Model task that runs a SW Macro
     /// </summary>
-    [SolidQueueTask("Run Macro", "SolidQueue.Tasks.Icons.RunMacro-20x20.png", SolidQueueTaskGroupCore.Model,
+    [SolidQueueTask("Run Macro", "SolidQueue.Tasks.Icons.RunMacro-20x20.png", ModelCategory,
         "Runs a SolidWorks VBA macro", "")]
     public class RunMacro : SolidQueueTask
     {
@@ -99,7 +95,7 @@ namespace SolidQueue.Tasks
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Macro debug dialog window was displayed and closed by clicking 'End' to prevent the queue from halting"));
 
                 if (result)
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Successfully ran '{module}.{procedure}' in macro '{macroFile}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully ran '{module}.{procedure}' in macro '{macroFile}'"));
                 else
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to run '{module}.{procedure}' in macro '{macroFile}'. Error: {ErrorChecking.GetRunMacroError(error)}"));
             }
@@ -112,7 +108,7 @@ namespace SolidQueue.Tasks
         /// <returns></returns>
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Base;
+            return tier >= SolidQueueTierE.Standard;
         }
 
         #endregion

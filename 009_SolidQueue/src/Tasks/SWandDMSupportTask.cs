@@ -23,14 +23,14 @@ public class SWandDMSupportTask : SolidQueueTask
         // Counts features through the SolidWorks feature manager; true is passed as the first
         // argument.
         var numFeatures = file.ModelDoc.FeatureManager.GetFeatureCount(true);
-        logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Number of features: {numFeatures}"));
+        logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Number of features: {numFeatures}"));
     }
 
     public override void Execute(DmProcessingFile file, IReportLogger logger)
     {
         // The raw Document Manager document is wrapped to read who last saved the file.
         var document = new DMDocument(file.DMDocument);
-        logger.Log(new ReportEntry(ReportEntryTypeE.Success, document.LastSavedBy));
+        logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, document.LastSavedBy));
     }
 
     public override bool IsIncludedInTier(SolidQueueTierE tier)

@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using SolidQueue.Core;
-using SolidQueue.Core.Helpers;
 using PrivaLor.Licensing.Client;
 
 namespace SolidQueue.Tasks {
@@ -20,8 +18,8 @@ namespace SolidQueue.Tasks {
             // The default path is a variable followed by "\SWOOD Reports"; the field starts
             // disabled and is only used when the custom path option is checked.
             TaskParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(_reportPathParamId, "Report Path", "The folder in which to export the report (only valid if 'Use Custom Report Path' is checked)", null, null, new List<SpecialVariableItem>() {
-                    new (SpecialVariableE.Variable, ""),
-                    new (SpecialVariableE.Text, @"\SWOOD Reports")
+                    new (SpecialVariableE.None, ""),
+                    new (SpecialVariableE.None, @"\SWOOD Reports")
                 }) { Enabled = false });
         }
         #endregion
@@ -42,7 +40,7 @@ namespace SolidQueue.Tasks {
             var swApplication = new PrivaLor.SolidWorks.SolidWorksApplication(file.Sldworks);
 
             var designError = swApplication.LoadAddIn(designAddinPath);
-            var result2 = designError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_Success || designError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_WarningAlreadyLoaded;
+            var result2 = designError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_NoError || designError == SolidWorks.Interop.swconst.swLoadAddinError_e.swApplicationAlreadyLoaded;
             if(!result2) {
                 logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to load the SWOOD Design Add-in. Error {designError}"));
                 return;
@@ -58,7 +56,7 @@ namespace SolidQueue.Tasks {
 
             if(TaskParameters.GetSingleParameter(_includeCamDataParamId).GetValue<bool>()) {
                 var camError = swApplication.LoadAddIn(camAddinPath);
-                var result3 = camError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_Success || camError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_WarningAlreadyLoaded;
+                var result3 = camError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_NoError || camError == SolidWorks.Interop.swconst.swLoadAddinError_e.swApplicationAlreadyLoaded;
                 if(!result3) {
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to load the SWOOD CAM add-in. Error {camError}"));
                     return;
@@ -86,18 +84,18 @@ namespace SolidQueue.Tasks {
                 // The report path is the chosen folder combined with the model file name.
                 reportPath = Path.Combine(reportPath, model.FileName);
                 // ValidateSavePath may rewrite reportPath; a false result stops the export.
-                if (!ValidateSavePath(ref reportPath, overrideExisting, logger, ref res))
+                if (!ValidateSavePath(ref reportPath, overrideExisting, logger, out res))
                     return;
             }
 
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $@"Exporting report to {(useCustomReportPath ? @$"'{reportPath}'" : "the default location defined by SWOOD")}"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, $@"Exporting report to {(useCustomReportPath ? @$"'{reportPath}'" : "the default location defined by SWOOD")}"));
             // The monitor answers or closes SWOOD pop-ups while the blocking Reporting call runs;
             // it is disposed when Execute returns.
             using var _ = new MonitorSwoodDialogs(new WorkerData(logger, overrideExisting));
             // Passing null lets SWOOD use its own default location.
             var result = new EFICAD.SWOOD.Interop.API.CSWOODAPIMgrClass().Reporting(file.Sldworks, (useCustomReportPath ? reportPath : null));
 
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"SWOOD returned with code '{result}'"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"SWOOD returned with code '{result}'"));
             
             // Only a custom path is registered as an export file, since the default location is
             // not known here.
@@ -106,7 +104,7 @@ namespace SolidQueue.Tasks {
         }
 
         public override bool IsIncludedInTier(SolidQueueTierE tier) {
-            return tier >= SolidQueueTierE.Subscriber;
+            return tier >= SolidQueueTierE.Professional;
         }
 
         public override bool IsLicensed() {
@@ -146,7 +144,7 @@ namespace SolidQueue.Tasks {
                         // clicked when overwrite is enabled, otherwise the dialog is closed.
                         var overrideMessage = windowMessage.StartsWith("Export Directory", StringComparison.OrdinalIgnoreCase);
                         if (overrideMessage && workerData.OverrideReport && window.ClickButton("&Yes"))
-                            workerData.Logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "Overwriting existing report"));
+                            workerData.Logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Overwriting existing report"));
                         else {
                             // If clicking "Yes" fails, the dialog is still closed so the report
                             // call can return.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 using Part = PrivaLor.SolidWorks.Part;
@@ -70,7 +69,7 @@ namespace SolidQueue.Tasks
                     TaskParameters.GetParameter<SolidQueueStringParameter>(SAVE_PATH_PARAM_ID).Value,
                     c.Model.FileName + ".dxf");
 
-                logger.Log(new ReportEntry(ReportEntryTypeE.NoChange, "path: " + path));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, "path: " + path));
                 // This only lets paths ending in dxf or DXF through to the export.
                 Regex regex = new Regex(@"^.*\.(dxf|DXF)$");
 
@@ -87,7 +86,7 @@ namespace SolidQueue.Tasks
 
                     // A failed export is logged as an error and the loop moves on to the next
                     // component.
-                    logger.Log(new ReportEntry(res ? ReportEntryTypeE.NoChange : ReportEntryTypeE.Error, "res: " + res));
+                    logger.Log(new ReportEntry(res ? ReportEntryTypeE.Information : ReportEntryTypeE.Error, "res: " + res));
                 }
             });
         }

@@ -1,4 +1,3 @@
-using SolidQueue.Core;
 using PrivaLor;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
@@ -7,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using SolidQueue.ProcessingEngine.Models;
 
 namespace SolidQueue.Tasks
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using SolidQueue.Core;
-using SolidQueue.Core.Application;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -76,7 +74,7 @@ public class SetAutomaticCutListUpdate : SolidQueueTask
 
     public override bool IsIncludedInTier(SolidQueueTierE tier)
     {
-        return tier >= SolidQueueTierE.Free;
+        return tier >= SolidQueueTierE.Standard;
     }
 
     #endregion

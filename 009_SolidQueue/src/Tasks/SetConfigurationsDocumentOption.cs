@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using SolidQueue.Core;
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SwConst = SolidWorks.Interop.swconst;
 
@@ -62,7 +60,7 @@ namespace SolidQueue.Tasks
             SwConst.swDocumentTypes_e.swDocASSEMBLY
         };
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -90,12 +88,12 @@ namespace SolidQueue.Tasks
             var model = new Model(file.ModelDoc);
             // The setting is read back after it is written, so an option the document ignores is
             // logged as a warning instead of a success.
-            model.Extension.SetUserPreferenceToggle((SwConst.swUserPreferencesToggle_e)toggleOption, toggleOptionValue, SwConst.swUserPreferenceOption_e.swDetailingNoOptionSpecified);
-            if (model.Extension.GetUserPreferenceToggle((SwConst.swUserPreferencesToggle_e)toggleOption, SwConst.swUserPreferenceOption_e.swDetailingNoOptionSpecified) == toggleOptionValue)
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Successfully set document option '{toggleOptionDesc}' to '{toggleOptionValue}'"));
+            model.Extension.SetUserPreferenceToggle((SwConst.swUserPreferenceToggle_e)toggleOption, toggleOptionValue, SwConst.swUserPreferenceOption_e.swDetailingNoOptionSpecified);
+            if (model.Extension.GetUserPreferenceToggle((SwConst.swUserPreferenceToggle_e)toggleOption, SwConst.swUserPreferenceOption_e.swDetailingNoOptionSpecified) == toggleOptionValue)
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully set document option '{toggleOptionDesc}' to '{toggleOptionValue}'"));
             else
                 logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"Failed to set document option '{toggleOptionDesc}' to '{toggleOptionValue}'"));
         }
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Small;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Professional;
     }
 }

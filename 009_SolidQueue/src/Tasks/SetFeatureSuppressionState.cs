@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SolidQueue.Core;
-using SolidQueue.Core.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 
 namespace SolidQueue.Tasks
@@ -10,7 +8,7 @@ namespace SolidQueue.Tasks
     /// <summary>
     /// Task for suppressing a named feature
     /// </summary>
-    [SolidQueueTask("Set Feature(s) Suppression State", "SolidQueue.Tasks.Icons.ChangeSuppression-20x20.png", SolidQueueTaskGroupCore.Model,
+    [SolidQueueTask("Set Feature(s) Suppression State", "SolidQueue.Tasks.Icons.ChangeSuppression-20x20.png", ModelCategory,
         "Suppress or unsuppress a named feature(s)", "")]
     public class SetFeatureSuppressionState : SolidQueueTask
     {
@@ -138,7 +136,7 @@ namespace SolidQueue.Tasks
 
             //get all features
             PrivaLor.SolidWorks.Model doc = new PrivaLor.SolidWorks.Model(file.ModelDoc);
-            List<ModelFeature> features = doc.FeatureManager.GetAllFeatures();
+            List<ModelFeature> features = doc.FeatureManager.GetAllFeatures(false);
 
             //filter
             List<ModelFeature> filteredFeatures = new List<ModelFeature>(features);
@@ -185,7 +183,7 @@ namespace SolidQueue.Tasks
             {
                 if (feature.SetSuppression(suppression, configsToAffect))
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Successfully {(suppressToggle ? "suppressed" : "unsuppressed")} '{feature.Name}' in {applyToMsg}"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully {(suppressToggle ? "suppressed" : "unsuppressed")} '{feature.Name}' in {applyToMsg}"));
                 }
                 else
                 {

@@ -9,9 +9,8 @@ namespace SolidQueue.Tasks
     /// colour and enabled values, keeping any other existing properties of that light as they were.
     /// </summary>
     [SolidQueueTask(name: "Set Light Properties", 
-                    iconResourceString: "SolidQueue.Tasks.Icons.Light-20x20.png",
-                    group: "Visual",
-                    docUrl: "https://help.example/en/tasks/visual/set_light_properties",
+                    image: "SolidQueue.Tasks.Icons.Light-20x20.png",
+                    category: "Visual",
                     description: "Sets the properties of a light (supports ambient, direction, point and spot lights)")]
     public class SetLightProperties : SolidQueueTask
     {
@@ -28,23 +27,23 @@ namespace SolidQueue.Tasks
 
         public SetLightProperties() : base()
         {
-            TaskParameters.RegisterParameter(new SolidQueueStringParameter(id: LIGHT_NAME_PARAM_ID, displayName: "Light Name", description: "The name of the light for which to set properties"));
+            TaskParameters.RegisterParameter(new SolidQueueStringParameter(id: LIGHT_NAME_PARAM_ID, title: "Light Name", description: "The name of the light for which to set properties"));
             // The three intensity sliders are limited to 0 to 1, so values passed on to the light
             // stay in that range when set through the slider.
-            TaskParameters.RegisterParameter(new SolidQueueSliderParameter<double>(id: LIGHT_AMBIENT_PARAM_ID, displayName: "Ambient", description: "Controls the intensity of the light source. A higher value results in more light. The level changes equally on all sides of the model.", minimum: 0, maximum: 1, smallStepValue: 0.1, largeStepValue: 0.3, markersEnabled: true, sliderEnable: true));
-            TaskParameters.RegisterParameter(new SolidQueueSliderParameter<double>(id: LIGHT_DIFFUSE_PARAM_ID, displayName: "Brightness (Diffuse)", description: "Controls the brightness of the light source. Move the slider or enter a value between 0 and 1. A higher value results in more light on the side of the model closest to the source.", minimum: 0, maximum: 1, smallStepValue: 0.1, largeStepValue: 0.3, markersEnabled: true, sliderEnable: true));
-            TaskParameters.RegisterParameter(new SolidQueueSliderParameter<double>(id: LIGHT_SPECULAR_PARAM_ID, displayName: "Specularity", description: "Controls the extent to which shiny surfaces exhibit bright highlights where the light strikes them. Move the slider or enter a value between 0 and 1. A higher value results in more dramatic highlights and a shinier appearance.", minimum: 0, maximum: 1, smallStepValue: 0.1, largeStepValue: 0.3, markersEnabled: true, sliderEnable: true));
+            TaskParameters.RegisterParameter(new SolidQueueSliderParameter<double>(id: LIGHT_AMBIENT_PARAM_ID, title: "Ambient", description: "Controls the intensity of the light source. A higher value results in more light. The level changes equally on all sides of the model.", minValue: 0, maxValue: 1, interval: 0.1, defaultValue: 0));
+            TaskParameters.RegisterParameter(new SolidQueueSliderParameter<double>(id: LIGHT_DIFFUSE_PARAM_ID, title: "Brightness (Diffuse)", description: "Controls the brightness of the light source. Move the slider or enter a value between 0 and 1. A higher value results in more light on the side of the model closest to the source.", minValue: 0, maxValue: 1, interval: 0.1, defaultValue: 0));
+            TaskParameters.RegisterParameter(new SolidQueueSliderParameter<double>(id: LIGHT_SPECULAR_PARAM_ID, title: "Specularity", description: "Controls the extent to which shiny surfaces exhibit bright highlights where the light strikes them. Move the slider or enter a value between 0 and 1. A higher value results in more dramatic highlights and a shinier appearance.", minValue: 0, maxValue: 1, interval: 0.1, defaultValue: 0));
             // With no default colour, the colour written to the light comes entirely from what the
             // user picks.
-            TaskParameters.RegisterParameter(new SolidQueueColourPickerParameter(id: LIGHT_COLOUR_PARAM_ID, displayName: "Colour", description: "Set the colour of the light", showAlphaChannel: false, defaultColour: null));
-            TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(id: LIGHT_ENABLED_PARAM_ID, displayName: "Enabled", description: "Checked to enable the light in SOLIDWORKS", defaultValue: true));
+            TaskParameters.RegisterParameter(new SolidQueueColourPickerParameter(id: LIGHT_COLOUR_PARAM_ID, title: "Colour", description: "Set the colour of the light", showAlphaChannel: false, defaultColour: null));
+            TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(id: LIGHT_ENABLED_PARAM_ID, title: "Enabled", description: "Checked to enable the light in SOLIDWORKS", defaultValue: true));
         }
 
         public override List<swDocumentTypes_e> SupportedDocumentTypes => new List<swDocumentTypes_e>() { swDocumentTypes_e.swDocASSEMBLY, swDocumentTypes_e.swDocPART };
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Starter;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Standard;
 
         public override bool SupportsSolidTask => true;
 
@@ -157,7 +156,7 @@ namespace SolidQueue.Tasks
                 return;
             }
 
-            logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Successfully set the specified properties for light '{lightName}'"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully set the specified properties for light '{lightName}'"));
         }
     }
 }

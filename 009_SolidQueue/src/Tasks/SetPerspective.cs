@@ -4,10 +4,9 @@ namespace SolidQueue.Tasks
     /// Task that switches perspective on or off in the active view and, when switching it on, sets
     /// the object-sizes-away ratio.
     /// </summary>
-    [SolidQueueTask(name: "Set Perspective", 
-                    docUrl: "https://help.example/en/tasks/visual/set_perspective",
-                    iconResourceString: "SolidQueue.Tasks.Icons.SetPerspective-20x20.png",
-                    group: "Visual",
+    [SolidQueueTask(name: "Set Perspective",
+                    image: "SolidQueue.Tasks.Icons.SetPerspective-20x20.png",
+                    category: "Visual",
                     description: "Adds or removes perspective in the active view, with the capability to adjust the perspective")]
     public class SetPerspective : SolidQueueTask
     {
@@ -23,7 +22,7 @@ namespace SolidQueue.Tasks
             // The display name reuses the id constant, so renaming the id also changes the label
             // shown to the user.
             var perspectiveOptionParam = new SolidQueueBooleanParameter(id: PERSPECTIVE_OPTION_PARAM_ID,
-                                                                         displayName: PERSPECTIVE_OPTION_PARAM_ID,
+                                                                         title: PERSPECTIVE_OPTION_PARAM_ID,
                                                                          description: "If checked then adds perspective to the model",
                                                                          defaultValue: false);
 
@@ -32,17 +31,16 @@ namespace SolidQueue.Tasks
             // The value must be zero or more; lower values give stronger distortion, and the
             // default of 3 places the viewer three object sizes away.
             var perspectiveValueParam = new SolidQueueNumericUpDownParameter<double>(id: PERSPECTIVE_VALUE_PARAM_ID,
-                                                                                     displayName: "Perspective Value",
+                                                                                     title: "Perspective Value",
                                                                                      description: "The ratio of the distance of the object from the observer to the " +
                                                                                                     "size of the object. The smaller the value, the greater the " +
                                                                                                     "amount of perspective distortion. Controls the same " +
                                                                                                     "value as found in the View > Display > Perspective " +
                                                                                                     "information dialog box.",
-                                                                                     minimum: 0,
-                                                                                     maximum: double.MaxValue,
-                                                                                     stepValue: 0.5,
-                                                                                     defaultValue: 3,
-                                                                                     hexadecimal: false);
+                                                                                     minValue: 0,
+                                                                                     maxValue: double.MaxValue,
+                                                                                     interval: 0.5,
+                                                                                     defaultValue: 3);
             
             // The value field is only editable while perspective is checked; this sets the
             // starting state and the handler below keeps it in step.
@@ -63,7 +61,7 @@ namespace SolidQueue.Tasks
 
         public override List<SolidWorks.Interop.swconst.swDocumentTypes_e> SupportedDocumentTypes => new List<SolidWorks.Interop.swconst.swDocumentTypes_e>() { SolidWorks.Interop.swconst.swDocumentTypes_e.swDocASSEMBLY, SolidWorks.Interop.swconst.swDocumentTypes_e.swDocPART };
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
@@ -81,15 +79,15 @@ namespace SolidQueue.Tasks
                 // to a view that already has perspective.
                 swView.AddPerspective();
                 swView.ObjectSizesAway = perspectiveValue;
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Set perspective in the view with a value of {perspectiveValue}"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Set perspective in the view with a value of {perspectiveValue}"));
             }
             else
             {
                 swView.RemovePerspective();
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Removed perspective from the view"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Removed perspective from the view"));
             }
         }
 
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Free;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Standard;
     }
 }

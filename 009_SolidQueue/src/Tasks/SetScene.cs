@@ -5,9 +5,8 @@ namespace SolidQueue.Tasks
     /// and saves them with a single Modify call.
     /// </summary>
     [SolidQueueTask(name: "Set Scene", 
-                    iconResourceString: "SolidQueue.Tasks.Icons.SetScene-20x20.png",
-                    group: "Visual",
-                    docUrl: "https://help.example/en/tasks/visual/set_scene",
+                    image: "SolidQueue.Tasks.Icons.SetScene-20x20.png",
+                    category: "Visual",
                     description: "Sets scene options for the active configuration.")]
     public class SetScene : SolidQueueTask
     {
@@ -51,47 +50,45 @@ namespace SolidQueue.Tasks
             var background_category = "Background";
 
             TaskParameters.RegisterParameter(new SolidQueueComboBoxParameter<SolidWorks.Interop.swconst.swSceneBackgroundType_e>(id: BACKGROUND_TYPE_PARAM_ID,
-                                                                                                                                displayName: "Background Type",
+                                                                                                                                title: "Background Type",
                                                                                                                                 description: "The type of background",
-                                                                                                                                comboBoxSourceData: SceneTypeSourceData,
-                                                                                                                                mandatory: true)
+                                                                                                                                source: SceneTypeSourceData)
                                                                                                                                 { Category = background_category });
 
             // The colour, image and rotation options start hidden and are only shown by the
             // background type handler below.
             TaskParameters.RegisterParameter(new SolidQueueColourPickerParameter(id: BACKGROUND_TOP_COLOUR_PARAM_ID,
-                                                                                 displayName: "Background Colour",
+                                                                                 title: "Background Colour",
                                                                                  description: "The background colour to set",
                                                                                  showAlphaChannel: false)
                                                                                  { Category = background_category, Visible = false });
 
             TaskParameters.RegisterParameter(new SolidQueueColourPickerParameter(id: BACKGROUND_BOTTOM_COLOUR_PARAM_ID,
-                                                                                 displayName: "Bottom Background Colour",
+                                                                                 title: "Bottom Background Colour",
                                                                                  description: "The bottom background gradient colour to set",
                                                                                  showAlphaChannel: false)
                                                                                  { Category = background_category, Visible = false });
 
             string imageFileBrowserFilter = @"All Image Files (*.bmp, *.hdr, *.jpg, *.jpeg, *.png, *.psd, *.rgb, *.targa, *.tif, *.tiff)|*.bmp;*.hdr;*.jpg;*.jpeg;*.png;*.psd;*.rgb;*.targa;*.tif;*.tiff";
             TaskParameters.RegisterParameter(new SolidQueueOpenFileBrowserParameter(id: BACKGROUND_IMAGE_PARAM_ID,
-                                                                                    displayName: "Background Image",
+                                                                                    title: "Background Image",
                                                                                     description: "The background image to set",
                                                                                     filter: imageFileBrowserFilter)
                                                                                     { Category = background_category, Visible = false });
 
             TaskParameters.RegisterParameter(new SolidQueueOpenFileBrowserParameter(id: BACKGROUND_ENVIRONMENT_IMAGE_PARAM_ID,
-                                                                                    displayName: "Environment Background Image",
+                                                                                    title: "Environment Background Image",
                                                                                     description: "The environment background image to set",
                                                                                     filter: imageFileBrowserFilter)
                                                                                     { Category = background_category, Visible = false });
 
             TaskParameters.RegisterParameter(new SolidQueueNumericUpDownParameter<double>(id: BACKGROUND_ENVIRONMENT_IMAGE_ROTATION_PARAM_ID,
-                                                                                          displayName: "Environment Rotation",
+                                                                                          title: "Environment Rotation",
                                                                                           description: "The rotation of the environment in degrees [0-360]",
-                                                                                          minimum: 0,
-                                                                                          maximum: 360,
-                                                                                          stepValue: 36,
-                                                                                          defaultValue: 0,
-                                                                                          hexadecimal: false)
+                                                                                          minValue: 0,
+                                                                                          maxValue: 360,
+                                                                                          interval: 36,
+                                                                                          defaultValue: 0)
                                                                                           { Category = background_category, Visible = false });
 
             #region Background option parameter ids visibility updates
@@ -162,13 +159,13 @@ namespace SolidQueue.Tasks
 
             var floor_category = "Floor";
             TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(id: FLOOR_REFLECTIONS_PARAM_ID,
-                                                                            displayName: "Floor Reflections",
+                                                                            title: "Floor Reflections",
                                                                             description: "Show reflections of the model on the scene floor",
                                                                             defaultValue: false)
                                                                             { Category = floor_category });
 
             TaskParameters.RegisterParameter(new SolidQueueBooleanParameter(id: FLOOR_SHADOWS_PARAM_ID,
-                                                                            displayName: "Floor Shadows",
+                                                                            title: "Floor Shadows",
                                                                             description: "Show shadows of the model on the scene floor",
                                                                             defaultValue: false)
                                                                             { Category = floor_category });
@@ -176,7 +173,7 @@ namespace SolidQueue.Tasks
             #region Floor auto size options
 
             var floorAutosizeParam = new SolidQueueBooleanParameter(id: FLOOR_AUTOSIZE_PARAM_ID,
-                                                                    displayName: "Auto Size Floor",
+                                                                    title: "Auto Size Floor",
                                                                     description: "If checked the floor is resized based on the model bounding box",
                                                                     defaultValue: true)
                                                                     { Category = floor_category };
@@ -188,33 +185,30 @@ namespace SolidQueue.Tasks
             var floorSizingParams = new List<ISolidQueueParameter>
             {
                 new SolidQueueNumericUpDownParameter<double>(id: FLOOR_DEPTH_PARAM_ID,
-                                                        displayName: "Floor Depth",
+                                                        title: "Floor Depth",
                                                         description: "The depth of the floor",
-                                                        minimum: double.MinValue,
-                                                        maximum: double.MaxValue,
-                                                        stepValue: 10,
-                                                        defaultValue: 0,
-                                                        hexadecimal: false)
+                                                        minValue: double.MinValue,
+                                                        maxValue: double.MaxValue,
+                                                        interval: 10,
+                                                        defaultValue: 0)
                 { Visible = false, Category = floor_category },
 
                 new SolidQueueNumericUpDownParameter<double>(id: FLOOR_WIDTH_PARAM_ID,
-                                                        displayName: "Floor Width",
+                                                        title: "Floor Width",
                                                         description: "The depth of the floor",
-                                                        minimum: double.MinValue,
-                                                        maximum: double.MaxValue,
-                                                        stepValue: 10,
-                                                        defaultValue: 0,
-                                                        hexadecimal: false)
+                                                        minValue: double.MinValue,
+                                                        maxValue: double.MaxValue,
+                                                        interval: 10,
+                                                        defaultValue: 0)
                 { Visible = false, Category = floor_category },
 
                 new SolidQueueNumericUpDownParameter<double>(id: FLOOR_ROTATION_PARAM_ID,
-                                                        displayName: "Floor Rotation",
+                                                        title: "Floor Rotation",
                                                         description: "The rotation of the floor in degrees [0-360]",
-                                                        minimum: 0,
-                                                        maximum: 360,
-                                                        stepValue: 36,
-                                                        defaultValue: 0,
-                                                        hexadecimal: false)
+                                                        minValue: 0,
+                                                        maxValue: 360,
+                                                        interval: 36,
+                                                        defaultValue: 0)
                 { Visible = false, Category = floor_category }
             };
 
@@ -241,7 +235,7 @@ namespace SolidQueue.Tasks
 
         public override List<SolidWorks.Interop.swconst.swDocumentTypes_e> SupportedDocumentTypes => new List<SolidWorks.Interop.swconst.swDocumentTypes_e>() { SolidWorks.Interop.swconst.swDocumentTypes_e.swDocASSEMBLY, SolidWorks.Interop.swconst.swDocumentTypes_e.swDocPART };
 
-        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silent;
+        public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
         /// <inheritdoc/>
         public override void Execute(SwProcessingFile file, IReportLogger logger)
@@ -252,7 +246,7 @@ namespace SolidQueue.Tasks
 
             var swModel = new PrivaLor.SolidWorks.Model(file.ModelDoc);
             var swConfig = swModel.ConfigurationManager.ActiveConfiguration;
-            logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"The active configuration is {swConfig.Name}"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"The active configuration is {swConfig.Name}"));
 
             // The scene is changed only in memory below; nothing takes effect until Modify is
             // called at the end.
@@ -306,9 +300,9 @@ namespace SolidQueue.Tasks
             // All the settings above are committed together by this one call, and its result
             // decides whether the log entry is a success or a warning.
             var setScene = swScene.Modify();
-            logger.Log(new ReportEntry(setScene ? ReportEntryTypeE.Success : ReportEntryTypeE.Warning, (setScene ? "Successfully" : "Failed to") + " set the scene for the active configuration"));
+            logger.Log(new ReportEntry(setScene ? ReportEntryTypeE.KeyInformation : ReportEntryTypeE.Warning, (setScene ? "Successfully" : "Failed to") + " set the scene for the active configuration"));
         }
 
-        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Free;
+        public override bool IsIncludedInTier(SolidQueueTierE tier) => tier >= SolidQueueTierE.Standard;
     }
 }

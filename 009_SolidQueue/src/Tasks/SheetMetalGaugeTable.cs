@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using SolidQueue.Core;
-using SolidQueue.Core.Application;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -201,7 +199,7 @@ public class SheetMetalGaugeTable : SolidQueueTask
                 baseFlangeFeatureData.OverrideKFactor = false;
                 baseFlangeFeature.ModifyDefinition(baseFlangeFeatureData, model, null);
                 
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Original thickness matched to key value \"{tableValue}\" in the table so this has been set"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Original thickness matched to key value \"{tableValue}\" in the table so this has been set"));
                 hitTable = true;
                 break;
             }
@@ -236,7 +234,7 @@ public class SheetMetalGaugeTable : SolidQueueTask
             return;
         }
         
-        logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"The bend table was successfully set to '{actualBendTableFile}'"));
+        logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"The bend table was successfully set to '{actualBendTableFile}'"));
     }
 
     private static bool ApplyDefinitions(IReportLogger logger, bool replaceBendTable, Model model, ModelFeature sheetMetalFolderFeature, ModelSheetMetalFeatureData sheetMetalFolderFeatureData)
@@ -266,7 +264,7 @@ public class SheetMetalGaugeTable : SolidQueueTask
 
         if (isGaugeTableUsed && gaugeTableFilePath.Equals(actualGaugeTableFilePath, StringComparison.OrdinalIgnoreCase))
         {
-            logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"The gauge table was successfully set to '{actualGaugeTableFilePath}'"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"The gauge table was successfully set to '{actualGaugeTableFilePath}'"));
             return;
         }
         
@@ -275,7 +273,7 @@ public class SheetMetalGaugeTable : SolidQueueTask
 
     public override bool IsIncludedInTier(SolidQueueTierE tier)
     {
-        return tier >= SolidQueueTierE.Community;
+        return tier >= SolidQueueTierE.Standard;
     }
 
     #endregion

@@ -1,7 +1,5 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using SolidQueue.Core;
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
@@ -9,10 +7,10 @@ using SolidWorks.Interop.swconst;
 namespace SolidQueue.Tasks;
 
 [SolidQueueTask(
-  Caption: "Show / Hide Features",
-  Icon: "SolidQueue.Tasks.Icons.ShowHide-20x20.png",
-  Category: "Visual",
-  Description: "Show or hide selected features in the SOLIDWORKS feature tree for the active configuration.")]
+  "Show / Hide Features",
+  "SolidQueue.Tasks.Icons.ShowHide-20x20.png",
+  "Visual",
+  "Show or hide selected features in the SOLIDWORKS feature tree for the active configuration.")]
 public partial class ShowHideFeatures : SolidQueueTask
 {
   internal enum ShowHideE
@@ -135,7 +133,7 @@ public partial class ShowHideFeatures : SolidQueueTask
   public override List<swDocumentTypes_e> SupportedDocumentTypes =>
     [swDocumentTypes_e.swDocASSEMBLY, swDocumentTypes_e.swDocPART, swDocumentTypes_e.swDocDRAWING];
 
-  public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Strictly;
+  public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
   protected override void RegisterParameterEvents()
   {
@@ -223,8 +221,8 @@ public partial class ShowHideFeatures : SolidQueueTask
       TopLevelOnly = topLevelOnly
     };
     // Order matters only for the running count: each step adds to FeaturesAffectedCount, and the
-    // warning below fires only when all four steps together changed nothing. HandleBodies is not
-    // shown in this class, so its filtering is not described here.
+    // warning below fires only when all four steps together changed nothing. HandleBodies (in
+    // ShowHideFeatures.2.cs) takes the part's bodies by type and filters them by body name.
     showHideHandler
       .HandleSketches()
       .HandleReferenceGeom()
@@ -243,7 +241,7 @@ public partial class ShowHideFeatures : SolidQueueTask
 
   public override bool IsIncludedInTier(SolidQueueTierE tier)
   {
-    return tier >= SolidQueueTierE.Pro;
+    return tier >= SolidQueueTierE.Professional;
   }
 
   private partial class ShowHideHandler
@@ -310,7 +308,7 @@ public partial class ShowHideFeatures : SolidQueueTask
       }
       // BlankSketch and UnBlankSketch act on the current selection, so the selection has to be in
       // place before ShowHideSketch runs.
-      _model.Extension.MultiSelect(featuresToAffect);
+      _model.Extension.MultiSelect(featuresToAffect, false);
       ShowHideSketch();
       FeaturesAffectedCount += featuresToAffect.Count;
       return this;
@@ -415,7 +413,7 @@ public partial class ShowHideFeatures : SolidQueueTask
       
       // This has a side effect: it replaces the document selection with the filtered list, and the
       // caller then blanks or unblanks whatever is selected.
-      _model.Extension.MultiSelect(featuresToAffect);
+      _model.Extension.MultiSelect(featuresToAffect, false);
       return featuresToAffect;
     }
 
@@ -459,15 +457,15 @@ public partial class ShowHideFeatures : SolidQueueTask
     {
       if (!featureTypeFilter)
       {
-        List<PartBody> solidBodies = part.GetBodies(swBodyType_e.swSolidBody);
-        List<PartBody> surfaceBodies = part.GetBodies(swBodyType_e.swSheetBody);
+        List<PartBody> solidBodies = part.GetBodies(swBodyType_e.swSolidBody, false);
+        List<PartBody> surfaceBodies = part.GetBodies(swBodyType_e.swSheetBody, false);
         return [..solidBodies, ..surfaceBodies];        
       }
       
       // With the filter on, each body kind is fetched only if it was ticked. Sheet bodies
       // correspond to the "Surface Bodies" option.
-      List<PartBody> solidBodiesFiltered = showHideFeatureOptions.Contains(ShowHideFeatureOptionsE.SolidBodies) ? part.GetBodies(swBodyType_e.swSolidBody) : [];
-      List<PartBody> surfaceBodiesFiltered = showHideFeatureOptions.Contains(ShowHideFeatureOptionsE.SurfaceBodies) ? part.GetBodies(swBodyType_e.swSheetBody) : [];
+      List<PartBody> solidBodiesFiltered = showHideFeatureOptions.Contains(ShowHideFeatureOptionsE.SolidBodies) ? part.GetBodies(swBodyType_e.swSolidBody, false) : [];
+      List<PartBody> surfaceBodiesFiltered = showHideFeatureOptions.Contains(ShowHideFeatureOptionsE.SurfaceBodies) ? part.GetBodies(swBodyType_e.swSheetBody, false) : [];
       return [..solidBodiesFiltered, ..surfaceBodiesFiltered];
     }
   }

@@ -1,20 +1,18 @@
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using System.Collections.Generic;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 
-using Log = SolidQueue.Core.ReportEntry;
-using ReportEntryType = SolidQueue.Core.ReportEntryTypeE;
+using Log = SolidQueue.ReportEntry;
+using ReportEntryType = SolidQueue.ReportEntryTypeE;
 using System.ComponentModel;
 
 namespace SolidQueue.Tasks
 {
 	[SolidQueueTask(name: "Show Named View",
-		 iconResource: "SolidQueue.Tasks.Icons.ShowNamedView-20x20.png",
-		 category: TaskCategories.Visual,
-		 description: "Orientates the model to the specified view and performs a zoom to fit",
-		 instructions: TaskInstructions.ShowNamedView)]
+		 image: "SolidQueue.Tasks.Icons.ShowNamedView-20x20.png",
+		 category: VisualCategory,
+		 description: "Orientates the model to the specified view and performs a zoom to fit")]
 	public class ShowNamedView : SolidQueueTask
 	{
 		#region Enums
@@ -61,16 +59,14 @@ namespace SolidQueue.Tasks
 		{
 			var standardViewParam = 
 				new SolidQueueEnumParameter<StandardViewsE>(id: STANDARD_VIEW_PARAM_ID,
-				name: "Standard View",
+				title: "Standard View",
 				description: "The standard SolidWorks view to show",
-				 defaultValue: StandardViewsE.swIsometricView,
-				 enabled: true);
+				 defaultValue: StandardViewsE.swIsometricView);
 
 			var customViewParam =
 				new SolidQueueStringParameter(id: CUSTOM_VIEW_PARAM_ID,
-				 name: "Custom View",
-				 description: "The custom view to show",
-				 dataFieldName: "Custom View");
+				 title: "Custom View",
+				 description: "The custom view to show");
 
 			// Set once here because the handler below only fires on later changes; the default is
 			// isometric, so the custom name starts disabled.
@@ -96,7 +92,7 @@ namespace SolidQueue.Tasks
 			get => [swDocumentTypes_e.swDocPART, swDocumentTypes_e.swDocASSEMBLY];
 		}
 
-		public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Silently;
+		public override OpenAssemblyModeE SupportedOpenAssemblyMode => OpenAssemblyModeE.Resolved;
 
 		#region Main Methods
 
@@ -119,18 +115,18 @@ namespace SolidQueue.Tasks
 					logger.Log(new Log(ReportEntryType.Error, "Selected custom view, but provided no custom view name"));
 				} else
 				{
-					logger.Log(new Log(ReportEntryType.Debug, $"Showing custom view '{customView}'"));
+					logger.Log(new Log(ReportEntryType.Log, $"Showing custom view '{customView}'"));
 					model.ShowNamedView(customView);
 				}
 			}
 			else
 			{
-				logger.Log(new Log(ReportEntryType.Debug, $"Showing standard view '{standardView.GetEnumDescription()}'"));
-				model.ShowNamedView(standardView);
+				logger.Log(new Log(ReportEntryType.Log, $"Showing standard view '{standardView.GetEnumDescription()}'"));
+				model.ShowNamedView(Enum.Parse<swStandardViews_e>(standardView.ToString()));
 			}
 
 			// Runs after either branch, so the fit uses the new orientation.
-			logger.Log(new Log(ReportEntryType.Debug, "Performing zoom to fit"));
+			logger.Log(new Log(ReportEntryType.Log, "Performing zoom to fit"));
 			model.ViewZoomToFit();
 		}
 

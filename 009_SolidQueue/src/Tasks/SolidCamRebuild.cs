@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using SolidQueue.Core;
-using SolidQueue.Core.Helpers;
 using PrivaLor.Licensing.Client;
 
 namespace SolidQueue.Tasks {
@@ -62,7 +60,7 @@ namespace SolidQueue.Tasks {
             var error = swApplication.LoadAddIn(addinPath);
             // An add-in that is already loaded counts as success, so repeated runs in one session
             // do not fail.
-            var result = error == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_Success || error == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_WarningAlreadyLoaded;
+            var result = error == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_NoError || error == SolidWorks.Interop.swconst.swLoadAddinError_e.swApplicationAlreadyLoaded;
             if (!result) {
                 logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to load the SolidCAM Add-in. Error {error}"));
                 return;
@@ -94,10 +92,10 @@ namespace SolidQueue.Tasks {
                 // Both results are negated before logging, so the logged value is the inverse of
                 // what the call returned.
                 var result1 = !camPart.CheckSynchronization();
-                logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"Check Synchronize: {result1}"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Check Synchronize: {result1}"));
 
                 var result2 = !camPart.Synchronize();
-                logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"Synchronize: {result2}"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Synchronize: {result2}"));
 
                 // Returning here still runs the finally block, so the CAM part is closed even when
                 // no operations are calculated.
@@ -113,9 +111,9 @@ namespace SolidQueue.Tasks {
                         camOperation.Calculate(true);
                         var operationName = camOperation.Name;
                         if(camOperation.Calculated)
-                            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"Operation '{operationName}' was calculated successfully"));
+                            logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Operation '{operationName}' was calculated successfully"));
                         else {
-                            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"Operation '{operationName}' failed to calculate and will be suppressed"));
+                            logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Operation '{operationName}' failed to calculate and will be suppressed"));
                             // Suppressing an operation that failed to calculate keeps it out of
                             // G-code generation instead of aborting the whole run.
                             camOperation.Suppressed = true;
@@ -125,7 +123,7 @@ namespace SolidQueue.Tasks {
 
                 if(generateGCode) {
                     var result3 = !camOperations.GenerateGCode();
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"Generate G Code: {result3}"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"Generate G Code: {result3}"));
                 }
             } catch(Exception e) {
                 logger.Log(new ReportEntry(ReportEntryTypeE.Error, e.Message));
@@ -141,7 +139,7 @@ namespace SolidQueue.Tasks {
         public override bool IsIncludedInTier(SolidQueueTierE tier) {
             // Requires the Subscriber tier and also a fixed-product licence file; the licence
             // check blocks synchronously on the async call.
-            return tier >= SolidQueueTierE.Subscriber && IsLicensed();
+            return tier >= SolidQueueTierE.Professional && IsLicensed();
         }
 
         public override bool IsLicensed() {

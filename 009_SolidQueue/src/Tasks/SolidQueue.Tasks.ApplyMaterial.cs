@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using SolidQueue.Core;
 
 namespace SolidQueue.Tasks
 {
@@ -97,7 +96,7 @@ namespace SolidQueue.Tasks
 
             // Other property-change notifications are ignored; only a new Value cascades to the
             // dependent boxes.
-            materialDatabasesParam.ValueChangedEvent += (sender, e) =>
+            materialDatabasesParam.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(SolidQueueParameter<PrivaLor.SolidWorks.MaterialDatabase>.Value))
                 {
@@ -107,7 +106,7 @@ namespace SolidQueue.Tasks
                 }
             };
 
-            materialClassificationParam.ValueChangedEvent += (sender, e) =>
+            materialClassificationParam.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(SolidQueueParameter<PrivaLor.SolidWorks.MaterialClassification>.Value))
                 {
@@ -125,7 +124,7 @@ namespace SolidQueue.Tasks
                     customConfigurationsParam.Enabled = configurationsToApplyToParam.Value == ConfigurationsToApplyToE.CustomConfigurations;
                 }
 
-                configurationsToApplyToParam.ValueChangedEvent += (sender, e) =>
+                configurationsToApplyToParam.PropertyChanged += (sender, e) =>
                 {
                     if (e.PropertyName == nameof(SolidQueueParameter<ConfigurationsToApplyToE>.Value))
                         _updateCompatibility();
@@ -212,13 +211,13 @@ namespace SolidQueue.Tasks
                     continue;
                 }
                 part.SetMaterialPropertyName(configuration, materialDatabase.FilePath, materialNameSelection);
-                logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Applied material '{materialNameSelection}' in material database '{materialDatabase.Name}' to configuration '{configuration}'"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Applied material '{materialNameSelection}' in material database '{materialDatabase.Name}' to configuration '{configuration}'"));
             }
         }
 
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Basic;
+            return tier >= SolidQueueTierE.Standard;
         }
     }
 }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using Geo.NET.Geometry;
-using SolidQueue.Core;
 
 namespace SolidQueue.Tasks
 {
@@ -37,7 +36,7 @@ namespace SolidQueue.Tasks
                 "The folder to export the file to",
                 null, null, new List<SpecialVariableItem>
                 {
-                    new SpecialVariableItem(SpecialVariableE.DocumentDirectory, string.Empty),
+                    new SpecialVariableItem(SpecialVariableE.FileDirectory, string.Empty),
                 }));
 
             TaskParameters.RegisterParameter(new SolidQueueSpecialVariableParameter(
@@ -46,10 +45,10 @@ namespace SolidQueue.Tasks
                 "The file name to export the file as - will automatically be prefixed with the flat pattern feature name for multi bodies, in such cases the unique number special variable does not guarantee a unique file path",
                 null, new List<SpecialVariableItem>
                 {
-                    new SpecialVariableItem(SpecialVariableE.DocumentName, string.Empty),
-                    new SpecialVariableItem(SpecialVariableE.Text, " ("),
+                    new SpecialVariableItem(SpecialVariableE.FileName, string.Empty),
+                    new SpecialVariableItem(SpecialVariableE.None, " ("),
                     new SpecialVariableItem(SpecialVariableE.UniqueNumber, string.Empty),
-                    new SpecialVariableItem(SpecialVariableE.Text, ")"),
+                    new SpecialVariableItem(SpecialVariableE.None, ")"),
                 })
             {
                 AllowUniqueNumber = true
@@ -112,7 +111,7 @@ namespace SolidQueue.Tasks
             // Hidden edges, library features and forming tools only make sense alongside geometry,
             // so they are greyed out when geometry is off. GetSheetMetalOptions drops any disabled
             // option even if it is checked.
-            exportGeometryParam.ValueChangedEvent += (sender, e) =>
+            exportGeometryParam.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(SolidQueueParameter<bool>.Value))
                 {
@@ -230,7 +229,7 @@ namespace SolidQueue.Tasks
 
             if (multiBody)
             {
-                logger.Log(new ReportEntry(ReportEntryTypeE.Notice, $"A total of {flatPatterns.Count} flat patterns were identified for export"));
+                logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"A total of {flatPatterns.Count} flat patterns were identified for export"));
 
                 // The file name is reduced to the text after the last "- ", keeping the leading
                 // space. For example, "Doc - Part (1).dxf" becomes " Part (1).dxf", and "Doc
@@ -249,13 +248,13 @@ namespace SolidQueue.Tasks
 
                     // The first path that fails validation ends the whole export, so no file is
                     // written for any body.
-                    if (!ValidateSavePath(ref exportFilePath, overwrite, logger, ref validateResult))
+                    if (!ValidateSavePath(ref exportFilePath, overwrite, logger, out validateResult))
                         return;
                 }
             }
             else
             {
-                if (!ValidateSavePath(ref filePath, overwrite, logger, ref validateResult))
+                if (!ValidateSavePath(ref filePath, overwrite, logger, out validateResult))
                     return;
             }
 
@@ -291,14 +290,13 @@ namespace SolidQueue.Tasks
                 catch (Exception ) { }
             }
 
-            // The sheet-metal feature is updated only in the single-body case. The options come
-            // from the enabled checkboxes.
+            // The options come from the enabled checkboxes.
             if (part.ExportToDWG(filePath, SolidWorks.Interop.swconst.swExportToDWG_e.swExportToDWG_ExportSheetMetal,
-                sheetMetalOptions, updateSheetMetalFeature: !multiBody, vectorExportCoordinateSystem: exportCoordinateSystem))
+                sheetMetalOptions, alignment: exportCoordinateSystem))
             {
                 if (multiBody)
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success,
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
                         "Successfully exported flat patterns:" + Environment.NewLine +
                         string.Join(Environment.NewLine, exportedFilePaths)));
 
@@ -309,7 +307,7 @@ namespace SolidQueue.Tasks
                 }
                 else
                 {
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Success, $"Successfully exported flat pattern '{filePath}'"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation, $"Successfully exported flat pattern '{filePath}'"));
                     DocumentManager.RegisterExportFile(filePath, this, file, logger);
                 }
             }
@@ -346,19 +344,19 @@ namespace SolidQueue.Tasks
             // passed through.
             PrivaLor.SolidWorks.SheetMetalOptionsE optionsValue = default;
             if (exportGeometry)
-                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.ExportFlatPatternGeometry;
+                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.Geometry;
             if (exportHiddenEdges)
-                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.IncludeHiddenEdges;
+                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.HiddenEdges;
             if (exportBendLines)
-                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.ExportBendLines;
+                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.BendLines;
             if (exportSketches)
-                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.IncludeSketches;
+                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.Sketches;
             if (exportLibraryFeatures)
-                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.ExportLibraryFeaturesInFlatPattern;
+                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.LibraryFeatures;
             if (exportFormingTools)
-                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.ExportFormingToolsAsBends;
+                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.FormingTools;
             if (exportBoundingBoxValue)
-                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.ExportBoundingBox;
+                optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.BoundingBox;
 
             return optionsValue;
         }

@@ -1,5 +1,3 @@
-using SolidQueue.Core;
-using SolidQueue.Core.Helpers;
 using SolidWorks.Interop.swconst;
 using SwDocumentMgr = PrivaLor.SolidWorks.DocumentManager;
 using SwDocusmentMgr = SolidWorks.Interop.swdocumentmgr;
@@ -28,7 +26,7 @@ namespace SolidQueue.Tasks {
         #region Overrides
         public override List<swDocumentTypes_e> SupportedDocumentTypes => new() { swDocumentTypes_e.swDocPART };
         public override bool IsIncludedInTier(SolidQueueTierE tier) {
-            return tier >= SolidQueueTierE.Free;
+            return tier >= SolidQueueTierE.Standard;
         }
         #endregion
 
@@ -36,7 +34,7 @@ namespace SolidQueue.Tasks {
         public override void Execute(SwProcessingFile file, IReportLogger logger) {
             var setToolboxFlag = TaskParameters.GetParameter<SolidQueueBooleanParameter>(_setToolboxFlagParamId).Value;
 
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"{(setToolboxFlag ? "Setting" : "Removing")} toolbox flag"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"{(setToolboxFlag ? "Setting" : "Removing")} toolbox flag"));
             
             // Only the two values "standard part" and "not a toolbox part" are ever written; any
             // other toolbox type a part had is replaced.
@@ -46,7 +44,7 @@ namespace SolidQueue.Tasks {
         public override void Execute(DmProcessingFile file, IReportLogger logger) {
             var setToolboxFlag = TaskParameters.GetParameter<SolidQueueBooleanParameter>(_setToolboxFlagParamId).Value;
 
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, $"{(setToolboxFlag ? "Setting" : "Removing")} toolbox flag"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, $"{(setToolboxFlag ? "Setting" : "Removing")} toolbox flag"));
             
             // Same rule as the SolidWorks path, using the Document Manager enum, so both execution
             // paths leave the file in the same state.

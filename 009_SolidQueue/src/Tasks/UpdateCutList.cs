@@ -1,5 +1,3 @@
-using SolidQueue.Core;
-using SolidQueue.Core.Helpers;
 using SolidWorks.Interop.sldworks;
 using Sw = PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
@@ -30,10 +28,10 @@ namespace SolidQueue.Tasks{
                 logger.Log(new ReportEntry(ReportEntryTypeE.Warning, "Failed to update the following cut list folders: " + failedCutListFoldersString));
                 return;
             }
-            logger.Log(new ReportEntry(ReportEntryTypeE.Debug, "All cut list folders updated successfully"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Log, "All cut list folders updated successfully"));
         }
         public override bool IsIncludedInTier(SolidQueueTierE tier) {
-            return tier >= SolidQueueTierE.Free;
+            return tier >= SolidQueueTierE.Standard;
         }
     }
 }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using SolidQueue.Core;
-using SolidQueue.Core.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 
@@ -9,7 +7,7 @@ namespace SolidQueue.Tasks
     /// <summary>
     /// Model manipulation task that updates a design table
     /// </summary>
-    [SolidQueueTask("Update Design Table", "SolidQueue.Tasks.Icons.UpdateDesignTable-20x20.png", SolidQueueTaskGroupCore.Model,
+    [SolidQueueTask("Update Design Table", "SolidQueue.Tasks.Icons.UpdateDesignTable-20x20.png", ModelCategory,
         "Updates design table", "")]
     public class UpdateDesignTable : SolidQueueTask
     {
@@ -36,7 +34,7 @@ namespace SolidQueue.Tasks
         /// </summary>
         public override OpenAssemblyModeE SupportedOpenAssemblyMode
         {
-            get { return OpenAssemblyModeE.Assembly; }
+            get { return OpenAssemblyModeE.Resolved; }
         }
 
         #endregion
@@ -62,7 +60,7 @@ namespace SolidQueue.Tasks
                 // Updates every part of the table in one call; the result decides whether success
                 // or an error is logged.
                 if (designTable.UpdateTable(swDesignTableUpdateOptions_e.swUpdateDesignTableAll, true))
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Design table updated successfully"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Design table updated successfully"));
                 else
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to update design table"));
 
@@ -83,7 +81,7 @@ namespace SolidQueue.Tasks
         /// <returns></returns>
         public override bool IsIncludedInTier(SolidQueueTierE tier)
         {
-            return tier >= SolidQueueTierE.Base;
+            return tier >= SolidQueueTierE.Standard;
         }
 
         #endregion

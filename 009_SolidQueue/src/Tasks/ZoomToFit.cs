@@ -1,15 +1,13 @@
-using SolidQueue.Core;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
-using Log = SolidQueue.Core.ReportEntry;
-using ReportEntryType = SolidQueue.Core.ReportEntryTypeE;
+using Log = SolidQueue.ReportEntry;
+using ReportEntryType = SolidQueue.ReportEntryTypeE;
 namespace SolidQueue.Tasks
 {
 	[SolidQueueTask(name: "Zoom To Fit",
-		 iconResource: "SolidQueue.Tasks.Icons.ZoomToFit-20x20.png",
-		 category: TaskCategories.Visual,
-		 description: "Zooms the currently active view to fit the screen",
-		 instructions:TaskInstructions.ZoomToFit)]
+		 image: "SolidQueue.Tasks.Icons.ZoomToFit-20x20.png",
+		 category: VisualCategory,
+		 description: "Zooms the currently active view to fit the screen")]
 	public class ZoomToFit : SolidQueueTask
 	{
 		public ZoomToFit() : base(null)

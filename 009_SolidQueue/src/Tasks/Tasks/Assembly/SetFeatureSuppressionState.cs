@@ -1,4 +1,3 @@
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 

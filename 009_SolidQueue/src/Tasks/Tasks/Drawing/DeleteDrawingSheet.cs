@@ -1,5 +1,4 @@
 using Geo.NET.Geometry;
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
 
@@ -71,7 +70,7 @@ namespace SolidQueue.Tasks.Tasks.Drawing
 
 
         /// <inheritdoc/>
-        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Restore;
+        public override OpenDrawingModeE SupportedOpenDrawingMode => OpenDrawingModeE.Resolved;
 
 
         /// <inheritdoc/>

@@ -1,6 +1,5 @@
 using Geo.NET.Geometry;
 using Geo.NET.Units;
-using SolidQueue.ProcessingEngine.Models;
 using PrivaLor.Licensing.Client;
 using PrivaLor.SolidWorks;
 using SolidWorks.Interop.swconst;
