@@ -66,8 +66,9 @@ public class JobTests
         task.SetValues([new(SpecialVariableE.FileDirectory)], [new(SpecialVariableE.FileName), new(SpecialVariableE.None, "-export")], overwrite: true);
         task.TaskParameters.GetParameter<SolidQueueStringParameter>(SolidQueueTask._titleParameterId).Value = "My export";
         task.RunOnDrawings = false;
-        var condition = new InFolderCondition();
-        condition.SetFolder(new SpecialVariableItem(SpecialVariableE.None, "/parts"));
+        var condition = new DirectoryCondition();
+        condition.ConditionParameters.GetParameter<SolidQueueFolderBrowserParameter>("DirectoryPath").Value = [new(SpecialVariableE.None, "/parts")];
+        condition.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("MatchSubDirectories").Value = false;
         task.ConditionManager.Conditions.Add(condition);
 
         string json = JsonConvert.SerializeObject(new List<ISolidQueueTask> { task, task }, ProjectJsonSettings());
@@ -81,8 +82,9 @@ public class JobTests
             Assert.Equal("-export", copy.TaskParameters.GetParameter<SolidQueueSpecialVariableParameter>(ExportTask.FileNameId).Value[1].Text);
             Assert.True(copy.TaskParameters.GetParameter<SolidQueueBooleanParameter>(ExportTask.OverwriteId).Value);
             Assert.False(copy.RunOnDrawings);
-            var copiedCondition = Assert.IsType<InFolderCondition>(Assert.Single(copy.ConditionManager.Conditions));
-            Assert.Equal("/parts", copiedCondition.ConditionParameters.GetParameter<SolidQueueFolderBrowserParameter>(InFolderCondition.FolderId).Value[0].Text);
+            var copiedParameters = Assert.IsType<DirectoryCondition>(Assert.Single(copy.ConditionManager.Conditions)).ConditionParameters;
+            Assert.Equal("/parts", copiedParameters.GetParameter<SolidQueueFolderBrowserParameter>("DirectoryPath").Value[0].Text);
+            Assert.False(copiedParameters.GetParameter<SolidQueueBooleanParameter>("MatchSubDirectories").Value);
         }
     }
 
@@ -121,10 +123,11 @@ public class JobTests
     public void Pre_open_conditions_decide_before_the_file_is_opened()
     {
         var task = new ExportTask();
-        var inParts = new InFolderCondition();
-        inParts.SetFolder(new SpecialVariableItem(SpecialVariableE.None, "/data/parts"));
+        var inParts = new DirectoryCondition();
+        inParts.ConditionParameters.GetParameter<SolidQueueFolderBrowserParameter>("DirectoryPath").Value = [new(SpecialVariableE.None, "/data/parts")];
         var namedBracket = new ValueComparisonCondition();
-        namedBracket.Set(new SpecialVariableItem(SpecialVariableE.FileName), "bracket");
+        namedBracket.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCheck").Value = [new(SpecialVariableE.FileName)];
+        namedBracket.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCompare").Value = [new(SpecialVariableE.None, "Bracket")];
         task.ConditionManager.Conditions.AddRange([inParts, namedBracket]);
         var items = new List<ISolidQueueReportItem>();
 
@@ -135,8 +138,10 @@ public class JobTests
         }
 
         Assert.True(Match("/data/parts/bracket.sldprt"));
+        Assert.True(Match("/data/parts/sub/bracket.sldprt"));
         Assert.False(Match("/data/parts/plate.sldprt"));
         Assert.False(Match("/data/other/bracket.sldprt"));
+        Assert.False(Match("/data/partsOld/bracket.sldprt"));
 
         inParts.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("SolidQueueCondition.Invert").Value = true;
         Assert.True(Match("/data/other/bracket.sldprt"));

@@ -42,7 +42,9 @@ public class RuleTests
     {
         var byMaterial = new ValueComparisonCondition();
         byMaterial.SetupParameterEvents();
-        byMaterial.Set(new SpecialVariableItem(SpecialVariableE.CustomProperty) { Data = new SpecialVariableCustomPropertyConfigurationData("Material", true, true) }, "Steel");
+        byMaterial.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCheck").Value =
+            [new(SpecialVariableE.CustomProperty) { Data = new SpecialVariableCustomPropertyConfigurationData("Material", true, true) }];
+        byMaterial.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCompare").Value = [new(SpecialVariableE.None, "Steel")];
         var task = new ExportTask();
         task.ConditionManager.Conditions.Add(byMaterial);
         var file = new BatchFileItem("/data/a.sldprt");

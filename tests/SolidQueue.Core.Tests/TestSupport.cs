@@ -71,58 +71,6 @@ public class ExportTask : SolidQueueTask
     }
 }
 
-/// <summary>
-/// Matches files in a folder (special variables allowed), decided before the file is opened.
-/// </summary>
-[SolidQueueCondition("In Folder", null, "General", "Checks the file is in the given folder")]
-public class InFolderCondition : SolidQueueCondition
-{
-    public const string FolderId = "InFolder.Folder";
-
-    public InFolderCondition()
-    {
-        ConditionParameters.RegisterParameter(new SolidQueueFolderBrowserParameter(FolderId, "Folder", "Folder to match"));
-    }
-
-    public void SetFolder(params SpecialVariableItem[] folder) =>
-        ConditionParameters.GetParameter<SolidQueueFolderBrowserParameter>(FolderId).Value = folder.ToList();
-
-    protected override bool? PreOpenIsMatchInternal(IFile file, ISpecialVariables specialVariables, IReportLogger logger)
-    {
-        string folder = ConditionParameters.GetParameter<SolidQueueFolderBrowserParameter>(FolderId).GetEvaluatedString(specialVariables);
-        return string.IsNullOrWhiteSpace(folder) ? null : Path.GetDirectoryName(file.FilePath) == folder;
-    }
-}
-
-/// <summary>
-/// Compares an evaluated value with an expected one; both may hold special variables.
-/// </summary>
-[SolidQueueCondition("Value Comparison", null, "General", "Compares an evaluated value with the expected one")]
-public class ValueComparisonCondition : SolidQueueCondition
-{
-    public const string ValueId = "Compare.Value";
-    public const string ExpectedId = "Compare.Expected";
-
-    public ValueComparisonCondition()
-    {
-        ConditionParameters.RegisterParameter(new SolidQueueMultiParameter("Compare", "Compare", "Value and expected value",
-            new SolidQueueSpecialVariableParameter(ValueId, "Value", "Value to evaluate"),
-            new SolidQueueSpecialVariableParameter(ExpectedId, "Expected", "Expected value")));
-    }
-
-    private SolidQueueSpecialVariableParameter Parameter(string id) =>
-        ConditionParameters.GetParameters<SolidQueueSpecialVariableParameter>().Single(p => p.Id == id);
-
-    public void Set(SpecialVariableItem value, string expected)
-    {
-        Parameter(ValueId).Value = [value];
-        Parameter(ExpectedId).Value = [new SpecialVariableItem(SpecialVariableE.None, expected)];
-    }
-
-    protected override bool? PreOpenIsMatchInternal(IFile file, ISpecialVariables specialVariables, IReportLogger logger) =>
-        Parameter(ValueId).GetEvaluatedString(specialVariables) == Parameter(ExpectedId).GetEvaluatedString(specialVariables);
-}
-
 internal sealed class QueueSettings : ISolidWorksProcessingQueueSettings, IPdmSettings
 {
     public bool OpenFilesReadOnly { get; set; }
