@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using MahApps.Metro.Controls.Dialogs;
 using PrivaLor.WpfHelper;
 using PrivaLor.WpfHelper.MahApps;
 

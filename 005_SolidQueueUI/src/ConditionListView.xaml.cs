@@ -1,3 +1,7 @@
+using System.Collections.ObjectModel;
+using System.Windows;
+using PrivaLor.WpfHelper.MahApps;
+
 namespace SolidQueue.UI;
 
 public partial class ConditionListView : UserControlThemed

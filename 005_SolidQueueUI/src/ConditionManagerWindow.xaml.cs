@@ -1,3 +1,5 @@
+using PrivaLor.WpfHelper.MahApps;
+
 namespace SolidQueue.UI;
 
 public partial class ConditionManagerWindow : MetroWindowThemed

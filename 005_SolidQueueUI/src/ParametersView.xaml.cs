@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -60,6 +61,45 @@ namespace SolidQueue.UI
             // Only MainGrid gets the view model, so bindings set on the control itself still
             // resolve against the parent's DataContext.
             MainGrid.DataContext = ViewModel;
+        }
+        #endregion
+        #region Event Handlers
+        /// <summary>
+        /// A multi-select parameter keeps its choice in SelectedItems (a list of its source
+        /// items); the list box shows that choice when it loads.
+        /// </summary>
+        private void MultiSelectListBox_Loaded(object sender, RoutedEventArgs e)
+        {
+            var listBox = (ListBox)sender;
+            if (listBox.DataContext?.GetType().GetProperty("SelectedItems")?.GetValue(listBox.DataContext) is IList selectedItems)
+            {
+                listBox.SelectionChanged -= MultiSelectListBox_SelectionChanged;
+                listBox.SelectedItems.Clear();
+                foreach (var item in selectedItems)
+                {
+                    listBox.SelectedItems.Add(item);
+                }
+                listBox.SelectionChanged += MultiSelectListBox_SelectionChanged;
+            }
+        }
+
+        /// <summary>
+        /// Passes each selection change on to the parameter's SelectedItems, which sets its value.
+        /// </summary>
+        private void MultiSelectListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var listBox = (ListBox)sender;
+            if (listBox.DataContext?.GetType().GetProperty("SelectedItems")?.GetValue(listBox.DataContext) is IList selectedItems)
+            {
+                foreach (var item in e.RemovedItems)
+                {
+                    selectedItems.Remove(item);
+                }
+                foreach (var item in e.AddedItems)
+                {
+                    selectedItems.Add(item);
+                }
+            }
         }
         #endregion
     }

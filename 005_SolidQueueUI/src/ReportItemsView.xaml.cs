@@ -1,3 +1,10 @@
+using System;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Windows;
+using PrivaLor.WpfHelper.MahApps;
+using Syncfusion.UI.Xaml.TreeGrid;
+
 namespace SolidQueue.UI;
 
 internal partial class ReportItemsView : UserControlThemed, IDisposable

@@ -1,4 +1,3 @@
-using MahApps.Metro.IconPacks;
 using SolidQueue;
 using PrivaLor.WpfHelper;
 using PrivaLor.WpfHelper.MahApps;
@@ -31,7 +30,7 @@ namespace SolidQueue.UI
         private ICollectionView _reportCollectionView = null;
         private string _styleName = "Windows11Light";
         public bool _flatReportView = false;
-        private ReportEntryTypeE _filterTypes = ReportEntryTypeE.Protected;
+        private ReportEntryTypeE _filterTypes = ReportEntryTypeE.Error | ReportEntryTypeE.Warning | ReportEntryTypeE.Information | ReportEntryTypeE.Log | ReportEntryTypeE.PDM | ReportEntryTypeE.KeyInformation | ReportEntryTypeE.Progress;
         private string _searchText = null;
         private bool _allowReportTreeView = true;
 

@@ -1,3 +1,6 @@
+using System.Windows;
+using PrivaLor.WpfHelper.MahApps;
+
 namespace SolidQueue.UI;
 
 public partial class ReportView : UserControlThemed

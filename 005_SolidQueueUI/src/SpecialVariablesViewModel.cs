@@ -150,7 +150,7 @@ namespace SolidQueue.UI
                 var result = dialog.ShowDialog();
                 if (result == true)
                 {
-                    saveFileBrowser.Value = new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.PlainText, dialog.FileName) };
+                    saveFileBrowser.Value = new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.None, dialog.FileName) };
                 }
             }
             else
@@ -167,7 +167,7 @@ namespace SolidQueue.UI
                     var result = dialog.ShowDialog();
                     if (result == true)
                     {
-                        openFileBrowser.Value = new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.PlainText, dialog.FileName) };
+                        openFileBrowser.Value = new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.None, dialog.FileName) };
                     }
                 }
                 else
@@ -183,7 +183,7 @@ namespace SolidQueue.UI
                     var result = dialog.ShowDialog();
                     if (result == System.Windows.Forms.DialogResult.OK)
                     {
-                        folderBrowser.Value = new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.PlainText, dialog.SelectedPath) };
+                        folderBrowser.Value = new List<SpecialVariableItem> { new SpecialVariableItem(SpecialVariableE.None, dialog.SelectedPath) };
                     }
                 }
                 }
@@ -260,7 +260,7 @@ namespace SolidQueue.UI
                 paragraphs = GetParagraphs();
             }
 
-            if (specialVariableItem.Type == SpecialVariableE.PlainText)
+            if (specialVariableItem.Type == SpecialVariableE.None)
             {
                 paragraphs.Last().Inlines.Add(specialVariableItem.Text);
                 return;
@@ -420,7 +420,7 @@ namespace SolidQueue.UI
                 {
                     if (inline is Run run)
                     {
-                        specialVariableItems.Add(new SpecialVariableItem(SpecialVariableE.PlainText, run.Text));
+                        specialVariableItems.Add(new SpecialVariableItem(SpecialVariableE.None, run.Text));
                         continue;
                     }
 
@@ -454,7 +454,7 @@ namespace SolidQueue.UI
                     if (inlineUIContainer.Child is StackPanel stackPanel)
                     {
                         var children = stackPanel.Children.GetEnumerator();
-                        var type = SpecialVariableE.PlainText;
+                        var type = SpecialVariableE.None;
                         string json = null;
                         while (children.MoveNext())
                         {
@@ -462,12 +462,12 @@ namespace SolidQueue.UI
                             {
                                 // The first label must hold the enum name; if it does not parse,
                                 // an exception is thrown instead of guessing the token type.
-                                if (type == SpecialVariableE.PlainText && Enum.TryParse(childLabel.Content.ToString(), out type))
+                                if (type == SpecialVariableE.None && Enum.TryParse(childLabel.Content.ToString(), out type))
                                 {
                                     continue;
                                 }
 
-                                if (type == SpecialVariableE.PlainText)
+                                if (type == SpecialVariableE.None)
                                 {
                                     throw new Exception("Failed to obtain enum type from label");
                                 }
@@ -500,7 +500,7 @@ namespace SolidQueue.UI
 
                 if (inline is Run run)
                 {
-                    specialVariableItems.Add(new SpecialVariableItem(SpecialVariableE.PlainText, run.Text));
+                    specialVariableItems.Add(new SpecialVariableItem(SpecialVariableE.None, run.Text));
                 }
             }
 

@@ -107,7 +107,7 @@ namespace SolidQueue.UI
             var standardTasks = LoadStandardTasks();
             var customTasks = LoadCustomTasks();
             // Tasks that report no execution methods are left out of the toolbox.
-            return standardTasks.Concat(customTasks).Where(task => task.GetTaskExecutionMethods() != SolidQueueTaskExecutionMethods.None).ToList();
+            return standardTasks.Concat(customTasks).Where(task => task.GetTaskExecutionMethods() != SolidQueueExecutionMethodE.None).ToList();
         }
 
         private List<ISolidQueueTask> LoadStandardTasks()

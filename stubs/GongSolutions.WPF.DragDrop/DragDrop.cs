@@ -6,6 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
+[assembly: System.Windows.Markup.XmlnsDefinition("urn:gong-wpf-dragdrop", "GongSolutions.Wpf.DragDrop")]
+
 namespace GongSolutions.Wpf.DragDrop
 {
   public interface IDragInfo
@@ -47,9 +49,17 @@ namespace GongSolutions.Wpf.DragDrop
     }
   }
 
+  public class DropTargetInsertionAdorner : DropTargetAdorner
+  {
+    public DropTargetInsertionAdorner(UIElement adornedElement) : base(adornedElement)
+    {
+    }
+  }
+
   public static class DropTargetAdorners
   {
     public static Type Highlight => typeof(DropTargetHighlightAdorner);
+    public static Type Insert => typeof(DropTargetInsertionAdorner);
   }
 
   public class DefaultDropHandler : IDropTarget
@@ -67,6 +77,19 @@ namespace GongSolutions.Wpf.DragDrop
   public static class DragDrop
   {
     public static IDropTarget DefaultDropHandler { get; } = new DefaultDropHandler();
+
+    // The attached properties the views set in XAML (stored only; no drag and drop runs).
+    public static readonly DependencyProperty IsDragSourceProperty = DependencyProperty.RegisterAttached("IsDragSource", typeof(bool), typeof(DragDrop), new PropertyMetadata(false));
+    public static bool GetIsDragSource(UIElement target) => (bool)target.GetValue(IsDragSourceProperty);
+    public static void SetIsDragSource(UIElement target, bool value) => target.SetValue(IsDragSourceProperty, value);
+
+    public static readonly DependencyProperty IsDropTargetProperty = DependencyProperty.RegisterAttached("IsDropTarget", typeof(bool), typeof(DragDrop), new PropertyMetadata(false));
+    public static bool GetIsDropTarget(UIElement target) => (bool)target.GetValue(IsDropTargetProperty);
+    public static void SetIsDropTarget(UIElement target, bool value) => target.SetValue(IsDropTargetProperty, value);
+
+    public static readonly DependencyProperty DropHandlerProperty = DependencyProperty.RegisterAttached("DropHandler", typeof(IDropTarget), typeof(DragDrop));
+    public static IDropTarget GetDropHandler(UIElement target) => (IDropTarget)target.GetValue(DropHandlerProperty);
+    public static void SetDropHandler(UIElement target, IDropTarget value) => target.SetValue(DropHandlerProperty, value);
   }
 }
 

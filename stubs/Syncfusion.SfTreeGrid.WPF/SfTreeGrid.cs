@@ -67,8 +67,30 @@ namespace Syncfusion.UI.Xaml.TreeGrid
     }
   }
 
+  public class TreeGridColumn
+  {
+    public string MappingName { get; set; }
+    public string HeaderText { get; set; }
+  }
+
+  public class TreeGridTextColumn : TreeGridColumn
+  {
+  }
+
+  public class TreeGridColumns : System.Collections.ObjectModel.ObservableCollection<TreeGridColumn>
+  {
+  }
+
   public class SfTreeGrid : Control
   {
+    public static readonly System.Windows.DependencyProperty ItemsSourceProperty = System.Windows.DependencyProperty.Register(nameof(ItemsSource), typeof(object), typeof(SfTreeGrid));
+    public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+
+    public static readonly System.Windows.DependencyProperty LoadOnDemandCommandProperty = System.Windows.DependencyProperty.Register(nameof(LoadOnDemandCommand), typeof(System.Windows.Input.ICommand), typeof(SfTreeGrid));
+    public System.Windows.Input.ICommand LoadOnDemandCommand { get => (System.Windows.Input.ICommand)GetValue(LoadOnDemandCommandProperty); set => SetValue(LoadOnDemandCommandProperty, value); }
+
+    public bool AutoGenerateColumns { get; set; } = true;
+    public TreeGridColumns Columns { get; } = new TreeGridColumns();
     public double RowHeight { get; set; } = 24;
     public TreeGridView View { get; } = new TreeGridView();
 
