@@ -1,4 +1,3 @@
-using SolidQueue.Shared;
 using PrivaLor.Licensing.Client;
 using PrivaLor.Licensing.Core;
 using PrivaLor.WpfHelper;

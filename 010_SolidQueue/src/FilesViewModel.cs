@@ -94,13 +94,13 @@ namespace SolidQueue
                 return;
             }
 
-            if (e.PropertyName == nameof(IProcessingFile.ToProcess))
+            if (e.PropertyName == nameof(ISolidQueueProcessingFile.ToProcess))
             {
                 RefreshToProcessCheckboxHeaderState();
             }
         }
 
-        FileViewHeaderColumnE _fileViewHeaderColumns = FileViewHeaderColumnE.Number | FileViewHeaderColumnE.PDM; public FileViewHeaderColumnE FileViewHeaderColumns { get => this._fileViewHeaderColumns; set => this.SetProperty(ref this._fileViewHeaderColumns, value); }
+        FileViewHeaderColumnE _fileViewHeaderColumns = FileViewHeaderColumnE.PdmVault; public FileViewHeaderColumnE FileViewHeaderColumns { get => this._fileViewHeaderColumns; set => this.SetProperty(ref this._fileViewHeaderColumns, value); }
 
         bool _changeCheckboxHeaderStateIndirectly;
         bool _preventCheckboxHeaderUpdate;
@@ -159,7 +159,7 @@ namespace SolidQueue
         /// <summary>
         /// The header is refreshed too, because the set of visible rows it summarizes has changed.
         /// </summary>
-        FileTypeE _fileTypes = FileTypeE.Part | FileTypeE.Assembly | FileTypeE.Drawing | FileTypeE.LayoutDiagram; public FileTypeE FileTypes { get => this._fileTypes; set { this.SetProperty(ref this._fileTypes, value); this.View?.Refresh(); this.RefreshToProcessCheckboxHeaderState(); } }
+        FileTypeE _fileTypes = FileTypeE.SolidWorksPart | FileTypeE.SolidWorksAssembly | FileTypeE.SolidWorksDrawing | FileTypeE.SolidWorksLibraryFeaturePart; public FileTypeE FileTypes { get => this._fileTypes; set { this.SetProperty(ref this._fileTypes, value); this.View?.Refresh(); this.RefreshToProcessCheckboxHeaderState(); } }
 
         public Window ParentWindow { get; set; }
 
@@ -244,7 +244,7 @@ namespace SolidQueue
             files => files is IList list &&
                      list.Count == 1 &&
                      list[0] is ISolidQueueProcessingFile file &&
-                     file.File.FileType == FileTypeE.Part &&
+                     file.File.FileType == FileTypeE.SolidWorksPart &&
                      file.File.Exists));
 
         ICommand _openInWindowsExplorerCommand; public ICommand OpenInWindowsExplorerCommand => this._openInWindowsExplorerCommand ?? (this._openInWindowsExplorerCommand = new RelayCommand<object>(

@@ -1,9 +1,5 @@
-using EPDM.Interop.epdm;
-using SolidQueue.Helpers;
-using PrivaLor.WorkerHelper;
 using SolidQueue.UI;
 using PrivaLor.WpfHelper;
-using PrivaLor.WpfHelper.Pickers;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -17,7 +13,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Input;
 using WPFCustomMessageBox;
-using PrivaLor.Helpers;
 
 namespace SolidQueue
 {
@@ -620,7 +615,7 @@ namespace SolidQueue
             {
                 return _openHelpCommand ?? (_openHelpCommand = new RelayCommand(() =>
                 {
-                    HelpFileHelper.OpenHelp(null);
+                    HelpFileHelper.OpenHelp((string)null);
                     if (FlyoutMenuOpen)
                     {
                         FlyoutMenuOpen = false;

@@ -1,8 +1,5 @@
-using EPDM.Interop.epdm;
-using PrivaLor.SolidWorks.Helpers;
 using PrivaLor.SolidWorks.PDM;
 using PrivaLor.WpfHelper;
-using PrivaLor.WpfHelper.Pickers;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;

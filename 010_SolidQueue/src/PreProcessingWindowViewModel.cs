@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using PrivaLor.SolidWorks;
 using PrivaLor.WpfHelper;
 
 namespace SolidQueue;
@@ -47,7 +48,7 @@ internal class PreProcessingWindowViewModel : ViewModelBase
         private set => SetProperty(ref _readOnlyWarning, value);
     }
 
-    public bool ContainsAssemblyFiles => Data.Files.Any(f => f.File.FileType == FileTypeE.Assembly);
+    public bool ContainsAssemblyFiles => Data.Files.Any(f => f.File.FileType == FileTypeE.SolidWorksAssembly);
     public bool ContainsAssemblyTasks => Data.Tasks.Any(t => t.SupportsAssemblies);
     public bool OpenAssemblyModeError
     {
@@ -59,9 +60,9 @@ internal class PreProcessingWindowViewModel : ViewModelBase
     /// With no assembly-capable tasks this falls back to NonResolved; otherwise the lowest
     /// supported mode among those tasks is the one every task can accept.
     /// </summary>
-    public OpenAssemblyModeE RequiredOpenAssemblyMode => !ContainsAssemblyTasks ? OpenAssemblyModeE.NonResolved : Data.Tasks.Where(t => t.SupportsAssemblies).Min(t => t.SupportedOpenAssemblyMode);
+    public OpenAssemblyModeE RequiredOpenAssemblyMode => !ContainsAssemblyTasks ? OpenAssemblyModeE.Lightweight : Data.Tasks.Where(t => t.SupportsAssemblies).Min(t => t.SupportedOpenAssemblyMode);
 
-    public bool ContainsDrawingFiles => Data.Files.Any(f => f.File.FileType == FileTypeE.Drawing);
+    public bool ContainsDrawingFiles => Data.Files.Any(f => f.File.FileType == FileTypeE.SolidWorksDrawing);
     public bool ContainsDrawingTasks => Data.Tasks.Any(t => t.SupportsDrawings);
     public bool OpenDrawingModeNotSupportedByTasksError
     {
@@ -182,7 +183,7 @@ internal class PreProcessingWindowViewModel : ViewModelBase
             {
                 var document = swDocManager.GetDocument(f.File.FilePath, readOnly: true, out _);
                 return document != null &&
-                       f.File.FileType == FileTypeE.Drawing &&
+                       f.File.FileType == FileTypeE.SolidWorksDrawing &&
                        document.GetVersion().GetSolidWorksVersionYear() < YEAR_DETAILING_MODE_ADDED_TO_SOLIDWORKS;
             });
         }
@@ -194,7 +195,7 @@ internal class PreProcessingWindowViewModel : ViewModelBase
     }
     public void UpdateOpenAssemblyModeError()
     {
-        var containsAssemblyFiles = Data.Files.Any(f => f.File.FileType == FileTypeE.Assembly);
+        var containsAssemblyFiles = Data.Files.Any(f => f.File.FileType == FileTypeE.SolidWorksAssembly);
         // Assembly tasks only matter when the queue holds assemblies; a task fails when its
         // supported mode ranks below the chosen mode.
         OpenAssemblyModeError = containsAssemblyFiles && Data.Tasks.Any(IsOpenAssemblyModeUnsupportedByTask);
@@ -202,7 +203,7 @@ internal class PreProcessingWindowViewModel : ViewModelBase
 
     public void UpdateOpenDrawingModeTasksError()
     {
-        var containsDrawingFiles = Data.Files.Any(f => f.File.FileType == FileTypeE.Drawing);
+        var containsDrawingFiles = Data.Files.Any(f => f.File.FileType == FileTypeE.SolidWorksDrawing);
         OpenDrawingModeNotSupportedByTasksError = containsDrawingFiles && Data.Tasks.Any(IsOpenDrawingModeUnsupportedByTask);
     }
 

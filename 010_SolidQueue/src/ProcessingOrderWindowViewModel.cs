@@ -18,7 +18,7 @@ internal class ProcessingOrderWindowViewModel : ViewModelBase
 
     public ProcessingOrderWindowViewModel(ISolidWorksProcessingQueueSettings solidworksSettings, IEnumerable<IBatchFileItem> files)
     {
-        // A copy is kept so Automatic order can show the files exactly as supplied.
+        // A copy is kept so None order can show the files exactly as supplied.
         _originalFiles = files.ToList();
 
         ApplicationManager = new SolidWorksApplicationManager(solidworksSettings);
@@ -67,24 +67,24 @@ internal class ProcessingOrderWindowViewModel : ViewModelBase
         View?.GroupDescriptions.Clear();
         View?.SortDescriptions.Clear();
 
-        if (FileProcessingOrder != FileProcessingOrderE.Automatic)
+        if (FileProcessingOrder != FileProcessingOrderE.None)
         {
-            // The processing order maps inversely to the dependency order: LeastToMost sorts
-            // levels descending, MostToLeast ascending.
+            // The processing order maps to the dependency order: BottomUp sorts levels
+            // descending, TopDown ascending.
             var order = FileProcessingOrder switch
             {
-                FileProcessingOrderE.LeastToMost => FileDependencyOrderE.Descending,
-                FileProcessingOrderE.MostToLeast => FileDependencyOrderE.Ascending,
+                FileProcessingOrderE.BottomUp => FileDependencyOrderE.BottomUp,
+                FileProcessingOrderE.TopDown => FileDependencyOrderE.TopDown,
                 _ => throw new ArgumentOutOfRangeException(nameof(FileProcessingOrder))
             };
 
             View = CollectionViewSource.GetDefaultView(OrderedFileDependencies?.FileDependencies);
             View?.GroupDescriptions.Add(new PropertyGroupDescription("Level"));
-            View?.SortDescriptions.Add(new SortDescription("Level", order == FileDependencyOrderE.Ascending ? ListSortDirection.Ascending : ListSortDirection.Descending));
+            View?.SortDescriptions.Add(new SortDescription("Level", order == FileDependencyOrderE.TopDown ? ListSortDirection.Ascending : ListSortDirection.Descending));
         }
         else
         {
-            // Automatic wraps the original files without grouping, so they appear in queue order.
+            // None wraps the original files without grouping, so they appear in queue order.
             View = CollectionViewSource.GetDefaultView(_originalFiles.Select(f => new SolidWorksComponent<IBatchFileItem>(f)));
         }
     }

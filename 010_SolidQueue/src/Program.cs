@@ -124,7 +124,7 @@ namespace SolidQueue
                 attributeValue = string.Empty;
             }
 
-            SolidQueueTierE tier = SolidQueueTierE.Free;
+            SolidQueueTierE tier = SolidQueueTierE.Standard;
             if (int.TryParse(attributeValue, out int intValue) && intValue >= 0 && intValue <= 2)
             {
                 tier = (SolidQueueTierE)intValue;

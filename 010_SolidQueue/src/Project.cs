@@ -5,10 +5,8 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Versioning;
-using SolidQueue.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using SolidQueue.ProcessingEngine.Models.DocumentMap;
 
 namespace SolidQueue
 {
@@ -108,8 +106,8 @@ namespace SolidQueue
             var project = JsonSerialise<Project>.LoadFromJsonFile(filePath, progressCallback, out error, GetJsonSerializerSettings(tier, converterLogger));
 
             // Remove(null) removes one entry per call, so the loop repeats until no null tasks
-            // remain.
-            while (project.Tasks.Any(t => t == null))
+            // remain. A file that could not be read gives null, with the reason in error.
+            while (project?.Tasks.Any(t => t == null) == true)
             {
                 project.Tasks.Remove(null);
             }

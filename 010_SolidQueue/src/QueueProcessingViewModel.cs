@@ -75,7 +75,7 @@ internal class QueueProcessingViewModel : ViewModelBase
                                                                                       Settings.SaveSettings(out _);
                                                                                   }));
 
-    public ICommand ToggleAutoScrollLogCommand => _toggleAutoScrollLogCommand ?? (_toggleAutoScrollLogCommand = new RelayCommand<MetroWindow>(_ =>
+    public ICommand ToggleAutoScrollLogCommand => _toggleAutoScrollLogCommand ?? (_toggleAutoScrollLogCommand = new RelayCommand<MetroWindow>(window =>
                                                                              {
                                                                                  Settings.AutoScrollLog = !Settings.AutoScrollLog;
                                                                                  Settings.SaveSettings(out _);

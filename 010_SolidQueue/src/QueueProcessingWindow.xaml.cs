@@ -15,9 +15,8 @@ namespace SolidQueue
             ViewModel = new QueueProcessingViewModel(queueData);
             DataContext = this.ViewModel;
 
-            // If the settings cannot be loaded, the result is null and the window is not kept on
-            // top.
-            var setting = Solid.Utilities.Settings.LoadSettings<QueueSettings>();
+            // The view model's settings decide whether the window is kept on top.
+            var setting = ViewModel.Settings;
 
             this.Topmost = setting?.ProcessingWindowOnTop ?? false;
         }

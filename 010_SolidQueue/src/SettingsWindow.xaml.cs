@@ -64,7 +64,7 @@ namespace SolidQueue
             // An empty password is stored as null instead of as encrypted text.
             ViewModel.Settings.EncryptedPdmPassword = string.IsNullOrEmpty(password)
                 ? null
-                : AESThenHMAC.SimpleEncryptWithPassword(password, "PDM_PASSWORD_ENCRYPTION_KEY", null);
+                : AESThenHMAC.SimpleEncryptWithPassword(password, Settings.PdmPasswordEncryptionKey, null);
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using PrivaLor.SolidWorks.PDM;
-using Constants = PrivaLor.Data.Constants;
 
 namespace SolidQueue
 {
@@ -171,7 +170,7 @@ namespace SolidQueue
                                 pdmFile = pdmVault.GetFileFromPath(exportedFile.FilePath, out folder, out pdmError);
                                 if (pdmFile != null)
                                 {
-                                    logger.Log(new ReportEntry(ReportEntryTypeE.Info,
+                                    logger.Log(new ReportEntry(ReportEntryTypeE.Information,
                                         "Added exported file '" + exportedFile.FilePath + "' to PDM vault"));
                                 }
                                 else
@@ -191,7 +190,7 @@ namespace SolidQueue
                         {
                             if (pdmFile.UnlockFile(Settings.PdmCheckInComment, out pdmError))
                             {
-                                logger.Log(new ReportEntry(ReportEntryTypeE.Info,
+                                logger.Log(new ReportEntry(ReportEntryTypeE.Information,
                                     "Checked in exported file '" + exportedFile.FilePath + "' to PDM vault"));
                             }
                             else
@@ -221,7 +220,7 @@ namespace SolidQueue
                     {
                         if (pdmFile.UndoLockFile(out pdmError))
                         {
-                            logger.Log(new ReportEntry(ReportEntryTypeE.Info,
+                            logger.Log(new ReportEntry(ReportEntryTypeE.Information,
                                 "Check-out was undone as '" + filePath +
                                 "' was not registered as being successfully exported"));
                         }
@@ -344,10 +343,10 @@ namespace SolidQueue
                 return false;
             }
 
-            // Pre-open conditions are checked only for tiers at or above Legacy. Any stops at the
+            // Pre-open conditions are checked only for tiers with conditions (Professional and up). Any stops at the
             // first passing task, so later tasks log no condition results. Each logged item is
             // tagged with the file and the task that produced it.
-            if (Tier >= SolidQueueTierE.Legacy && !Tasks.Any(t => t.ConditionManager.PreOpenIsMatch(file.File,
+            if (Tier >= SolidQueueTierE.Professional && !Tasks.Any(t => t.ConditionManager.PreOpenIsMatch(file.File,
                     SpecialVariablesNonModelData.GetSpecialVariablesNonModelData(file.File),
                     new SolidQueueReportItemLogger(reportItem =>
                     {

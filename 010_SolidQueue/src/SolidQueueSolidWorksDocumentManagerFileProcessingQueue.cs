@@ -1,5 +1,4 @@
 using PrivaLor.SolidWorks;
-using PrivaLor.SolidWorks.Api;
 using PrivaLor.SolidWorks.DocumentManager;
 using PrivaLor.SolidWorks.PDM;
 using SolidWorks.Interop.swconst;
@@ -14,6 +13,15 @@ namespace SolidQueue;
 
 public class SolidQueueSolidWorksDocumentManagerFileProcessingQueue : SolidWorksDocumentManagerFileProcessingQueue, ISolidQueueFileProcessingQueue, IFileProcessingQueue, INotifyPropertyChanged
 {
+    /// <summary>
+    /// Runs the data's files with the data's settings, which serve both the queue and PDM.
+    /// </summary>
+    public SolidQueueSolidWorksDocumentManagerFileProcessingQueue(SolidQueueFileProcessingQueueData data, Func<SolidWorksDocumentManagerApplicationManager> applicationManagerCreator)
+        : base((data ?? throw new ArgumentNullException(nameof(data))).Files, applicationManagerCreator, data.Settings, data.Settings)
+    {
+        Data = data;
+    }
+
     public SolidQueueFileProcessingQueueData Data { get; }
     
     /// <summary>
@@ -55,13 +63,13 @@ public class SolidQueueSolidWorksDocumentManagerFileProcessingQueue : SolidWorks
             
             if (!task.Enabled)
             {
-                taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Task '{task.Name}' was not run as it is currently disabled"));
+                taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Task '{task.Name}' was not run as it is currently disabled"));
                 continue;
             }
 
             if (!task.GetTaskExecutionMethods().HasFlag(SolidQueueExecutionMethodE.DocumentManager))
             {
-                taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Task '{task.Name}' was not run on file '{file.FileName}' as it does not support document manager execution"));
+                taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Task '{task.Name}' was not run on file '{file.FileName}' as it does not support document manager execution"));
                 continue;
             }
 
@@ -71,15 +79,15 @@ public class SolidQueueSolidWorksDocumentManagerFileProcessingQueue : SolidWorks
             // list on either side skips it.
             if (!task.SupportedDocumentTypes.Any(t => possibleDocumentTypes.Contains(t)))
             {
-                taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Task '{task.Name}' was not run on file '{file.FileName}' as it does not support the document type '{file.FileExtension}'"));
+                taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Task '{task.Name}' was not run on file '{file.FileName}' as it does not support the document type '{file.FileExtension}'"));
                 continue;
             }
             
             // Only parts, assemblies and drawings run per configuration. Everything else uses the
             // active configuration.
-            if (task.SupportsRunOnAllConfigurations && task.RunOnAllConfigurations && (solidQueueFile.FileType is FileTypeE.SldPrt or FileTypeE.SldAsm or FileTypeE.SldDrw))
+            if (task.SupportsRunOnAllConfigurations && task.RunOnAllConfigurations && (solidQueueFile.FileType is FileTypeE.SolidWorksPart or FileTypeE.SolidWorksAssembly or FileTypeE.SolidWorksDrawing))
             {
-                taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Info, "Task will be run on all configurations"));
+                taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Information, "Task will be run on all configurations"));
 
                 var configurationNames = document.ConfigurationManager.GetConfigurationNames();
 
@@ -95,7 +103,7 @@ public class SolidQueueSolidWorksDocumentManagerFileProcessingQueue : SolidWorks
                         continue;
                     }
                     
-                    taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Info, $"Obtained configuration '{configurationName}' ({configurationNames.IndexOf(configurationName) + 1} / {configurationNames.Count})"));
+                    taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Obtained configuration '{configurationName}' ({configurationNames.IndexOf(configurationName) + 1} / {configurationNames.Count})"));
                     Execute(configuration);
                 }
             }
@@ -117,7 +125,7 @@ public class SolidQueueSolidWorksDocumentManagerFileProcessingQueue : SolidWorks
                 if (saveResult == 0)
                 {
                     fileSaved = true;
-                    fileLogger.Log(new ReportEntry(ReportEntryTypeE.Info, "File saved successfully"));
+                    fileLogger.Log(new ReportEntry(ReportEntryTypeE.Information, "File saved successfully"));
                 }
                 else
                 {
@@ -128,13 +136,13 @@ public class SolidQueueSolidWorksDocumentManagerFileProcessingQueue : SolidWorks
             else
             {
                 fileSaved = false;
-                fileLogger.Log(new ReportEntry(ReportEntryTypeE.Info, "File not saved as executed tasks made no changes to the model"));
+                fileLogger.Log(new ReportEntry(ReportEntryTypeE.Information, "File not saved as executed tasks made no changes to the model"));
             }
         }
         else
         {
             fileSaved = false;
-            fileLogger.Log(new ReportEntry(ReportEntryTypeE.Info, "File not saved as settings are set to open files read only"));
+            fileLogger.Log(new ReportEntry(ReportEntryTypeE.Information, "File not saved as settings are set to open files read only"));
         }
     }
 

@@ -3,11 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using SolidQueue.Shared;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Serilog;
-using SolidQueue.ProcessingEngine.Models;
 using SolidWorks.Interop.swconst;
 
 namespace SolidQueue
@@ -19,6 +17,19 @@ namespace SolidQueue
     /// </summary>
     public class SolidQueueSolidWorksFileProcessingQueue : SolidWorksFileProcessingQueue, ISolidQueueFileProcessingQueue
     {
+        #region Constructors
+
+        /// <summary>
+        /// Runs the data's files with the data's settings, which serve both the queue and PDM.
+        /// </summary>
+        public SolidQueueSolidWorksFileProcessingQueue(SolidQueueFileProcessingQueueData data, Func<SolidWorksApplicationManager> applicationManagerCreator)
+            : base((data ?? throw new ArgumentNullException(nameof(data))).Files, applicationManagerCreator, data.Settings, data.Settings)
+        {
+            Data = data;
+        }
+
+        #endregion
+
         #region Public Properties
 
         public SolidQueueFileProcessingQueueData Data { get; }
@@ -75,13 +86,13 @@ namespace SolidQueue
 
         protected override bool ApplicationInitialised(SolidWorksApplication application, IReportLogger logger)
         {
-            if (Data.Settings.FileProcessingOrder != FileProcessingOrderE.AsOrdered)
+            if (Data.Settings.FileProcessingOrder != FileProcessingOrderE.None)
             {
                 // Any ordering value other than these three throws, so a new enum member must be
                 // mapped here.
                 FileDependencyOrderE order = 
-                    Data.Settings.FileProcessingOrder == FileProcessingOrderE.ReferencesFirst ? FileDependencyOrderE.ReferencesFirst: 
-                    Data.Settings.FileProcessingOrder == FileProcessingOrderE.ReferencesLast ? FileDependencyOrderE.ReferencesLast : 
+                    Data.Settings.FileProcessingOrder == FileProcessingOrderE.BottomUp ? FileDependencyOrderE.BottomUp: 
+                    Data.Settings.FileProcessingOrder == FileProcessingOrderE.TopDown ? FileDependencyOrderE.TopDown : 
                     throw new ArgumentOutOfRangeException(nameof(Data.Settings.FileProcessingOrder));
 
                 logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"File processing order '{order.GetEnumDescription()}' calculating"));
@@ -133,7 +144,7 @@ namespace SolidQueue
                     logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Assembly will be opened in '{Data.Settings.OpenAssemblyMode}' mode"));
                     break;
 
-                case FileTypeE.SolidWorksPartOrAssembly:
+                case FileTypeE.SolidWorksPart | FileTypeE.SolidWorksAssembly:
                     break;
 
                 case FileTypeE.SolidWorksDrawing:
@@ -153,10 +164,10 @@ namespace SolidQueue
         {
             switch (Data.Settings.OpenAssemblyMode)
             {
-                case OpenAssemblyModeE.Silent:
+                case OpenAssemblyModeE.Resolved:
                     return swOpenDocOptions_e.swOpenDocOptions_Silent;
 
-                case OpenAssemblyModeE.LightweightWithoutBom:
+                case OpenAssemblyModeE.Lightweight:
                     return swOpenDocOptions_e.swOpenDocOptions_OverrideDefaultLoadLightweight | 
                         swOpenDocOptions_e.swOpenDocOptions_LoadLightweight;
 
@@ -172,15 +183,15 @@ namespace SolidQueue
         {
             switch (Data.Settings.OpenDrawingMode)
             {
-                case OpenDrawingModeE.Silent:
+                case OpenDrawingModeE.Resolved:
                     return swOpenDocOptions_e.swOpenDocOptions_Silent;
 
-                case OpenDrawingModeE.LightweightWithoutBom:
+                case OpenDrawingModeE.Lightweight:
                     return swOpenDocOptions_e.swOpenDocOptions_OverrideDefaultLoadLightweight | 
                         swOpenDocOptions_e.swOpenDocOptions_LoadLightweight;
 
                 // Detailing mode is used instead of the lightweight flags.
-                case OpenDrawingModeE.LightweightWithoutModels:
+                case OpenDrawingModeE.Detailing:
                     return swOpenDocOptions_e.swOpenDocOptions_DetailingMode;
                 
                 default:
@@ -233,7 +244,7 @@ namespace SolidQueue
                 }
 
                 // Part-or-assembly files follow the parts toggle, not the assemblies toggle.
-                if ((solidQueueFile.FileType == FileTypeE.SolidWorksPart || solidQueueFile.FileType == FileTypeE.SolidWorksPartOrAssembly) && !task.RunOnParts)
+                if ((solidQueueFile.FileType == FileTypeE.SolidWorksPart || solidQueueFile.FileType == (FileTypeE.SolidWorksPart | FileTypeE.SolidWorksAssembly)) && !task.RunOnParts)
                 {
                     taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Task '{task.Name}' was not run on file '{file.FileName}' as it was toggled not to run on parts"));
                     continue;
@@ -245,9 +256,9 @@ namespace SolidQueue
                     continue;
                 }
 
-                // Conditions are only evaluated at tier DPlus or above; lower tiers run the task
-                // without them.
-                if (Data.Tier >= SolidQueueTierE.DPlus)
+                // Conditions are only evaluated at tier Professional or above; lower tiers run the
+                // task without them.
+                if (Data.Tier >= SolidQueueTierE.Professional)
                 {
                     // check file conditions passed
 
@@ -270,7 +281,7 @@ namespace SolidQueue
                 // the single run below.
                 if (task.SupportsRunOnAllConfigurations == true && task.RunOnAllConfigurations == true && 
                     (solidQueueFile.FileType == FileTypeE.SolidWorksPart || solidQueueFile.FileType == FileTypeE.SolidWorksAssembly || 
-                    solidQueueFile.FileType == FileTypeE.SolidWorksPartOrAssembly))
+                    solidQueueFile.FileType == (FileTypeE.SolidWorksPart | FileTypeE.SolidWorksAssembly)))
                 {
                     var originalConfiugration = model.ConfigurationManager.ActiveConfiguration.Name;
                     taskReportLogger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Task will be run on all configurations"));

@@ -26,7 +26,7 @@ namespace SolidQueue
 
         public static readonly DependencyProperty TierProperty =
                 DependencyProperty.Register(nameof(Tier), typeof(SolidQueueTierE), typeof(Toolbox),
-                    new UIPropertyMetadata(SolidQueueTierE.Undefined, new PropertyChangedCallback(TierPropertyChanged)));
+                    new UIPropertyMetadata(SolidQueueTierE.NotLoaded, new PropertyChangedCallback(TierPropertyChanged)));
 
         private static void TierPropertyChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {

@@ -75,9 +75,9 @@ namespace SolidQueue
         #region Private Fields
 
         /// <summary>
-        /// Starts as Undefined, so ApplicationData stays null until a different tier is assigned.
+        /// Starts as NotLoaded, so ApplicationData stays null until a different tier is assigned.
         /// </summary>
-        private SolidQueueTierE _tier = SolidQueueTierE.Undefined;
+        private SolidQueueTierE _tier = SolidQueueTierE.NotLoaded;
         private ApplicationData _applicationData;
         private ICommand _openHelp;
         private ICommand _taskHelp;

@@ -1,7 +1,6 @@
 using System.Windows;
 using MahApps.Metro.Controls;
 using Serilog;
-using SolidQueue.Shared.Licensing;
 
 namespace SolidQueue
 {

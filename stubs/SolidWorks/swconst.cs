@@ -785,6 +785,9 @@ namespace SolidWorks.Interop.swconst
     {
         swOpenDocOptions_Silent = 1,
         swOpenDocOptions_ReadOnly = 2,
+        swOpenDocOptions_OverrideDefaultLoadLightweight = 64,
+        swOpenDocOptions_LoadLightweight = 128,
+        swOpenDocOptions_DetailingMode = 1024,
     }
 
     public enum swPackAndGoDocumentStatus_e
