@@ -74,19 +74,54 @@ public class ApplicationLicensingTests
         Assert.Equal(before, LicenceFiles());
     }
 
+    private static IProductLicenseService ServicesFor(string baseUrl) => new ServiceCollection()
+        .AddSingleton<IConfiguration>(new ConfigurationBuilder()
+            .AddInMemoryCollection(new Dictionary<string, string> { [HttpClient.Services.Setup.BASE_URL_SETTING] = baseUrl }).Build())
+        .AddLogging()
+        .AddCaldavioLicensing()
+        .BuildServiceProvider()
+        .GetRequiredService<IProductLicenseService>();
+
     [Fact]
     public async Task UnreachableServerIsAnUnexpectedError()
     {
-        var services = new ServiceCollection()
-            .AddSingleton<IConfiguration>(new ConfigurationBuilder()
-                .AddInMemoryCollection(new Dictionary<string, string> { [HttpClient.Services.Setup.BASE_URL_SETTING] = "http://127.0.0.1:1" }).Build())
-            .AddLogging()
-            .AddCaldavioLicensing()
-            .BuildServiceProvider();
-
-        var response = await services.GetRequiredService<IProductLicenseService>().ActivateLicenseById(Guid.NewGuid());
+        var response = await ServicesFor("http://127.0.0.1:1").ActivateLicenseById(Guid.NewGuid());
 
         Assert.True(response.ResponseCase.IsUnexpectedErrorCode);
+        Assert.Null(response.Content);
+    }
+
+    [Theory]
+    [InlineData(400, "not json", ResponseCode.Unknown)]
+    [InlineData(200, "{\"licenseRequest\":null}", ResponseCode.Unknown)]
+    [InlineData(400, "{\"licenseRequestErrorCode\":5,\"message\":\"Bound elsewhere\"}", ResponseCode.NotActivated)]
+    public async Task MalformedOrUnexpectedRefreshReplies(int status, string body, ResponseCode code)
+    {
+        // Sign-in succeeds; every licence request gets the given reply. A licence bound to another
+        // machine is retried with the old device id, which this machine does not have.
+        using var listener = new System.Net.HttpListener();
+        var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        port.Start();
+        var baseUrl = $"http://127.0.0.1:{((System.Net.IPEndPoint)port.LocalEndpoint).Port}";
+        port.Stop();
+        listener.Prefixes.Add(baseUrl + "/");
+        listener.Start();
+        _ = Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                var context = await listener.GetContextAsync();
+                var signIn = context.Request.Url!.AbsolutePath.EndsWith("Authorize");
+                context.Response.StatusCode = signIn ? 200 : status;
+                var reply = System.Text.Encoding.UTF8.GetBytes(signIn ? "{\"token\":\"t\"}" : body);
+                await context.Response.OutputStream.WriteAsync(reply);
+                context.Response.Close();
+            }
+        });
+
+        var response = await ServicesFor(baseUrl).RefreshLicenseByIdDontWriteLocally(Guid.NewGuid());
+
+        Assert.Equal(code, response.ResponseCase.Code);
         Assert.Null(response.Content);
     }
 }
