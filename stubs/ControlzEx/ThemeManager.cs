@@ -32,7 +32,6 @@ namespace ControlzEx.Theming
     }
 
     internal LibraryTheme LibraryTheme { get; }
-    internal ResourceDictionary Resources { get; set; }
     public string Name => LibraryTheme.Name;
   }
 
@@ -51,7 +50,7 @@ namespace ControlzEx.Theming
   public class ThemeManager
   {
     private readonly Dictionary<string, Theme> _themes = new(StringComparer.OrdinalIgnoreCase);
-    private readonly Dictionary<ResourceDictionary, Theme> _applied = new();
+    private readonly Dictionary<ResourceDictionary, (Theme Theme, ResourceDictionary Resources)> _applied = new();
 
     public static ThemeManager Current { get; } = new ThemeManager();
 
@@ -72,7 +71,7 @@ namespace ControlzEx.Theming
     public Theme DetectTheme()
     {
       var resources = Application.Current?.Resources;
-      return resources != null && _applied.TryGetValue(resources, out var theme) ? theme : null;
+      return resources != null && _applied.TryGetValue(resources, out var applied) ? applied.Theme : null;
     }
 
     private Theme Apply(ResourceDictionary resources, string themeName)
@@ -82,21 +81,22 @@ namespace ControlzEx.Theming
         return null;
       }
 
-      _applied.TryGetValue(resources, out var oldTheme);
-      if (oldTheme == theme)
+      _applied.TryGetValue(resources, out var old);
+      if (old.Theme == theme)
       {
         return theme;
       }
 
-      if (oldTheme?.Resources != null)
+      if (old.Resources != null)
       {
-        resources.MergedDictionaries.Remove(oldTheme.Resources);
+        resources.MergedDictionaries.Remove(old.Resources);
       }
 
-      theme.Resources ??= new ResourceDictionary { Source = theme.LibraryTheme.ResourceAddress };
-      resources.MergedDictionaries.Add(theme.Resources);
-      _applied[resources] = theme;
-      ThemeChanged?.Invoke(this, new ThemeChangedEventArgs(oldTheme, theme));
+      // Each target gets its own copy of the theme's dictionary.
+      var themeResources = new ResourceDictionary { Source = theme.LibraryTheme.ResourceAddress };
+      resources.MergedDictionaries.Add(themeResources);
+      _applied[resources] = (theme, themeResources);
+      ThemeChanged?.Invoke(this, new ThemeChangedEventArgs(old.Theme, theme));
       return theme;
     }
   }
