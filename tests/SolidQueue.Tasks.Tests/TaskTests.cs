@@ -117,4 +117,23 @@ public class TaskTests
         Assert.Equal("Slider (Int): 3", log[3].Message);
         Assert.Equal("Numeric Up Down (Double): 2.5", log[6].Message);
     }
+
+    [Fact]
+    public void Show_hide_features_by_name_alone_affects_the_named_features()
+    {
+        using var folder = new TempFolder();
+        new DocumentFile { Features = [new FeatureEntry { Name = "Sketch1", Type = "ProfileFeature" }, new FeatureEntry { Name = "Boss1", Type = "Extrusion" }] }
+            .Save(folder.Combine("Bracket.SLDPRT"));
+        var application = new SolidWorksApplication(SolidWorksStandIn.CreateSolidWorks());
+        var model = application.OpenModel(folder.Combine("Bracket.SLDPRT"), out _, out _);
+        var task = new ShowHideFeatures();
+        task.TaskParameters.GetParameter<SolidQueueBooleanParameter>("FilterByName").Value = true;
+        task.TaskParameters.GetParameter<SolidQueueStringParameter>("FeatureName").Value = "Sketch1";
+        var log = new List<IReportEntry>();
+
+        task.Execute(new SwProcessingFile(new BatchFileItem(folder.Combine("Bracket.SLDPRT")), application.COMObject, model.COMObject), new ReportLogger(log.Add));
+
+        Assert.DoesNotContain(log, e => e.ReportEntryType is ReportEntryTypeE.Warning or ReportEntryTypeE.Error);
+        Assert.StartsWith("Total features affected", log.Last().Message);
+    }
 }

@@ -13,9 +13,9 @@ public partial class ShowHideFeatures
     /// </summary>
     public ShowHideHandler HandleBodies()
     {
-      // Same guard as the other steps: bodies are only touched when the type filter is on or a
+      // Same guard as the other steps: with the type filter on, bodies are only touched when a
       // body option is among the selected types.
-      if (!FeatureTypeFilter && !_bodyTypes.Any(FeatureTypes.Contains))
+      if (FeatureTypeFilter && !_bodyTypes.Any(FeatureTypes.Contains))
       {
         return this;
       }

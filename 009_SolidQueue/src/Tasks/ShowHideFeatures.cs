@@ -291,10 +291,9 @@ public partial class ShowHideFeatures : SolidQueueTask
     public ShowHideHandler HandleSketches()
     {
       List<ModelFeature> featuresToAffect = ModelFeatures.ToList();
-      // With the type filter off, FeatureTypes is the empty list from Execute, so this condition
-      // is true and the step returns early. Sketch-type features are therefore only touched when
-      // the type filter is on.
-      if (!FeatureTypeFilter && !_sketchTypes.Any(FeatureTypes.Contains))
+      // With the type filter on, the step is skipped when no sketch type is selected; with it
+      // off, every sketch type counts as selected.
+      if (FeatureTypeFilter && !_sketchTypes.Any(FeatureTypes.Contains))
       {
         return this;
       }
@@ -317,7 +316,7 @@ public partial class ShowHideFeatures : SolidQueueTask
     public ShowHideHandler HandleReferenceGeom()
     {
       List<ModelFeature> featuresToAffect = ModelFeatures.ToList();
-      if (!FeatureTypeFilter && !_refGeomTypes.Any(FeatureTypes.Contains))
+      if (FeatureTypeFilter && !_refGeomTypes.Any(FeatureTypes.Contains))
       {
         return this;
       }
@@ -336,9 +335,9 @@ public partial class ShowHideFeatures : SolidQueueTask
 
     public ShowHideHandler HandleAnnotations()
     {
-      // As with the sketches, when the type filter is off this returns early, so annotations are
-      // only changed when "Annotations" is among the selected types.
-      if (!FeatureTypeFilter && !_annotations.Any(FeatureTypes.Contains))
+      // As with the sketches, with the type filter on annotations are only changed when
+      // "Annotations" is among the selected types.
+      if (FeatureTypeFilter && !_annotations.Any(FeatureTypes.Contains))
       {
         return this;
       }

@@ -265,6 +265,8 @@ namespace SolidWorks.StandIn
 
         public object FirstFeature() => Content.Features.Count == 0 ? null : new FeatureObject(this, 0).Com;
 
+        public object FeatureManager => new FeatureManagerObject(this).Com;
+
         public object FeatureByName(string name)
         {
             var index = Content.Features.FindIndex(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
@@ -517,6 +519,24 @@ namespace SolidWorks.StandIn
             resolved = entries.Select(e => 0).ToArray();
             return entries.Count;
         }
+    }
+
+    /// <summary>
+    /// The feature tree is flat: every feature is at the top level.
+    /// </summary>
+    internal class FeatureManagerObject : ComObject
+    {
+        private readonly ModelDocument _document;
+
+        public FeatureManagerObject(ModelDocument document)
+        {
+            _document = document;
+        }
+
+        protected override Type ComInterface => typeof(FeatureManager);
+
+        public object GetFeatures(bool topLevelOnly) =>
+            _document.Content.Features.Select((f, i) => new FeatureObject(_document, i).Com).ToArray();
     }
 
     internal class FeatureObject : ComObject
