@@ -589,10 +589,6 @@ namespace PrivaLor.SolidWorks
 		}
 
 		/// <summary>
-		/// Occurs just before the SOLIDWORKS document is destroyed.
-		/// https://help.solidworks.com/2019/english/api/sldworksapi/solidworks.interop.sldworks~solidworks.interop.sldworks.idrawingdoc_destroynotify2eventhandler.html?id=9d940cb696784e93ac278a9136bf6110#Solidworks_Interop_sldworks_IDrawingDoc_DestroyNotify2EventHandler_Events
-		/// </summary>
-		/// <summary>
 		/// Raised when the document is destroyed. The first subscriber hooks the COM notification and the last one
 		/// to leave unhooks it.
 		/// </summary>
@@ -612,6 +608,10 @@ namespace PrivaLor.SolidWorks
 			}
 		}
 
+		/// <summary>
+		/// Occurs just before the SOLIDWORKS document is destroyed.
+		/// https://help.solidworks.com/2019/english/api/sldworksapi/solidworks.interop.sldworks~solidworks.interop.sldworks.idrawingdoc_destroynotify2eventhandler.html?id=9d940cb696784e93ac278a9136bf6110#Solidworks_Interop_sldworks_IDrawingDoc_DestroyNotify2EventHandler_Events
+		/// </summary>
 		private event DestroyNotifyEventHandler _destroyNotify;
 		private int _baseObject_DestroyNotify2(int DestroyType)
 		{
@@ -810,10 +810,6 @@ namespace PrivaLor.SolidWorks
 		}
 
 		/// <summary>
-		/// Occurs after a SOLIDWORKS document has a new 3D view added to it.
-		/// https://help.solidworks.com/2020/english/api/sldworksapi/solidworks.interop.sldworks~solidworks.interop.sldworks.idrawingdoc_viewnewnotify2eventhandler.html
-		/// </summary>
-		/// <summary>
 		/// Raised when a new view of the document is made. The first subscriber hooks the COM notification and the last one
 		/// to leave unhooks it.
 		/// </summary>
@@ -833,6 +829,10 @@ namespace PrivaLor.SolidWorks
 			}
 		}
 
+		/// <summary>
+		/// Occurs after a SOLIDWORKS document has a new 3D view added to it.
+		/// https://help.solidworks.com/2020/english/api/sldworksapi/solidworks.interop.sldworks~solidworks.interop.sldworks.idrawingdoc_viewnewnotify2eventhandler.html
+		/// </summary>
 		private event ViewNewNotifyEventHandler _viewNewNotify;
 		private int _baseObject_ViewNewNotify2(object viewBeingAdded)
 		{

@@ -56,10 +56,16 @@ namespace Geo.NET.Geometry
 
         #region Methods
 
-        public IEnumerable<Line2D> AsLines()
+        /// <summary>
+        /// The segments between consecutive vertices, plus the closing one from the last vertex back
+        /// to the first when closed is set.
+        /// </summary>
+        public IEnumerable<Line2D> AsLines(bool closed = false)
         {
             for (var i = 0; i < _vertices.Count - 1; i++)
                 yield return new Line2D(_vertices[i], _vertices[i + 1]);
+            if (closed && _vertices.Count > 2)
+                yield return new Line2D(_vertices.Last(), _vertices.First());
         }
 
         private ContinuousSketchLine2D AsSketchLine() => ContinuousSketchLine2D.FromElements(AsLines());
@@ -133,11 +139,12 @@ namespace Geo.NET.Geometry
 
         /// <summary>
         /// Gathers the points each segment yields, without repeating a point shared by two segments.
+        /// Polygons pass closed to include their closing edge.
         /// </summary>
-        private bool Collect(Func<Line2D, List<Point2D>> intersect, out List<Point2D> intersectionPoints, double tolerance)
+        internal bool Collect(Func<Line2D, List<Point2D>> intersect, out List<Point2D> intersectionPoints, double tolerance, bool closed = false)
         {
             intersectionPoints = new List<Point2D>();
-            foreach (var point in AsLines().SelectMany(intersect))
+            foreach (var point in AsLines(closed).SelectMany(intersect))
             {
                 if (!intersectionPoints.Any(p => p.Is(point, tolerance)))
                     intersectionPoints.Add(point);

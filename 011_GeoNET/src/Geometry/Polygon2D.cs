@@ -64,11 +64,9 @@ namespace Geo.NET.Geometry
         /// <summary>
         /// The edges, including the closing one.
         /// </summary>
-        public IEnumerable<Line2D> AsLines()
-        {
-            for (var i = 0; i < _vertices.Count; i++)
-                yield return new Line2D(_vertices[i], _vertices[(i + 1) % _vertices.Count]);
-        }
+        public IEnumerable<Line2D> AsLines() => AsPolyLine().AsLines(true);
+
+        private PolyLine2D AsPolyLine() => new PolyLine2D(_vertices);
 
         public Polygon3D ToPolygon3D(double z = 0) => new Polygon3D(_vertices.Select(v => v.ToPoint3D(z)));
 
@@ -268,40 +266,28 @@ namespace Geo.NET.Geometry
 
         #region Intersections
 
-        private bool Collect(Func<Line2D, List<Point2D>> intersect, out List<Point2D> intersectionPoints, double tolerance)
-        {
-            intersectionPoints = new List<Point2D>();
-            foreach (var point in AsLines().SelectMany(intersect))
-            {
-                if (!intersectionPoints.Any(p => p.Is(point, tolerance)))
-                    intersectionPoints.Add(point);
-            }
-
-            return intersectionPoints.Any();
-        }
-
         public bool HasIntersectionWith(Line2D line, bool infinite, double tolerance = 1e-5) => IntersectionWith(line, infinite, out _, tolerance);
 
         /// <summary>
         /// The points where the line meets the outline; infinite applies to the given line only.
         /// </summary>
         public bool IntersectionWith(Line2D line, bool infinite, out List<Point2D> intersectionPoints, double tolerance = 1e-5) =>
-            Collect(s => { Line2D.IntersectionWith(s, false, line, infinite, out var p, tolerance); return p; }, out intersectionPoints, tolerance);
+            AsPolyLine().Collect(s => { Line2D.IntersectionWith(s, false, line, infinite, out var p, tolerance); return p; }, out intersectionPoints, tolerance, true);
 
         public bool IntersectionWith(Arc2D arc, out List<Point2D> intersectionPoints, double tolerance = 1e-5) =>
-            Collect(s => { s.IntersectionWith(arc, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance);
+            AsPolyLine().Collect(s => { s.IntersectionWith(arc, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance, true);
 
         public bool IntersectionWith(Circle2D circle, out List<Point2D> intersectionPoints, double tolerance = 1e-5) =>
-            Collect(s => { s.IntersectionWith(circle, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance);
+            AsPolyLine().Collect(s => { s.IntersectionWith(circle, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance, true);
 
         public bool IntersectionWith(Polygon2D polygon, out List<Point2D> intersectionPoints, double tolerance = 1e-5) =>
-            Collect(s => { polygon.IntersectionWith(s, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance);
+            AsPolyLine().Collect(s => { polygon.IntersectionWith(s, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance, true);
 
         public bool IntersectionWith(PolyLine2D polyLine, out List<Point2D> intersectionPoints, double tolerance = 1e-5) =>
-            Collect(s => { polyLine.IntersectionWith(s, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance);
+            AsPolyLine().Collect(s => { polyLine.IntersectionWith(s, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance, true);
 
         public bool IntersectionWith(ContinuousSketchLine2D continuousSketchLine, out List<Point2D> intersectionPoints, double tolerance = 1e-5) =>
-            Collect(s => { continuousSketchLine.IntersectionWith(s, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance);
+            AsPolyLine().Collect(s => { continuousSketchLine.IntersectionWith(s, false, out var p, tolerance); return p; }, out intersectionPoints, tolerance, true);
 
         public bool IntersectionWith(Rectangle2D rectangle, out List<Point2D> intersectionPoints, double tolerance = 1e-5) =>
             IntersectionWith(rectangle.AsPolygon(), out intersectionPoints, tolerance);
