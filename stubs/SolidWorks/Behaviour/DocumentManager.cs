@@ -11,7 +11,7 @@ using SolidWorks.Interop.swdocumentmgr;
 
 namespace SolidWorks.StandIn
 {
-    internal class DocumentManagerApp : ComObject
+    internal partial class DocumentManagerApp : ComObject
     {
         protected override Type ComInterface => typeof(SwDMApplication4);
 
@@ -60,13 +60,13 @@ namespace SolidWorks.StandIn
         }
     }
 
-    internal class DMSearchOptionObject : ComObject
+    internal partial class DMSearchOptionObject : ComObject
     {
         protected override Type ComInterface => typeof(SwDMSearchOption);
     }
 
     /// <summary>External feature references (in-context): stand-in documents have none.</summary>
-    internal class DMExternalReferenceOptionObject : ComObject
+    internal partial class DMExternalReferenceOptionObject : ComObject
     {
         protected override Type ComInterface => typeof(SwDMExternalReferenceOption2);
 
@@ -77,7 +77,7 @@ namespace SolidWorks.StandIn
         public object BrokenStatus => Array.Empty<int>();
     }
 
-    internal class DMDocumentObject : ComObject
+    internal partial class DMDocumentObject : ComObject
     {
         /// <summary>Reference status: the referenced file is there.</summary>
         public const int ReferenceFound = 1;
@@ -275,7 +275,7 @@ namespace SolidWorks.StandIn
         }
     }
 
-    internal class DMConfigurationManagerObject : ComObject
+    internal partial class DMConfigurationManagerObject : ComObject
     {
         private readonly DMDocumentObject _document;
 
@@ -296,7 +296,7 @@ namespace SolidWorks.StandIn
         }
     }
 
-    internal class DMConfigurationObject : ComObject
+    internal partial class DMConfigurationObject : ComObject
     {
         private readonly DMDocumentObject _document;
         private readonly ConfigurationEntry _entry;
@@ -337,7 +337,7 @@ namespace SolidWorks.StandIn
             DMProperties.All(Properties, out names, out types, out linked, out evaluated);
     }
 
-    internal class DMSheetObject : ComObject
+    internal partial class DMSheetObject : ComObject
     {
         private readonly DMDocumentObject _document;
         private readonly SheetEntry _sheet;
@@ -360,7 +360,7 @@ namespace SolidWorks.StandIn
         public object CustomPropertyView => _sheet.Views.Count == 0 ? null : new DMViewObject(_document, _sheet, _sheet.Views[0]).Com;
     }
 
-    internal class DMViewObject : ComObject
+    internal partial class DMViewObject : ComObject
     {
         private readonly DMDocumentObject _document;
         private readonly SheetEntry _sheet;

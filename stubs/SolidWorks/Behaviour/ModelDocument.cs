@@ -19,7 +19,7 @@ namespace SolidWorks.StandIn
 
     internal interface DrawingModel : ModelDoc2, DrawingDoc { }
 
-    internal class ModelDocument : ComObject
+    internal partial class ModelDocument : ComObject
     {
         /// <summary>Export formats by extension, and the document kinds that can be exported to them.</summary>
         private static readonly Dictionary<string, DocumentKind[]> ExportFormats = new(StringComparer.OrdinalIgnoreCase)
@@ -339,7 +339,7 @@ namespace SolidWorks.StandIn
         #endregion
     }
 
-    internal class ModelExtensionObject : ComObject
+    internal partial class ModelExtensionObject : ComObject
     {
         private readonly ModelDocument _document;
 
@@ -395,7 +395,7 @@ namespace SolidWorks.StandIn
         }
     }
 
-    internal class ConfigurationManagerObject : ComObject
+    internal partial class ConfigurationManagerObject : ComObject
     {
         private readonly ModelDocument _document;
 
@@ -429,7 +429,7 @@ namespace SolidWorks.StandIn
         }
     }
 
-    internal class ConfigurationObject : ComObject
+    internal partial class ConfigurationObject : ComObject
     {
         private readonly ModelDocument _document;
         private readonly ConfigurationEntry _entry;
@@ -476,7 +476,7 @@ namespace SolidWorks.StandIn
     /// such property; Get5 1 not present, else 2 resolved or 0 as cached. Add3's option 1 replaces an existing property, 0
     /// keeps it and refuses.
     /// </summary>
-    internal class CustomPropertyManagerObject : ComObject
+    internal partial class CustomPropertyManagerObject : ComObject
     {
         private readonly PropertySet _properties;
 
@@ -524,7 +524,7 @@ namespace SolidWorks.StandIn
     /// <summary>
     /// The feature tree is flat: every feature is at the top level.
     /// </summary>
-    internal class FeatureManagerObject : ComObject
+    internal partial class FeatureManagerObject : ComObject
     {
         private readonly ModelDocument _document;
 
@@ -539,20 +539,21 @@ namespace SolidWorks.StandIn
             _document.Content.Features.Select((f, i) => new FeatureObject(_document, i).Com).ToArray();
     }
 
-    internal class FeatureObject : ComObject
+    internal partial class FeatureObject : ComObject
     {
         private readonly ModelDocument _document;
-        private readonly int _index;
 
         public FeatureObject(ModelDocument document, int index)
         {
             _document = document;
-            _index = index;
+            Entry = document.Content.Features[index];
         }
 
         protected override Type ComInterface => typeof(Feature);
 
-        private FeatureEntry Entry => _document.Content.Features[_index];
+        internal FeatureEntry Entry { get; }
+
+        private int Index => _document.Content.Features.IndexOf(Entry);
 
         public string Name { get => Entry.Name; set { Entry.Name = value; _document.Changed(); } }
 
@@ -561,14 +562,14 @@ namespace SolidWorks.StandIn
         public string GetTypeName2() => Entry.Type;
 
         public object GetNextFeature() =>
-            _index + 1 < _document.Content.Features.Count ? new FeatureObject(_document, _index + 1).Com : null;
+            Index + 1 < _document.Content.Features.Count ? new FeatureObject(_document, Index + 1).Com : null;
 
         /// <summary>Suppression is the same in every configuration: one value per configuration asked for.</summary>
         public object IsSuppressed2(int option, string[] configurationNames) =>
             Enumerable.Repeat(Entry.Suppressed, Math.Max(1, configurationNames?.Length ?? 1)).ToArray();
     }
 
-    internal class ComponentObject : ComObject
+    internal partial class ComponentObject : ComObject
     {
         private readonly ModelDocument _document;
         private readonly ReferenceEntry _reference;
@@ -601,7 +602,7 @@ namespace SolidWorks.StandIn
         public bool IsSuppressed() => _reference.Suppressed;
     }
 
-    internal class SheetObject : ComObject
+    internal partial class SheetObject : ComObject
     {
         private readonly ModelDocument _document;
         private readonly SheetEntry _sheet;
@@ -626,7 +627,7 @@ namespace SolidWorks.StandIn
     }
 
     /// <summary>A drawing view; index -1 is the sheet's own view, which carries the drawing's notes.</summary>
-    internal class ViewObject : ComObject
+    internal partial class ViewObject : ComObject
     {
         private readonly ModelDocument _document;
         private readonly SheetEntry _sheet;
@@ -668,7 +669,7 @@ namespace SolidWorks.StandIn
             _index < 0 ? _document.Content.Notes.Select((n, i) => new NoteObject(i, n).Com).ToArray() : Array.Empty<object>();
     }
 
-    internal class NoteObject : ComObject
+    internal partial class NoteObject : ComObject
     {
         private readonly int _index;
         private readonly string _text;

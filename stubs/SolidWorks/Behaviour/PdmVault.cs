@@ -142,7 +142,7 @@ namespace SolidWorks.StandIn
         }
     }
 
-    internal class VaultFolder : ComObject
+    internal partial class VaultFolder : ComObject
     {
         private readonly EPDM.Interop.epdm.EdmVault5 _vault;
         private readonly VaultStore _store;
@@ -250,7 +250,7 @@ namespace SolidWorks.StandIn
         public object GetNextSubFolder(object position) => ComObject.From<VaultPosition>(position)?.Next();
     }
 
-    internal class VaultPosition : ComObject
+    internal partial class VaultPosition : ComObject
     {
         private readonly List<object> _items;
         private int _index;
@@ -264,7 +264,7 @@ namespace SolidWorks.StandIn
         public object Next() => IsNull ? null : _items[_index++];
     }
 
-    internal class VaultUser : ComObject
+    internal partial class VaultUser : ComObject
     {
         public VaultUser(string name, int id)
         {
@@ -279,7 +279,7 @@ namespace SolidWorks.StandIn
         public string FullName => Name;
     }
 
-    internal class VaultFile : ComObject
+    internal partial class VaultFile : ComObject
     {
         private readonly EPDM.Interop.epdm.EdmVault5 _vault;
         private readonly VaultStore _store;

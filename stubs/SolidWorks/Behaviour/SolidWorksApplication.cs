@@ -25,7 +25,7 @@ namespace SolidWorks.StandIn
         public static SwDMApplication CreateDocumentManager() => (SwDMApplication)new DocumentManagerApp().Com;
     }
 
-    internal class SolidWorksApp : ComObject
+    internal partial class SolidWorksApp : ComObject
     {
         private readonly List<ModelDocument> _documents = new();
         private ModelDocument _active;
@@ -266,7 +266,7 @@ namespace SolidWorks.StandIn
         }
     }
 
-    internal class DocumentSpecificationObject : ComObject
+    internal partial class DocumentSpecificationObject : ComObject
     {
         protected override Type ComInterface => typeof(DocumentSpecification);
 
