@@ -133,13 +133,14 @@ public class DynamicInterop
 		{
 			CreateNoWindow = true,
 			WindowStyle = ProcessWindowStyle.Hidden,
+			RedirectStandardOutput = true,
 			RedirectStandardError = true
 		};
 		Process process = Process.Start(startInfo);
-		// This waits with no timeout. Standard error is read only after exit, so very large error
-		// output could fill the pipe and stall the generator.
+		// This waits with no timeout. The generator writes its reasons to standard output; both
+		// outputs are read only after exit, so very large output could fill the pipe and stall it.
 		process.WaitForExit();
-		errorMessage = process.StandardError.ReadToEnd();
+		errorMessage = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
 		return process.ExitCode == 0;
 	}
 

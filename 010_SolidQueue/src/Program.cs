@@ -62,7 +62,7 @@ namespace SolidQueue
             App app = new(() => Settings.LoadSettings().UserInterfaceTheme) { ShutdownMode = ShutdownMode.OnExplicitShutdown };
 
             var applicationLicensing = new ApplicationLicensing();
-            var result = applicationLicensing.IsFixedProductLicensedAsync(LicensedProductName).Result;
+            var result = applicationLicensing.CheckForAvailableLicenseAsync(LicensedProductName).Result;
             if (result.LicenseFile == null)
             {
                 var unlicensedWindow = new UnlicensedScreen(LicensedProductName);
@@ -70,7 +70,7 @@ namespace SolidQueue
                 unlicensedWindow.ShowDialog();
 
                 // Check if license was added
-                result = applicationLicensing.IsFixedProductLicensedAsync(LicensedProductName).Result;
+                result = applicationLicensing.CheckForAvailableLicenseAsync(LicensedProductName).Result;
                 if (result.LicenseFile == null)
                 {
                     // Show a message that the license could not be loaded

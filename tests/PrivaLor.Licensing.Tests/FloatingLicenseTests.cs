@@ -47,20 +47,27 @@ public class FloatingLicenseTests : IDisposable
         Assert.False(consumer.IsConsumingFloatingLicense);
     }
 
+    /// <summary>
+    /// The start's check (010 Program.Main): with no fixed licence it asks the floating server, and
+    /// with no floating server it answers that there is no licence without asking.
+    /// </summary>
     [Fact]
-    public async Task ProductCheckUsesTheGivenServerOrNeedsOne()
+    public async Task AvailableLicenceCheckFallsBackToTheFloatingServer()
     {
         var licensing = new ApplicationLicensing();
         var configuration = FloatingLicenseServerConfiguration.Load();
 
         configuration.ServerName = " ";
-        var noServer = await licensing.IsFloatingProductLicensedAsync("SolidQueue", configuration: configuration);
+        var noServer = await licensing.CheckForAvailableLicenseAsync("SolidQueue", configuration: configuration);
         configuration.ServerName = _server.ServerName;
         configuration.PortNumber = _server.Port;
-        var refused = await licensing.IsFloatingProductLicensedAsync("SolidQueue", 2, configuration: configuration);
+        var refused = await licensing.CheckForAvailableLicenseAsync("SolidQueue", configuration: configuration);
 
-        Assert.Equal(LicenseCheckCode.ErrorRetrievingLicense, noServer.Code);
+        Assert.Equal((LicenseCheckCode.ErrorRetrievingLicense, null), (noServer.Code, noServer.LicenseFile));
+        Assert.Null(refused.LicenseFile);
         Assert.Equal(LicenseCheckCode.LicenseConflict, refused.Code);
+        Assert.Equal(RefusingFloatingLicenseServer.REFUSAL, refused.ErrorMessage);
+        Assert.Equal([0], _server.Requests);
     }
 
     [Fact]

@@ -39,18 +39,18 @@ internal class ApplicationLicensingService : IApplicationLicensingService
     }
 
     /// <summary>
-    /// Only fixed licenses are checked, so the version and floating server arguments have no effect
-    /// here.
+    /// A fixed license is checked first; when there is none, a floating license is asked of the
+    /// floating server (the stored configuration when none is given).
     /// </summary>
     public async Task<LicenseCheckResult> CheckForAvailableLicense(string productName, int? majorVersion = null, int? minorVersion = null, FloatingLicenseServerConfiguration? configuration = null)
     {
 
-        LicenseCheckResult fixedProductCheckResult = await IsFixedProductLicensed(productName);
+        LicenseCheckResult fixedProductCheckResult = await IsFixedProductLicensed(productName, majorVersion, minorVersion);
         if (fixedProductCheckResult.LicenseFile != null)
         {
             return fixedProductCheckResult;
         }
-        return new LicenseCheckResult(null, LicenseCheckCode.ErrorRetrievingLicense, null);
+        return await IsFloatingProductLicensed(productName, majorVersion, minorVersion, configuration);
     }
 
     public async Task<LicenseCheckResult> IsFixedProductLicensed(string productName, int? majorVersion = null, int? minorVersion = null)
