@@ -752,9 +752,9 @@ namespace SolidWorks.Interop.swconst
 
     public enum swMoveRollbackBarTo_e
     {
-        swMoveRollbackBarToBeforeFeature = 2,
-        swMoveRollbackBarToEnd = 3,
-        swMoveRollbackBarToAfterFeature = 1,
+        swMoveRollbackBarToEnd = 1,
+        swMoveRollbackBarToBeforeFeature = 3,
+        swMoveRollbackBarToAfterFeature = 4,
     }
 
     public enum swNotifyEntityType_e
@@ -1311,6 +1311,7 @@ namespace SolidWorks.Interop.swconst
         swDefaultTemplateAssembly = 2,
         swDefaultTemplateDrawing = 3,
         swFileLocationsScenes = 4,
+        swFileLocationsMaterialDatabases = 5,
     }
 
     public enum swUserPreferenceTextFormat_e

@@ -147,9 +147,9 @@ namespace SolidWorks.StandIn
 
         public void SetSaveFlag() => Changed();
 
-        public bool EditRebuild3() => true;
+        public bool EditRebuild3() => Rebuild(false);
 
-        public bool ForceRebuild3(bool topOnly) => true;
+        public bool ForceRebuild3(bool topOnly) => Rebuild(false);
 
         public object GetNext() => _application.NextAfter(this)?.Com;
 
@@ -279,13 +279,14 @@ namespace SolidWorks.StandIn
 
         public string GetMaterialPropertyName2(string configurationName, out string databaseName)
         {
-            databaseName = string.IsNullOrEmpty(Content.Material) ? string.Empty : "SOLIDWORKS Materials";
+            databaseName = string.IsNullOrEmpty(Content.Material) ? string.Empty : Content.MaterialDatabase ?? "SOLIDWORKS Materials";
             return Content.Material ?? string.Empty;
         }
 
         public void SetMaterialPropertyName2(string configurationName, string databaseName, string materialName)
         {
             Content.Material = materialName;
+            Content.MaterialDatabase = string.IsNullOrEmpty(databaseName) ? null : System.IO.Path.GetFileNameWithoutExtension(databaseName);
             Changed();
         }
 
@@ -363,9 +364,9 @@ namespace SolidWorks.StandIn
         public bool SaveAs(string path, int version, int options, ExportPdfData exportData, ref int errors, ref int warnings) =>
             _document.SaveAs(path, ref errors, ref warnings);
 
-        public bool EditRebuildAll() => true;
+        public bool EditRebuildAll() => _document.Rebuild(true);
 
-        public bool ForceRebuildAll() => true;
+        public bool ForceRebuildAll() => _document.Rebuild(true);
 
         /// <summary>Triples: file name, "full path|path as written", read-only ("True"/"False").</summary>
         public object GetDependencies(bool traverse, bool useSearchRules, bool arg2, bool arg3, bool arg4)
