@@ -135,5 +135,7 @@ public class TaskTests
 
         Assert.DoesNotContain(log, e => e.ReportEntryType is ReportEntryTypeE.Warning or ReportEntryTypeE.Error);
         Assert.StartsWith("Total features affected", log.Last().Message);
+        Assert.True(model.Save(out _, out _));
+        Assert.Equal([true, false], DocumentFile.Load(folder.Combine("Bracket.SLDPRT")).Features.Select(f => f.Hidden));
     }
 }

@@ -241,6 +241,7 @@ namespace SolidWorks.StandIn
                     documentType = Kind.ToString(),
                     configuration = Content.ActiveConfiguration,
                     sheets = Kind == DocumentKind.Drawing ? Content.Sheets.Select(s => s.Name).ToArray() : null,
+                    bodies = Content.Bodies.Count > 0 ? Content.ModelBodies().Select(b => b.Name).ToArray() : null,
                 }, new JsonSerializerOptions { WriteIndented = true }));
                 error = 0;
             }
