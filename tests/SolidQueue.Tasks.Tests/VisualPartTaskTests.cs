@@ -132,6 +132,7 @@ public class VisualPartTaskTests
         using var run = new StandInRun();
         var part = Part();
         part.Configurations[0].DisplayStates = ["Display State 1", "Painted"];
+        part.Appearances = ["red low gloss plastic"];
         var task = new RemoveDisplayStates();
         SetPrivateEnum(task, "LinkDisplayState.Value", "LinkedDisplayStateOptionE", "LinkToDisplayState");
 
@@ -139,6 +140,7 @@ public class VisualPartTaskTests
 
         Assert.True(saved.LinkedDisplayState);
         Assert.Equal(["Default-Default"], saved.Configuration("Default").DisplayStates);
+        Assert.Empty(saved.Appearances);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the SolidWorks API (a CAD system, not rebuilt): how a model is presented. A
 // configuration's scene (inserted from a scene file, or edited and applied), display states (held
-// per configuration when linked to configurations, else by the document), lights (features of the
+// per configuration when linked to configurations, else by the document), the appearances applied
+// to the model (by name; removing one's entities takes it off), lights (features of the
 // model whose properties the document file keeps), and PhotoView 360, the renderer that is part of
 // SolidWorks: loading it as an add-in, and a render, which writes a file recording what was
 // rendered. Nothing is drawn.
@@ -80,6 +81,9 @@ namespace SolidWorks.StandIn
         /// <summary>The document's display states, used while they are not linked to configurations.</summary>
         public List<string> DisplayStates { get; set; } = new();
 
+        /// <summary>The appearances (render materials) applied to the model, by name.</summary>
+        public List<string> Appearances { get; set; } = new();
+
         internal List<FeatureEntry> Lights => Features.Where(f => f.Light != null).ToList();
     }
 
@@ -98,10 +102,35 @@ namespace SolidWorks.StandIn
             return true;
         }
 
+        /// <summary>The appearances applied to the model, in every display state.</summary>
+        public object GetRenderMaterials2(int option, string[] displayStateNames) =>
+            _document.Content.Appearances.Select(a => new RenderMaterialObject(_document, a).Com).ToArray();
+
         public bool LinkedDisplayState
         {
             get => _document.Content.LinkedDisplayState;
             set { _document.Content.LinkedDisplayState = value; _document.Changed(); }
+        }
+    }
+
+    internal partial class RenderMaterialObject : ComObject
+    {
+        private readonly ModelDocument _document;
+        private readonly string _name;
+
+        public RenderMaterialObject(ModelDocument document, string name)
+        {
+            _document = document;
+            _name = name;
+        }
+
+        protected override Type ComInterface => typeof(RenderMaterial);
+
+        /// <summary>An appearance applied to nothing is no longer on the model.</summary>
+        public void RemoveAllEntities()
+        {
+            _document.Content.Appearances.Remove(_name);
+            _document.Changed();
         }
     }
 
