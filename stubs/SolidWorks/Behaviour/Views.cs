@@ -16,7 +16,10 @@ namespace SolidWorks.StandIn
     {
         /// <summary>A swViewDisplayMode_e value.</summary>
         public int DisplayMode { get; set; } = (int)swViewDisplayMode_e.swShadedWithEdge;
-        /// <summary>The view's orientation as a math transform's 16 values; null is the front view.</summary>
+        /// <summary>
+        /// The view's orientation as a math transform's 16 values; null while it shows a standard
+        /// view (NamedView) as SolidWorks defines it.
+        /// </summary>
         public double[] Orientation { get; set; }
         /// <summary>The named view last shown, e.g. "*Front".</summary>
         public string NamedView { get; set; }
@@ -183,9 +186,9 @@ namespace SolidWorks.StandIn
             set { View.DisplayMode = value; _document.Changed(); }
         }
 
+        /// <summary>Turns the view; the transform's values are kept.</summary>
         public MathTransform Orientation3
         {
-            get => (MathTransform)new MathTransformObject(View.Orientation ?? MathTransformObject.Identity).Com;
             set
             {
                 View.Orientation = value?.ArrayData?.ToArray();
@@ -221,8 +224,6 @@ namespace SolidWorks.StandIn
     /// </summary>
     internal partial class MathTransformObject : ComObject
     {
-        internal static readonly double[] Identity = { 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0 };
-
         public MathTransformObject(double[] data) { ArrayData = data; }
 
         protected override Type ComInterface => typeof(MathTransform);
