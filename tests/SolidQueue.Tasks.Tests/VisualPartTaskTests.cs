@@ -19,11 +19,8 @@ public class VisualPartTaskTests
 
     private static FeatureEntry Feature(string name, string type) => new() { Name = name, Type = type };
 
-    private static T Set<T>(ISolidQueueTask task, string id, T value)
-    {
+    private static void Set<T>(ISolidQueueTask task, string id, T value) =>
         Assert.True(task.TaskParameters.GetSingleParameter(id).SetValue(value), id);
-        return value;
-    }
 
     /// <summary>Sets a parameter whose enum type is private to the task, by the value's name.</summary>
     private static void SetPrivateEnum(ISolidQueueTask task, string id, string enumName, string value) =>
