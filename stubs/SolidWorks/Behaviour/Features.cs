@@ -103,21 +103,6 @@ namespace SolidWorks.StandIn
 
     internal partial class FeatureObject
     {
-        /// <summary>A bounding box feature's definition; other features have none here.</summary>
-        public object GetDefinition() => Entry.BoundingBox == null ? null : new BoundingBoxDataObject(Entry.BoundingBox.Copy()).Com;
-
-        public bool ModifyDefinition(object definition, ModelDoc2 topDocument, Component2 component)
-        {
-            var data = ComObject.From<BoundingBoxDataObject>(definition);
-            if (data == null || Entry.BoundingBox == null)
-            {
-                return false;
-            }
-            Entry.BoundingBox = data.Entry.Copy();
-            _document.Changed();
-            return true;
-        }
-
         public bool SetSuppression2(int action, int configurationOption, string[] configurationNames)
         {
             if (action != (int)swFeatureSuppressionAction_e.swSuppressFeature && action != (int)swFeatureSuppressionAction_e.swUnSuppressFeature)

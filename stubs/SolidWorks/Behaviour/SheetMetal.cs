@@ -91,13 +91,21 @@ namespace SolidWorks.StandIn
                 case "FlatPattern":
                     return new FlatPatternFeatureDataObject(Entry.FixedFaceNormal).Com;
                 default:
-                    return null;
+                    return Entry.BoundingBox == null ? null : new BoundingBoxDataObject(Entry.BoundingBox.Copy()).Com;
             }
         }
 
         public bool ModifyDefinition(object definition, ModelDoc2 document, Component2 component)
         {
-            var applied = ComObject.From<FeatureDefinitionObject>(definition)?.Apply(Entry) ?? false;
+            // A bounding box definition replaces the feature's box; the others apply their changes.
+            var boundingBox = ComObject.From<BoundingBoxDataObject>(definition);
+            var applied = boundingBox != null
+                ? Entry.BoundingBox != null
+                : ComObject.From<FeatureDefinitionObject>(definition)?.Apply(Entry) ?? false;
+            if (boundingBox != null && applied)
+            {
+                Entry.BoundingBox = boundingBox.Entry.Copy();
+            }
             if (applied)
             {
                 _document.Changed();
