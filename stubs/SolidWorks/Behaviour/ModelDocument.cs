@@ -30,6 +30,8 @@ namespace SolidWorks.StandIn
             [".tif"] = new[] { DocumentKind.Part, DocumentKind.Assembly, DocumentKind.Drawing },
             [".dxf"] = new[] { DocumentKind.Part, DocumentKind.Drawing },
             [".dwg"] = new[] { DocumentKind.Part, DocumentKind.Drawing },
+            [".psd"] = new[] { DocumentKind.Part, DocumentKind.Assembly, DocumentKind.Drawing },
+            [".ai"] = new[] { DocumentKind.Part, DocumentKind.Assembly, DocumentKind.Drawing },
             [".edrw"] = new[] { DocumentKind.Drawing },
             [".eprt"] = new[] { DocumentKind.Part },
             [".easm"] = new[] { DocumentKind.Assembly },
@@ -183,7 +185,7 @@ namespace SolidWorks.StandIn
             return 0;
         }
 
-        internal bool SaveAs(string path, ref int errors, ref int warnings)
+        internal bool SaveAs(string path, ref int errors, ref int warnings, ExportPdfData exportData = null)
         {
             warnings = 0;
             var full = System.IO.Path.GetFullPath(path);
@@ -240,7 +242,7 @@ namespace SolidWorks.StandIn
                     format = extension.TrimStart('.').ToUpperInvariant(),
                     documentType = Kind.ToString(),
                     configuration = Content.ActiveConfiguration,
-                    sheets = Kind == DocumentKind.Drawing ? Content.Sheets.Select(s => s.Name).ToArray() : null,
+                    sheets = Kind == DocumentKind.Drawing ? (From<ExportPdfDataObject>(exportData) ?? new ExportPdfDataObject()).SheetsOf(this) : null,
                 }, new JsonSerializerOptions { WriteIndented = true }));
                 error = 0;
             }
@@ -252,12 +254,7 @@ namespace SolidWorks.StandIn
         internal static bool IsFileReadOnly(string path) =>
             File.Exists(path) && (File.GetAttributes(path) & FileAttributes.ReadOnly) != 0;
 
-        public object InsertNote(string text)
-        {
-            Content.Notes.Add(text);
-            Changed();
-            return new NoteObject(Content.Notes.Count - 1, text).Com;
-        }
+        public object InsertNote(string text) => AddNote(new NoteEntry { Text = text, Sheet = CurrentSheet?.Name }).Com;
 
         #endregion
 
@@ -293,8 +290,9 @@ namespace SolidWorks.StandIn
 
         #region AssemblyDoc
 
-        public object GetComponents(bool topLevelOnly) =>
-            Content.References.Select((r, i) => new ComponentObject(this, r, i).Com).ToArray();
+        public object GetComponents(bool topLevelOnly) => topLevelOnly
+            ? Content.References.Select((r, i) => new ComponentObject(this, r, i).Com).ToArray()
+            : AllComponents().Select(c => c.Com).ToArray();
 
         public object GetComponentByName(string componentName) =>
             Content.References.Select((r, i) => new ComponentObject(this, r, i))
@@ -361,7 +359,7 @@ namespace SolidWorks.StandIn
         }
 
         public bool SaveAs(string path, int version, int options, ExportPdfData exportData, ref int errors, ref int warnings) =>
-            _document.SaveAs(path, ref errors, ref warnings);
+            _document.SaveAs(path, ref errors, ref warnings, exportData);
 
         public bool EditRebuildAll() => true;
 
@@ -575,13 +573,8 @@ namespace SolidWorks.StandIn
         private readonly ReferenceEntry _reference;
 
         public ComponentObject(ModelDocument document, ReferenceEntry reference, int index)
+            : this(document, reference, InstanceName(document.Content.References, index))
         {
-            _document = document;
-            _reference = reference;
-            var name = Path.GetFileNameWithoutExtension(reference.Path);
-            var instance = document.Content.References.Take(index)
-                .Count(r => string.Equals(Path.GetFileNameWithoutExtension(r.Path), name, StringComparison.OrdinalIgnoreCase)) + 1;
-            Name2 = $"{name}-{instance}";
         }
 
         protected override Type ComInterface => typeof(Component2);
@@ -642,7 +635,7 @@ namespace SolidWorks.StandIn
 
         protected override Type ComInterface => typeof(View);
 
-        private ViewEntry Entry => _index < 0 ? null : _sheet.Views[_index];
+        internal ViewEntry Entry => _index < 0 ? null : _sheet.Views[_index];
 
         public string GetName2() => Entry?.Name ?? _sheet.Name;
 
@@ -666,24 +659,25 @@ namespace SolidWorks.StandIn
             _index + 1 < _sheet.Views.Count ? new ViewObject(_document, _sheet, _index + 1).Com : null;
 
         public object GetNotes() =>
-            _index < 0 ? _document.Content.Notes.Select((n, i) => new NoteObject(i, n).Com).ToArray() : Array.Empty<object>();
+            _document.Content.Notes.Where(n => _document.Content.OnSheet(n.Sheet, _sheet) && n.View == Entry?.Name)
+                .Select(n => new NoteObject(_document, n).Com).ToArray();
     }
 
     internal partial class NoteObject : ComObject
     {
-        private readonly int _index;
-        private readonly string _text;
+        private readonly ModelDocument _document;
+        private readonly NoteEntry _entry;
 
-        public NoteObject(int index, string text)
+        public NoteObject(ModelDocument document, NoteEntry entry)
         {
-            _index = index;
-            _text = text;
+            _document = document;
+            _entry = entry;
         }
 
         protected override Type ComInterface => typeof(Note);
 
-        public string GetName() => $"DetailItem{_index + 1}";
+        public string GetName() => _entry.Name ?? $"DetailItem{_document.Content.Notes.IndexOf(_entry) + 1}";
 
-        public string GetText() => _text;
+        public string GetText() => _entry.Text;
     }
 }
