@@ -132,4 +132,111 @@ public class DrawingTaskTests
         Assert.Equal(["DetailItem3", "DetailItem4"], saved.Notes.Select(n => n.Name));
         Assert.Contains(run.Log, e => e.Message == "Deleted 2 notes from sheet 'Sheet1'");
     }
+
+    [Fact]
+    public void Watermark_add_puts_one_tagged_note_on_each_sheet_format_along_the_diagonal()
+    {
+        using var run = new StandInRun();
+        var task = new DrawingWatermark();
+        SetEnum(task, "Action", "Add");
+        Set(task, "WatermarkText", new List<SpecialVariableItem> { new(SpecialVariableE.None, "DRAFT") });
+        var drawing = Drawing(Sheet("Sheet1"), Sheet("Sheet2"));
+        drawing.Sheets[1].Width = 0.297;
+        drawing.Sheets[1].Height = 0.21;
+        drawing.Notes = [new NoteEntry { Name = "DetailItem1", Text = "OLD", Sheet = "Sheet1", Format = true, TagName = "Watermark" }];
+
+        var saved = run.Execute(task, run.Write("Frame.SLDDRW", drawing));
+
+        Assert.Equal(2, saved.Notes.Count);
+        foreach (var (note, sheet) in saved.Notes.Zip(saved.Sheets))
+        {
+            Assert.Equal(("DRAFT", sheet.Name, true, "Watermark"), (note.Text, note.Sheet, note.Format, note.TagName));
+            Assert.Equal((sheet.Width / 2, sheet.Height / 2), (note.X, note.Y));
+            Assert.Equal(Math.Atan2(sheet.Height, sheet.Width), note.Angle, 9);
+            // Scaled so that the text runs half the sheet diagonal (five characters, each as wide as high).
+            Assert.Equal(Math.Sqrt(sheet.Width * sheet.Width + sheet.Height * sheet.Height) / 2, note.Height * 5, 9);
+            Assert.True(note.BehindSheet && note.LockPosition);
+        }
+    }
+
+    [Fact]
+    public void View_quality_sets_draft_quality_on_every_view_keeping_its_display_mode()
+    {
+        using var run = new StandInRun();
+        var task = new DrawingViewQuality();
+        SetEnum(task, "DisplayModeQuality", "DraftQuality");
+        var drawing = Drawing(
+            Sheet("Sheet1", new ViewEntry { Name = "Drawing View1", DisplayMode = 2 }, new ViewEntry { Name = "Drawing View2", DisplayMode = 3, DisplayEdges = true }),
+            Sheet("Sheet2", new ViewEntry { Name = "Drawing View3", DisplayMode = 5 }));
+
+        var saved = run.Execute(task, run.Write("Frame.SLDDRW", drawing));
+
+        var views = saved.Sheets.SelectMany(s => s.Views).ToList();
+        Assert.All(views, v => Assert.True(v.DraftQuality));
+        Assert.Equal([(2, false), (3, true), (5, false)], views.Select(v => (v.DisplayMode, v.DisplayEdges)));
+    }
+
+    [Fact]
+    public void Delete_sheet_removes_the_named_sheet()
+    {
+        using var run = new StandInRun();
+        var task = new DeleteDrawingSheet();
+        Set(task, "SheetName", new List<SpecialVariableItem> { new(SpecialVariableE.None, "sheet2") });
+
+        var saved = run.Execute(task, run.Write("Frame.SLDDRW", Drawing(Sheet("Sheet1"), Sheet("Sheet2"), Sheet("Sheet3"))));
+
+        Assert.Equal(["Sheet1", "Sheet3"], saved.Sheets.Select(s => s.Name));
+    }
+
+    [Fact]
+    public void Delete_sheet_of_a_name_the_drawing_lacks_warns_and_changes_nothing()
+    {
+        using var run = new StandInRun();
+        var task = new DeleteDrawingSheet();
+        Set(task, "SheetName", new List<SpecialVariableItem> { new(SpecialVariableE.None, "Sheet9") });
+        var path = run.Write("Frame.SLDDRW", Drawing(Sheet("Sheet1"), Sheet("Sheet2")));
+        var before = File.ReadAllText(path);
+
+        run.Execute(task, path);
+
+        Assert.Equal(before, File.ReadAllText(path));
+        var entry = Assert.Single(run.Log);
+        Assert.Equal((ReportEntryTypeE.Warning, "Sheet 'Sheet9' does not exist, no action will be taken"), (entry.ReportEntryType, entry.Message));
+    }
+
+    [Fact]
+    public void Replace_sheet_format_gives_each_sheet_the_format_file_of_its_size()
+    {
+        using var run = new StandInRun();
+        var a3 = run.Folder.Combine("A3.slddrt");
+        var a4Portrait = run.Folder.Combine("A4P.slddrt");
+        File.WriteAllText(a3, "A3 format");
+        File.WriteAllText(a4Portrait, "A4 portrait format");
+        var task = new ReplaceSheetFormat();
+        Set(task, "SheetFormatFile.A3.Landscape", PathValue(a3));
+        Set(task, "SheetFormatFile.A4.Portrait", PathValue(a4Portrait));
+        var drawing = Drawing(Sheet("Sheet1"), new SheetEntry { Name = "Sheet2", Width = 0.21, Height = 0.297, ScaleDenominator = 2 },
+            new SheetEntry { Name = "Sheet3", Width = 0.5, Height = 0.5 });
+
+        var saved = run.Execute(task, run.Write("Frame.SLDDRW", drawing));
+
+        Assert.Equal([a3, a4Portrait, null], saved.Sheets.Select(s => s.Format));
+        Assert.Equal([13, 13, 0], saved.Sheets.Select(s => s.Template));
+        Assert.Equal((0.21, 0.297, 2.0), (saved.Sheets[1].Width, saved.Sheets[1].Height, saved.Sheets[1].ScaleDenominator));
+    }
+
+    [Fact]
+    public void Layer_visibility_hides_then_shows_the_named_layers()
+    {
+        using var run = new StandInRun();
+        var task = new LayerVisibility();
+        Set(task, "LayersToHide", "Tables|Dims");
+        Set(task, "LayersToShow", "FORMAT|Dims");
+        var drawing = Drawing(Sheet("Sheet1"));
+        drawing.Layers = [new LayerEntry { Name = "FORMAT", Visible = false }, new LayerEntry { Name = "Tables" }, new LayerEntry { Name = "Dims" }, new LayerEntry { Name = "Notes" }];
+
+        var saved = run.Execute(task, run.Write("Frame.SLDDRW", drawing));
+
+        Assert.Equal([true, false, true, true], saved.Layers.Select(l => l.Visible));
+    }
 }
