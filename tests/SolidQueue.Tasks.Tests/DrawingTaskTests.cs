@@ -239,4 +239,111 @@ public class DrawingTaskTests
 
         Assert.Equal([true, false, true, true], saved.Layers.Select(l => l.Visible));
     }
+
+    [Fact]
+    public void Insert_model_items_brings_the_chosen_types_into_the_views_without_duplicates()
+    {
+        using var run = new StandInRun();
+        run.Write("Bracket.SLDPRT", new DocumentFile
+        {
+            ModelItems = [new ModelItemEntry { Name = "D1@Sketch1", Type = "Dimensions" }, new ModelItemEntry { Name = "D2@Boss1", Type = "Dimensions" }, new ModelItemEntry { Name = "Note1", Type = "Notes" }],
+        });
+        var drawing = Drawing(
+            Sheet("Sheet1", new ViewEntry { Name = "Drawing View1", Model = "Bracket.SLDPRT" }, new ViewEntry { Name = "Drawing View2", Model = "Bracket.SLDPRT", ModelItems = ["D1@Sketch1"] }),
+            Sheet("Sheet2", new ViewEntry { Name = "Drawing View3", Model = "Bracket.SLDPRT" }));
+
+        var saved = run.Execute(new InsertModelItems(), run.Write("Frame.SLDDRW", drawing));
+
+        var views = saved.Sheets.SelectMany(s => s.Views).ToList();
+        Assert.Equal(["D2@Boss1"], views[0].ModelItems);
+        Assert.Equal(["D1@Sketch1"], views[1].ModelItems);
+        Assert.Equal(["D1@Sketch1", "D2@Boss1"], views[2].ModelItems);
+    }
+
+    /// <summary>A frame of two brackets and a subassembly of four bolts, with a suppressed plate; a drawing of it.</summary>
+    private static string WriteFrameDrawing(StandInRun run, params TableEntry[] tables)
+    {
+        run.Write("Bracket.SLDPRT", new DocumentFile { Properties = [new PropertyEntry { Name = "Description", Value = "Bent bracket" }] });
+        run.Write("Bolt.SLDPRT", new DocumentFile { Properties = [new PropertyEntry { Name = "Description", Value = "M8 bolt" }] });
+        run.Write("Plate.SLDPRT", new DocumentFile());
+        run.Write("Fixing.SLDASM", new DocumentFile { References = [.. Enumerable.Repeat(new ReferenceEntry { Path = "Bolt.SLDPRT" }, 4)] });
+        run.Write("Frame.SLDASM", new DocumentFile
+        {
+            References =
+            [
+                new ReferenceEntry { Path = "Bracket.SLDPRT" }, new ReferenceEntry { Path = "Fixing.SLDASM" },
+                new ReferenceEntry { Path = "Bracket.SLDPRT" }, new ReferenceEntry { Path = "Plate.SLDPRT", Suppressed = true },
+            ],
+        });
+        var drawing = Drawing(Sheet("Sheet1", new ViewEntry { Name = "Drawing View1", Model = "Frame.SLDASM", Configuration = "Default" }));
+        drawing.Sheets[0].TableAnchors[1] = [0.01, 0.287];
+        drawing.Tables = [.. tables];
+        return run.Write("Frame.SLDDRW", drawing);
+    }
+
+    [Theory]
+    [InlineData("swBomType_Indented", "1 Bracket Bent bracket 2|2 Fixing  1|2.1 Bolt M8 bolt 4")]
+    [InlineData("swBomType_PartsOnly", "1 Bracket Bent bracket 2|2 Bolt M8 bolt 4")]
+    public void Insert_bom_table_lists_the_view_models_components_at_the_sheet_anchor(string bomType, string rows)
+    {
+        using var run = new StandInRun();
+        var template = run.Folder.Combine("parts.sldbomtbt");
+        File.WriteAllText(template, JsonSerializer.Serialize(new TableEntry { Title = "Parts", Rows = [new TableRowEntry { Cells = ["ITEM NO.", "PART NUMBER", "DESCRIPTION", "QTY."] }] }));
+        var task = new InsertBOMTable();
+        Set(task, "UseCustomBOMTemplate", true);
+        Set(task, "CustomBOMTemplatePath", PathValue(template));
+        Set(task, "BOMType", Enum.Parse<SolidWorks.Interop.swconst.swBomType_e>(bomType));
+
+        var saved = run.Execute(task, WriteFrameDrawing(run));
+
+        var table = Assert.Single(saved.Tables);
+        Assert.Equal(("Parts", 1, "Sheet1", "Drawing View1", 0.01, 0.287), (table.Title, table.Type, table.Sheet, table.View, table.X, table.Y));
+        Assert.Equal(["ITEM NO.", "PART NUMBER", "DESCRIPTION", "QTY."], table.Rows[0].Cells);
+        Assert.Equal(rows, string.Join("|", table.Rows.Skip(1).Select(r => string.Join(" ", r.Cells))));
+    }
+
+    [Fact]
+    public void Export_bom_tables_writes_each_bom_table_to_a_worksheet()
+    {
+        using var run = new StandInRun();
+        var bom = new TableEntry
+        {
+            Type = 1, Title = "Parts", Sheet = "Sheet1", View = "Drawing View1", Bold = true,
+            Rows = [new TableRowEntry { Cells = ["ITEM NO.", "PART NUMBER", "QTY."] }, new TableRowEntry { Id = 1, Cells = ["1", "Bracket", "2"] }, new TableRowEntry { Id = 2, Cells = ["Fixings"] }],
+        };
+        var revisions = new TableEntry { Type = 3, Rows = [new TableRowEntry { Cells = ["REV.", "DESCRIPTION"] }] };
+        var task = Queued(new ExportBOMTablesToExcel());
+
+        run.Execute(task, WriteFrameDrawing(run, bom, revisions));
+
+        using var workbook = new OfficeOpenXml.ExcelPackage(new FileInfo(run.Folder.Combine("Frame (BOM Tables).xlsx")));
+        var sheet = Assert.Single(workbook.Workbook.Worksheets);
+        Assert.Equal("BOM Table 1", sheet.Name);
+        Assert.Equal(["ITEM NO.", "PART NUMBER", "QTY.", "1", "Bracket", "2", "Fixings"], sheet.Cells["A1:C3"].Where(c => c.Text != "").Select(c => c.Text));
+        Assert.True(sheet.Cells["A3:C3"].Merge);
+        Assert.True(sheet.Cells["B2"].Style.Font.Bold);
+        Assert.Equal("Century Gothic", sheet.Cells["B2"].Style.Font.Name);
+    }
+
+    [Theory]
+    [InlineData("PDF", "swExportData_ExportSpecifiedSheets", "Sheet3|Sheet1", "Sheet1|Sheet3")]
+    [InlineData("PDF", "swExportData_ExportCurrentSheet", "", "Sheet2")]
+    [InlineData("DXF", "swExportData_ExportAllSheets", "", "Sheet1|Sheet2|Sheet3")]
+    [InlineData("PSD", "swExportData_ExportAllSheets", "", "Sheet1|Sheet2|Sheet3")]
+    public void Export_drawing_writes_the_chosen_format_with_the_exported_sheets(string format, string whichSheets, string sheetNames, string exported)
+    {
+        using var run = new StandInRun();
+        var task = Queued(new ExportDrawingAs(new ApplicationData(SolidQueueTierE.Premium, () => null)));
+        SetEnum(task, "FileType", format);
+        Set(task, "Pdf.WhichSheetsToExport", Enum.Parse<SolidWorks.Interop.swconst.swExportDataSheetsToExport_e>(whichSheets));
+        Set(task, "Pdf.ExportSheetNames", sheetNames);
+        var drawing = Drawing(Sheet("Sheet1"), Sheet("Sheet2"), Sheet("Sheet3"));
+        drawing.ActiveSheet = "Sheet2";
+
+        run.Execute(task, run.Write("Frame.SLDDRW", drawing));
+
+        var export = run.Folder.Combine("Frame." + format.ToLowerInvariant());
+        Assert.Equal(format, ReadExport(export).GetProperty("format").GetString());
+        Assert.Equal(exported, string.Join("|", ExportedSheets(export)));
+    }
 }

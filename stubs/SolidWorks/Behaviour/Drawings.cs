@@ -191,7 +191,8 @@ namespace SolidWorks.StandIn
         /// <summary>
         /// Brings the model items of the chosen types from each view's model into the views of the
         /// current sheet (all of them, or the selected ones). An item a view holds already is not
-        /// brought in again.
+        /// brought in again; removing duplicates, nor is one that another view of the same model
+        /// on the sheet holds.
         /// </summary>
         public object InsertModelAnnotations3(int source, int types, bool allViews, bool removeDuplicateDimensions, bool hiddenFeatureDimensions, bool usePlacementInSketch)
         {
@@ -209,7 +210,10 @@ namespace SolidWorks.StandIn
                 foreach (var item in model?.ModelItems ?? new List<ModelItemEntry>())
                 {
                     var known = Enum.TryParse<Interop.swconst.swInsertAnnotation_e>("swInsertAnnotation_" + item.Type, out var type);
-                    if (known && (types & (int)type) != 0 && !view.Entry.ModelItems.Contains(item.Name))
+                    var holders = removeDuplicateDimensions
+                        ? CurrentSheet.Views.Where(v => string.Equals(v.Model, view.Entry.Model, StringComparison.OrdinalIgnoreCase))
+                        : new[] { view.Entry };
+                    if (known && (types & (int)type) != 0 && !holders.Any(v => v.ModelItems.Contains(item.Name)))
                     {
                         view.Entry.ModelItems.Add(item.Name);
                         inserted.Add(new ModelItemAnnotation(item).Com);
