@@ -346,4 +346,55 @@ public class DrawingTaskTests
         Assert.Equal(format, ReadExport(export).GetProperty("format").GetString());
         Assert.Equal(exported, string.Join("|", ExportedSheets(export)));
     }
+
+    [Fact]
+    public void Create_drawing_fills_the_templates_predefined_view_and_adds_the_three_standard_views()
+    {
+        using var run = new StandInRun();
+        var template = run.Folder.Combine("A3.drwdot");
+        Drawing(Sheet("Sheet1", new ViewEntry { Name = "Drawing View1", Orientation = "*Isometric" })).Save(template);
+        var output = Directory.CreateDirectory(run.Folder.Combine("drawings")).FullName;
+        var task = Queued(new CreateDrawing());
+        Set(task, "SaveFolder", PathValue(output));
+        Set(task, "UseCustomDrawingTemplate", true);
+        Set(task, "CustomDrawingTemplatePath", PathValue(template));
+        var part = run.Write("Bracket.SLDPRT", new DocumentFile());
+
+        run.Execute(task, part);
+
+        var views = Assert.Single(DocumentFile.Load(Path.Combine(output, "Bracket.slddrw")).Sheets).Views;
+        Assert.Equal(["Drawing View1", "Drawing View2", "Drawing View3", "Drawing View4"], views.Select(v => v.Name));
+        Assert.Equal(["*Isometric", "Front", "Top", "Right"], views.Select(v => v.Orientation));
+        Assert.All(views, v => Assert.Equal(part, v.Model));
+        Assert.Single(run.Application.GetDocuments());
+    }
+
+    [Fact]
+    public void Clear_revision_table_deletes_the_revisions_and_adds_the_new_one()
+    {
+        using var run = new StandInRun();
+        var drawing = Drawing(Sheet("Sheet1"), Sheet("Sheet2"));
+        drawing.Tables =
+        [
+            new TableEntry
+            {
+                Type = 3, Sheet = "Sheet1",
+                Rows =
+                [
+                    new TableRowEntry { Cells = ["REVISIONS"] }, new TableRowEntry { Cells = ["REV.", "DESCRIPTION", "DRAWN BY"] },
+                    new TableRowEntry { Id = 1, Cells = ["A", "First issue", "JS"] }, new TableRowEntry { Id = 2, Cells = ["B", "Holes moved", "KL"] },
+                ],
+            },
+        ];
+        // The task carries a licence of its own; the queue reaches Execute only behind that check.
+        var task = new ClearRevisionTable();
+        Set(task, "AddNewRevision", true);
+        Set(task, "Revision", "C");
+        Set(task, "Description", "Reissued");
+        Set(task, "DrawnBy", "QA");
+
+        var saved = run.Execute(task, run.Write("Frame.SLDDRW", drawing));
+
+        Assert.Equal(["REVISIONS", "REV. DESCRIPTION DRAWN BY", "C Reissued QA"], saved.Tables[0].Rows.Select(r => string.Join(" ", r.Cells)));
+    }
 }
