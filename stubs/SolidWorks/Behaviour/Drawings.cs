@@ -108,9 +108,9 @@ namespace SolidWorks.StandIn
 
         internal SolidWorksApp Application => _application;
 
-        /// <summary>"DetailItemN" with N one past the highest number the document uses.</summary>
+        /// <summary>"DetailItemN" with N one past the highest number the document's notes use (an unnamed note its place).</summary>
         internal string NextNoteName() =>
-            "DetailItem" + (Content.Notes.Select(n => n.Name?.StartsWith("DetailItem") == true && int.TryParse(n.Name.Substring(10), out var number) ? number : 0)
+            "DetailItem" + (Content.Notes.Select((n, i) => n.Name == null ? i + 1 : n.Name.StartsWith("DetailItem") && int.TryParse(n.Name.Substring(10), out var number) ? number : 0)
                 .DefaultIfEmpty().Max() + 1);
 
         internal NoteObject AddNote(NoteEntry note)
@@ -266,9 +266,17 @@ namespace SolidWorks.StandIn
             return document.Com;
         }
 
-        /// <summary>Opens a referenced document as a drawing view loads its model, or gives it if open.</summary>
-        internal ModelDocument OpenReferenced(string path) =>
-            Find(path) ?? Open(path, (int)TypeOf(DocumentFile.KindOf(path)), string.Empty, false, out _, out _);
+        /// <summary>
+        /// Opens a referenced document as a drawing view loads its model, or gives it if open; the
+        /// active document stays active.
+        /// </summary>
+        internal ModelDocument OpenReferenced(string path)
+        {
+            var active = _active;
+            var document = Find(path) ?? Open(path, (int)TypeOf(DocumentFile.KindOf(path)), string.Empty, false, out _, out _);
+            _active = active;
+            return document;
+        }
     }
 
     internal partial class SheetObject

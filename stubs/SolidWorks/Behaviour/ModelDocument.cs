@@ -619,7 +619,7 @@ namespace SolidWorks.StandIn
         public object GetViews() => _sheet.Views.Select((v, i) => new ViewObject(_document, _sheet, i).Com).ToArray();
     }
 
-    /// <summary>A drawing view; index -1 is the sheet's own view, which carries the drawing's notes.</summary>
+    /// <summary>A drawing view; index -1 is the sheet's own view, which carries the sheet's notes.</summary>
     internal partial class ViewObject : ComObject
     {
         private readonly ModelDocument _document;

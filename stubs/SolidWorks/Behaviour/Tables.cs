@@ -87,23 +87,22 @@ namespace SolidWorks.StandIn
         public object InsertBomTable4(bool useAnchorPoint, double x, double y, int anchorType, int bomType, string configuration, string template,
             bool hidden, int numberingType, bool detailedCutList)
         {
-            TableEntry layout;
+            TableEntry table;
             try
             {
-                layout = File.Exists(template) ? JsonSerializer.Deserialize<TableEntry>(File.ReadAllText(template), TemplateJson) : null;
+                table = File.Exists(template) ? JsonSerializer.Deserialize<TableEntry>(File.ReadAllText(template), TemplateJson) : null;
             }
             catch (JsonException)
             {
-                layout = null;
+                table = null;
             }
             double[] anchor = null;
-            if (Entry == null || string.IsNullOrEmpty(Entry.Model) || layout?.HeaderRow == null
+            if (Entry == null || string.IsNullOrEmpty(Entry.Model) || table?.HeaderRow == null
                 || (useAnchorPoint && !_sheet.TableAnchors.TryGetValue(TableEntry.BillOfMaterials, out anchor)))
             {
                 return null;
             }
 
-            var table = layout;
             table.Name = "Bill of Materials" + (_document.Content.Tables.Count(t => t.Type == TableEntry.BillOfMaterials) + 1);
             table.Type = TableEntry.BillOfMaterials;
             table.Sheet = _sheet.Name;
