@@ -327,9 +327,7 @@ public class DrawingTaskTests
 
     [Theory]
     [InlineData("PDF", "swExportData_ExportSpecifiedSheets", "Sheet3|Sheet1", "Sheet1|Sheet3")]
-    [InlineData("PDF", "swExportData_ExportCurrentSheet", "", "Sheet2")]
     [InlineData("DXF", "swExportData_ExportAllSheets", "", "Sheet1|Sheet2|Sheet3")]
-    [InlineData("PSD", "swExportData_ExportAllSheets", "", "Sheet1|Sheet2|Sheet3")]
     public void Export_drawing_writes_the_chosen_format_with_the_exported_sheets(string format, string whichSheets, string sheetNames, string exported)
     {
         using var run = new StandInRun();

@@ -162,7 +162,7 @@ namespace SolidWorks.StandIn
             }
             foreach (var orientation in new[] { "Front", "Top", "Right" })
             {
-                var number = Content.Sheets.SelectMany(s => s.Views).Count() + 1;
+                var number = 1;
                 while (Content.Sheets.SelectMany(s => s.Views).Any(v => v.Name == $"Drawing View{number}"))
                 {
                     number++;
