@@ -35,7 +35,6 @@ namespace SolidWorks.StandIn
         public int VerticalJustification { get; set; } = 1;
         /// <summary>Colour as a COLORREF (red in the low byte).</summary>
         public int Color { get; set; }
-        public string Layer { get; set; } = string.Empty;
         public string TagName { get; set; } = string.Empty;
         public bool BehindSheet { get; set; }
         public bool LockPosition { get; set; }
@@ -310,14 +309,10 @@ namespace SolidWorks.StandIn
             _document.Changed();
         }
 
-        public string CustomPropertyView
-        {
-            get => _sheet.CustomPropertyView;
-            set { _sheet.CustomPropertyView = value; _document.Changed(); }
-        }
+        public string CustomPropertyView => _sheet.CustomPropertyView;
 
         public object get_TableAnchor(int type) =>
-            _sheet.TableAnchors.TryGetValue(type, out var position) ? new TableAnchorObject(type, position).Com : null;
+            _sheet.TableAnchors.TryGetValue(type, out var position) ? new TableAnchorObject(position).Com : null;
     }
 
     internal partial class ViewObject
@@ -325,8 +320,6 @@ namespace SolidWorks.StandIn
         public int GetDisplayMode2() => Entry?.DisplayMode ?? 0;
 
         public bool GetDisplayEdgesInShadedMode() => Entry?.DisplayEdges ?? false;
-
-        public bool GetUseParentDisplayMode() => Entry?.UseParentDisplayMode ?? false;
 
         /// <summary>Facetted is draft quality. The sheet's own view has no display mode.</summary>
         public bool SetDisplayMode3(bool useParent, int mode, bool facetted, bool edges)
@@ -355,21 +348,13 @@ namespace SolidWorks.StandIn
 
         public object GetAnnotation() => new NoteAnnotation(_document, _entry).Com;
 
-        public double GetHeight() => _entry.Height;
-
         public void SetHeight(double heightInMetres) => Set(() => _entry.Height = heightInMetres);
-
-        public int GetHeightInPoints() => (int)Math.Round(_entry.Height / MetresPerPoint);
 
         public void SetHeightInPoints(int heightInPt) => Set(() => _entry.Height = heightInPt * MetresPerPoint);
 
         public double Angle { get => _entry.Angle; set => Set(() => _entry.Angle = value); }
 
-        public int GetTextJustification() => _entry.Justification;
-
         public void SetTextJustification(int justification) => Set(() => _entry.Justification = justification);
-
-        public int GetTextVerticalJustification() => _entry.VerticalJustification;
 
         public void SetTextVerticalJustification(int justification) => Set(() => _entry.VerticalJustification = justification);
 
@@ -400,10 +385,9 @@ namespace SolidWorks.StandIn
         }
     }
 
-    /// <summary>A note as an annotation: colour, layer, position, owner, selecting and deleting it.</summary>
+    /// <summary>A note as an annotation: colour, position, owner, selecting and deleting it.</summary>
     internal partial class NoteAnnotation : ComObject, IDeletable
     {
-        private const int NoteType = 6;
         private const int OwnerTemplate = 1, OwnerSheet = 2, OwnerView = 3;
 
         private readonly ModelDocument _document;
@@ -417,17 +401,10 @@ namespace SolidWorks.StandIn
 
         protected override Type ComInterface => typeof(Annotation);
 
-        public string GetName() => _entry.Name;
-
-        [ApiName("GetType")]
-        public int AnnotationType() => NoteType;
-
         /// <summary>swAnnotationOwner_e: template (sheet format), sheet or view.</summary>
         public int OwnerType => _entry.Format ? OwnerTemplate : _entry.View != null ? OwnerView : OwnerSheet;
 
         public int Color { get => _entry.Color; set { _entry.Color = value; _document.Changed(); } }
-
-        public string Layer { get => _entry.Layer; set { _entry.Layer = value ?? string.Empty; _document.Changed(); } }
 
         public object GetPosition() => new[] { _entry.X, _entry.Y, 0 };
 
@@ -484,24 +461,16 @@ namespace SolidWorks.StandIn
 
         protected override Type ComInterface => typeof(Layer);
 
-        public string Name => _layer.Name;
-
         public bool Visible { get => _layer.Visible; set { _layer.Visible = value; _document.Changed(); } }
     }
 
     internal partial class TableAnchorObject : ComObject
     {
-        public TableAnchorObject(int type, double[] position)
-        {
-            Type = type;
-            Position = position;
-        }
+        public TableAnchorObject(double[] position) { Position = position; }
 
         protected override Type ComInterface => typeof(TableAnchor);
 
-        public int Type { get; }
-
-        public double[] Position { get; set; }
+        public double[] Position { get; }
     }
 
     /// <summary>
@@ -527,10 +496,6 @@ namespace SolidWorks.StandIn
             _sheets = sheets ?? Array.Empty<string>();
             return true;
         }
-
-        public int GetWhichSheets() => _which;
-
-        public object GetSheets() => _sheets;
 
         /// <summary>The sheets of a drawing that an export with this data takes, in the drawing's order.</summary>
         internal string[] SheetsOf(ModelDocument drawing) =>

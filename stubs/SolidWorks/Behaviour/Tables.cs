@@ -234,17 +234,15 @@ namespace SolidWorks.StandIn
 
         public int Type => _table.Type;
 
-        public string Title { get => _table.Title; set { _table.Title = value ?? string.Empty; _document.Changed(); } }
+        public string Title => _table.Title;
 
         public int RowCount => _table.Rows.Count;
 
         public int ColumnCount => _table.ColumnCount;
 
-        public int AnchorType { get => _table.AnchorType; set { _table.AnchorType = value; _document.Changed(); } }
+        public int TextHorizontalJustification => _table.Justification;
 
-        public int TextHorizontalJustification { get => _table.Justification; set { _table.Justification = value; _document.Changed(); } }
-
-        public int TextVerticalJustification { get => _table.VerticalJustification; set { _table.VerticalJustification = value; _document.Changed(); } }
+        public int TextVerticalJustification => _table.VerticalJustification;
 
         public int get_CellTextHorizontalJustification(int row, int column) => _table.Justification;
 
@@ -257,8 +255,6 @@ namespace SolidWorks.StandIn
         public string GetColumnTitle(int column) => Cell(_table.HeaderRow, column);
 
         public string get_DisplayedText(int row, int column) => Cell(_table.Rows.ElementAtOrDefault(row), column);
-
-        public string get_Text2(int row, int column, bool includeHidden) => get_DisplayedText(row, column);
 
         public void set_Text2(int row, int column, bool includeHidden, string text)
         {
@@ -292,8 +288,6 @@ namespace SolidWorks.StandIn
 
         /// <summary>The column titled REV..., else the first.</summary>
         private int RevisionColumn => Math.Max(0, _table.HeaderRow?.Cells.FindIndex(c => c.Trim().StartsWith("REV", StringComparison.OrdinalIgnoreCase)) ?? 0);
-
-        public string CurrentRevision => Cell(_table.Rows.LastOrDefault(r => r.Id != 0), RevisionColumn);
 
         /// <summary>Adds a row for the revision at the bottom and gives its id.</summary>
         public int AddRevision(string revision)
