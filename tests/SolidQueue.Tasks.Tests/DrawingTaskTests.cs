@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Text.Json;
-using PrivaLor;
 using SolidWorks.StandIn;
 
 namespace SolidQueue.Tasks.Tests;
@@ -62,9 +61,13 @@ public class DrawingTaskTests
         Set(task, "FindText", "sheet");
         Set(task, "ReplaceText", "Page");
 
-        var saved = run.Execute(task, run.Write("Frame.SLDDRW", Drawing(Sheet("Sheet1"), Sheet("Detail"), Sheet("Sheet3"))));
+        var drawing = Drawing(Sheet("Sheet1"), Sheet("Detail"), Sheet("Sheet3"));
+        drawing.Notes = [new NoteEntry { Text = "Break all edges", Sheet = "Sheet3" }];
+
+        var saved = run.Execute(task, run.Write("Frame.SLDDRW", drawing));
 
         Assert.Equal(["Page1", "Detail", "Page3"], saved.Sheets.Select(s => s.Name));
+        Assert.Equal(("Page1", "Page3"), (saved.ActiveSheet, saved.Notes[0].Sheet));
     }
 
     [Fact]
@@ -183,9 +186,13 @@ public class DrawingTaskTests
         var task = new DeleteDrawingSheet();
         Set(task, "SheetName", new List<SpecialVariableItem> { new(SpecialVariableE.None, "sheet2") });
 
-        var saved = run.Execute(task, run.Write("Frame.SLDDRW", Drawing(Sheet("Sheet1"), Sheet("Sheet2"), Sheet("Sheet3"))));
+        var drawing = Drawing(Sheet("Sheet1"), Sheet("Sheet2"), Sheet("Sheet3"));
+        drawing.Notes = [new NoteEntry { Text = "Weld all round", Sheet = "Sheet2" }, new NoteEntry { Text = "Break all edges", Sheet = "Sheet3" }];
+
+        var saved = run.Execute(task, run.Write("Frame.SLDDRW", drawing));
 
         Assert.Equal(["Sheet1", "Sheet3"], saved.Sheets.Select(s => s.Name));
+        Assert.Equal(["Break all edges"], saved.Notes.Select(n => n.Text));
     }
 
     [Fact]

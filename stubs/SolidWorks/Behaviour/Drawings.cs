@@ -98,6 +98,26 @@ namespace SolidWorks.StandIn
         /// <summary>Whether a note or table with this sheet name is on the given sheet.</summary>
         internal bool OnSheet(string sheetName, SheetEntry sheet) =>
             string.Equals(sheetName ?? Sheets.FirstOrDefault()?.Name, sheet.Name, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>The sheet's notes and tables, and the active sheet, follow its new name.</summary>
+        internal void RenameSheet(SheetEntry sheet, string name)
+        {
+            Notes.Where(n => OnSheet(n.Sheet, sheet)).ToList().ForEach(n => n.Sheet = name);
+            Tables.Where(t => OnSheet(t.Sheet, sheet)).ToList().ForEach(t => t.Sheet = name);
+            if (string.Equals(ActiveSheet, sheet.Name, StringComparison.OrdinalIgnoreCase))
+            {
+                ActiveSheet = name;
+            }
+            sheet.Name = name;
+        }
+
+        /// <summary>Removes a sheet with its notes and tables.</summary>
+        internal bool RemoveSheet(SheetEntry sheet)
+        {
+            Notes.RemoveAll(n => OnSheet(n.Sheet, sheet));
+            Tables.RemoveAll(t => OnSheet(t.Sheet, sheet));
+            return Sheets.Remove(sheet);
+        }
     }
 
     internal partial class ModelDocument

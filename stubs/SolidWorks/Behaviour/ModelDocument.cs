@@ -612,7 +612,7 @@ namespace SolidWorks.StandIn
 
         public void SetName(string value)
         {
-            _sheet.Name = value;
+            _document.Content.RenameSheet(_sheet, value);
             _document.Changed();
         }
 

@@ -127,7 +127,7 @@ namespace SolidWorks.StandIn
         /// <summary>A drawing keeps at least one sheet.</summary>
         public bool Delete()
         {
-            if (_document.Content.Sheets.Count < 2 || !_document.Content.Sheets.Remove(_sheet))
+            if (_document.Content.Sheets.Count < 2 || !_document.Content.RemoveSheet(_sheet))
             {
                 return false;
             }
