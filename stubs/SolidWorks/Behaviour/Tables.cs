@@ -190,8 +190,8 @@ namespace SolidWorks.StandIn
 
     /// <summary>
     /// One row of a bill of materials. A column titled ITEM NO. gives the item number, QTY. the
-    /// quantity, PART NUMBER the file name; any other column the custom property of its title,
-    /// from the configuration or else the file.
+    /// quantity, PART NUMBER the file name; any other column the resolved value of the custom
+    /// property of its title, from the configuration or else the file.
     /// </summary>
     internal sealed record BomItem(string Number, string Path, string Configuration, int Quantity, DocumentFile Content)
     {
@@ -210,8 +210,15 @@ namespace SolidWorks.StandIn
             {
                 return System.IO.Path.GetFileNameWithoutExtension(Path);
             }
-            var properties = (Content?.Configuration(Configuration)?.Properties ?? new List<PropertyEntry>()).Concat(Content?.Properties ?? new List<PropertyEntry>());
-            return properties.FirstOrDefault(p => string.Equals(p.Name, title?.Trim(), StringComparison.OrdinalIgnoreCase))?.Value ?? string.Empty;
+            if (Content == null)
+            {
+                return string.Empty;
+            }
+            var file = new PropertySet(() => Content.Properties, () => Content.Properties, null);
+            var configuration = Content.Configuration(Configuration);
+            var properties = configuration == null ? file : new PropertySet(() => configuration.Properties, () => Content.Properties, null);
+            var entry = properties.Find(title?.Trim()) ?? file.Find(title?.Trim());
+            return entry == null ? string.Empty : properties.Resolve(entry.Value);
         }
     }
 
