@@ -315,7 +315,7 @@ public class DrawingTaskTests
         using var run = new StandInRun();
         var bom = new TableEntry
         {
-            Type = 1, Title = "Parts", Sheet = "Sheet1", View = "Drawing View1", Bold = true,
+            Type = 1, Title = "Parts", Sheet = "Sheet1", View = "Drawing View1", Bold = true, Font = "Arial", TextHeight = 12,
             Rows = [new TableRowEntry { Cells = ["ITEM NO.", "PART NUMBER", "QTY."] }, new TableRowEntry { Id = 1, Cells = ["1", "Bracket", "2"] }, new TableRowEntry { Id = 2, Cells = ["Fixings"] }],
         };
         var revisions = new TableEntry { Type = 3, Rows = [new TableRowEntry { Cells = ["REV.", "DESCRIPTION"] }] };
@@ -329,7 +329,7 @@ public class DrawingTaskTests
         Assert.Equal(["ITEM NO.", "PART NUMBER", "QTY.", "1", "Bracket", "2", "Fixings"], sheet.Cells["A1:C3"].Where(c => c.Text != "").Select(c => c.Text));
         Assert.True(sheet.Cells["A3:C3"].Merge);
         Assert.True(sheet.Cells["B2"].Style.Font.Bold);
-        Assert.Equal("Century Gothic", sheet.Cells["B2"].Style.Font.Name);
+        Assert.Equal(("Arial", 12f), (sheet.Cells["B2"].Style.Font.Name, sheet.Cells["B2"].Style.Font.Size));
     }
 
     [Theory]
