@@ -402,4 +402,104 @@ public class DrawingTaskTests
 
         Assert.Equal(["REVISIONS", "REV. DESCRIPTION DRAWN BY", "C Reissued QA"], saved.Tables[0].Rows.Select(r => string.Join(" ", r.Cells)));
     }
+
+    /// <summary>A box body's six faces and extent (metres): x by y faces look along z, and so on.</summary>
+    private static BodyEntry Box(string name, double x, double y, double z) => new()
+    {
+        Name = name, Box = [x, y, z],
+        Faces =
+        [
+            new FaceEntry { Area = x * y, Normal = [0, 0, 1] }, new FaceEntry { Area = x * y, Normal = [0, 0, -1] },
+            new FaceEntry { Area = x * z, Normal = [0, 1, 0] }, new FaceEntry { Area = x * z, Normal = [0, -1, 0] },
+            new FaceEntry { Area = y * z, Normal = [1, 0, 0] }, new FaceEntry { Area = y * z, Normal = [-1, 0, 0] },
+        ],
+    };
+
+    /// <summary>Runs Create Drawing from Bodies on the part, with a template (a BOM anchor) and a BOM template, at 1:2; gives the drawing.</summary>
+    private static DocumentFile DrawingFromBodies(StandInRun run, DocumentFile part, bool flatPatternViews = false)
+    {
+        var template = run.Folder.Combine("A3.drwdot");
+        var sheet = Sheet("Sheet1");
+        sheet.TableAnchors[1] = [0.01, 0.287];
+        Drawing(sheet).Save(template);
+        var bomTemplate = run.Folder.Combine("parts.sldbomtbt");
+        File.WriteAllText(bomTemplate, JsonSerializer.Serialize(new TableEntry { Rows = [new TableRowEntry { Cells = ["ITEM NO.", "PART NUMBER", "QTY."] }] }));
+        var task = Queued(new CreateDrawingFromBodies());
+        Set(task, "CustomDrawingTemplate.Selected", true);
+        Set(task, "CustomDrawingTemplate.FilePath", PathValue(template));
+        Set(task, "CustomBOMTemplate.Selected", true);
+        Set(task, "CustomBOMTemplate.FilePath", PathValue(bomTemplate));
+        Set(task, "Scale.Denominator", 2M);
+        Set(task, "SheetMetal.AddFlatPatternView", flatPatternViews);
+
+        run.Execute(task, run.Write("Frame.SLDPRT", part));
+
+        return DocumentFile.Load(run.Folder.Combine("Frame.slddrw"));
+    }
+
+    private static void AssertAt(double x, double y, double actualX, double actualY)
+    {
+        Assert.Equal(x, actualX, 9);
+        Assert.Equal(y, actualY, 9);
+    }
+
+    private static string[] ViewNotes(DocumentFile drawing, ViewEntry view, bool balloons) =>
+        drawing.Notes.Where(n => n.View == view.Name && n.Balloon == balloons).Select(n => n.Text).ToArray();
+
+    [Fact]
+    public void Create_drawing_from_bodies_gives_one_labelled_view_per_group_of_coincident_bodies_after_a_bom_sheet()
+    {
+        using var run = new StandInRun();
+        var part = new DocumentFile { Bodies = [Box("Plate<1>", 0.2, 0.1, 0.01), Box("Rib", 0.1, 0.05, 0.02), Box("Plate<2>", 0.2, 0.1, 0.01)] };
+
+        var drawing = DrawingFromBodies(run, part);
+
+        Assert.Equal(["BOM", "Sheet1"], drawing.Sheets.Select(s => s.Name));
+        var bom = Assert.Single(drawing.Tables);
+        Assert.Equal(("BOM", "1 Frame 1"), (bom.Sheet, string.Join(" ", bom.Rows[1].Cells)));
+        var views = drawing.Sheets[1].Views;
+        Assert.Equal([["Plate<1>"], ["Rib"]], views.Select(v => v.Bodies));
+        Assert.All(views, v => Assert.Equal([0, 0, -1.0], v.Direction));
+        Assert.Equal([$"Body Names: Plate<1>, Plate<2>{Environment.NewLine}Quantity: 2"], ViewNotes(drawing, views[0], false));
+        Assert.Equal([$"Body Name: Rib{Environment.NewLine}Quantity: 1"], ViewNotes(drawing, views[1], false));
+        Assert.All(views, v => Assert.Equal(["1"], ViewNotes(drawing, v, true)));
+        // At 1:2 the views are 0.1 by 0.05 and 0.05 by 0.025, in a row from the top left margin,
+        // each label under the middle of its view.
+        AssertAt(0.01 + 0.05, 0.287 - 0.025, views[0].X, views[0].Y);
+        AssertAt(0.12 + 0.025, 0.287 - 0.0125, views[1].X, views[1].Y);
+        var label = drawing.Notes.First(n => n.View == views[1].Name);
+        AssertAt(views[1].X, views[1].Y - 0.0125, label.X, label.Y);
+    }
+
+    [Fact]
+    public void Create_drawing_from_bodies_of_a_sheet_metal_part_labels_each_cut_list_item_and_adds_the_flat_pattern_view()
+    {
+        using var run = new StandInRun();
+        PropertyEntry Property(string name, string value) => new() { Name = name, Value = value };
+        var plate = Box("Plate", 0.2, 0.1, 0.003);
+        (plate.SheetMetal, plate.CutList, plate.FlatSize) = (true, "Cut-List-Item1", [0.3, 0.1]);
+        var part = new DocumentFile
+        {
+            Features =
+            [
+                new FeatureEntry { Name = "Cut list", Type = "SolidBodyFolder", CutList = new() },
+                new FeatureEntry { Name = "Cut-List-Item1", Type = "CutListFolder", CutList = new() { Properties = [Property("Description", "Plate"), Property("Material", "S235"), Property("Sheet Metal Thickness", "3")] } },
+                new FeatureEntry { Name = "Cut-List-Item2", Type = "CutListFolder", CutList = new() { Properties = [Property("Description", "Block"), Property("Material", "Steel")] } },
+                new FeatureEntry { Name = "Flat-Pattern1", Type = "FlatPattern" },
+            ],
+            Bodies = [plate, .. new[] { "Block<1>", "Block<2>" }.Select(n => Box(n, 0.05, 0.05, 0.05)).Select(b => { b.CutList = "Cut-List-Item2"; return b; })],
+        };
+
+        var drawing = DrawingFromBodies(run, part, flatPatternViews: true);
+
+        var views = drawing.Sheets[1].Views;
+        Assert.Equal([(false, "Plate"), (true, "Plate"), (false, "Block<1>")], views.Select(v => (v.FlatPattern, Assert.Single(v.Bodies))));
+        var plateLabel = string.Join(Environment.NewLine, "Plate", "Material: S235", "Thickness: 3", "Quantity: 1");
+        Assert.Equal([plateLabel], ViewNotes(drawing, views[0], false));
+        Assert.Equal(["Flat Pattern for " + plateLabel], ViewNotes(drawing, views[1], false));
+        Assert.Equal([string.Join(Environment.NewLine, "Block", "Material: Steel", "Quantity: 2")], ViewNotes(drawing, views[2], false));
+        Assert.Empty(ViewNotes(drawing, views[1], true));
+        // The flat pattern, 0.3 by 0.1 at 1:2, follows the 0.1 wide plate view.
+        AssertAt(0.12 + 0.075, 0.287 - 0.025, views[1].X, views[1].Y);
+    }
 }

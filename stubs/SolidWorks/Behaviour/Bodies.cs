@@ -259,7 +259,7 @@ namespace SolidWorks.StandIn
 
         public int GetFeatureCount() => Entry.Features.Count;
 
-        public bool Select2(bool append, SelectData data) => _document.Select(this, append);
+        public bool Select2(bool append, SelectData data) => _document.Select(this, append, data);
 
         public override bool Equals(object obj) => obj is BodyObject other && other.Entry == Entry;
 

@@ -59,6 +59,11 @@ namespace SolidWorks.StandIn
 
         internal ComObject Target { get; set; }
 
+        /// <summary>Objects handed out are equal when their behaviour objects are, as COM gives an object one identity.</summary>
+        public override bool Equals(object obj) => obj is ComProxy other && Equals(Target, other.Target);
+
+        public override int GetHashCode() => Target.GetHashCode();
+
         protected override object Invoke(MethodInfo method, object[] args)
         {
             var member = Members.GetOrAdd((Target.GetType(), method), key => Find(key.Item1, key.Item2));

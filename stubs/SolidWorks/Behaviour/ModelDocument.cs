@@ -255,7 +255,7 @@ namespace SolidWorks.StandIn
         internal static bool IsFileReadOnly(string path) =>
             File.Exists(path) && (File.GetAttributes(path) & FileAttributes.ReadOnly) != 0;
 
-        public object InsertNote(string text) => AddNote(new NoteEntry { Text = text, Sheet = CurrentSheet?.Name }).Com;
+        public object InsertNote(string text) => AddNote(new NoteEntry { Text = text, Sheet = CurrentSheet?.Name, View = CurrentView?.Name }).Com;
 
         #endregion
 

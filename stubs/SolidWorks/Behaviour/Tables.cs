@@ -81,7 +81,7 @@ namespace SolidWorks.StandIn
                 .Select(t => new TableObject(_document, t).Com).ToArray();
 
         /// <summary>
-        /// Inserts a bill of materials of the view's model on the view's sheet, at the sheet's BOM
+        /// Inserts a bill of materials of the view's model on the active sheet, at that sheet's BOM
         /// anchor or at x, y; null without a model, a readable template or, asked for, an anchor.
         /// </summary>
         public object InsertBomTable4(bool useAnchorPoint, double x, double y, int anchorType, int bomType, string configuration, string template,
@@ -97,15 +97,16 @@ namespace SolidWorks.StandIn
                 table = null;
             }
             double[] anchor = null;
+            var sheet = _document.CurrentSheet ?? _sheet;
             if (Entry == null || string.IsNullOrEmpty(Entry.Model) || table?.HeaderRow == null
-                || (useAnchorPoint && !_sheet.TableAnchors.TryGetValue(TableEntry.BillOfMaterials, out anchor)))
+                || (useAnchorPoint && !sheet.TableAnchors.TryGetValue(TableEntry.BillOfMaterials, out anchor)))
             {
                 return null;
             }
 
             table.Name = "Bill of Materials" + (_document.Content.Tables.Count(t => t.Type == TableEntry.BillOfMaterials) + 1);
             table.Type = TableEntry.BillOfMaterials;
-            table.Sheet = _sheet.Name;
+            table.Sheet = sheet.Name;
             table.View = Entry.Name;
             table.AnchorType = anchorType;
             table.X = anchor?[0] ?? x;
