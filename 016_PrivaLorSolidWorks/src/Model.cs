@@ -335,7 +335,8 @@ namespace PrivaLor.SolidWorks
                 }
             }
 
-            return (front: planes[0], right: planes[1], top: planes[2]);
+            // The standard planes come in the tree as Front, Top, Right.
+            return (front: planes[0], right: planes[2], top: planes[1]);
         }
 
         /// <summary>

@@ -415,6 +415,10 @@ public class DrawingTaskTests
         ],
     };
 
+    /// <summary>A standard plane placed by its x, y and z axes; z is its normal.</summary>
+    private static FeatureEntry Plane(string name, double[] x, double[] y, double[] z) =>
+        new() { Name = name, Type = "RefPlane", PlaneType = 10, PlaneTransform = [.. x, .. y, .. z, 0, 0, 0, 1, 0, 0, 0] };
+
     /// <summary>Runs Create Drawing from Bodies on the part, with a template (a BOM anchor) and a BOM template, at 1:2; gives the drawing.</summary>
     private static DocumentFile DrawingFromBodies(StandInRun run, DocumentFile part, bool flatPatternViews = false)
     {
@@ -450,7 +454,13 @@ public class DrawingTaskTests
     public void Create_drawing_from_bodies_gives_one_labelled_view_per_group_of_coincident_bodies_after_a_bom_sheet()
     {
         using var run = new StandInRun();
-        var part = new DocumentFile { Bodies = [Box("Plate<1>", 0.2, 0.1, 0.01), Box("Rib", 0.1, 0.05, 0.02), Box("Plate<2>", 0.2, 0.1, 0.01)] };
+        // A pin along x has no planar faces but its ends, so the top plane (not parallel to them) turns its view.
+        var pin = new BodyEntry { Name = "Pin", Box = [0.1, 0.04, 0.04], Faces = [new() { Area = 0.00126, Normal = [1, 0, 0] }, new() { Area = 0.00126, Normal = [-1, 0, 0] }, new() { Area = 0.0126 }] };
+        var part = new DocumentFile
+        {
+            Features = [Plane("Front Plane", [1, 0, 0], [0, 1, 0], [0, 0, 1]), Plane("Top Plane", [1, 0, 0], [0, 0, -1], [0, 1, 0]), Plane("Right Plane", [0, 0, -1], [0, 1, 0], [1, 0, 0])],
+            Bodies = [Box("Plate<1>", 0.2, 0.1, 0.01), Box("Rib", 0.1, 0.05, 0.02), Box("Plate<2>", 0.2, 0.1, 0.01), pin],
+        };
 
         var drawing = DrawingFromBodies(run, part);
 
@@ -458,8 +468,9 @@ public class DrawingTaskTests
         var bom = Assert.Single(drawing.Tables);
         Assert.Equal(("BOM", "1 Frame 1"), (bom.Sheet, string.Join(" ", bom.Rows[1].Cells)));
         var views = drawing.Sheets[1].Views;
-        Assert.Equal([["Plate<1>"], ["Rib"]], views.Select(v => v.Bodies));
-        Assert.All(views, v => Assert.Equal([0, 0, -1.0], v.Direction));
+        Assert.Equal([["Plate<1>"], ["Rib"], ["Pin"]], views.Select(v => v.Bodies));
+        Assert.Equal([[0, 0, -1.0], [0, 0, -1.0], [-1.0, 0, 0]], views.Select(v => v.Front));
+        Assert.Equal([[0, -1.0, 0], [0, -1.0, 0], [0, 1.0, 0]], views.Select(v => v.Left));
         Assert.Equal([$"Body Names: Plate<1>, Plate<2>{Environment.NewLine}Quantity: 2"], ViewNotes(drawing, views[0], false));
         Assert.Equal([$"Body Name: Rib{Environment.NewLine}Quantity: 1"], ViewNotes(drawing, views[1], false));
         Assert.All(views, v => Assert.Equal(["1"], ViewNotes(drawing, v, true)));

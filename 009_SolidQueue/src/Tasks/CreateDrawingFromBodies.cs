@@ -609,7 +609,7 @@ namespace SolidQueue.Tasks
             }
             else
             {
-                var (topPlane, frontPlane, sidePlane) = model.GetStandardPlanes();
+                var (frontPlane, sidePlane, topPlane) = model.GetStandardPlanes();
 
                 // When no second planar face exists, a standard plane supplies the orientation;
                 // the top plane is used unless it is parallel to the main face, in which case the

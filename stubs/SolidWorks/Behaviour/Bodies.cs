@@ -187,12 +187,16 @@ namespace SolidWorks.StandIn
 
     internal partial class FeatureObject
     {
-        /// <summary>The feature's specific object: a light, or a cut-list item's body folder.</summary>
+        /// <summary>The feature's specific object: a light, a reference plane, or a cut-list item's body folder.</summary>
         public object GetSpecificFeature2()
         {
             if (Entry.Light != null)
             {
                 return new LightObject(_document, Entry).Com;
+            }
+            if (Entry.PlaneTransform != null)
+            {
+                return new RefPlaneObject(_document, Index).Com;
             }
             return Entry.CutList != null ? new BodyFolderObject(_document, Entry).Com : null;
         }
@@ -259,7 +263,7 @@ namespace SolidWorks.StandIn
 
         public int GetFeatureCount() => Entry.Features.Count;
 
-        public bool Select2(bool append, SelectData data) => _document.Select(this, append, data);
+        public bool Select2(bool append, SelectData data) => _document.Select(this, append, data?.Mark ?? 0);
 
         public override bool Equals(object obj) => obj is BodyObject other && other.Entry == Entry;
 

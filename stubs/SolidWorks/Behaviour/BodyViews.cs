@@ -1,13 +1,16 @@
-// Stand-in for the SolidWorks API (a CAD system, not rebuilt): drawing views of a part's bodies. A
-// body's faces are data of its entry (area, and the normal of a planar face); two bodies coincide
-// when they have the same faces: as many, alike planar or curved, of the same areas. A relative view
-// looks along the normal of the face selected with mark 1 in the model and shows the bodies selected
-// with mark 4; a flat pattern view shows a sheet metal part's flat pattern. A view's outline is
-// centred on its position and as large, at the sheet's scale, as its bodies' extents seen from it
-// (their box across the axis it looks along, or their flat size); it shows the bodies it names, or
-// all of them. A new view is the drawing's active view: notes and BOM balloons inserted then belong
-// to it and move with it. A BOM balloon carries the number the view's model has in a bill of
-// materials of it. A sheet copied and pasted comes back under a new name. No geometry.
+// Stand-in for the SolidWorks API (a CAD system, not rebuilt): drawing views of a part's bodies and
+// what they need. A body's faces are data of its entry (area, and the normal of a planar face); two
+// bodies coincide when they have the same faces: as many, alike planar or curved, of the same areas.
+// Selections keep their marks. A relative view shows the bodies selected with mark 4 in the model,
+// with the face selected with mark 1 to the front and the face or reference plane (placed by its
+// transform) selected with mark 2 to the left; a flat pattern view shows a sheet metal part's flat
+// pattern. A view's outline is centred on its position and as large, at the sheet's scale, as the
+// extents of the bodies it shows (all when it names none): their box across the axis it looks along,
+// or their flat size. A new view is the drawing's active view: notes and BOM balloons inserted then
+// belong to it and move with it; a balloon carries the number the view's model has in a bill of
+// materials of it. A sheet copied and pasted comes back under a new name; sheets can be reordered.
+// A part's cut-list items are the sub features of its SolidBodyFolder feature, and a configuration's
+// root component is the document itself. No geometry.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +37,14 @@ namespace SolidWorks.StandIn
         public double[] FlatSize { get; set; }
     }
 
+    public partial class FeatureEntry
+    {
+        /// <summary>A reference plane's placement: a math transform's 16 values, its z axis the plane's normal.</summary>
+        public double[] PlaneTransform { get; set; }
+        /// <summary>A reference plane's definition type; 10 is a standard plane (Front, Top, Right).</summary>
+        public int PlaneType { get; set; }
+    }
+
     public partial class ViewEntry
     {
         /// <summary>The view's position on the sheet (its outline's centre), in metres.</summary>
@@ -41,8 +52,9 @@ namespace SolidWorks.StandIn
         public double Y { get; set; }
         /// <summary>The bodies of the model the view shows; none named: all of them.</summary>
         public List<string> Bodies { get; set; }
-        /// <summary>The direction a relative view looks along: the normal of its front face.</summary>
-        public double[] Direction { get; set; }
+        /// <summary>A relative view's orientation: the normal of the face to the front, and of the face or plane to the left.</summary>
+        public double[] Front { get; set; }
+        public double[] Left { get; set; }
         public bool FlatPattern { get; set; }
     }
 
@@ -63,10 +75,10 @@ namespace SolidWorks.StandIn
         private readonly Dictionary<ComObject, int> _marks = new(ReferenceEqualityComparer.Instance);
         private ViewEntry _activeView;
 
-        /// <summary>Selects with the select data's mark, which the selection keeps.</summary>
-        internal bool Select(ComObject item, bool append, SelectData data)
+        /// <summary>Selects with a mark, which the selection keeps.</summary>
+        internal bool Select(ComObject item, bool append, int mark)
         {
-            _marks[item] = data?.Mark ?? 0;
+            _marks[item] = mark;
             return Select(item, append);
         }
 
@@ -97,7 +109,10 @@ namespace SolidWorks.StandIn
             return new ViewObject(this, CurrentSheet, CurrentSheet.Views.Count - 1).Com;
         }
 
-        /// <summary>A view of the open model's bodies selected with mark 4, looking along the normal of the face selected with mark 1.</summary>
+        /// <summary>
+        /// A view of the open model's bodies selected with mark 4, with the face selected with mark 1
+        /// to the front and the face or plane selected with mark 2 to the left.
+        /// </summary>
         public object CreateRelativeView(string modelFilePath, double x, double y, int frontOrientation, int rightOrientation)
         {
             var model = _application.Find(modelFilePath);
@@ -108,7 +123,9 @@ namespace SolidWorks.StandIn
             }
             return AddView(new ViewEntry
             {
-                Model = model.Path, X = x, Y = y, Direction = front.NormalArray,
+                Model = model.Path, X = x, Y = y, Front = front.NormalArray,
+                Left = model.Selected<FaceObject>(2).Select(f => f.NormalArray)
+                    .Concat(model.Selected<FeatureObject>(2).Select(p => p.Entry.PlaneTransform?[6..9])).FirstOrDefault(),
                 Bodies = model.Selected<BodyObject>(4).Select(b => b.Entry.Name).ToList(),
             });
         }
@@ -264,7 +281,7 @@ namespace SolidWorks.StandIn
             var model = string.IsNullOrEmpty(Entry?.Model) ? null : _document.ReferencedContent(Entry.Model);
             var bodies = model?.ModelBodies().Where(b => Entry.Bodies == null || Entry.Bodies.Count == 0 || Entry.Bodies.Contains(b.Name)).ToList()
                 ?? new List<BodyEntry>();
-            var direction = Entry?.Direction ?? new double[] { 0, 0, 1 };
+            var direction = Entry?.Front ?? new double[] { 0, 0, 1 };
             var axis = Array.IndexOf(direction, direction.OrderByDescending(Math.Abs).First());
             var across = new[] { 0, 1, 2 }.Where(i => i != axis).ToArray();
             var sizes = bodies.Select(b => Entry.FlatPattern ? b.FlatSize : b.Box == null ? null : new[] { b.Box[across[0]], b.Box[across[1]] })
@@ -272,6 +289,29 @@ namespace SolidWorks.StandIn
             var scale = _sheet.ScaleNumerator / _sheet.ScaleDenominator;
             return (sizes.Select(s => s[0]).DefaultIfEmpty().Max() * scale, sizes.Select(s => s[1]).DefaultIfEmpty().Max() * scale);
         }
+    }
+
+    internal interface RefPlaneFeature : RefPlane, Feature { }
+
+    /// <summary>A reference plane, which is also its feature.</summary>
+    internal partial class RefPlaneObject : FeatureObject
+    {
+        public RefPlaneObject(ModelDocument document, int index) : base(document, index) { }
+
+        protected override Type ComInterface => typeof(RefPlaneFeature);
+
+        public object Transform => new MathTransformObject(Entry.PlaneTransform.ToArray()).Com;
+    }
+
+    internal partial class RefPlaneFeatureDataObject : FeatureDefinitionObject
+    {
+        public RefPlaneFeatureDataObject(int type) { Type = type; }
+
+        protected override Type ComInterface => typeof(RefPlaneFeatureData);
+
+        internal override bool Apply(FeatureEntry feature) => false;
+
+        public int Type { get; }
     }
 
     internal partial class ConfigurationObject
@@ -327,6 +367,6 @@ namespace SolidWorks.StandIn
 
         public double GetArea() => _face?.Area ?? 0;
 
-        public bool Select4(bool append, SelectData data) => _document.Select(this, append, data);
+        public bool Select4(bool append, SelectData data) => _document.Select(this, append, data?.Mark ?? 0);
     }
 }

@@ -117,7 +117,7 @@ namespace SolidWorks.StandIn
 
     internal partial class FeatureObject : IDeletable
     {
-        public bool Select2(bool append, int mark) => _document.Select(this, append);
+        public bool Select2(bool append, int mark) => _document.Select(this, append, mark);
 
         public bool Delete() => _document.Content.Features.Remove(Entry);
     }

@@ -90,6 +90,8 @@ namespace SolidWorks.StandIn
                     return new StructuralMemberFeatureDataObject(Entry.WeldmentProfilePath).Com;
                 case "FlatPattern":
                     return new FlatPatternFeatureDataObject(Entry.FixedFaceNormal).Com;
+                case "RefPlane":
+                    return new RefPlaneFeatureDataObject(Entry.PlaneType).Com;
                 default:
                     return Entry.BoundingBox == null ? null : new BoundingBoxDataObject(Entry.BoundingBox.Copy()).Com;
             }
