@@ -97,7 +97,7 @@ namespace SolidWorks.StandIn
                 table = null;
             }
             double[] anchor = null;
-            var sheet = _document.CurrentSheet ?? _sheet;
+            var sheet = _document.CurrentSheet;
             if (Entry == null || string.IsNullOrEmpty(Entry.Model) || table?.HeaderRow == null
                 || (useAnchorPoint && !sheet.TableAnchors.TryGetValue(TableEntry.BillOfMaterials, out anchor)))
             {
