@@ -204,14 +204,7 @@ namespace SolidWorks.StandIn
                     var oldPath = Path;
                     if (!string.Equals(System.IO.Path.GetDirectoryName(oldPath), System.IO.Path.GetDirectoryName(full), StringComparison.OrdinalIgnoreCase))
                     {
-                        foreach (var reference in Content.References)
-                        {
-                            reference.Path = DocumentFile.Resolve(oldPath, reference.Path);
-                        }
-                        foreach (var view in Content.Sheets.SelectMany(s => s.Views).Where(v => !string.IsNullOrEmpty(v.Model)))
-                        {
-                            view.Model = DocumentFile.Resolve(oldPath, view.Model);
-                        }
+                        Content.MoveReferences(reference => DocumentFile.Resolve(oldPath, reference));
                     }
                     error = Write(full);
                     if (error == 0)

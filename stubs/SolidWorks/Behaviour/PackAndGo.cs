@@ -152,14 +152,7 @@ namespace SolidWorks.StandIn
                 var full = DocumentFile.Resolve(path, reference);
                 return targets.TryGetValue(full, out var target) ? Path.GetRelativePath(folder, Path.Combine(_saveTo, target)) : full;
             }
-            foreach (var reference in copy.References)
-            {
-                reference.Path = Moved(reference.Path);
-            }
-            foreach (var view in copy.Sheets.SelectMany(s => s.Views).Where(v => !string.IsNullOrEmpty(v.Model)))
-            {
-                view.Model = Moved(view.Model);
-            }
+            copy.MoveReferences(Moved);
             return copy;
         }
     }
