@@ -3,6 +3,7 @@ using LicenceServers;
 using PrivaLor.Licensing.Client;
 using PrivaLor.Licensing.Client.Wpf.ViewModels;
 using PrivaLor.Licensing.Floating.Client;
+using PrivaLor.Licensing.Tests;
 
 namespace PrivaLor.Licensing.Client.Wpf.Tests;
 
@@ -37,6 +38,7 @@ public class LicenceScreenTests
     [Fact]
     public async Task AddLicenceByKeyShowsTheRefusal()
     {
+        using var folderLock = await LicenceFolderLock.TakeAsync();
         var viewModel = new AddLicenseControlViewModel();
         var succeeded = false;
         viewModel.SuccessAction = _ => succeeded = true;

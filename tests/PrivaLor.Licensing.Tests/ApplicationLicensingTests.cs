@@ -31,6 +31,7 @@ public class ApplicationLicensingTests
     [Fact]
     public async Task TamperedLicenceFileIsRefreshedThenActivatedAndRefused()
     {
+        using var folderLock = await LicenceFolderLock.TakeAsync();
         var id = Guid.NewGuid();
         var path = Path.Combine(TestLicences.LicenseDirectory, $"test {id}.lic");
         Directory.CreateDirectory(TestLicences.LicenseDirectory);
