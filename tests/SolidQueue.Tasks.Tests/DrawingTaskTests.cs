@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Text.Json;
+using SolidWorks.Interop.swconst;
 using SolidWorks.StandIn;
 
 namespace SolidQueue.Tasks.Tests;
@@ -86,6 +87,21 @@ public class DrawingTaskTests
         Assert.Equal(("STEP", run.Folder.Combine("Bracket.SLDPRT")), (step.GetProperty("format").GetString(), step.GetProperty("exportOf").GetString()));
         var iges = ReadExport(Assert.Single(Directory.GetFiles(run.Folder.Path, "*.igs")));
         Assert.Equal(("IGS", "Assembly"), (iges.GetProperty("format").GetString(), iges.GetProperty("documentType").GetString()));
+    }
+
+    [Fact]
+    public void Export_part_named_by_bom_part_number_takes_the_source_of_the_active_configuration()
+    {
+        using var run = new StandInRun();
+        var task = Queued(new ExportPartAs(new ApplicationData(SolidQueueTierE.Premium, () => null)));
+        SetEnum(task, "FileType", "STEP_AP214");
+        Set(task, "SaveFileName", new List<SpecialVariableItem> { new(SpecialVariableE.BOMPartNumber, "") });
+        var byName = new ConfigurationEntry { Name = "Laser", BOMPartNoSource = (int)swBOMPartNumberSource_e.swBOMPartNumberSource_Name };
+
+        run.Execute(task, run.Write("Bracket.SLDPRT", new DocumentFile()));
+        run.Execute(task, run.Write("Plate.SLDPRT", new DocumentFile { Configurations = [byName], ActiveConfiguration = "Laser" }));
+
+        Assert.Equal(["Bracket.step", "Laser.step"], Directory.GetFiles(run.Folder.Path, "*.step").Select(Path.GetFileName).Order());
     }
 
     [Fact]

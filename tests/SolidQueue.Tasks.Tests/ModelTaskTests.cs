@@ -250,8 +250,40 @@ public class ModelTaskTests
         using var excel = new ExcelPackage(new FileInfo(workbook));
         var cells = excel.Workbook.Worksheets.Single().Cells;
         Assert.Equal(("File Path", path, "Default"), (cells[1, 1].Text, cells[2, 1].Text, cells[2, 2].Text));
-        // The stand-in has no geometry, so no mass properties: the row says so.
+        // A part with no bodies has no mass properties: the row says so.
         Assert.Equal("No mass data present (i.e. no bodies or components)", cells[2, 3].Text);
+    }
+
+    [Fact]
+    public void Mass_property_export_writes_the_volume_and_area_of_the_bodies_through_solidworks_and_the_document_manager()
+    {
+        using var run = new StandInRun();
+        var task = new FenteVioMassPropertyExport();
+        var documents = Documents(task);
+        var workbook = run.Folder.Combine("Mass.xlsx");
+        Set(task, "ExportFilePath", Text(workbook));
+        var part = Part();
+        part.Bodies =
+        [
+            new BodyEntry { Name = "Plate", Volume = 0.002, Faces = [new FaceEntry { Area = 0.25 }, new FaceEntry { Area = 0.5 }] },
+            new BodyEntry { Name = "Pin", Volume = 0.001, Faces = [new FaceEntry { Area = 0.25 }] },
+        ];
+        var path = run.Write("Bracket.SLDPRT", part);
+
+        run.Execute(task, path);
+        run.Application.CloseDoc(path);
+        var document = new DMApplication(SolidWorksStandIn.CreateDocumentManager()).GetDocument(path, true, out _);
+        task.Execute(new DmProcessingFile(new BatchFileItem(path), document.Application.COMObject, document.COMObject,
+            document.ConfigurationManager.GetActiveConfiguration().COMObject), new ReportLogger(run.Log.Add));
+        documents.SaveAndCloseAllDocuments(new ReportLogger(run.Log.Add));
+
+        using var excel = new ExcelPackage(new FileInfo(workbook));
+        var cells = excel.Workbook.Worksheets.Single().Cells;
+        foreach (var row in new[] { 2, 3 })
+        {
+            Assert.Equal(3_000_000, cells[row, 3].GetValue<double>(), 6);
+            Assert.Equal(1_000_000, cells[row, 4].GetValue<double>(), 6);
+        }
     }
 
     [Fact]

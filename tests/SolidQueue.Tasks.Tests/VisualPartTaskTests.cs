@@ -360,6 +360,43 @@ public class VisualPartTaskTests
     }
 
     [Fact]
+    public void Update_cut_list_updates_a_cut_list_folder_that_has_no_data_yet()
+    {
+        using var run = new StandInRun();
+
+        var saved = run.Execute(new UpdateCutList(), run.Write("Block.SLDPRT", Part(Feature("Cut-List-Item1", "CutListFolder"))));
+
+        Assert.Equal("All cut list folders updated successfully", Assert.Single(run.Log).Message);
+        Assert.False(saved.Features.Single().CutList.NeedsUpdate);
+    }
+
+    [Fact]
+    public void Quality_check_without_analysis_counts_rebuild_errors_gaps_and_invalid_faces_against_the_allowances()
+    {
+        using var run = new StandInRun();
+        var documents = new DocumentManager();
+        var task = Initialised(new QualityCheck(), documents);
+        var report = run.Folder.Combine("Quality.xlsx");
+        Set(task, "ExportFilePath", Text(report));
+        foreach (var check in new[] { "ShortEdges", "SmallFaces", "SliverFaces", "KnifeEdges", "KnifeVertices", "DiscontinuousEdges", "DiscontinuousFaces" })
+        {
+            Set(task, check, false);
+        }
+        Set(task, "RebuildErrors.Count", 1);
+        Set(task, "InvalidFaces.Count", 1);
+        var part = Part(Feature("Boss1", "Extrusion"), new FeatureEntry { Name = "Cut1", Type = "Cut", RebuildError = 1 });
+        part.Bodies = [new BodyEntry { Name = "Boss1", Gaps = 1, Faces = [new FaceEntry { Area = 0.01 }, new FaceEntry { Area = 0.02, Faults = [2] }] }];
+
+        run.Execute(task, run.Write("Bracket.SLDPRT", part));
+        documents.SaveAndCloseAllDocuments(new ReportLogger(run.Log.Add));
+
+        using var excel = new OfficeOpenXml.ExcelPackage(new FileInfo(report));
+        var cells = excel.Workbook.Worksheets.Single().Cells;
+        Assert.Equal(["Fail", "1 [Pass]", "0 [Pass]", "1 [Fail]", "1 [Fail]", "1 [Pass]", "Not Run"],
+            new[] { 1, 3, 4, 5, 6, 7, 8 }.Select(column => cells[2, column].Text));
+    }
+
+    [Fact]
     public void Export_unique_cut_list_bodies_writes_the_first_body_of_each_item()
     {
         using var run = new StandInRun();

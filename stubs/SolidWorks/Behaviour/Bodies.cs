@@ -198,20 +198,23 @@ namespace SolidWorks.StandIn
             {
                 return new RefPlaneObject(_document, Index).Com;
             }
-            return Entry.CutList != null ? new BodyFolderObject(_document, Entry).Com : null;
+            return CutListItem != null ? new BodyFolderObject(_document, Entry).Com : null;
         }
+
+        /// <summary>A cut-list item's options and properties, given to a CutListFolder feature that has none yet.</summary>
+        private CutListEntry CutListItem => Entry.Type == "CutListFolder" ? Entry.CutList ??= new CutListEntry() : Entry.CutList;
 
         /// <summary>A cut-list item's properties; other features have none.</summary>
         public object CustomPropertyManager =>
-            Entry.CutList == null ? null
+            CutListItem == null ? null
             : new CustomPropertyManagerObject(new PropertySet(() => Entry.CutList.Properties, () => _document.Content.Properties, _document.Changed)).Com;
 
         public bool ExcludeFromCutList
         {
-            get => Entry.CutList?.ExcludeFromCutList ?? false;
+            get => CutListItem?.ExcludeFromCutList ?? false;
             set
             {
-                if (Entry.CutList != null)
+                if (CutListItem != null)
                 {
                     Entry.CutList.ExcludeFromCutList = value;
                     _document.Changed();

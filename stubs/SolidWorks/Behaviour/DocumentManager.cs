@@ -156,9 +156,9 @@ namespace SolidWorks.StandIn
         #region References
 
         /// <summary>
-        /// The documents this one references, with traverse the references of references too:
-        /// full paths, and per path whether it was found, whether it is virtual (never), its time
-        /// stamp and the configuration referenced.
+        /// The documents this one references directly (not their references): full paths, and per
+        /// path whether it was found, whether it is virtual (never), its time stamp and the
+        /// configuration referenced.
         /// </summary>
         public object GetAllExternalReferences5(object searchOption, out object statuses, out object type, out object timeStamps, out object configReferences)
         {
@@ -317,6 +317,7 @@ namespace SolidWorks.StandIn
         public string Description { get => _entry.Description; set { _entry.Description = value; _document.Changed(); } }
         public string Comment2 { get => _entry.Comment; set { _entry.Comment = value; _document.Changed(); } }
         public string AlternateName2 { get => _entry.AlternateName; set { _entry.AlternateName = value; _document.Changed(); } }
+        public int BOMPartNoSource { get => _entry.BOMPartNoSource; set { _entry.BOMPartNoSource = value; _document.Changed(); } }
         public int GetID() => _document.Content.Configurations.IndexOf(_entry) + 1;
         public string GetParentConfigurationName() => _entry.Parent ?? string.Empty;
         public bool IsDirty() => _document.Dirty;
@@ -356,8 +357,16 @@ namespace SolidWorks.StandIn
         public int GetID() => _id;
         public object GetViews() => _sheet.Views.Select(v => new DMViewObject(_document, _sheet, v).Com).ToArray();
 
-        /// <summary>The view whose model gives the sheet's properties: its first view.</summary>
-        public object CustomPropertyView => _sheet.Views.Count == 0 ? null : new DMViewObject(_document, _sheet, _sheet.Views[0]).Com;
+        /// <summary>The view whose model gives the sheet's properties: the one the sheet names, else its first view.</summary>
+        public object CustomPropertyView
+        {
+            get
+            {
+                var view = _sheet.Views.FirstOrDefault(v => string.Equals(v.Name, _sheet.CustomPropertyView, StringComparison.OrdinalIgnoreCase))
+                    ?? _sheet.Views.FirstOrDefault();
+                return view == null ? null : new DMViewObject(_document, _sheet, view).Com;
+            }
+        }
     }
 
     internal partial class DMViewObject : ComObject

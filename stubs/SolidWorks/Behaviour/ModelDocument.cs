@@ -452,6 +452,7 @@ namespace SolidWorks.StandIn
         public string Description { get => _entry.Description; set { _entry.Description = value; _document.Changed(); } }
         public string Comment { get => _entry.Comment; set { _entry.Comment = value; _document.Changed(); } }
         public string AlternateName { get => _entry.AlternateName; set { _entry.AlternateName = value; _document.Changed(); } }
+        public int BOMPartNoSource { get => _entry.BOMPartNoSource; set { _entry.BOMPartNoSource = value; _document.Changed(); } }
         public bool SuppressNewFeatures { get; set; }
         public bool SuppressNewComponentModels { get; set; }
 
