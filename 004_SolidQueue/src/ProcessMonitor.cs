@@ -42,8 +42,7 @@ namespace SolidQueue
         #region Public methods
 
         /// <summary>
-        /// Async void: exceptions from the polling task, such as GetProcessById after exit, are not
-        /// observable by the caller.
+        /// Async void: exceptions from the polling task are not observable by the caller.
         /// </summary>
         public async void Start()
         {
@@ -68,7 +67,14 @@ namespace SolidQueue
 
                     // The Process object is re-fetched so Responding reflects the current state
                     // rather than cached data.
-                    _process = Process.GetProcessById(_process.Id);
+                    try
+                    {
+                        _process = Process.GetProcessById(_process.Id);
+                    }
+                    catch (ArgumentException)
+                    {
+                        break;
+                    }
 
                     // Marks the moment the process first turns unresponsive; the timer starts from
                     // there.
