@@ -61,11 +61,16 @@ namespace SolidQueue
                 return;
             }
 
-            //Process the model
-            ProcessModel(solidworksApplication, model, file, readOnly, fileLogger, out fileSaved);
-
-            //Close the model
-            CloseModel(solidworksApplication, file, model, fileLogger);
+            try
+            {
+                //Process the model
+                ProcessModel(solidworksApplication, model, file, readOnly, fileLogger, out fileSaved);
+            }
+            finally
+            {
+                //Close the model
+                CloseModel(solidworksApplication, file, model, fileLogger);
+            }
         }
 
         /// <summary>

@@ -179,6 +179,22 @@ public class JobTests
     }
 
     [Fact]
+    public void SolidWorks_queue_closes_a_model_whose_processing_failed()
+    {
+        using var folder = new TempFolder();
+        var settings = new QueueSettings { MaxAttemptsPerModel = 1 };
+        StandInSolidWorksManager manager = null;
+        var queue = new RecordingSolidWorksQueue([NewDocument(folder, "a.sldprt")], settings, () => manager = new StandInSolidWorksManager(settings),
+            (q, file) => throw new InvalidOperationException("rebuild failed"));
+
+        var entries = Run(queue);
+
+        Assert.Contains(entries, e => e.Message == "Attempt 1 of 1 failed: rebuild failed");
+        Assert.DoesNotContain(entries, e => e.Message == "SolidWorks will not be closed as there are open documents");
+        Assert.False(manager.IsRunning);
+    }
+
+    [Fact]
     public void Queue_pauses_after_the_current_file_and_stops_when_cancelled()
     {
         using var folder = new TempFolder();
