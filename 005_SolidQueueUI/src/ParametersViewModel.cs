@@ -73,9 +73,11 @@ namespace SolidQueue.UI
                 return;
             }
 
-            // The default view is shared per collection, so setting the same collection again adds
-            // duplicate group and sort descriptions.
+            // The default view is shared per collection, so existing group and sort descriptions
+            // are cleared before adding them again.
             View = (CollectionView)CollectionViewSource.GetDefaultView(Parameters);
+            View.GroupDescriptions.Clear();
+            View.SortDescriptions.Clear();
             var groupDescription = new PropertyGroupDescription("Category");
             View.GroupDescriptions.Add(groupDescription);
             View.SortDescriptions.Add(new SortDescription("SortOrder", ListSortDirection.Ascending));
