@@ -116,9 +116,9 @@ internal partial class ReportItemsView : UserControlThemed, IDisposable
       var treeGrid = (SfTreeGrid)sender!;
       // Takes the five longest messages; a null message throws here because of the null-forgiving
       // access.
-      var orderedReports = ViewModel.Report!.ReportItems.OrderBy(ri => ri.ReportEntry.Message!.Length).TakeLast(5);
+      var orderedReports = ViewModel.Report?.ReportItems.OrderBy(ri => ri.ReportEntry.Message!.Length).TakeLast(5);
       // With no report items there is nothing to measure, so the row height is left as it is.
-      if (!orderedReports.Any())
+      if (orderedReports == null || !orderedReports.Any())
       {
         return;
       }
