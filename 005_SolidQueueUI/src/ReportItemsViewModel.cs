@@ -88,9 +88,12 @@ namespace SolidQueue.UI
                     // A null report gets an empty collection so the view and its filter still
                     // exist.
                     ReportCollectionView = CollectionViewSource.GetDefaultView(Report?.ReportItems ?? new System.Collections.ObjectModel.ObservableCollection<ISolidQueueReportItem>());
-                    // This line dereferences Report directly, so assigning null here throws after
-                    // the view is replaced. Handlers added for earlier reports are not removed.
-                    Report.ReportItems.CollectionChanged += ReportItems_CollectionChanged;
+                    // Only a non-null report is subscribed. Handlers added for earlier reports
+                    // are not removed.
+                    if (Report != null)
+                    {
+                        Report.ReportItems.CollectionChanged += ReportItems_CollectionChanged;
+                    }
                     // Rebuilt on every change to the item list, so tree roots always reflect the
                     // full report, not the filtered view.
                     ResetRootReportItems();
@@ -233,7 +236,7 @@ namespace SolidQueue.UI
         private void ResetRootReportItems()
         {
             // Items without a file are keyed on themselves, so none of them collapse together.
-            var items = Report.ReportItems.DistinctBy(i=>i.File ?? (object)i).ToList();
+            var items = (Report?.ReportItems ?? Enumerable.Empty<ISolidQueueReportItem>()).DistinctBy(i=>i.File ?? (object)i).ToList();
             var rootReportItems = new System.Collections.Generic.List<ISolidQueueReportItem>();
             foreach(var item in items)
             {
