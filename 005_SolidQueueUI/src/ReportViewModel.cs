@@ -59,9 +59,9 @@ namespace SolidQueue.UI
         public bool AllowReportTreeView
         {
             get { return _allowReportTreeView; }
-            // This setter raises no change notification, so bindings only see the value present
-            // when they first read it.
-            set { _allowReportTreeView = value; }
+            // This setter raises a change notification, so bindings follow later changes
+            // to the value.
+            set { SetProperty(ref _allowReportTreeView, value); }
         }
 
         public bool ShowSaveButton
