@@ -164,7 +164,7 @@ namespace SolidQueue.UI
 
             // Removal from the source is skipped when the dragged item is a container control such
             // as a ListBoxItem.
-            if (!Equals(dropInfo.DragInfo.SourceCollection, dropInfo.TargetCollection) &&
+            if (Equals(dropInfo.DragInfo.SourceCollection, dropInfo.TargetCollection) &&
                 !(dropInfo.DragInfo.SourceItem is HeaderedContentControl) &&
                 !(dropInfo.DragInfo.SourceItem is HeaderedItemsControl) &&
                 !(dropInfo.DragInfo.SourceItem is ListBoxItem))
