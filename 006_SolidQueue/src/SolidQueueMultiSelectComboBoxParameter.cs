@@ -35,6 +35,8 @@ namespace SolidQueue
       SourceData = source.ToList();
       _watermark = watermark ?? title;
 
+      if( defaultValues != null ) SetupSelectedItems( this, defaultValues );
+
       // SelectedItems and Value are kept in step through these two handlers.
       SelectedItems.CollectionChanged += UpdateValue;
       ValueChanged += SetupSelectedItems;
@@ -54,11 +56,14 @@ namespace SolidQueue
       object newValue
     )
     {
-      // Runs only on the first Value change, to seed the selection from saved values. Values with
-      // no matching source entry are dropped.
+      // Runs at construction for the defaults and on the first Value change, to seed the selection
+      // from saved values. Values with no matching source entry are dropped.
       ValueChanged -= SetupSelectedItems;
 
-      foreach( var selectedItem in Value.ToList() )
+      var values = Value.ToList();
+      if( SelectedItems.Count > 0 ) SelectedItems.Clear();
+
+      foreach( var selectedItem in values )
       {
         var foundListItem = SourceData.FirstOrDefault( d => d.Value.Equals( selectedItem ) );
 
