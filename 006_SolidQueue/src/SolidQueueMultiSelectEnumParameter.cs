@@ -38,6 +38,8 @@ namespace SolidQueue
       _watermark = watermark ?? title;
       OrderAlphabetically = orderAlphabetically;
 
+      if( defaultValues != null ) SetupSelectedItems( this, defaultValues );
+
       SelectedItems.CollectionChanged += UpdateValue;
       ValueChanged += SetupSelectedItems;
     }
@@ -56,11 +58,14 @@ namespace SolidQueue
       object newValue
     )
     {
-      // Runs only on the first Value change, to seed the selection from saved values. Values with
-      // no matching enum entry are dropped.
+      // Runs at construction for the defaults and on the first Value change, to seed the selection
+      // from saved values. Values with no matching enum entry are dropped.
       ValueChanged -= SetupSelectedItems;
 
-      foreach( var selectedItem in Value.ToList() )
+      var values = Value.ToList();
+      if( SelectedItems.Count > 0 ) SelectedItems.Clear();
+
+      foreach( var selectedItem in values )
       {
         var foundListItem = SourceData.FirstOrDefault( d => d.Value.Equals( selectedItem ) );
 
