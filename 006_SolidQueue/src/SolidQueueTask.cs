@@ -25,14 +25,17 @@ namespace SolidQueue
         #region Constructor
 
         /// <summary>
-        /// Subscribes to the app-domain resolve event on every construction, and the handler is
-        /// never removed. Each instance, including the throwaway ones made during deserialization,
-        /// adds another subscription.
+        /// Subscribes to the app-domain resolve event once per process; the handler holds no
+        /// instance, so instances are not kept alive by it.
         /// </summary>
+        static SolidQueueTask()
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += AppDomain_AssemblyResolve;
+        }
+
         protected SolidQueueTask(IApplicationData applicationData = null)
         {
             ApplicationData = applicationData;
-            AppDomain.CurrentDomain.AssemblyResolve += AppDomain_AssemblyResolve;
 
             // The title parameter defaults to the attribute name, so Name must be readable here,
             // which only needs reflection over the concrete type.
@@ -150,7 +153,7 @@ namespace SolidQueue
         /// example, "Foo, Version=..., Culture=..." becomes "Foo.dll" beside the executing
         /// assembly. Returning null lets other resolvers or the normal failure continue.
         /// </summary>
-        private Assembly AppDomain_AssemblyResolve(object sender, ResolveEventArgs args)
+        private static Assembly AppDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             try
             {
