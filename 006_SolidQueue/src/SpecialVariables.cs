@@ -357,7 +357,7 @@ namespace SolidQueue
                     configuration = (SwDMConfiguration14)swDMDocument.ConfigurationManager.GetConfigurationByName(swDMDocument.ConfigurationManager.GetActiveConfigurationName());
                 }
 
-                if (((string[])configuration.GetCustomPropertyNames()).Contains(name))
+                if (((string[]?)configuration.GetCustomPropertyNames())?.Contains(name) == true)
                 {
                     var result = configuration.GetCustomProperty(name, out _);
 
@@ -367,7 +367,7 @@ namespace SolidQueue
                     }
                 }
 
-                if (((string[])swDMDocument.GetCustomPropertyNames()).Contains(name))
+                if (((string[]?)swDMDocument.GetCustomPropertyNames())?.Contains(name) == true)
                 {
                     return swDMDocument.GetCustomProperty(name, out _);
                 }
