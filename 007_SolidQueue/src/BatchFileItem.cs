@@ -200,8 +200,8 @@ namespace SolidQueue
                 return false;
             }
 
-            // Paths are compared ignoring case, but GetHashCode hashes them with case, so two
-            // items that are equal can hash differently in dictionaries and sets.
+            // Paths are compared ignoring case, the same way GetHashCode hashes them, so two
+            // items that are equal hash alike in dictionaries and sets.
             return FilePath.Equals(other.FilePath, StringComparison.OrdinalIgnoreCase);
         }
 
@@ -212,7 +212,7 @@ namespace SolidQueue
 
         public override int GetHashCode()
         {
-            return this.FilePath.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(this.FilePath);
         }
 
         public static bool operator ==(BatchFileItem item1, BatchFileItem item2)
