@@ -91,9 +91,8 @@ namespace SolidQueue
 
             string fileExtension = Path.GetExtension(savePath).ToLower();
 
-            // An existing file is deleted before the format is checked, so an unrecognised
-            // extension still removes the old file and then returns false.
-            if (File.Exists(savePath))
+            // An existing file is deleted only when the extension is a supported format.
+            if (File.Exists(savePath) && (fileExtension == ".sldqreport" || fileExtension == ".txt" || fileExtension == ".tsv" || fileExtension == ".csv" || fileExtension == ".xlsx"))
             {
                 try
                 {

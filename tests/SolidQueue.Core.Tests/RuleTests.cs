@@ -91,7 +91,7 @@ public class RuleTests
 
         Assert.False(report.SaveReport(old, out string saveError));
         Assert.Equal("Failed to save file, type not recognised", saveError);
-        Assert.False(File.Exists(old));
+        Assert.True(File.Exists(old));
 
         Assert.Null(JsonSerialise<SolidQueueReport>.LoadFromJsonFile(folder.Combine("missing.sldqreport"), null, out string missingError, JobTests.ProjectJsonSettings()));
         Assert.Contains("missing.sldqreport", missingError);
