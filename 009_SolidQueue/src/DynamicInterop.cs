@@ -213,14 +213,35 @@ public class DynamicInterop
 		{
 			throw new ArgumentNullException("key");
 		}
-		string text = key.GetValue(null)?.ToString();
+		string text = key.GetValue(null)?.ToString()?.Trim();
+		if (string.IsNullOrWhiteSpace(text))
+		{
+			return null;
+		}
+		if (text.StartsWith("\""))
+		{
+			int closingQuote = text.IndexOf('"', 1);
+			text = closingQuote > 0 ? text.Substring(1, closingQuote - 1) : text.Trim('"');
+		}
+		else if (!File.Exists(text))
+		{
+			int space = text.IndexOf(' ');
+			while (space > 0 && !File.Exists(text.Substring(0, space)))
+			{
+				space = text.IndexOf(' ', space + 1);
+			}
+			if (space > 0)
+			{
+				text = text.Substring(0, space);
+			}
+		}
 		// When the registered server is the .NET runtime shim, the real assembly path is read from
-		// the CodeBase subkey instead.
+		// the CodeBase value instead.
 		if (!text.Contains("mscoree.dll", StringComparison.OrdinalIgnoreCase))
 		{
 			return text;
 		}
-		using RegistryKey registryKey = key.OpenSubKey("CodeBase");
-		return registryKey.GetValue(null)?.ToString();
+		string codeBase = key.GetValue("CodeBase")?.ToString();
+		return codeBase != null && Uri.TryCreate(codeBase, UriKind.Absolute, out Uri codeBaseUri) && codeBaseUri.IsFile ? codeBaseUri.LocalPath : codeBase;
 	}
 }

@@ -52,9 +52,12 @@ namespace PrivaLor.SolidWorks
             // 64-bit one.
             RegistryKey classesRoot = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
             RegistryKey clsidKey = classesRoot.OpenSubKey($@"CLSID\{Clsid}\LocalServer32");
-            // The default value of LocalServer32 holds the program path. If the key is missing,
-            // the result is an empty string.
-            return clsidKey?.GetValue(null).ToString() ?? String.Empty;
+            // The default value of LocalServer32 holds the program path, possibly quoted or
+            // followed by switches; only the path is returned. If the key or the value is
+            // missing, the result is an empty string.
+            string command = clsidKey?.GetValue(null)?.ToString() ?? String.Empty;
+            int exeEnd = command.IndexOf(".exe", StringComparison.OrdinalIgnoreCase);
+            return (exeEnd < 0 ? command : command.Substring(0, exeEnd + 4)).Trim().Trim('"');
         }
 
         public List<MaterialDatabase> GetMaterialDatabases()
