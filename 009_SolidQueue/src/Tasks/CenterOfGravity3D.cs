@@ -35,6 +35,10 @@ namespace SolidQueue.Tasks
                 // The mass-properties array starts with the X, Y and Z of the centre of gravity,
                 // and only those three values are used here.
                 var temp = model.COMObject.Extension.GetMassProperties2(0, out _, false);
+                if (temp == null)
+                {
+                    return;
+                }
 
                 // For example, a returned array beginning {0.01, 0.02, 0.005, ...} becomes the
                 // point (0.01, 0.02, 0.005), in the document's base units as given.
