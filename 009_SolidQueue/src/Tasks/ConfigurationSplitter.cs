@@ -79,10 +79,9 @@ namespace SolidQueue.Tasks
 
                     // create a copy of the file in the subfolder
                     string savedModelPath = Path.Combine(subfolderPath, $"{cn} - {origFileNameNoExt}{fileExt}");
-                    // File.Copy throws if the target already exists, so running the task again on
-                    // the same document fails at the first copy unless the earlier files are
-                    // removed.
-                    File.Copy(origModelPath, savedModelPath);
+                    // An existing copy from an earlier run is overwritten, so running the task
+                    // again on the same document refreshes the earlier files.
+                    File.Copy(origModelPath, savedModelPath, true);
 
                     // print copy message
                     logger.Log(new ReportEntry($"Copied to: {savedModelPath}"));
