@@ -276,18 +276,22 @@ namespace SolidQueue.Tasks
                 List<DrawingSheet> oldDrawingSheets = drawing.GetSheets();
 
                 drawing.Model.ClearAllSelections(false);
-                // The current sheet is copied and pasted so the BOM sheet inherits the same
-                // template and the scale just set on it.
-                drawing.Model.Extension.SelectByID(currentSheet.Name, "SHEET", Point3D.Origin, false, 0, null, 0);
-                drawing.Model.EditCopy();
-                drawing.Model.Paste();
+                DrawingSheet bomSheet = null;
+                if (addBOMTable)
+                {
+                    // The current sheet is copied and pasted so the BOM sheet inherits the same
+                    // template and the scale just set on it.
+                    drawing.Model.Extension.SelectByID(currentSheet.Name, "SHEET", Point3D.Origin, false, 0, null, 0);
+                    drawing.Model.EditCopy();
+                    drawing.Model.Paste();
 
-                // The pasted copy is found by comparing sheet lists before and after the paste, so
-                // exactly one new sheet is expected; it is then moved ahead of the original sheet
-                // and renamed to hold the bill of materials.
-                var bomSheet = drawing.GetSheets().Except(oldDrawingSheets).SingleOrDefault();
-                drawing.ReorderSheets(new[] { bomSheet, currentSheet });
-                bomSheet.Name = "BOM";
+                    // The pasted copy is found by comparing sheet lists before and after the paste, so
+                    // exactly one new sheet is expected; it is then moved ahead of the original sheet
+                    // and renamed to hold the bill of materials.
+                    bomSheet = drawing.GetSheets().Except(oldDrawingSheets).SingleOrDefault();
+                    drawing.ReorderSheets(new[] { bomSheet, currentSheet });
+                    bomSheet.Name = "BOM";
+                }
 
                 var drawingViews = new List<DrawingView>();
                 foreach ((PartBody partBody, string label) in partBodies)
@@ -640,11 +644,12 @@ namespace SolidQueue.Tasks
             var outline = view.Outline();
 
             var labelModelNote = drawing.Model.InsertNote(label);
-            labelModelNote.SetTextHorizontalJustification(swTextJustification_e.swTextJustificationRight);
-            labelModelNote.SetTextVerticalJustification(swTextAlignmentVertical_e.swTextAlignmentTop);
 
             if (labelModelNote != null)
             {
+                labelModelNote.SetTextHorizontalJustification(swTextJustification_e.swTextJustificationRight);
+                labelModelNote.SetTextVerticalJustification(swTextAlignmentVertical_e.swTextAlignmentTop);
+
                 var noteAnnotation = labelModelNote.GetAnnotation();
 
                 if (noteAnnotation != null)
