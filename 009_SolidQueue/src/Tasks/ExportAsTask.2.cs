@@ -143,7 +143,7 @@ namespace SolidQueue.Tasks
 		}
 
 		/// <summary>
-		/// Enables the image options only for print capture. DPI and paper size also need the User
+		/// Enables the image options only for print capture. DPI also needs the User
 		/// Defined paper size, while width and height depend on the paper size alone.
 		/// </summary>
 		private void SetupImageSpecificParameterEvents()
@@ -163,8 +163,7 @@ namespace SolidQueue.Tasks
 
 			var paperSizeUserDefinedParamIdsToEnable = new List<string>()
 			{
-				_tifPrintCaptureDpiParamId,
-				_tifPrintCapturePaperSizeParamId
+				_tifPrintCaptureDpiParamId
 			};
 
 			void Rule()
