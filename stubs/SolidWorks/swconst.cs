@@ -1293,6 +1293,8 @@ namespace SolidWorks.Interop.swconst
         swUnitsMassPropVolume = 40,
         swUnitsPowerUnits = 41,
         swUnitsTimeUnits = 42,
+        swAcisOutputGeometryPreference = 43,
+        swAcisOutputUnits = 44,
     }
 
     public enum swUserPreferenceOption_e

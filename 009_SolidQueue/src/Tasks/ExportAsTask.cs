@@ -465,8 +465,7 @@ namespace SolidQueue.Tasks
 			}
 
 			/// <summary>
-			/// STEP and ACIS both store their geometry choice in swStepExportAs, so setting one
-			/// overwrites the other's geometry preference.
+			/// STEP stores its geometry choice in swStepExportAs.
 			/// </summary>
 			public IExportOptions GetExportOptions(SolidWorksApplication solidworksApplication)
 			{
@@ -562,20 +561,20 @@ namespace SolidQueue.Tasks
 			}
 
 			/// <summary>
-			/// The geometry type is read from and written to swStepExportAs, the same preference
-			/// STEP uses, and the units go to the general swUnits preference. Restore the snapshot
-			/// after an export so this shared state is not left changed.
+			/// The geometry type is read from and written to swAcisOutputGeometryPreference, and
+			/// the units go to swAcisOutputUnits. Restore the snapshot after an export so these
+			/// preferences are not left changed.
 			/// </summary>
 			public IExportOptions GetExportOptions(SolidWorksApplication solidworksApplication)
 			{
-				return new ACISExportOptions((swAcisOutputGeometryPreference_e)solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swStepExportAs), (swAcisOutputVersion_e)solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swAcisVersion), (swLengthUnit_e)solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swUnits), solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swAcisExportAttribute), solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swAcisExportSplitPeriodic), solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swAcisWriteMultiBodyAsSingleBody));
+				return new ACISExportOptions((swAcisOutputGeometryPreference_e)solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swAcisOutputGeometryPreference), (swAcisOutputVersion_e)solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swAcisVersion), (swLengthUnit_e)solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swAcisOutputUnits), solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swAcisExportAttribute), solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swAcisExportSplitPeriodic), solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swAcisWriteMultiBodyAsSingleBody));
 			}
 
 			public void SetExportOptions(SolidWorksApplication solidworksApplication)
 			{
-				solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swStepExportAs, (int)GeometryType);
+				solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swAcisOutputGeometryPreference, (int)GeometryType);
 				solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swAcisVersion, (int)Version);
-				solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swUnits, (int)Unit);
+				solidworksApplication.SetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swAcisOutputUnits, (int)Unit);
 				solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swAcisExportAttribute, ExportFaceEdgeProperties);
 				solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swAcisExportSplitPeriodic, SplitPeriodicFaces);
 				solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swAcisWriteMultiBodyAsSingleBody, WriteMultiBodyPartIntoSingleACISBody);
