@@ -345,7 +345,7 @@ public class ExportAssemblyAs : ExportAsTask
             // Reads the current application preferences so they can be put back after the export.
             return new SolidWorksPartExportOptions(
                 (swSaveAsmAsPartOptions_e)solidworksApplication.GetUserPreferenceIntegerValue(swUserPreferenceIntegerValue_e.swPartSaveAsAssemblyOption),
-                solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swSaveGeometryAndDatumAxissAsDumbGeometry)
+                !solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swSaveGeometryAndDatumAxissAsDumbGeometry)
             );
         }
 
@@ -355,7 +355,7 @@ public class ExportAssemblyAs : ExportAsTask
                 (int)GeometryToSave
             );
             solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swSaveGeometryAndDatumAxissAsDumbGeometry,
-                PreserveGeometryReferences
+                !PreserveGeometryReferences
             );
         }
     }
