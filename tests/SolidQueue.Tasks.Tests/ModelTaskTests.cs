@@ -169,12 +169,15 @@ public class ModelTaskTests
         var task = new ExportCustomProperties();
         SetEnum(task, "SaveFileType", "Csv");
         Set(task, "SaveFolder", Text(run.Folder.Path));
+        var part = Part();
+        part.Properties.Add(new PropertyEntry { Name = "Note", Value = "left, \"mirrored\"" });
 
-        run.Execute(task, run.Write("Bracket.SLDPRT", Part()));
+        run.Execute(task, run.Write("Bracket.SLDPRT", part));
 
         NoProblems(run);
         var csv = File.ReadAllText(run.Folder.Combine("Bracket (Custom Properties).csv"));
         Assert.All(new[] { "PartNo", "P-100", "Bracket", "Alt", "Raw", "Painted" }, t => Assert.Contains(t, csv));
+        Assert.Contains(",\"left, \"\"mirrored\"\"\"", csv);
     }
 
     [Fact]

@@ -240,11 +240,13 @@ namespace SolidQueue.Tasks
 
             public string GetWorksheetName()
             {
-                // The empty configuration name marks the non-configuration group. Configuration
-                // names go into sheet names as they are, so any Excel name limits apply to them.
+                // The empty configuration name marks the non-configuration group. EPPlus replaces
+                // the characters a sheet name may not hold and cuts it to 31 characters, but
+                // refuses a name that starts or ends with an apostrophe, so those are removed.
                 if (!string.IsNullOrWhiteSpace(ConfigurationName))
                 {
-                    return ConfigurationName;
+                    var name = ConfigurationName.Trim('\'');
+                    return name.Length > 0 ? name : "_";
                 }
 
                 return "Non-configuration specific";
@@ -296,8 +298,7 @@ namespace SolidQueue.Tasks
             private void ExportToCSV(string filePath)
             {
                 // CSV always uses the single-sheet layout, with a configuration column, whatever
-                // option was chosen. Values are joined without quoting, so a comma in a value
-                // shifts the columns.
+                // option was chosen. Values containing separators, quotes or line breaks are quoted.
                 var singleSheet = true;
                 var headers = GetHeaders(singleSheet);
                 var separator = ",";
@@ -309,9 +310,24 @@ namespace SolidQueue.Tasks
                     var rowItems = AllProperties.SelectMany(p => p.GetRowItems()).ToList();
                     foreach (var rowItem in rowItems)
                     {
-                        writer.WriteLine(string.Join(separator, rowItem.GetValues(singleSheet)));
+                        writer.WriteLine(string.Join(separator, rowItem.GetValues(singleSheet).Select(EscapeCsv)));
                     }
                 }
+            }
+
+            private static string EscapeCsv(string value)
+            {
+                if (value == null)
+                {
+                    return string.Empty;
+                }
+
+                if (value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
+                {
+                    return "\"" + value.Replace("\"", "\"\"") + "\"";
+                }
+
+                return value;
             }
 
             private void ExportToExcel(string filePath, bool singleSheet)
