@@ -315,7 +315,7 @@ namespace SolidQueue.Tasks
                 var replacement = this.SearchMethod switch
                 {
                     SearchMethodE.Normal => feature.Name.Replace(this.SearchText!, this.ReplaceText, this.CaseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase),
-                    SearchMethodE.Regex => Regex.Replace(feature.Name, this.SearchText!, this.ReplaceText!, this.CaseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase),
+                    SearchMethodE.Regex => Regex.Replace(feature.Name, this.SearchText!, this.ReplaceText ?? string.Empty, this.CaseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase),
                     _ => throw new Exception($"Enum {nameof(SearchMethodE)} has an unhandled member"),
                 };
 
@@ -331,7 +331,7 @@ namespace SolidQueue.Tasks
                 var replacement = this.SearchMethod switch
                 {
                     SearchMethodE.Normal => component.Name.Replace(this.SearchText!, this.ReplaceText, this.CaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase),
-                    SearchMethodE.Regex => Regex.Replace(component.Name, this.SearchText!, this.ReplaceText!, this.CaseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase),
+                    SearchMethodE.Regex => Regex.Replace(component.Name, this.SearchText!, this.ReplaceText ?? string.Empty, this.CaseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase),
                     _ => throw new Exception($"Enum {nameof(SearchMethodE)} has an unhandled member"),
                 };
 
