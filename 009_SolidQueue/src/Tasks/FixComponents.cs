@@ -95,7 +95,7 @@ namespace SolidQueue.Tasks
             }
 
             var selectData = model.SelectionManager.CreateSelectData(1, null, null, default(Point3D));
-            model.Extension.MultiSelect(mates, true, selectData);
+            model.Extension.MultiSelect(mates, false, selectData);
 
             if (!model.Extension.DeleteSelection(0))
             {
