@@ -70,10 +70,10 @@ public class ImportCustomProperties : SolidQueueTask
         {
             case ".xlsx":
                 {
-                    // The cache key is the file name cut at its first dot, plus the directory. For
-                    // example, "Props.v2.xlsx" gives the key "Props".
+                    // The cache key is the full file name, plus the directory. For
+                    // example, "Props.v2.xlsx" gives the key "Props.v2.xlsx".
                     var excelDocument = DocumentManager.GetDocument<ExcelDocument>(this,
-                        fileInfo.Name.Split('.')[0],
+                        fileInfo.Name,
                         fileInfo.Directory.FullName, false,
                         () =>
                         {
@@ -96,7 +96,7 @@ public class ImportCustomProperties : SolidQueueTask
                     // document, so each processed file reuses it instead of reading the sheet
                     // again.
                     data = DocumentManager.GetDocument<MemoryDocument<ImportData>>(this,
-                        fileInfo.Name.Split('.')[0],
+                        fileInfo.Name,
                         fileInfo.Directory.FullName, false,
                         () =>
                         {
@@ -108,7 +108,7 @@ public class ImportCustomProperties : SolidQueueTask
             case ".csv":
                 {
                     var csvDocument = DocumentManager.GetDocument<CsvDocument>(this,
-                        fileInfo.Name.Split('.')[0],
+                        fileInfo.Name,
                         fileInfo.Directory.FullName, false,
                         () =>
                         {
@@ -127,7 +127,7 @@ public class ImportCustomProperties : SolidQueueTask
                         return;
 
                     data = DocumentManager.GetDocument<MemoryDocument<ImportData>>(this,
-                        fileInfo.Name.Split('.')[0],
+                        fileInfo.Name,
                         fileInfo.Directory.FullName, false,
                         () =>
                         {
