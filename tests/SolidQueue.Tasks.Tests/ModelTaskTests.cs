@@ -238,6 +238,29 @@ public class ModelTaskTests
     }
 
     [Fact]
+    public void Import_properties_from_excel_reads_the_rows_after_a_blank_name()
+    {
+        using var run = new StandInRun();
+        var workbook = run.Folder.Combine("Props.xlsx");
+        using (var excel = new ExcelPackage(new FileInfo(workbook)))
+        {
+            var sheet = excel.Workbook.Worksheets.Add("@");
+            object[,] cells = { { "Name", "Type", "Value" }, { null, "Text", "x" }, { "Coating", "Text", "Zinc" }, { "Supplier", "Text", "Acme" } };
+            for (var row = 0; row < 4; row++)
+                for (var column = 0; column < 3; column++)
+                    sheet.Cells[row + 1, column + 1].Value = cells[row, column];
+            excel.Save();
+        }
+        var task = new ImportPropertiesFromExcel();
+        Set(task, "SourceFilePath", Text(workbook));
+        Set(task, "ImportConfigurationSpecificProperties", false);
+
+        var saved = run.Execute(task, run.Write("Bracket.SLDPRT", Part()));
+
+        Assert.Equal(("Zinc", "Acme"), (Property(saved.Properties, "Coating"), Property(saved.Properties, "Supplier")));
+    }
+
+    [Fact]
     public void Mass_property_export_writes_a_row_for_the_document()
     {
         using var run = new StandInRun();

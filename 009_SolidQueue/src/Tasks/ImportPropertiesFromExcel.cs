@@ -284,9 +284,9 @@ public class ImportPropertiesFromExcel : SolidQueueTask
 			return new ConfigurationPropertiesFromExcel(sheetName, properties);
 		}
 
-		// Counts A column cells in use, not the last row index, so blank cells in column A can
-		// shift the end and cut off trailing rows.
-		int lastRow = ws.Cells["A:A"].Count();
+		// Takes the highest row index among A column cells in use, so blank cells in column A
+		// do not shift the end.
+		int lastRow = ws.Cells["A:A"].Select(c => c.Start.Row).DefaultIfEmpty(0).Max();
 		if (lastRow <= 1)
 		{
 			logger.Log(new Log(ReportEntryType.Warning, "Worksheet: [" + ws.Name + "]. Worksheet contains no custom property data. No properties will be imported for this configuration."));
