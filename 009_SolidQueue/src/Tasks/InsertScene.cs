@@ -147,7 +147,7 @@ namespace SolidQueue.Tasks
             {
                 // Go and get the file path from the combobox
                 sceneFilePath = this.TaskParameters
-                    .GetParameter<SolidQueueComboBoxParameter<SceneFile>>(STANDARD_SCENE_PARAM_ID).Value.FilePath;
+                    .GetParameter<SolidQueueComboBoxParameter<SceneFile>>(STANDARD_SCENE_PARAM_ID).Value?.FilePath;
                 logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Using standard scene file '{sceneFilePath}'"));
             }
 
