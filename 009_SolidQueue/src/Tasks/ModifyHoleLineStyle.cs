@@ -47,8 +47,7 @@ namespace SolidQueue.Tasks
                 foreach (DrawingView n in sheet.GetViews())
                 {
                     AssemblyComponent rootComp = n.RootDrawingComponent.Component;
-                    // For a part view only circular edges are gathered, and that list is never
-                    // selected or styled below.
+                    // For a part view only circular edges are gathered.
                     if (rootComp.Model.IsPart)
                     {
                         foreach (FaceEdge e in n.GetVisibleEntities<Edge, FaceEdge>(rootComp))
@@ -85,7 +84,7 @@ namespace SolidQueue.Tasks
                 }
             }
 
-            // Earlier selections are cleared so that only hole loop edges receive the new style.
+            // Earlier selections are cleared so that only the gathered hole edges receive the new style.
             drawing.ClearAllSelections(false);
             foreach (FaceLoop l in face_loops)
             {
@@ -95,6 +94,11 @@ namespace SolidQueue.Tasks
                     // edge stays selected.
                     l_e.ModelEntity.Select(true);
                 }
+            }
+
+            foreach (FaceEdge e in dim_edges)
+            {
+                e.ModelEntity.Select(true);
             }
 
             // The style is applied to whatever is selected at this point.
