@@ -274,13 +274,17 @@ public class VisualPartTaskTests
         Set(task, "BendAllowanceType.Modify", true);
         Set(task, "BendAllowanceType.Value", swBendAllowanceTypes_e.swBendAllowanceKFactor);
         Set(task, "KFactor.Value", 0.42);
+        Set(task, "BendRadius.Modify", true);
+        Set(task, "BendRadius.Value", 3.0);
+        var part = SheetMetalPart();
+        part.Features.Single(f => f.Name == "Sheet-Metal2").SheetMetal.OverrideRadius = true;
 
-        var saved = run.Execute(task, run.Write("Bracket.SLDPRT", SheetMetalPart()));
+        var saved = run.Execute(task, run.Write("Bracket.SLDPRT", part));
 
         var sheetMetal = saved.Features.Where(f => f.SheetMetal != null).ToDictionary(f => f.Name, f => f.SheetMetal);
         Assert.Equal((0.0015, 0.42), (sheetMetal["Sheet-Metal"].Thickness, sheetMetal["Sheet-Metal"].KFactor));
         Assert.Equal(0.0015, sheetMetal["Sheet-Metal1"].Thickness);
-        Assert.Equal(0.002, sheetMetal["Sheet-Metal2"].Thickness);
+        Assert.Equal((0.002, 0.003), (sheetMetal["Sheet-Metal2"].Thickness, sheetMetal["Sheet-Metal2"].BendRadius));
     }
 
     [Fact]

@@ -435,11 +435,17 @@ namespace SolidQueue.Tasks
                     // Modify overridden thickness and bend radius
                     if (modifyThicknessParam || modifyBendRadiusParam)
                     {
-                        // Only features that override thickness are visited, and both thickness
-                        // and bend radius are written to them when selected; a feature overriding
-                        // only the bend radius does not get a new radius in this loop.
-                        foreach (var modelFeature in overriddenThicknessFeatures)
+                        // Features that override thickness or bend radius are visited; thickness
+                        // is written only to features that override it, and bend radius is written
+                        // to every visited feature when selected.
+                        foreach (var modelFeature in overriddenThicknessFeatures.Union(overriddenBendRadiusFeatures))
                         {
+                            var modifyThickness = modifyThicknessParam && overriddenThicknessFeatures.Contains(modelFeature);
+                            if (!modifyThickness && !modifyBendRadiusParam)
+                            {
+                                continue;
+                            }
+
                             var definition = modelFeature.GetDefinition<SheetMetalFeatureData, ModelSheetMetalFeatureData>();
                             if (!definition.AccessSelections(model, null))
                             {
@@ -447,7 +453,7 @@ namespace SolidQueue.Tasks
                                 continue;
                             }
 
-                            if (modifyThicknessParam)
+                            if (modifyThickness)
                             {
                                 definition.Thickness = thicknessValueParam;
                             }
@@ -458,8 +464,8 @@ namespace SolidQueue.Tasks
 
                             // Builds the part of the log text naming what changed: "thickness",
                             // "bend radius" or "thickness and bend radius". At least one flag is
-                            // true inside this block, so the text is never empty.
-                            var successMessage = $"{(modifyThicknessParam ? "thickness" : "")}{(modifyBendRadiusParam ? (modifyThicknessParam ? " and " : "") + "bend radius" : "")}";
+                            // true past the check above, so the text is never empty.
+                            var successMessage = $"{(modifyThickness ? "thickness" : "")}{(modifyBendRadiusParam ? (modifyThickness ? " and " : "") + "bend radius" : "")}";
 
                             if (modelFeature.ModifyDefinition(definition, model))
                             {
