@@ -525,6 +525,7 @@ namespace SolidQueue.Tasks
             if (geometryAnalysis is null)
             {
                 logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Could not load the 'SolidWorks Utilities' Add-in, no Geometry Analysis checks can be performed"));
+                exportData.Export(document);
                 return;
             }
             
@@ -533,6 +534,7 @@ namespace SolidQueue.Tasks
             if (geometryAnalysis.Init() != gtError_e.gtNOErr)
             {
                 logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to initialise geometry analysis, no checks can be performed"));
+                exportData.Export(document);
                 return;
             }
 
