@@ -83,6 +83,11 @@ namespace SolidQueue.Tasks
             model.FeatureManager.CreateSaveBodyFeature(saveBodies, asmName, false, copyCustomPros, out ModelSaveBodyFeatureData _);
 
             model.Save(out var saveError, out var saveWarning, swSaveAsOptions_e.swSaveAsOptions_Silent);
+            if (saveError != 0)
+            {
+                logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to save the part: {string.Join(", ", ErrorChecking.GetFileSaveErrorMessages(saveError))}"));
+                return;
+            }
             // Every open document is closed, not only this one, so no later task can use documents
             // that were open.
             file.Sldworks.CloseAllDocuments(true);
