@@ -198,6 +198,11 @@ namespace SolidQueue.Tasks
             // configuration, so a database must be selected along with the name.
             PrivaLor.SolidWorks.MaterialDatabase materialDatabase = TaskParameters.GetParameter<SolidQueueComboBoxParameter
                 <PrivaLor.SolidWorks.MaterialDatabase>>(_materialDatabasesParamId).Value;
+            if (materialDatabase == null)
+            {
+                logger.Log(new ReportEntry(ReportEntryTypeE.Error, "No material database was specified"));
+                return;
+            }
 
             PrivaLor.SolidWorks.Part part = model.AsPart();
             foreach (string configuration in configurations)
