@@ -200,6 +200,9 @@ namespace SolidQueue {
                            window => {
                                // The window is passed through as the worker argument and handed
                                // back as e.Result, so the completion handler can close it.
+                               if (BackgroundWorker.IsBusy) {
+                                   return;
+                               }
                                BackgroundWorker.RunWorkerAsync(window);
                            },
                            window => string.IsNullOrWhiteSpace(Error)));
@@ -332,9 +335,9 @@ namespace SolidQueue {
 
                 var currentDirectory = directories.Pop();
 
-                // The check stops once a vault folder is found, so every folder popped after that,
-                // including unrelated ones, is treated as part of the vault.
-                if (!isPdmRootFolder && pdmVault != null) {
+                // Each popped folder is checked again, so only folders inside the vault are
+                // treated as part of the vault.
+                if (pdmVault != null) {
                     currentFolderVaultName = pdmVault.GetVaultNameFromPath(currentDirectory, out currentFolderLoginError);
                     isPdmRootFolder = pdmVault.RootFolderPath.Equals(currentDirectory, StringComparison.OrdinalIgnoreCase) ||
                                       !String.IsNullOrEmpty(currentFolderVaultName) &&
