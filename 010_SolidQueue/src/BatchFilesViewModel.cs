@@ -132,9 +132,9 @@ namespace SolidQueue
 
                 try
                 {
-                    // ReadLines is lazy; it opens the file here, but read errors while iterating
+                    // ReadLines is lazy; it opens each selected file here, but read errors while iterating
                     // later are not caught by this block.
-                    lines = File.ReadLines(openFileDialog.FileName);
+                    lines = openFileDialog.FileNames.Select(fileName => File.ReadLines(fileName)).ToList().SelectMany(fileLines => fileLines);
                 }
                 catch (Exception ex)
                 {
