@@ -152,6 +152,8 @@ public class GeoJobTests
         var points = halfTurn.ToEquallySpacedPoints(4);
         Assert.Equal(5, points.Count);
         Assert.True(points[2].Is(P(0, 1, 0)) && points.Last().Is(halfTurn.EndPoint));
+        var upright = Arc3D.FromCenterPoint(Point3D.Origin, P(1, 0, 0), Angle.HalfRotation, Vector3D.YAxis, RotationDirectionE.CounterClockwise);
+        Assert.Equal(11, upright.ToPolyLine3D(Math.PI / 10).VertexCount);
 
         var helix = new Helix(Point3D.Origin, Vector3D.ZAxis, P(1, 0, 0), 2, 1, RotationDirectionE.CounterClockwise);
         Assert.Equal(5, helix.ToPoints().Count);

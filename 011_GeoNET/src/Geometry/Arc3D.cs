@@ -333,9 +333,8 @@ namespace Geo.NET.Geometry
             List<Point2D> points = new() { StartPoint.ToPoint2D() };
             var endPoint2D = EndPoint.ToPoint2D();
 
-            // When the arc's normal is parallel to the top plane's normal, only the start and end
-            // are kept.
-            if (IsParallelTo(Plane.TopPlane))
+            // When the arc is no longer than the spacing, only the start and end are kept.
+            if (Length <= lengthBetweenPoints)
             { 
                 if (!endPoint2D.Is(points.Last()))
                     points.Add(endPoint2D);
@@ -380,7 +379,7 @@ namespace Geo.NET.Geometry
 
             List<Point3D> points = new() { StartPoint };
 
-            if (IsParallelTo(Plane.TopPlane))
+            if (Length <= lengthBetweenPoints)
             { 
                 if (!EndPoint.Is(points.Last()))
                     points.Add(EndPoint);
