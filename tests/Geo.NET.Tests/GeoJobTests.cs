@@ -147,6 +147,7 @@ public class GeoJobTests
         var polygon = circle.ToPolygonWithinTolerance(0.1);
         Assert.True(polygon.VertexCount >= 24);
         Assert.All(polygon.AsLines(), l => Assert.True(10 - l.MidPoint().DistanceTo(Point2D.Origin) <= 0.1));
+        Assert.DoesNotContain(circle.ToPolygonWithinTolerance(25).Vertices, v => double.IsNaN(v.X) || double.IsNaN(v.Y));
 
         var halfTurn = Arc3D.FromCenterPoint(Point3D.Origin, P(1, 0, 0), Angle.HalfRotation, Vector3D.ZAxis, RotationDirectionE.CounterClockwise);
         var points = halfTurn.ToEquallySpacedPoints(4);

@@ -420,8 +420,9 @@ namespace Geo.NET.Geometry
 
             // Half the angle a chord may span while its middle stays within tolerance of the arc.
             // Acos needs (Radius - tolerance) / Radius within [-1, 1], which holds for tolerance
-            // up to 2 * Radius. Example: radius 10 and tolerance 0.1 give acos(0.99) ≈ 0.1415 rad.
-            var halfAngleOfPolygonalSegment = Math.Acos((Radius - tolerance) / Radius);
+            // up to 2 * Radius; larger tolerances are held at -1. Example: radius 10 and tolerance
+            // 0.1 give acos(0.99) ≈ 0.1415 rad.
+            var halfAngleOfPolygonalSegment = Math.Acos(Math.Max((Radius - tolerance) / Radius, -1));
             var numberOfSegmentsPerCircle =
                 Angle.FullRotation.Radians / (halfAngleOfPolygonalSegment * 2); 
             // Continuing the example, 2π / 0.283 ≈ 22.2; adding one and rounding up gives 24

@@ -264,7 +264,7 @@ namespace Geo.NET.Geometry
                 throw new ArgumentOutOfRangeException("tolerance", "Tolerance must be greater than 0");
 
             // Calculate the angle needed for polygon that approx
-            double halfCentralAngle = Math.Acos((Radius - tolerance) / Radius);
+            double halfCentralAngle = Math.Acos(Math.Max((Radius - tolerance) / Radius, -1));
 
             // Find the number of polygon segments required for approx angle
             // Add 1 to ensure tolerance is respected
@@ -272,8 +272,8 @@ namespace Geo.NET.Geometry
             double numberOfSegments =(Angle.FullRotation.Radians / (halfCentralAngle * 2));
             // The chord sagitta equals the tolerance when the half angle is acos((R - t) / R). For
             // R = 10 and t = 0.1 this is acos(0.99) ≈ 0.1415 rad, so 2π / 0.283 ≈ 22.2 segments,
-            // plus 1 gives 23.2, rounded up to 24. The acos argument stays within [-1, 1] only
-            // while the tolerance is at most the diameter.
+            // plus 1 gives 23.2, rounded up to 24. The ratio stays within [-1, 1] only while the
+            // tolerance is at most the diameter, so it is held at -1 for larger tolerances.
             numberOfSegments = Math.Ceiling(numberOfSegments + 1);
             // A tolerance of exactly the diameter gives a half angle of π and only 2 segments, so
             // the floor of 3 applies.
@@ -545,10 +545,11 @@ namespace Geo.NET.Geometry
         /// </summary>
         public bool Overlaps(Circle2D circle, bool includeEdges = true, double tolerance = 1e-5)
         {
-            // An enclosed center counts as overlap on its own. Otherwise the circles only overlap
-            // when they intersect and edges are included.
+            // An enclosed center on either side counts as overlap on its own. Otherwise the circles
+            // overlap when they cross at two points, or when they touch and edges are included.
             return Encloses(circle.Center, includeEdges, tolerance)
-                || (IntersectionWith(circle, out var _, 1e-5) && includeEdges);
+                || circle.Encloses(Center, includeEdges, tolerance)
+                || (IntersectionWith(circle, out var intersectionPoints, 1e-5) && (includeEdges || intersectionPoints.Count > 1));
         }
 
         /// <summary>
@@ -557,7 +558,7 @@ namespace Geo.NET.Geometry
         public bool Overlaps(Arc2D arc, bool includeEdges = true, double tolerance = 1e-5)
         {
             // See if the arc intersects the circle
-            if (IntersectionWith(arc, out var intersectionPoints, 1e-5) && includeEdges)
+            if (IntersectionWith(arc, out var intersectionPoints, 1e-5) && (includeEdges || intersectionPoints.Count > 1))
             {
                 return true;
             }

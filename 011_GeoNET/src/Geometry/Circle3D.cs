@@ -198,7 +198,7 @@ public struct Circle3D : IElement3D<Circle3D>, ISketchElementWithLength3D, IInte
         // This is the half-angle of a chord whose sagitta equals the tolerance. For example, with
         // radius 10 and tolerance 1, acos(0.9) = 0.451 rad, so 2π/0.902 = 6.97, ceil(7.97) = 8
         // sides, and the step is 62.83/8 = 7.85.
-        var angleAcos = Math.Acos((Radius - tolerance) / Radius);
+        var angleAcos = Math.Acos(Math.Max((Radius - tolerance) / Radius, -1));
         var numberOfSides = Angle.FullRotation.Radians / (angleAcos * 2);
         numberOfSides = Math.Ceiling(numberOfSides + 1);
         // At least three sides are kept, so a coarse tolerance still gives a closed polygon.
