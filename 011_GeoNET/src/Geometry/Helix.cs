@@ -103,8 +103,8 @@ namespace Geo.NET.Geometry
             if (totalHeight <= 0)
                 throw new ArgumentOutOfRangeException("totalHeight", "total height must be a positive number");
 
-            if (revolutions < 0)
-                throw new ArgumentOutOfRangeException("revolutions", "revolutions must be greater than or equal to 0 positive number");
+            if (revolutions <= 0)
+                throw new ArgumentOutOfRangeException("revolutions", "revolutions must be a positive number");
             
             _circle = Circle3D.FromCenterPoint(centerPoint, startPoint, normal);
             _startPoint = startPoint;
@@ -488,7 +488,7 @@ namespace Geo.NET.Geometry
             }
 
             // The true end is appended unless the last sample already lies within 1E-05 of it.
-            if (!list.Last().Is(EndPoint, 1E-05))
+            if (list.Count == 0 || !list.Last().Is(EndPoint, 1E-05))
             {
                 list.Add(EndPoint);
             }
