@@ -113,10 +113,16 @@ namespace PrivaLor.Licensing.Floating.Client
 
                 do
                 {
-                    // ReadTimeout does not apply to ReadAsync, so this read can wait until the
-                    // server closes the connection.
+                    // ReadTimeout does not apply to ReadAsync, so the wait is bounded by a delay
+                    // and the connection is closed on leaving this method.
                     stream.ReadTimeout = 10000;
-                    var length = await stream.ReadAsync(buf, 0, buf.Length).ConfigureAwait(false);
+                    var readTask = stream.ReadAsync(buf, 0, buf.Length);
+                    if (await Task.WhenAny(readTask, Task.Delay(10000)).ConfigureAwait(false) != readTask)
+                    {
+                        throw new TimeoutException("Timed out waiting for a response from the server");
+                    }
+
+                    var length = await readTask.ConfigureAwait(false);
                     if (length == 0)
                     {
                         errorMessage = "Timed out waiting for a response from the server";

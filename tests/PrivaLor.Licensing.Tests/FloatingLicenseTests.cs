@@ -139,6 +139,21 @@ public class FloatingLicenseTests : IDisposable
         Assert.Equal("Server busy", error);
     }
 
+    [Fact]
+    public async Task HeartbeatToAServerThatNeverAnswersTimesOut()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var silent = listener.AcceptTcpClientAsync();
+
+        var heartbeat = Client(((IPEndPoint)listener.LocalEndpoint).Port).SendHeartbeatAsync(new FloatingLicenseRequest("SolidQueue", _machine.DeviceId));
+
+        Assert.Same(heartbeat, await Task.WhenAny(heartbeat, Task.Delay(TimeSpan.FromSeconds(30))));
+        Assert.Equal((false, "Timed out waiting for a response from the server"), await heartbeat);
+        (await silent).Dispose();
+        listener.Stop();
+    }
+
     /// <summary>A server on 127.0.0.1 that reads one request and answers the given text.</summary>
     private static Task<int> AnswerOnce(string reply)
     {
