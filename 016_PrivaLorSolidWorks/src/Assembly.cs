@@ -81,7 +81,7 @@ namespace PrivaLor.SolidWorks
                     bool add = predicate?.Invoke(subComponent) ?? true;
                     if (add)
                     {
-                        var childs = GetOrderedChildComponentsRecursive(subComponent);
+                        var childs = GetOrderedChildComponentsRecursive(subComponent, predicate);
                         childComponents.Add(new AssemblyComponentWithChildren(subComponent, childs));
                     }
                 }
@@ -430,7 +430,7 @@ namespace PrivaLor.SolidWorks
 
                 // An existing folder receives the components at its end without changing the
                 // selection.
-                return this._baseObject.ReorderComponents(components.ToArray(), folder, (int)swReorderComponentsWhere_e.swReorderComponents_LastInFolder);
+                return this._baseObject.ReorderComponents(components.Select(c => c.COMObject).ToArray(), folder.ModelFeature.COMObject, (int)swReorderComponentsWhere_e.swReorderComponents_LastInFolder);
             }
 
             //folder doesn't exist - select the components and create a new folder
@@ -725,7 +725,7 @@ namespace PrivaLor.SolidWorks
 
         private int _baseObject_NewSelectionNotify()
         {
-            this._userSelectionPostNotify?.Invoke();
+            this._newSelectionPostNotify?.Invoke();
             return (int)HRESULT.S_OK;
         }
 
