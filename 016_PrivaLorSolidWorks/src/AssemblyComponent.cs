@@ -351,9 +351,8 @@ namespace PrivaLor.SolidWorks
         /// </summary>
         public List<AssemblyMate> GetMates(out List<AssemblyMateInPlace> inPlaceMates)
         {
-            // The mates array is enumerated directly, so a null result here fails in the loop
-            // below.
-            var mates = _baseObject.GetMates() as System.Array;
+            // A null mates array is treated as empty, so both lists come back empty.
+            var mates = _baseObject.GetMates() as System.Array ?? new object[0];
 
             var mate2s = new List<Mate2>();
             var mateInPlaces = new List<MateInPlace>();
@@ -607,13 +606,13 @@ namespace PrivaLor.SolidWorks
         /// </summary>
         public string EvaluateSyntax(string syntax)
         {
-            // Unlike the property lookup above, this dereferences Model with no null check, and
+            // Without a loaded model document every property resolves to an empty string, and
             // the configuration passed on may be null.
-            ModelConfiguration config = Model.GetConfigurationByName(ReferencedConfiguration);
+            ModelConfiguration config = Model?.GetConfigurationByName(ReferencedConfiguration);
 
             // Each property name in the syntax is resolved through the same priority order as
             // GetCustomPropertyValueInPriorityOrder.
-            return Helpers.EvaluateSyntax(syntax, name => Model.GetCustomPropertyValueInPriorityOrder(name, config));
+            return Helpers.EvaluateSyntax(syntax, name => Model?.GetCustomPropertyValueInPriorityOrder(name, config) ?? string.Empty);
         }
 
         /// <summary>
@@ -623,8 +622,10 @@ namespace PrivaLor.SolidWorks
         {
             // Tessellation values come back as single-precision floats and are widened to double
             // before the mesh is built.
-            var triangles = (_baseObject.GetTessTriangles(true) as float[]).Select(t => (double)t).ToArray();
-            var normals = (_baseObject.GetTessNorms() as float[]).Select(n => (double)n).ToArray();
+            if (!(_baseObject.GetTessTriangles(true) is float[] tessTriangles) ||
+                !(_baseObject.GetTessNorms() is float[] tessNormals)) { return null; }
+            var triangles = tessTriangles.Select(t => (double)t).ToArray();
+            var normals = tessNormals.Select(n => (double)n).ToArray();
 
             // Triangles and normals are expected to line up one-to-one, since both come from the
             // same tessellation.
