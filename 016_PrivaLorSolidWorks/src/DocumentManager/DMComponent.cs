@@ -40,7 +40,8 @@ namespace PrivaLor.SolidWorks.DocumentManager
 
         /// <summary>
         /// The 16-element array is read column-wise into the matrix: elements 0-8 form the
-        /// rotation, 9-11 the translation and 12-15 the last row.
+        /// rotation, 9-11 the translation and 13-15 with the scale 12 the last row, as in
+        /// SolidWorksMathTransform.
         /// </summary>
         public CoordinateSystem3D Transform
         {
@@ -54,7 +55,7 @@ namespace PrivaLor.SolidWorks.DocumentManager
                     {d[0],d[3],d[6],d[9] },
                     {d[1],d[4],d[7],d[10] },
                     {d[2],d[5],d[8],d[11] },
-                    {d[12],d[13],d[14],d[15] }
+                    {d[13],d[14],d[15],d[12] }
                 });
                 return CoordinateSystem3D.CreateFromTransformationMatrix(t);
             }
