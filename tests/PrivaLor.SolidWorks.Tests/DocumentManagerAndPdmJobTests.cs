@@ -44,6 +44,9 @@ public sealed class DocumentManagerAndPdmJobTests : IDisposable
         Assert.True(document.DeleteCustomProperty("Description"));
         Assert.True(thick.SetCustomProperty("Thickness", "15"));
         Assert.Equal("P-300 15", document.EvaluateSyntax("$PRP:\"PartNo\" $PRP:\"Thickness\"", thick));
+        Assert.True(thick.AddCustomProperty("Label", SwDmCustomInfoType.swDmCustomInfoText, "T$PRP:\"Thickness\""));
+        var label = thick.GetAllCustomPropertiesWithValues().Single(p => p.Name == "Label");
+        Assert.Equal(("T$PRP:\"Thickness\"", "T15"), (label.LinkedProperty, label.EvaluatedValue));
         Assert.Equal(SwDmDocumentSaveError.swDmDocumentSaveErrorNone, document.Save());
 
         var model = _work.Open(_work.Plate);

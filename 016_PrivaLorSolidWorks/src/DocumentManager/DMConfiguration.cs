@@ -77,9 +77,9 @@ namespace PrivaLor.SolidWorks.DocumentManager
             // throws on the index.
             for (int i = 0; i < n.Count; i++)
             {
-                // The evaluated value is passed where the constructor expects the linked one and
-                // the linked where it expects the evaluated, so argument order matters here.
-                result.Add(new DMCustomProperty(n[i], t[i], e[i], l[i]));
+                // The linked value is passed before the evaluated one, as the constructor expects,
+                // so argument order matters here.
+                result.Add(new DMCustomProperty(n[i], t[i], l[i], e[i]));
             }
             return result;
         }
