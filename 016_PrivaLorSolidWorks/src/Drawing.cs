@@ -501,7 +501,8 @@ namespace PrivaLor.SolidWorks
 			// it gets preference over the model referenced in the first view.
 			var viewName = sheet.CustomPropertyView;
 
-			var views = GetDrawingViews();
+			int sheetIndex = GetSheetNames().IndexOf(sheet.Name);
+			var views = GetSheetsAndViews()[sheetIndex].Views;
 			// The view name is matched without regard to case. If CustomPropertyView is null or
 			// names no existing view, nothing matches, and the fallback below takes over.
 			DrawingView refView = views.FirstOrDefault(view => view.Name.Equals(viewName, StringComparison.OrdinalIgnoreCase));
