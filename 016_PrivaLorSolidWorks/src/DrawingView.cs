@@ -276,12 +276,9 @@ namespace PrivaLor.SolidWorks
 			// The flat array is reversed into a stack so that each Pop returns the next value in
 			// the original order.
 			Stack<double> doubles = new Stack<double>((polylinesObj as double[]).Reverse());
-			int geomDataSum = 0;
 
-			// Each record is consumed in place from the stack; the loop runs while more values
-			// remain than the running total of non-arc geometry sizes, so a trailing block of that
-			// many values is left unread.
-			while (doubles.Count > geomDataSum)
+			// Each record is consumed in place from the stack; the loop runs while values remain.
+			while (doubles.Count > 0)
 			{
 				Polyline polyline = new Polyline();
 
@@ -305,9 +302,9 @@ namespace PrivaLor.SolidWorks
 				}
 				else
 				{
-					// Non-arc geometry is not popped here; its declared size is only added to the
-					// running total that bounds the loop.
-					geomDataSum += polyline.GeomDataSize;
+					// Non-arc geometry is popped and discarded according to its declared size.
+					for (int g = 0; g < polyline.GeomDataSize; g++)
+						doubles.Pop();
 				}
 
 				polyline.LineColour = ColorExtension.FromColorRef((int)doubles.Pop());
