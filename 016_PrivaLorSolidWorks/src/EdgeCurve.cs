@@ -227,7 +227,7 @@ public class EdgeCurve : SolidWorksObject<Curve>
             for (var i = 0; Math.Abs(distance - estimatedLength) > tolerance && i < maxIterations; i++)
             {
                 var shortFallProportion = (estimatedLength - distance) / distance;
-                var adjustment = shortFallProportion * param;
+                var adjustment = shortFallProportion * (param - start);
                 param -= adjustment;
                 estimatedLength = GetLength(start, param);
             }
@@ -313,9 +313,9 @@ public class EdgeCurve : SolidWorksObject<Curve>
 
             var option1 = Arc3D.FromCenterPoint(circle.Center, start, end, circle.Axis, RotationDirectionE.Clockwise);
             var option2 = Arc3D.FromCenterPoint(circle.Center, start, end, circle.Axis, RotationDirectionE.CounterClockwise);
-            var length = GetLength() * 1e3;
-            // Picks the direction whose arc length best matches the real curve length, converted
-            // to mm for comparison.
+            var length = inMillimetres ? GetLength() * 1e3 : GetLength();
+            // Picks the direction whose arc length best matches the real curve length, in the
+            // same units as the arcs for comparison.
             return Math.Abs(option1.Length - length) < Math.Abs(option2.Length - length) ? option1 : option2;
         }
 
