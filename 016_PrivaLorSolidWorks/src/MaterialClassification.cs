@@ -51,7 +51,14 @@ namespace PrivaLor.SolidWorks
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return (Name, Materials).GetHashCode();
+            unchecked
+            {
+                int hash = Name?.GetHashCode() ?? 0;
+                if (Materials != null)
+                    foreach (var material in Materials)
+                        hash = hash * 31 + (material?.GetHashCode() ?? 0);
+                return hash;
+            }
         }
 
         /// <summary>
