@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Xml;
@@ -93,10 +94,11 @@ namespace PrivaLor.SolidWorks
                                 {
                                     if (materialReader.Name.Equals("DENS", StringComparison.OrdinalIgnoreCase))
                                     {
-                                        // Parsed with the current culture; a missing or unparsable
+                                        // Parsed with the invariant culture; a missing or unparsable
                                         // value leaves density at 0, and a later DENS element
                                         // overwrites an earlier one.
-                                        double.TryParse(materialReader.GetAttribute("value"), out density);
+                                        double.TryParse(materialReader.GetAttribute("value"), NumberStyles.Float,
+                                            CultureInfo.InvariantCulture, out density);
                                     }
                                     else if (materialReader.Name.Equals("swatchcolor",
                                                  StringComparison.OrdinalIgnoreCase))
