@@ -1323,11 +1323,17 @@ namespace PrivaLor.SolidWorks
                 this.FeatureManager.EnableFeatureTreeWindow = false;
                 this.FeatureManager.EnableFeatureTree = false;
                 this.ConfigurationManager.EnableConfigurationTree = false;
-                this.ActiveView.EnableGraphicsUpdate = false;
+                if (this.ActiveView is SolidWorksModelView view)
+                {
+                    view.EnableGraphicsUpdate = false;
+                }
             }
             else
             {
-                this.ActiveView.EnableGraphicsUpdate = true;
+                if (this.ActiveView is SolidWorksModelView view)
+                {
+                    view.EnableGraphicsUpdate = true;
+                }
                 this.ConfigurationManager.EnableConfigurationTree = true;
                 this.FeatureManager.EnableFeatureTree = true;
                 this.FeatureManager.UpdateFeatureTree();
