@@ -122,7 +122,7 @@ namespace PrivaLor.SolidWorks
 
         public bool GetValueVisibility(int rowId)
         {
-            return _baseObject.get_IgnoreValue(rowId);
+            return !_baseObject.get_IgnoreValue(rowId);
         }
 
         /// <summary>
