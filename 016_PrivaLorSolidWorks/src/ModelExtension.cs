@@ -410,7 +410,7 @@ namespace PrivaLor.SolidWorks
             var tableAnnotation = _baseObject.InsertGeneralTableAnnotation(false,
                                                                            position.X,
                                                                            position.Y,
-                                                                           0,
+                                                                           (int)anchorType,
                                                                            string.Empty,
                                                                            rows,
                                                                            columns);
