@@ -400,7 +400,7 @@ namespace PrivaLor.SolidWorks
             var modelFeature = new ModelFeature((IFeature) feature);
             featureData = modelFeature.GetDefinition<SaveBodyFeatureData, ModelSaveBodyFeatureData>();
             var _copyCustomProperties = featureData.CopyCustomProperties;
-            featureData.CopyCustomProperties = true;
+            featureData.CopyCustomProperties = copyCustomProperties;
             // The definition is written back to the model so that the changed settings take effect
             // on the new feature.
             modelFeature.ModifyDefinition(featureData, Model, null);
@@ -711,12 +711,10 @@ namespace PrivaLor.SolidWorks
 
             FeatureTreeControlItem childItem = controlItem.GetFirstChild();
 
-            while (childItem != null)
+            if (childItem != null)
             {
                 List<FeatureTreeControlItem> childItemList = GetFeatureTreeControlItemsRecursive(childItem);
                 list.AddRange(childItemList);
-
-                childItem = childItem.GetNext();
             }
 
             // Siblings are handled through recursion, so a very long sibling chain deepens the
