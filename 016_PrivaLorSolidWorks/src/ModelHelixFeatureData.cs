@@ -148,6 +148,7 @@ namespace PrivaLor.SolidWorks
             // The inverse of the model to sketch transform maps sketch coordinates back into model
             // space.
             var ucs = sketch.ModelToSketchTransform.Inverse().CoordinateSystem;
+            center = ucs.Transform(center);
             // The quarter turn is taken from the starting angle before the point is placed on the
             // circle, and the 2D point is then lifted to z = 0 in the sketch plane and moved into
             // model space.
