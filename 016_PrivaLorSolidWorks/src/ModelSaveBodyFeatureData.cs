@@ -120,7 +120,7 @@ namespace PrivaLor.SolidWorks
             // The three arrays come back as plain objects and must be cast before they can be
             // used.
             this._baseObject.GetSaveBodies(out swBodiesObject, out bodyPathsObject, out savedStatusObject);
-            var swBodies = (IBody2[])swBodiesObject;
+            var swBodies = ((object[])swBodiesObject).Cast<IBody2>().ToArray();
             var bodyPaths = (string[])bodyPathsObject;
             var savedStatusArray = (bool[])savedStatusObject;
             
