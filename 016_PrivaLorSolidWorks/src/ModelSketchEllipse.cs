@@ -32,7 +32,7 @@ namespace PrivaLor.SolidWorks
 
 		/// <summary>Gets the direction of rotation with respect to the plane normal vector of this ellipse or elliptical arc.</summary>
 		/// <returns>The direction of rotation.</returns>
-		public Geo.NET.RotationDirectionE GetRotationDir() => _baseObject.GetRotationDir() == 1 ? Geo.NET.RotationDirectionE.Clockwise : Geo.NET.RotationDirectionE.CounterClockwise;
+		public Geo.NET.RotationDirectionE GetRotationDir() => _baseObject.GetRotationDir() == 1 ? Geo.NET.RotationDirectionE.CounterClockwise : Geo.NET.RotationDirectionE.Clockwise;
 
 		/// <summary>Gets the starting point of this ellipse or elliptical arc.</summary>
 		/// <returns>The start <see cref="ModelSketchPoint"/>.</returns>
