@@ -18,6 +18,7 @@ namespace PrivaLor.SolidWorks
         private Model _model = null;
         private bool _numericInputOnEntityCreationToggle = false;
         private bool _enableSnappingToggle = true;
+        private bool _sketchPerformanceSet = false;
 
         /// <summary />
         public ModelSketchManager(ISketchManager sketchManager)
@@ -100,8 +101,12 @@ namespace PrivaLor.SolidWorks
             {
                 // The user's snapping and numeric-input toggles are saved in fields before being
                 // switched off, so a later reset can restore them.
-                _enableSnappingToggle = solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swSketchSnapping);
-                _numericInputOnEntityCreationToggle = solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swSketchNumericInputOnEntityCreation);
+                if (!_sketchPerformanceSet)
+                {
+                    _enableSnappingToggle = solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swSketchSnapping);
+                    _numericInputOnEntityCreationToggle = solidworksApplication.GetUserPreferenceToggle(swUserPreferenceToggle_e.swSketchNumericInputOnEntityCreation);
+                }
+                _sketchPerformanceSet = true;
 
                 solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swSketchSnapping, false);
                 solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swSketchNumericInputOnEntityCreation, false);
@@ -110,8 +115,8 @@ namespace PrivaLor.SolidWorks
             {
                 // Reset restores whatever was last saved; if no performance call came first, the
                 // field defaults (snapping on, numeric input off) are written instead. Calling
-                // performance mode twice saves the already-disabled toggles, so a later reset
-                // leaves them off.
+                // performance mode twice keeps the values saved by the first call.
+                _sketchPerformanceSet = false;
                 solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swSketchSnapping, _enableSnappingToggle);
                 solidworksApplication.SetUserPreferenceToggle(swUserPreferenceToggle_e.swSketchNumericInputOnEntityCreation, _numericInputOnEntityCreationToggle);
             }
@@ -1003,7 +1008,7 @@ namespace PrivaLor.SolidWorks
             if (sketchElement is PolyLine2D polyLine)
             {
                 // Polylines inside a sketch are always drawn open.
-                return Draw(polyLine, false, inMillimetres, convertToSWCoords).Select(t => t.SketchSegment).ToList();
+                return Draw(polyLine, false, inMillimetres, convertToSWCoords).Select(t => t?.SketchSegment).ToList();
             }
 
             throw new ArgumentException("The sketch element is not of a known type", nameof(sketchElement));
@@ -1047,7 +1052,7 @@ namespace PrivaLor.SolidWorks
 
             if (sketchElement is PolyLine3D polyLine)
             {
-                return Draw(polyLine, false, inMillimetres, convertToSWCoords).Select(t => t.SketchSegment).ToList();
+                return Draw(polyLine, false, inMillimetres, convertToSWCoords).Select(t => t?.SketchSegment).ToList();
             }
 
             throw new ArgumentException("The sketch element is not of a known type", nameof(sketchElement));
