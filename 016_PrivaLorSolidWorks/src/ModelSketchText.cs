@@ -85,6 +85,6 @@ namespace PrivaLor.SolidWorks
         /// </summary>
         /// <param name="textFormat">The custom text format to apply to the <see cref="ModelSketchText"/> (can be <see langword="null" /> to reset to default document text format)</param>
         /// <returns><see langword="True"/> if the text format was correctly applied, <see langword="false"/> otherwise</returns>
-        public bool SetTextFormat(AnnotationTextFormat textFormat) => _baseObject.SetTextFormat(false, textFormat?.COMObject);
+        public bool SetTextFormat(AnnotationTextFormat textFormat) => _baseObject.SetTextFormat(textFormat == null, textFormat?.COMObject);
     }
 }
