@@ -89,8 +89,8 @@ public class ModelSplineParamData : SolidWorksObject<SplineParamData>
     }
 
     /// <summary>
-    /// Weights require one per point and Dimension 4; without weights, points are flattened to 2 or
-    /// 3 values according to Dimension.
+    /// Weights require one per point and Dimension 4; without weights, points are flattened to 2, 3
+    /// or 4 values according to Dimension, with weight 1 when Dimension is 4.
     /// </summary>
     public bool SetControlPoints(List<Point3D> points, List<double> weightings = null)
     {
@@ -121,7 +121,8 @@ public class ModelSplineParamData : SolidWorksObject<SplineParamData>
         else
         {
             // Dimension 2 keeps only x and y.
-            data = points.SelectMany(p => Dimension == 2 ? p.ToPoint2D().ToArray() : p.ToArray()).ToList();
+            data = points.SelectMany(p => Dimension == 2 ? p.ToPoint2D().ToArray()
+                : Dimension == 4 ? p.ToArray().Append(1.0).ToArray() : p.ToArray()).ToList();
         }
 
         return _baseObject.SetControlPoints(data.ToArray());
