@@ -234,7 +234,7 @@ namespace PrivaLor.SolidWorks
 
       // Counts only up to rangeEnd for a vertical split, otherwise every visible column; hidden
       // columns add no width.
-      for (int columnIndex = 0; columnIndex < (splitDirection == SWSwConst.swTableSplitDirection_e.swTableSplit_Vertical ? rangeEnd : ColumnCount); columnIndex++)
+      for (int columnIndex = 0; columnIndex < (splitDirection == SWSwConst.swTableSplitDirection_e.swTableSplit_Vertical ? rangeEnd : TotalColumnCount); columnIndex++)
       {
         if (!ColumnHidden(columnIndex))
         {
@@ -243,7 +243,7 @@ namespace PrivaLor.SolidWorks
       }
 
       // The same rule for rows: rangeEnd limits a horizontal split, and hidden rows add no height.
-      for (int rowIndex = 0; rowIndex < (splitDirection == SWSwConst.swTableSplitDirection_e.swTableSplit_Horizontal ? rangeEnd : RowCount); rowIndex++)
+      for (int rowIndex = 0; rowIndex < (splitDirection == SWSwConst.swTableSplitDirection_e.swTableSplit_Horizontal ? rangeEnd : TotalRowCount); rowIndex++)
       {
         if (!RowHidden(rowIndex))
         {
