@@ -339,7 +339,7 @@ namespace PrivaLor.SolidWorks
         event LoadFromStorageNotifyEventHandler _loadFromStorageStoreNotify;
         int _baseObject_NewSelectionNotify()
         {
-            _userSelectionPostNotify?.Invoke();
+            _newSelectionPostNotify?.Invoke();
             return 0;
         }
         event NewSelectionPostNotifyEventHandler _newSelectionPostNotify;
