@@ -8,9 +8,9 @@ namespace PrivaLor
 		public static IEnumerable<int> AllIndexesOf(this string source, string value,
 			StringComparison comparisonType = StringComparison.Ordinal)
 		{
-			// Null or empty source yields nothing; matches do not overlap, since the search
-			// resumes after each match.
-			if (!string.IsNullOrEmpty(source))
+			// Null or empty source, or an empty value, yields nothing; matches do not overlap,
+			// since the search resumes after each match.
+			if (!string.IsNullOrEmpty(source) && (value == null || value.Length > 0))
 			{
 				var index = source.IndexOf(value, comparisonType);
 				while (index != -1)
