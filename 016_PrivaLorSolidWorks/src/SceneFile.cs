@@ -124,7 +124,7 @@ namespace PrivaLor.SolidWorks
                 // Removing the root length leaves the folder below the root. For example, root
                 // "C:\Scenes" and file "C:\Scenes\A\B\x.p2s" give "\A\B", and a file directly in
                 // the root gives "".
-                string relativePath = Path.GetDirectoryName(filePath).Remove(0, rootDirectoryPath.Length);
+                string relativePath = Path.GetDirectoryName(filePath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Remove(0, rootDirectoryPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length);
                 sceneFiles.Add(new SceneFile(filePath, relativePath));
             }
             return sceneFiles;
