@@ -178,7 +178,7 @@ namespace PrivaLor.SolidWorks
                 (year is null ? string.Empty : $"\\SolidWorks {year}") +
                 @"\AddIns"))
             {
-                foreach (string addinClsId in key.GetSubKeyNames())
+                foreach (string addinClsId in key?.GetSubKeyNames() ?? Array.Empty<string>())
                 {
                     // Each subkey name under AddIns is the add-in's CLSID. A subkey that cannot be
                     // opened is skipped.
@@ -216,7 +216,7 @@ namespace PrivaLor.SolidWorks
                 (year is null ? string.Empty : $"\\SolidWorks {year}") +
                 @"\Applications"))
             {
-                foreach (string addinClsName in key.GetSubKeyNames())
+                foreach (string addinClsName in key?.GetSubKeyNames() ?? Array.Empty<string>())
                 {
                     RegistryKey addinClsNameKey = key.OpenSubKey(addinClsName);
                     if (addinClsNameKey is not null)
@@ -229,7 +229,7 @@ namespace PrivaLor.SolidWorks
                         {
                             const RegistryHive classesHive = RegistryHive.ClassesRoot; // HK_CLASSES_ROOT
                             RegistryKey classesKey = RegistryKey.OpenBaseKey(classesHive, registryView);
-                            string title = classesKey.OpenSubKey($"CLSID\\{addinClsId}")?.ToString();
+                            string title = classesKey.OpenSubKey($"CLSID\\{addinClsId}")?.GetValue(string.Empty)?.ToString();
                             // Here the application's subkey name becomes the Title, and the text
                             // read from the classes key becomes the Description.
                             addins.Add(new SolidWorksAddinRegistryKey(addinClsName, title, addinClsId, registryView));
