@@ -641,10 +641,9 @@ namespace PrivaLor.SolidWorks
             Dictionary<string, int> files = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
             void addOrUpdateFile(string filePath, int level)
             {
-                // This scans with the default string comparison while the dictionary itself
-                // ignores case. A path differing only in case therefore falls into Add and throws
-                // a duplicate-key exception.
-                if (!files.Any(f => f.Key.Equals(filePath)))
+                // The lookup uses the dictionary's own comparer, which ignores case, so a path
+                // differing only in case updates the existing entry.
+                if (!files.ContainsKey(filePath))
                 {
                     files.Add(filePath, level);
                 }
@@ -792,7 +791,7 @@ namespace PrivaLor.SolidWorks
             }
 
             // Hiding must happen before OpenDoc6 so the document opens in the background. The
-            // visibility setting for that document type is not restored afterwards.
+            // visibility setting for that document type is restored afterwards.
             if (!visible)
             {
                 DocumentVisible(false, documentType);
@@ -801,6 +800,11 @@ namespace PrivaLor.SolidWorks
             int loadErrors = 0;
             int loadWarnings = 0;
             ModelDoc2 result = _baseObject.OpenDoc6(filePath, (int)documentType, (int)options, configuration, ref loadErrors, ref loadWarnings);
+
+            if (!visible)
+            {
+                DocumentVisible(true, documentType);
+            }
 
             errors = (swFileLoadError_e)loadErrors;
             warnings = (swFileLoadWarning_e)loadWarnings;
@@ -930,6 +934,11 @@ namespace PrivaLor.SolidWorks
             }
 
             var model = _baseObject.OpenDoc7(documentSpecification.COMObject);
+            if (!visible)
+            {
+                DocumentVisible(true, documentSpecification.DocumentType);
+            }
+
             if (model == null) return null;
 
             Model newModel = new Model(model);

@@ -219,4 +219,16 @@ public sealed class RuleTests : IDisposable
         Assert.Equal([assembly, _work.Frame, _work.PathOf("gone.sldprt"), _work.Plate, _work.Bolt], ordered.Keys);
         Assert.Equal([0, 1, 1, 2, 2], ordered.Values);
     }
+
+    [Fact]
+    public void Dependency_paths_differing_only_in_case_are_one_file()
+    {
+        var frame = _work.Write("frame2.sldasm", new DocumentFile { References = [new() { Path = "PLATE.sldprt" }] });
+
+        var ordered = _work.Application.GetOrderedDocumentDependencies([_work.Plate, frame], out var error);
+
+        Assert.Equal(string.Empty, error);
+        Assert.Equal([0, 1], new[] { frame, _work.Plate }.Select(f => ordered[f]));
+        Assert.Equal(2, ordered.Count);
+    }
 }
