@@ -33,10 +33,9 @@ namespace PrivaLor.SolidWorks
         /// </summary>
         public List<string> IconList { get => ((string[])((ICommandGroup)_baseObject).IconList).ToList(); set => ((ICommandGroup)_baseObject).IconList = value.ToArray(); }
         /// <summary>
-        /// Reads and writes the same IconList property as IconList, not a separate main icon
-        /// property.
+        /// Reads and writes the separate MainIconList property of the command group.
         /// </summary>
-        public List<string> MainIconList { get => ((string[])((ICommandGroup)_baseObject).IconList).ToList(); set => ((ICommandGroup)_baseObject).IconList = value.ToArray(); }
+        public List<string> MainIconList { get => ((string[])((ICommandGroup)_baseObject).MainIconList).ToList(); set => ((ICommandGroup)_baseObject).MainIconList = value.ToArray(); }
 
         public bool Activate() => ((ICommandGroup)_baseObject).Activate();
 

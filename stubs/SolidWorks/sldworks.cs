@@ -481,6 +481,7 @@ namespace SolidWorks.Interop.sldworks
         bool HasMenu { get; set; }
         bool HasToolbar { get; set; }
         string[] IconList { get; set; }
+        string[] MainIconList { get; set; }
         string Name { get; }
         int NumberOfGroupItems { get; }
         int SelectType { get; set; }
