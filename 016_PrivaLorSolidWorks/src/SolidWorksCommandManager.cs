@@ -75,13 +75,23 @@ namespace PrivaLor.SolidWorks
             var g = ((ICommandManager)_baseObject).CreateCommandGroup2(id, title, tooltip, hint, position, ignorePreviousVersion, ref e);
             errors = (swCreateCommandGroupErrors)e;
             // The initializer sets the properties on the COM group right after it is created.
-            return g == null ? null : new SolidWorksCommandGroup(g)
+            if (g == null)
+            {
+                return null;
+            }
+
+            var commandGroup = new SolidWorksCommandGroup(g)
             {
                 HasToolbar = hasToolbar,
-                HasMenu = hasMenu,
-                MainIconList = iconList,
-                IconList = iconList
+                HasMenu = hasMenu
             };
+            if (iconList != null)
+            {
+                commandGroup.MainIconList = iconList;
+                commandGroup.IconList = iconList;
+            }
+
+            return commandGroup;
         }
         public SolidWorksCommandGroup GetCommandGroup(int id)
         {
