@@ -61,6 +61,8 @@ namespace SolidQueue.UI
             // Only MainGrid gets the view model, so bindings set on the control itself still
             // resolve against the parent's DataContext.
             MainGrid.DataContext = ViewModel;
+            Loaded += (s, e) => ViewModel.StartFollowingTheme();
+            Unloaded += (s, e) => ViewModel.StopFollowingTheme();
         }
         #endregion
         #region Event Handlers

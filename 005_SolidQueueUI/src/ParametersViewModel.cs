@@ -27,12 +27,22 @@ namespace SolidQueue.UI
 
         public ParametersViewModel()
         {
-            // This subscription is never removed, so the global ThemeManager keeps the instance
-            // alive.
+            StartFollowingTheme();
+        }
+
+        /// <summary>
+        /// Follows the global ThemeManager while the view is loaded; StopFollowingTheme releases
+        /// the instance from it.
+        /// </summary>
+        internal void StartFollowingTheme()
+        {
+            ThemeManager.Current.ThemeChanged -= Current_ThemeChanged;
             ThemeManager.Current.ThemeChanged += Current_ThemeChanged;
             Theme currentTheme = ThemeManager.Current.DetectTheme();
             StyleName = currentTheme.Name.StartsWith("Dark") ? "Windows11Dark" : "Windows11Light";
         }
+
+        internal void StopFollowingTheme() => ThemeManager.Current.ThemeChanged -= Current_ThemeChanged;
 
         private void Current_ThemeChanged(object sender, ThemeChangedEventArgs e)
         {

@@ -9,8 +9,14 @@ namespace PrivaLor.WpfHelper.MahApps
 
     public UserControlThemed()
     {
-      // Never unsubscribed, so the static Theme holds every instance for the process lifetime.
-      Theme.Current.ThemeChanged += ThemeChanged;
+      // Subscribed only while loaded, so the static Theme does not hold unloaded instances.
+      Loaded += (s, e) =>
+      {
+        Theme.Current.ThemeChanged -= ThemeChanged;
+        Theme.Current.ThemeChanged += ThemeChanged;
+        ThemeChanged(Theme.Current.CurrentTheme);
+      };
+      Unloaded += (s, e) => Theme.Current.ThemeChanged -= ThemeChanged;
       ThemeChanged(Theme.Current.CurrentTheme);
     }
 
