@@ -169,12 +169,15 @@ public class ModelTaskTests
         var task = new ExportCustomProperties();
         SetEnum(task, "SaveFileType", "Csv");
         Set(task, "SaveFolder", Text(run.Folder.Path));
+        var part = Part();
+        part.Properties.Add(new PropertyEntry { Name = "Note", Value = "left, \"mirrored\"" });
 
-        run.Execute(task, run.Write("Bracket.SLDPRT", Part()));
+        run.Execute(task, run.Write("Bracket.SLDPRT", part));
 
         NoProblems(run);
         var csv = File.ReadAllText(run.Folder.Combine("Bracket (Custom Properties).csv"));
         Assert.All(new[] { "PartNo", "P-100", "Bracket", "Alt", "Raw", "Painted" }, t => Assert.Contains(t, csv));
+        Assert.Contains(",\"left, \"\"mirrored\"\"\"", csv);
     }
 
     [Fact]
@@ -232,6 +235,29 @@ public class ModelTaskTests
 
         NoProblems(run);
         Assert.Equal(("P-200", "Acme", "Bracket"), (Property(saved.Properties, "PartNo"), Property(saved.Properties, "Supplier"), Property(saved.Properties, "Description")));
+    }
+
+    [Fact]
+    public void Import_properties_from_excel_reads_the_rows_after_a_blank_name()
+    {
+        using var run = new StandInRun();
+        var workbook = run.Folder.Combine("Props.xlsx");
+        using (var excel = new ExcelPackage(new FileInfo(workbook)))
+        {
+            var sheet = excel.Workbook.Worksheets.Add("@");
+            object[,] cells = { { "Name", "Type", "Value" }, { null, "Text", "x" }, { "Coating", "Text", "Zinc" }, { "Supplier", "Text", "Acme" } };
+            for (var row = 0; row < 4; row++)
+                for (var column = 0; column < 3; column++)
+                    sheet.Cells[row + 1, column + 1].Value = cells[row, column];
+            excel.Save();
+        }
+        var task = new ImportPropertiesFromExcel();
+        Set(task, "SourceFilePath", Text(workbook));
+        Set(task, "ImportConfigurationSpecificProperties", false);
+
+        var saved = run.Execute(task, run.Write("Bracket.SLDPRT", Part()));
+
+        Assert.Equal(("Zinc", "Acme"), (Property(saved.Properties, "Coating"), Property(saved.Properties, "Supplier")));
     }
 
     [Fact]

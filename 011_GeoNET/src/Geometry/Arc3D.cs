@@ -333,9 +333,8 @@ namespace Geo.NET.Geometry
             List<Point2D> points = new() { StartPoint.ToPoint2D() };
             var endPoint2D = EndPoint.ToPoint2D();
 
-            // When the arc's normal is parallel to the top plane's normal, only the start and end
-            // are kept.
-            if (IsParallelTo(Plane.TopPlane))
+            // When the arc is no longer than the spacing, only the start and end are kept.
+            if (Length <= lengthBetweenPoints)
             { 
                 if (!endPoint2D.Is(points.Last()))
                     points.Add(endPoint2D);
@@ -380,7 +379,7 @@ namespace Geo.NET.Geometry
 
             List<Point3D> points = new() { StartPoint };
 
-            if (IsParallelTo(Plane.TopPlane))
+            if (Length <= lengthBetweenPoints)
             { 
                 if (!EndPoint.Is(points.Last()))
                     points.Add(EndPoint);
@@ -421,8 +420,9 @@ namespace Geo.NET.Geometry
 
             // Half the angle a chord may span while its middle stays within tolerance of the arc.
             // Acos needs (Radius - tolerance) / Radius within [-1, 1], which holds for tolerance
-            // up to 2 * Radius. Example: radius 10 and tolerance 0.1 give acos(0.99) ≈ 0.1415 rad.
-            var halfAngleOfPolygonalSegment = Math.Acos((Radius - tolerance) / Radius);
+            // up to 2 * Radius; larger tolerances are held at -1. Example: radius 10 and tolerance
+            // 0.1 give acos(0.99) ≈ 0.1415 rad.
+            var halfAngleOfPolygonalSegment = Math.Acos(Math.Max((Radius - tolerance) / Radius, -1));
             var numberOfSegmentsPerCircle =
                 Angle.FullRotation.Radians / (halfAngleOfPolygonalSegment * 2); 
             // Continuing the example, 2π / 0.283 ≈ 22.2; adding one and rounding up gives 24
