@@ -1,4 +1,4 @@
-// Stand-in for the SolidWorks API (a CAD system, not rebuilt): members that SolidQueue.Core (006's
+// Stand-in for the SolidWorks API (a CAD system, not rebuilt): members that SolidQueue.Core (its
 // special variables) calls beyond those PrivaLor.SolidWorks calls. Interface members have default
 // bodies that answer from the members the stand-in already has.
 using SolidWorks.Interop.swdocumentmgr;

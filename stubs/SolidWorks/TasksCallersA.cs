@@ -1,5 +1,5 @@
 // Stand-in for the SolidWorks API (a CAD system, not rebuilt): members that these tasks of
-// SolidQueue.Tasks (009) call beyond those PrivaLor.SolidWorks and SolidQueue.Core call: the export
+// SolidQueue.Tasks call beyond those PrivaLor.SolidWorks and SolidQueue.Core call: the export
 // options of ExportAsTask, ExportDrawingAs and ExportAssemblyAs, the units of DocumentUnits, the notes
 // of ReplaceNoteText, the bodies of CreateDrawingFromBodies and ExportUniqueCutListBodiesToStep, and
 // the structural members of StructuralMemberCondition. Only called members; interface members have default bodies, so the in-memory behaviour

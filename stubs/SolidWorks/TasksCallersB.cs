@@ -1,5 +1,5 @@
 // Stand-in for the SolidWorks API (a CAD system, not rebuilt): members that these tasks of
-// SolidQueue.Tasks (009) call beyond those PrivaLor.SolidWorks, SolidQueue.Core and TasksCallersA.cs
+// SolidQueue.Tasks call beyond those PrivaLor.SolidWorks, SolidQueue.Core and TasksCallersA.cs
 // hold: SaveBodiesAsParts, ShowHideFeatures, FenteVioMassPropertyExport, ModifyHoleLineStyle,
 // SWandDMSupportTask and QualityCheck. Only called members; interface members have default bodies, so the
 // in-memory behaviour (Behaviour/) answers them with "does nothing, returns the default" unless it

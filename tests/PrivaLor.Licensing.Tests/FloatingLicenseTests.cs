@@ -48,7 +48,7 @@ public class FloatingLicenseTests : IDisposable
     }
 
     /// <summary>
-    /// The start's check (010 Program.Main): with no fixed licence it asks the floating server, and
+    /// The start's check (SolidQueue's Program.Main): with no fixed licence it asks the floating server, and
     /// with no floating server it answers that there is no licence without asking.
     /// </summary>
     [Fact]

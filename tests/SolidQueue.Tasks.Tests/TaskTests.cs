@@ -10,7 +10,7 @@ namespace SolidQueue.Tasks.Tests;
 public class TaskTests
 {
     /// <summary>
-    /// What 005 ToolboxViewViewModel does: LoadStandardTasks scans the assembly that holds
+    /// What SolidQueue.UI's ToolboxViewViewModel does: LoadStandardTasks scans the assembly that holds
     /// ReadParametersTask, LoadTasks creates one instance of every non-abstract ISolidQueueTask
     /// type (with the IApplicationData constructor where there is one) and keeps those in the tier
     /// or licensed, and tasks with no execution method are left out.
