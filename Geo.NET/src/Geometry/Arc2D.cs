@@ -77,8 +77,7 @@ namespace Geo.NET.Geometry
             {
                 var firstVector = StartPoint - Circle.Center;
                 var secondVector = EndPoint - Circle.Center;
-                var angle = firstVector.SignedAngleTo(secondVector, Direction);
-                return angle;
+                return firstVector.SignedAngleTo(secondVector, Direction);
             }
         }
         [JsonIgnore]

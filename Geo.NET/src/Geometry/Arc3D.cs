@@ -263,7 +263,7 @@ namespace Geo.NET.Geometry
             // extrapolating.
             if (angleAlongElement >= AngleDelta)
                 return EndPoint;
-            if (angleAlongElement <= (Angle)0.0)
+            if (angleAlongElement <= Angle.ZeroRotation)
                 return StartPoint;
 
             var arc2D = GetArcIn2D();
@@ -430,9 +430,9 @@ namespace Geo.NET.Geometry
             numberOfSegmentsPerCircle = Math.Ceiling(numberOfSegmentsPerCircle + 1);
 
             //Ensure at least 4 points per 360 degrees
-            var arcListCurrentProportionOfCircle = AngleDelta / Angle.FullRotation;
+            var arcProportionOfCircle = AngleDelta / Angle.FullRotation;
             numberOfSegmentsPerCircle = 
-                Math.Max(numberOfSegmentsPerCircle, arcListCurrentProportionOfCircle * 4);
+                Math.Max(numberOfSegmentsPerCircle, arcProportionOfCircle * 4);
 
             // The sample spacing is the circumference divided by the segment count; for the
             // example, 62.83 / 24 ≈ 2.62.

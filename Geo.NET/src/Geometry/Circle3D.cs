@@ -82,12 +82,12 @@ public struct Circle3D : IElement3D<Circle3D>, ISketchElementWithLength3D, IInte
         // The circle is shifted so that the rotation origin sits at the world origin. It is
         // rotated about that origin and then shifted back, so the rotation is about the given
         // origin.
-        var vector = this - origin.ToVector();
+        var shiftedCircle = this - origin.ToVector();
         return CoordinateSystem3D
             .CreateFromRotationMatrixAndOrigin(
                 Matrix.CreateRotationMatrix(angle, rotationAxis, direction),
                 Point3D.Origin)
-            .Transform(vector) + origin.ToVector();
+            .Transform(shiftedCircle) + origin.ToVector();
     }
 
     public Circle3D Move(Vector3D vector) => new Circle3D(Center.Move(vector), Radius, Axis);
@@ -327,9 +327,9 @@ public struct Circle3D : IElement3D<Circle3D>, ISketchElementWithLength3D, IInte
     }
     public double GetFractionAlongElement(Point3D point, double tolerance = Tolerance.MinValue)
     {
-        if (!GetFractionAlongElement(point, out var lengthAlongElement, tolerance))
+        if (!GetFractionAlongElement(point, out var fraction, tolerance))
             throw new ArgumentException("The point is not on the element");
-        return lengthAlongElement;
+        return fraction;
     }
 
     IContinuousSketchElement3D ISketchElementWithLength3D.GetSegment(Point3D startPoint, Point3D endPoint,

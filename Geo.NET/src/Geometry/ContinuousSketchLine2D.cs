@@ -132,13 +132,13 @@ namespace Geo.NET.Geometry
             // When the end lies before the start, work on an inverted copy so the result always
             // runs from startPoint to endPoint. Example: on a line of length 10, a start at 7 and
             // an end at 2 give a segment of length 5 running backwards.
-            ContinuousSketchLine2D sketchLineReversed = this;
-            if (endLength < startLength) sketchLineReversed = sketchLineReversed.Invert();
+            ContinuousSketchLine2D sketchLine = this;
+            if (endLength < startLength) sketchLine = sketchLine.Invert();
 
             bool saveSketchElement = false;
-            List<IContinuousSketchElement2D> continuousSketchElementsReversed = [];
+            List<IContinuousSketchElement2D> segmentElements = [];
             // Now to find the new sketch elements
-            foreach (var sketchElement in sketchLineReversed._sketchElements)
+            foreach (var sketchElement in sketchLine._sketchElements)
             {
 
                 if (!saveSketchElement && sketchElement.IsPointOnElement(startPoint))
@@ -146,20 +146,20 @@ namespace Geo.NET.Geometry
                     // An element that only touches startPoint at its own end is skipped, so the
                     // segment starts on the next element instead of with a zero-length piece. The
                     // last element is still taken, since no later element can hold the start.
-                    if (sketchElement.EndPoint.Is(sketchLineReversed.EndPoint) || !sketchElement.EndPoint.Is(startPoint))
+                    if (sketchElement.EndPoint.Is(sketchLine.EndPoint) || !sketchElement.EndPoint.Is(startPoint))
                     {
                         // When start and end lie on the same element, a single trimmed element is
                         // the whole result and the search ends.
                         if (sketchElement.IsPointOnElement(endPoint, 1e-5))
                         {
                             var newSketchElement = sketchElement.GetSegment(startPoint, endPoint, 1e-5);
-                            continuousSketchElementsReversed.Add(newSketchElement);
+                            segmentElements.Add(newSketchElement);
                             break;
                         }
                         else
                         {
                             var newSketchElement = sketchElement.GetSegment(startPoint, sketchElement.EndPoint, 1e-5);
-                            continuousSketchElementsReversed.Add(newSketchElement);
+                            segmentElements.Add(newSketchElement);
                             saveSketchElement = true;
                             continue;
                         }
@@ -171,18 +171,18 @@ namespace Geo.NET.Geometry
                 if (saveSketchElement && sketchElement.IsPointOnElement(endPoint))
                 {
                     var newSketchElement = sketchElement.GetSegment(sketchElement.StartPoint, endPoint, 1e-5);
-                    continuousSketchElementsReversed.Add(newSketchElement);
+                    segmentElements.Add(newSketchElement);
                     break;
                 }
 
                 if (saveSketchElement)
-                    continuousSketchElementsReversed.Add(sketchElement);
+                    segmentElements.Add(sketchElement);
             }
 
-            if (!continuousSketchElementsReversed.Any())
+            if (!segmentElements.Any())
                 throw new ArgumentException("Unexpected error!");
 
-            return new ContinuousSketchLine2D(continuousSketchElementsReversed);
+            return new ContinuousSketchLine2D(segmentElements);
         }
         /// <summary>
         /// Gets a portion (a segment) of the sketch line (a ContinuousSketchLine2D) from a start point with a given length

@@ -255,9 +255,7 @@ namespace Geo.NET.Geometry
         /// <exception cref="ArgumentException">Thrown if the start point is not along the continuous sketch line</exception>
         public ContinuousSketchLine3D GetSegment(Point3D startPoint, double length)
         {
-            bool startIsOnElement = GetLengthAlongElement(startPoint, out double lengthAlongSketchLine, Constants.PointTolerance);
-
-            if (!startIsOnElement)
+            if (!GetLengthAlongElement(startPoint, out double lengthAlongSketchLine, Constants.PointTolerance))
             {
                 throw new ArgumentException("The start point must be along the continuous sketch line", nameof(startPoint));
             }
@@ -296,8 +294,8 @@ namespace Geo.NET.Geometry
                 // EndPoint. Because that point comes before EndPoint, GetSegment inverts the line.
                 // For example, on a line of length 10 with length 3, the segment runs from 10 back
                 // to 7, opposite to this line's direction.
-                Point3D startPoint = Invert().GetPointAtLengthAlongElement(length);
-                return GetSegment(EndPoint, startPoint, Constants.PointTolerance);
+                Point3D endPoint = Invert().GetPointAtLengthAlongElement(length);
+                return GetSegment(EndPoint, endPoint, Constants.PointTolerance);
             }
         }
 
@@ -370,9 +368,7 @@ namespace Geo.NET.Geometry
                 sketchElements.Add((IContinuousSketchElement3D)e.Rotate(angle, rotationAxis, origin, direction));
             }
 
-            ContinuousSketchLine3D sketchLine = new ContinuousSketchLine3D(sketchElements);
-
-            return sketchLine;
+            return new ContinuousSketchLine3D(sketchElements);
         }
 
         /// <summary>
@@ -382,9 +378,7 @@ namespace Geo.NET.Geometry
         /// <returns>The moved continuous sketch line</returns>
         public ContinuousSketchLine3D Move(Vector3D vector)
         {
-            ContinuousSketchLine3D sketchLine = new ContinuousSketchLine3D(Elements.Select(e => (IContinuousSketchElement3D)e.Move(vector)));
-
-            return sketchLine;
+            return new ContinuousSketchLine3D(Elements.Select(e => (IContinuousSketchElement3D)e.Move(vector)));
         }
 
         /// <summary>
@@ -394,9 +388,7 @@ namespace Geo.NET.Geometry
         /// <returns>The scaled continuous sketch line</returns>
         public ContinuousSketchLine3D Scale(double scalar)
         {
-            ContinuousSketchLine3D sketchLine = new ContinuousSketchLine3D(Elements.Select(e => (IContinuousSketchElement3D)e.Scale(scalar)));
-
-            return sketchLine;
+            return new ContinuousSketchLine3D(Elements.Select(e => (IContinuousSketchElement3D)e.Scale(scalar)));
         }
 
         /// <summary>
@@ -407,9 +399,7 @@ namespace Geo.NET.Geometry
         {
             // Each element is inverted and the order reversed, so the joins still meet. For
             // example, [A p0→p1, B p1→p2] becomes [B' p2→p1, A' p1→p0].
-            ContinuousSketchLine3D sketchLine = new ContinuousSketchLine3D(Elements.Select(e => e.Invert()).Reverse());
-
-            return sketchLine;
+            return new ContinuousSketchLine3D(Elements.Select(e => e.Invert()).Reverse());
         }
 
         /// <summary>
@@ -481,9 +471,7 @@ namespace Geo.NET.Geometry
                 }
             }
 
-            PolyLine3D polylines = new PolyLine3D(points);
-
-            return polylines;
+            return new PolyLine3D(points);
         }
 
         /// <summary>
@@ -519,9 +507,7 @@ namespace Geo.NET.Geometry
                 points.AddRange(pointsToAdd);
             }
 
-            PolyLine3D polyLine = new PolyLine3D(points);
-
-            return polyLine;
+            return new PolyLine3D(points);
         }
 
         /// <summary>
@@ -564,9 +550,7 @@ namespace Geo.NET.Geometry
                 }
             }
 
-            PolyLine2D polyLine2D = new PolyLine2D(points);
-
-            return polyLine2D.Simplify();
+            return new PolyLine2D(points).Simplify();
         }
 
         /// <summary>
@@ -871,14 +855,14 @@ namespace Geo.NET.Geometry
         /// <inheritdoc />
         public Vector3D VectorAtPoint(Point3D point)
         {
-            if (!IsPointOnElement(point, out var pointOnElement, Constants.PointTolerance))
+            if (!IsPointOnElement(point, out var elementAtPoint, Constants.PointTolerance))
             {
                 throw new ArgumentException("The point is not on the element", nameof(point));
             }
 
             // At a join the vector comes from the earlier element, the one IsPointOnElement
             // reports.
-            return pointOnElement.VectorAtPoint(point);
+            return elementAtPoint.VectorAtPoint(point);
         }
 
         IContinuousSketchElement3D ISketchElementWithLength3D.GetSegment(Point3D startPoint, Point3D endPoint, double tolerance)
@@ -1055,8 +1039,7 @@ namespace Geo.NET.Geometry
         public static ContinuousSketchLine3D FromElements<T>(IEnumerable<T> sketchElements) where T : IContinuousSketchElement3D
         {
             // Cast is lazy; the constructor enumerates it once through ToArray.
-            var sketchLine = new ContinuousSketchLine3D(sketchElements.Cast<IContinuousSketchElement3D>());
-            return sketchLine;
+            return new ContinuousSketchLine3D(sketchElements.Cast<IContinuousSketchElement3D>());
         }
 
         #region Equality and Operators

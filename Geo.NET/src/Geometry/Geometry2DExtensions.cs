@@ -108,12 +108,12 @@ public static class Geometry2DExtensions
 
         for (var i = 0; i < sketchElements.Count - 1; i++)
         {
-            // one and two are the end and start of element i; three and four are the end and start
-            // of element i + 1.
-            var one = sketchElements[i].EndPoint;
-            var two = sketchElements[i].StartPoint;
-            var three = sketchElements[i + 1].EndPoint;
-            var four = sketchElements[i + 1].StartPoint;
+            // currentEnd and currentStart are the end and start of element i; nextEnd and nextStart
+            // are the end and start of element i + 1.
+            var currentEnd = sketchElements[i].EndPoint;
+            var currentStart = sketchElements[i].StartPoint;
+            var nextEnd = sketchElements[i + 1].EndPoint;
+            var nextStart = sketchElements[i + 1].StartPoint;
 
             // Endpoint matching here uses a fixed 1e-3, which is looser than the 1e-5 default used
             // by the polygon and sequence checks.
@@ -121,8 +121,8 @@ public static class Geometry2DExtensions
 
             // A pair is linked if any endpoint of element i meets any endpoint of element i + 1.
             // If none meet, the chain is broken and the method stops here.
-            if (!one.Is(four, tolerance) && !one.Is(three, tolerance) && !two.Is(four, tolerance) &&
-                !two.Is(three, tolerance))
+            if (!currentEnd.Is(nextStart, tolerance) && !currentEnd.Is(nextEnd, tolerance) && !currentStart.Is(nextStart, tolerance) &&
+                !currentStart.Is(nextEnd, tolerance))
             {
                 return false;
             }
@@ -132,7 +132,7 @@ public static class Geometry2DExtensions
             // touches.
             if (i == 0)
             {
-                var reverseFirst = !one.Is(four, tolerance) && !one.Is(three, tolerance);
+                var reverseFirst = !currentEnd.Is(nextStart, tolerance) && !currentEnd.Is(nextEnd, tolerance);
 
                 processedElements.Add(reverseFirst ? sketchElements[i].Invert() : sketchElements[i]);
             }
@@ -140,7 +140,7 @@ public static class Geometry2DExtensions
             // The next element is inverted when its start meets neither endpoint of element i as
             // given in the input. For example, with A (0,0)->(1,0) and B (2,0)->(1,0), A is kept
             // and B becomes (1,0)->(2,0).
-            var reverseSecond = !four.Is(two, tolerance) && !four.Is(one, tolerance);
+            var reverseSecond = !nextStart.Is(currentStart, tolerance) && !nextStart.Is(currentEnd, tolerance);
 
             // Each iteration adds only element i + 1, so a successful run returns exactly as many
             // elements as it received.

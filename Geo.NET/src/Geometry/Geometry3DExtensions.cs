@@ -106,12 +106,12 @@ public static class Geometry3DExtensions
 
         for (var i = 0; i < sketchElements.Count - 1; i++)
         {
-            // one and two are the end and start of element i; three and four are the end and start
-            // of element i + 1.
-            var one = sketchElements[i].EndPoint;
-            var two = sketchElements[i].StartPoint;
-            var three = sketchElements[i + 1].EndPoint;
-            var four = sketchElements[i + 1].StartPoint;
+            // currentEnd and currentStart are the end and start of element i; nextEnd and nextStart
+            // are the end and start of element i + 1.
+            var currentEnd = sketchElements[i].EndPoint;
+            var currentStart = sketchElements[i].StartPoint;
+            var nextEnd = sketchElements[i + 1].EndPoint;
+            var nextStart = sketchElements[i + 1].StartPoint;
 
             // A fixed 1e-3 is used for joining segments; it is independent of the 1e-5 default
             // used elsewhere in these helpers.
@@ -119,8 +119,8 @@ public static class Geometry3DExtensions
 
             // Neighbours count as connected when any of the four endpoint pairings coincide.
             // Otherwise there is a gap and the method returns false.
-            if (!one.Is(four, tolerance) && !one.Is(three, tolerance) && !two.Is(four, tolerance) &&
-                !two.Is(three, tolerance))
+            if (!currentEnd.Is(nextStart, tolerance) && !currentEnd.Is(nextEnd, tolerance) && !currentStart.Is(nextStart, tolerance) &&
+                !currentStart.Is(nextEnd, tolerance))
             {
                 return false;
             }
@@ -130,7 +130,7 @@ public static class Geometry3DExtensions
             // point.
             if (i == 0)
             {
-                var reverseFirst = !one.Is(four, tolerance) && !one.Is(three, tolerance);
+                var reverseFirst = !currentEnd.Is(nextStart, tolerance) && !currentEnd.Is(nextEnd, tolerance);
 
                 processedElements.Add(reverseFirst ? sketchElements[i].Invert() : sketchElements[i]);
             }
@@ -138,7 +138,7 @@ public static class Geometry3DExtensions
             // The next element is flipped when its start touches neither endpoint of element i as
             // originally given. For example, with A (0,0,0)->(0,0,1) and B (0,0,2)->(0,0,1), B is
             // added as (0,0,1)->(0,0,2).
-            var reverseSecond = !four.Is(two, tolerance) && !four.Is(one, tolerance);
+            var reverseSecond = !nextStart.Is(currentStart, tolerance) && !nextStart.Is(currentEnd, tolerance);
 
             // One element is added per iteration after the first, so on success the output count
             // equals the input count.

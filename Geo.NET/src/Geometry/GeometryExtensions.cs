@@ -86,13 +86,13 @@ public static class GeometryExtensions
             foreach (var startPointIndex in startPointIndexes)
             {
                 var currentIndex = startPointIndex;
-                var checkLine = true;
+                var isMatch = true;
 
                 foreach (var point in source)
                 {
                     if (!otherSource[currentIndex].Is(point, tolerance))
                     {
-                        checkLine = false;
+                        isMatch = false;
                         break;
                     }
 
@@ -113,7 +113,7 @@ public static class GeometryExtensions
 
                 // The first candidate start that matches every element decides the result; the
                 // remaining starts are not tried.
-                if (checkLine)
+                if (isMatch)
                 {
                     return true;
                 }

@@ -285,12 +285,12 @@ namespace Geo.NET.Geometry
         {
             // Unlike the out overload, this one throws rather than returning false for a point off
             // the helix.
-            if (!GetLengthAlongElement(point, out var fraction, tolerance))
+            if (!GetLengthAlongElement(point, out var lengthAlongElement, tolerance))
             {
                 throw new ArgumentException("The point is not on the element");
             }
 
-            return fraction;
+            return lengthAlongElement;
         }
 
         /// <summary>
@@ -425,11 +425,11 @@ namespace Geo.NET.Geometry
             //get this helix, relative to the provided origin
             var relative = this - origin.ToVector();
             //create a new orientation
-            var zRotated = CoordinateSystem3D.CreateFromRotationMatrixAndOrigin(Matrix.CreateRotationMatrix(angle, rotationAxis, direction), Point3D.Origin);
+            var rotationCoordinateSystem = CoordinateSystem3D.CreateFromRotationMatrixAndOrigin(Matrix.CreateRotationMatrix(angle, rotationAxis, direction), Point3D.Origin);
 
             // The rotation matrix turns about the world origin. The helix is shifted so the chosen
             // origin sits there, then shifted back.
-            var rotatedHelix = zRotated.Transform(relative);
+            var rotatedHelix = rotationCoordinateSystem.Transform(relative);
 
             //apply the provided origin, and return
             return rotatedHelix + origin.ToVector();
@@ -654,7 +654,7 @@ namespace Geo.NET.Geometry
             var projected = plane.ProjectOntoPlane(point);
             // The circle tangent is taken at the point's projection onto the base plane, so the
             // point's height does not affect the heading.
-            var circularElement = this.Circle.TangentAtPoint(projected, this.Direction);
+            var circleTangent = this.Circle.TangentAtPoint(projected, this.Direction);
 
             //now rotate it, so it is parallel with the helix path
             var adjacent = Pitch;
@@ -664,7 +664,7 @@ namespace Geo.NET.Geometry
             // minus acos(pitch / length per revolution), which is the rise angle. With
             // circumference 4 and pitch 3, that is 5 per turn, acos(0.6) ≈ 53.13°, and a tilt of ≈
             // 36.87°, which is atan(3/4).
-            return circularElement.Rotate((Angle.QuarterRotation - (Angle)tangentAngle), delta, Direction);
+            return circleTangent.Rotate((Angle.QuarterRotation - (Angle)tangentAngle), delta, Direction);
         }
 
         /// <summary>
@@ -795,10 +795,10 @@ namespace Geo.NET.Geometry
         {
             intersectionPoints = new List<Point3D>();
             //convert to polyline
-            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(line, infinite, out var intersectionPoints2, 2.0 * tolerance))
+            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(line, infinite, out var polylineIntersectionPoints, 2.0 * tolerance))
             {
                 //find the closest point on helix
-                foreach (var pointOnPolyline in intersectionPoints2)
+                foreach (var pointOnPolyline in polylineIntersectionPoints)
                 {
                     // Polyline crossings are kept only if they lie on the finite helix. They are
                     // then snapped to the exact curve point at the same height.
@@ -829,10 +829,10 @@ namespace Geo.NET.Geometry
         {
             intersectionPoints = new List<Point3D>();
 
-            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(arc, out var intersectionPoints2, 2.0 * tolerance))
+            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(arc, out var polylineIntersectionPoints, 2.0 * tolerance))
             {
                 //find the closest point on helix
-                foreach (var pointOnPolyline in intersectionPoints2)
+                foreach (var pointOnPolyline in polylineIntersectionPoints)
                 {
                     if (IsPointOnHelix(pointOnPolyline, false, tolerance))
                     {
@@ -857,10 +857,10 @@ namespace Geo.NET.Geometry
         {
             intersectionPoints = new List<Point3D>();
 
-            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(circle, out var intersectionPoints2, 2.0 * tolerance))
+            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(circle, out var polylineIntersectionPoints, 2.0 * tolerance))
             {
                 //find the closest point on helix
-                foreach (var pointOnPolyline in intersectionPoints2)
+                foreach (var pointOnPolyline in polylineIntersectionPoints)
                 {
                     if (IsPointOnHelix(pointOnPolyline, false, tolerance))
                     {
@@ -884,10 +884,10 @@ namespace Geo.NET.Geometry
         {
             intersectionPoints = new List<Point3D>();
 
-            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(plane, out var intersectionPoints2, 2.0 * tolerance))
+            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(plane, out var polylineIntersectionPoints, 2.0 * tolerance))
             {
                 //find the closest point on helix
-                foreach (var pointOnPolyline in intersectionPoints2)
+                foreach (var pointOnPolyline in polylineIntersectionPoints)
                 {
                     if (IsPointOnHelix(pointOnPolyline, false, tolerance))
                     {
@@ -912,10 +912,10 @@ namespace Geo.NET.Geometry
         {
             intersectionPoints = new List<Point3D>();
 
-            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(helix, out var intersectionPoints2, 2.0 * tolerance))
+            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(helix, out var polylineIntersectionPoints, 2.0 * tolerance))
             {
                 //find the closest point on helix
-                foreach (var pointOnPolyline in intersectionPoints2)
+                foreach (var pointOnPolyline in polylineIntersectionPoints)
                 {
                     if (IsPointOnHelix(pointOnPolyline, false, tolerance))
                     {
@@ -940,10 +940,10 @@ namespace Geo.NET.Geometry
         {
             intersectionPoints = new List<Point3D>();
 
-            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(polygon, out var intersectionPoints2, 2.0 * tolerance))
+            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(polygon, out var polylineIntersectionPoints, 2.0 * tolerance))
             {
                 //find the closest point on helix
-                foreach (var pointOnPolyline in intersectionPoints2)
+                foreach (var pointOnPolyline in polylineIntersectionPoints)
                 {
                     if (IsPointOnHelix(pointOnPolyline, false, tolerance))
                     {
@@ -968,10 +968,10 @@ namespace Geo.NET.Geometry
         {
             intersectionPoints = new List<Point3D>();
 
-            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(polyLine, out var intersectionPoints2, 2.0 * tolerance))
+            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(polyLine, out var polylineIntersectionPoints, 2.0 * tolerance))
             {
                 //find the closest point on helix
-                foreach (var pointOnPolyline in intersectionPoints2)
+                foreach (var pointOnPolyline in polylineIntersectionPoints)
                 {
                     if (IsPointOnHelix(pointOnPolyline, false, tolerance))
                     {
@@ -996,10 +996,10 @@ namespace Geo.NET.Geometry
         {
             intersectionPoints = new List<Point3D>();
 
-            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(continuousSketchLine, out var intersectionPoints2, 2.0 * tolerance))
+            if (ToPolyLine3DWithinTolerance(tolerance).IntersectionWith(continuousSketchLine, out var polylineIntersectionPoints, 2.0 * tolerance))
             {
                 //find the closest point on helix
-                foreach (var pointOnPolyline in intersectionPoints2)
+                foreach (var pointOnPolyline in polylineIntersectionPoints)
                 {
                     if (IsPointOnHelix(pointOnPolyline, false, tolerance))
                     {
@@ -1024,13 +1024,13 @@ namespace Geo.NET.Geometry
         {
             // The tolerance is tied to size: radius 4 gives 0.01. A zero radius gives a zero
             // tolerance, which ToPolyLine3DWithinTolerance rejects.
-            var tolerance2 = Radius / 400; //artificially smaller tolerance to improve accuracy.
+            var polylineTolerance = Radius / 400; //artificially smaller tolerance to improve accuracy.
 
-            var closestPointOnPolyline = ToPolyLine3DWithinTolerance(tolerance2).ClosestPointOnElement(point);
+            var closestPointOnPolyline = ToPolyLine3DWithinTolerance(polylineTolerance).ClosestPointOnElement(point);
 
             // The closest polyline point is snapped to the helix at its height. This throws if
-            // that point is farther from the curve than tolerance2.
-            return ClosestPointOnHelix(closestPointOnPolyline, tolerance2);
+            // that point is farther from the curve than polylineTolerance.
+            return ClosestPointOnHelix(closestPointOnPolyline, polylineTolerance);
         }
         #endregion
 
@@ -1069,18 +1069,18 @@ namespace Geo.NET.Geometry
             // are relative to it.
             var plane = new Plane(normal, refPoint);
 
-            var firstPoint = orderedPoints[1];
+            var secondPoint = orderedPoints[1];
 
-            // Despite its name, circleCenterPoint2 holds the projection of the first point, and
-            // centerPointRef2 holds the projection of the second.
-            var circleCenterPoint2 = plane.ProjectOntoPlaneAs2D(refPoint);
-            var centerPointRef2 = plane.ProjectOntoPlaneAs2D(firstPoint);
-            var circlePointRef2 = plane.ProjectOntoPlaneAs2D(orderedPoints[2]);
+            // firstPoint2D holds the projection of the first point, and secondPoint2D holds the
+            // projection of the second.
+            var firstPoint2D = plane.ProjectOntoPlaneAs2D(refPoint);
+            var secondPoint2D = plane.ProjectOntoPlaneAs2D(secondPoint);
+            var thirdPoint2D = plane.ProjectOntoPlaneAs2D(orderedPoints[2]);
             
             Circle2D circle;
             try
             {
-                circle = Circle2D.FromPoints(circleCenterPoint2, centerPointRef2, circlePointRef2);
+                circle = Circle2D.FromPoints(firstPoint2D, secondPoint2D, thirdPoint2D);
             }
             catch (Exception)
             {
@@ -1105,15 +1105,15 @@ namespace Geo.NET.Geometry
             var centerPoint = plane.GetOnPlane(circle.Center);
             
             //get the vectors from the circle center to the first two points
-            var v0 = circleCenterPoint2 - circle.Center;
-            var v1 = centerPointRef2 - circle.Center;
+            var v0 = firstPoint2D - circle.Center;
+            var v1 = secondPoint2D - circle.Center;
 
             // Pitch is the height gained between the first two samples, scaled up to a full turn.
             // Samples a quarter turn apart and 0.5 higher give a pitch of 2.
             var partialRevolution = v0.ShortestAngleTo(v1) / Angle.FullRotation;
             
             //distance along the normal to the second point, scaled up to one revolution
-            var heightOfOneRevolution = plane.DistanceAlongNormalTo(firstPoint) / partialRevolution;
+            var heightOfOneRevolution = plane.DistanceAlongNormalTo(secondPoint) / partialRevolution;
             
             // The counter-clockwise angle from the first sample to the second decides the sense:
             // under half a turn means counter-clockwise, otherwise clockwise.

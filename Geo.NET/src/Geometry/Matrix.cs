@@ -420,16 +420,16 @@ namespace Geo.NET.Geometry
                 // Even positions add and odd positions subtract, giving the cofactor signs of row
                 // 0. For [[1,2,3],[0,1,4],[5,6,0]] the terms are 1*(-24), 2*(-20), 3*(-5), so the
                 // sum is -24 + 40 - 15 = 1.
-                double day = 0;
+                double determinant = 0;
                 for (int i = 0; i < results.Count; i++)
                 {
                     double val = results[i];
                     if (i % 2 == 0)
-                        day += val;
+                        determinant += val;
                     else
-                        day -= val;
+                        determinant -= val;
                 }
-                return day;
+                return determinant;
             }
         }
 
@@ -597,10 +597,10 @@ namespace Geo.NET.Geometry
             }
 
             //check rectangular (no array can be jagged)
-            int lastRowLength = data[0].Length;
+            int firstRowLength = data[0].Length;
             for (int i = 0; i < data.Length; i++)
             {
-                if (data[i].Length != lastRowLength)
+                if (data[i].Length != firstRowLength)
                 {
                     throw new ArgumentException("data must be rectangular (not jagged) - it must have a matched number of columns for every row.", nameof(data));
                 }
@@ -708,12 +708,12 @@ namespace Geo.NET.Geometry
 
             for (int i = 0; i < Rows; i++)
             {
-                var values1 = GetRowValues(i);
-                var values2 = other.GetRowValues(i);
+                var rowValues = GetRowValues(i);
+                var otherRowValues = other.GetRowValues(i);
 
-                for (int j = 0; j < values1.Length; j++)
+                for (int j = 0; j < rowValues.Length; j++)
                 {
-                    if (Math.Abs(values1[j] - values2[j]) > tolerance)
+                    if (Math.Abs(rowValues[j] - otherRowValues[j]) > tolerance)
                     {
                         return false;
                     }
@@ -786,13 +786,13 @@ namespace Geo.NET.Geometry
 
         public override string ToString()
         {
-            var sb = new List<string>();
+            var rowStrings = new List<string>();
             for (int i = 0; i < Rows; i++)
             {
                 var currentRowValues = GetRowValues(i);
-                sb.Add("{" + string.Join(", ", currentRowValues) + "}");
+                rowStrings.Add("{" + string.Join(", ", currentRowValues) + "}");
             }
-            return $"Rows: {Rows}, Columns: {Columns}, Values: " + Environment.NewLine + "[" + string.Join(Environment.NewLine, sb) + "]";
+            return $"Rows: {Rows}, Columns: {Columns}, Values: " + Environment.NewLine + "[" + string.Join(Environment.NewLine, rowStrings) + "]";
         }
 
         #endregion

@@ -118,10 +118,10 @@ namespace Geo.NET.Geometry
             for (var j = i + 1; j < edges.Count; j++)
             {
                 var neighbours = j == i + 1 || (i == 0 && j == edges.Count - 1);
-                if (!edges[i].IntersectionWith(edges[j], false, out var points2, tolerance))
+                if (!edges[i].IntersectionWith(edges[j], false, out var crossingPoints, tolerance))
                     continue;
                 var shared = j == i + 1 ? edges[i].EndPoint : edges[i].StartPoint;
-                if (!neighbours || points2.Any(p => !p.Is(shared, tolerance)))
+                if (!neighbours || crossingPoints.Any(p => !p.Is(shared, tolerance)))
                 {
                     error = "The edges of the polygon intersect";
                     return false;

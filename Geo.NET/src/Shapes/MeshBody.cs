@@ -574,10 +574,10 @@ namespace Geo.NET.Shapes
 
             for (var i = 0; i < _points.Count; i++)
             {
-                var point_1 = _points[i];
-                var point_2 = other._points[i];
+                var point = _points[i];
+                var otherPoint = other._points[i];
 
-                if (!point_1.Is(point_2, tolerance))
+                if (!point.Is(otherPoint, tolerance))
                 {
                     return false;
                 }
@@ -585,10 +585,10 @@ namespace Geo.NET.Shapes
 
             for (var i = 0; i < _normals.Count; i++)
             {
-                var normal_1 = _normals[i];
-                var normal_2 = other._normals[i];
+                var normal = _normals[i];
+                var otherNormal = other._normals[i];
 
-                if (!normal_1.Is(normal_2, tolerance))
+                if (!normal.Is(otherNormal, tolerance))
                 {
                     return false;
                 }
@@ -596,10 +596,10 @@ namespace Geo.NET.Shapes
 
             for (var i = 0; i < _indices.Count; i++)
             {
-                var index_1 = _indices[i];
-                var index_2 = other._indices[i];
+                var index = _indices[i];
+                var otherIndex = other._indices[i];
 
-                if (!index_1.Equals(index_2))
+                if (!index.Equals(otherIndex))
                 {
                     return false;
                 }

@@ -128,8 +128,8 @@ namespace Geo.NET.Shapes
       }
 
       //Make sure the normal points inwards
-      var numberOfNonOppositeNormals = _normals.Count(n => plane.Normal.ShortestAngleTo(n) > Angle.QuarterRotation);
-      switch (numberOfNonOppositeNormals)
+      var numberOfOppositeNormals = _normals.Count(n => plane.Normal.ShortestAngleTo(n) > Angle.QuarterRotation);
+      switch (numberOfOppositeNormals)
       {
         case 3:
         {
@@ -209,18 +209,18 @@ namespace Geo.NET.Shapes
       {
         // indices is enumerated again on every pass, here and in the loop condition. It must
         // therefore yield the same values each time it is read.
-        var triangle = indices.Skip(i).Take(3).ToList();
+        var triangleIndices = indices.Skip(i).Take(3).ToList();
         // One index picks both a point and its normal, so points and normals are parallel lists.
         // An index outside them throws ArgumentOutOfRangeException from the list indexer. Example:
         // four points with indices 0,1,2,0,2,3 give two triangles that share the edge from point 0
         // to point 2.
-        var firstPoint = pointsList[triangle[0]];
-        var secondPoint = pointsList[triangle[1]];
-        var thirdPoint = pointsList[triangle[2]];
+        var firstPoint = pointsList[triangleIndices[0]];
+        var secondPoint = pointsList[triangleIndices[1]];
+        var thirdPoint = pointsList[triangleIndices[2]];
 
-        var firstNormal = normalsList[triangle[0]];
-        var secondNormal = normalsList[triangle[1]];
-        var thirdNormal = normalsList[triangle[2]];
+        var firstNormal = normalsList[triangleIndices[0]];
+        var secondNormal = normalsList[triangleIndices[1]];
+        var thirdNormal = normalsList[triangleIndices[2]];
 
         meshTriangles.Add(new MeshTriangle(new Polygon3D(firstPoint, secondPoint, thirdPoint), firstNormal, secondNormal, thirdNormal));
       }
