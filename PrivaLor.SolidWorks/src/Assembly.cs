@@ -138,8 +138,8 @@ namespace PrivaLor.SolidWorks
             // A configuration is passed only when one is named. The same flag decides whether a
             // component already open in the assembly is reused.
             bool pullExistingComponentOpenInAssembly = !string.IsNullOrWhiteSpace(configurationName);
-            var newComspec = this._baseObject.AddComponent5(filePath, 0, String.Empty, pullExistingComponentOpenInAssembly, configurationName, position.X, position.Y, position.Z) as Component2;
-            var addedComponent = newComspec == null ? null : new AssemblyComponent(newComspec);
+            var newComponent = this._baseObject.AddComponent5(filePath, 0, String.Empty, pullExistingComponentOpenInAssembly, configurationName, position.X, position.Y, position.Z) as Component2;
+            var addedComponent = newComponent == null ? null : new AssemblyComponent(newComponent);
 
             if (addedComponent == null)
             {
@@ -312,7 +312,7 @@ namespace PrivaLor.SolidWorks
             // A name in both lists would be excluded by the keep filter after passing the remove
             // filter, so the call is rejected early. The comparison ignores case, as the filters
             // below do.
-            if (configurationsToRemove != null && configurationsToKeep != null && configurationsToRemove.Any(c => configurationsToKeep.Any(c2 => c2.Equals(c, StringComparison.OrdinalIgnoreCase))))
+            if (configurationsToRemove != null && configurationsToKeep != null && configurationsToRemove.Any(removeName => configurationsToKeep.Any(keepName => keepName.Equals(removeName, StringComparison.OrdinalIgnoreCase))))
             {
                 throw new ArgumentException("configurationsToRemove and configurationsToKeep contain at least one matching configuration name");
             }
@@ -362,14 +362,14 @@ namespace PrivaLor.SolidWorks
 
             mates = new List<AssemblyMate>();
 
-            var (topPlane, frontPlane, rightPlane) = this.Model.GetStandardPlanes();
+            var (frontPlane, rightPlane, topPlane) = this.Model.GetStandardPlanes();
             var assemblyStandardPlanes =
-                new List<ModelReferencePlane>() { topPlane, frontPlane, rightPlane };
+                new List<ModelReferencePlane>() { frontPlane, rightPlane, topPlane };
 
-            var (topPlaneComponent, frontPlaneComponent, rightPlaneComponent) = component.Model.GetStandardPlanes();
-            // Component planes are mapped to their instances inside the assembly, keeping top,
-            // front, right order so index i pairs like planes.
-            var componentStandardPlanes = new List<ModelReferencePlane>() { topPlaneComponent, frontPlaneComponent, rightPlaneComponent }.Select(p => component.GetCorresponding(p.ModelFeature)).ToList();
+            var (frontPlaneComponent, rightPlaneComponent, topPlaneComponent) = component.Model.GetStandardPlanes();
+            // Component planes are mapped to their instances inside the assembly, keeping front,
+            // right, top order so index i pairs like planes.
+            var componentStandardPlanes = new List<ModelReferencePlane>() { frontPlaneComponent, rightPlaneComponent, topPlaneComponent }.Select(p => component.GetCorresponding(p.ModelFeature)).ToList();
 
             var failure = false;
 
@@ -488,9 +488,7 @@ namespace PrivaLor.SolidWorks
 
         public bool Rebuild(swRebuildOptions_e options)
         {
-            var returnValue = this.Model.Extension.COMObject.Rebuild((int)options);
-
-            return returnValue;
+            return this.Model.Extension.COMObject.Rebuild((int)options);
         }
 
         public Model GetEditTarget()
@@ -562,7 +560,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_AddItemNotify(int entityType, string itemName)
         {
             this._addItemNotify?.Invoke((swNotifyEntityType_e)entityType, itemName);
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -574,7 +572,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_DeleteItemNotify(int entityType, string itemName)
         {
             this._deleteItemNotify?.Invoke((swNotifyEntityType_e)entityType, itemName);
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -632,7 +630,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_DestroyNotify2(int DestroyType)
         {
             this._destroyNotify?.Invoke((swDestroyNotifyType_e)DestroyType);
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -689,7 +687,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_FileSavePostNotify(int saveType, string FileName)
         {
             this._fileSavePostNotify?.Invoke((swFileSaveTypes_e)saveType, FileName);
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -702,7 +700,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_LoadFromStorageNotify()
         {
             this._loadFromStorageNotify?.Invoke();
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -714,7 +712,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_LoadFromStorageStoreNotify()
         {
             this._loadFromStorageStoreNotify?.Invoke();
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -726,7 +724,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_NewSelectionNotify()
         {
             this._newSelectionPostNotify?.Invoke();
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -760,7 +758,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_RenameItemNotify(int entityType, string oldName, string newName)
         {
             this._renameItemNotify?.Invoke((swNotifyEntityType_e)entityType, oldName, newName);
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -772,7 +770,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_SaveToStorageNotify()
         {
             this._saveToStorageNotify?.Invoke();
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -784,7 +782,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_SaveToStorageStoreNotify()
         {
             this._saveToStorageStoreNotify?.Invoke();
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -818,7 +816,7 @@ namespace PrivaLor.SolidWorks
         private int _baseObject_UserSelectionPostNotify()
         {
             this._userSelectionPostNotify?.Invoke();
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -853,7 +851,7 @@ namespace PrivaLor.SolidWorks
             var modelView = viewBeingAdded as ModelView;
             var view = modelView == null ? null : new SolidWorksModelView(modelView);
             this._viewNewNotify?.Invoke(view);
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion PartEventsMethods
@@ -875,7 +873,7 @@ namespace PrivaLor.SolidWorks
 
             this._regenPostNotify?.Invoke(modelFeat);
 
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion FeatureEventsMethods
@@ -897,7 +895,7 @@ namespace PrivaLor.SolidWorks
                 (swInConfigurationOpts_e)ConfigurationOption,
                 configNames);
 
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion FeatureEventsMethods
@@ -936,7 +934,7 @@ namespace PrivaLor.SolidWorks
             var comp = Component as Component2;
             var assemblyComp = comp == null ? null : new AssemblyComponent(comp);
             this._componentDisplayStateChangeNotify?.Invoke(assemblyComp);
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion CompEventsMethods
@@ -974,7 +972,7 @@ namespace PrivaLor.SolidWorks
             this._componentStateChangeNotify?.Invoke(assemblyComp, CompName,
                 (swComponentSuppressionState_e)oldCompState, (swComponentSuppressionState_e)newCompState);
 
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion CompEventsMethods
@@ -1008,7 +1006,7 @@ namespace PrivaLor.SolidWorks
             var comp = Component as Component2;
             var assemblyComp = comp == null ? null : new AssemblyComponent(comp);
             this._componentVisualPropertiesChangeNotify?.Invoke(assemblyComp);
-            return (int)HRESULT.S_OK;
+            return HRESULT.S_OK;
         }
 
         #endregion CompEventsMethods

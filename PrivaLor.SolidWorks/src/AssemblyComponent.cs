@@ -328,9 +328,9 @@ namespace PrivaLor.SolidWorks
 
             // Each configuration contributes a block of 9 doubles, so 18 values give 2 entries; a
             // trailing partial block is dropped by the integer division.
-            var arrays = results.Length / 9;
+            var blockCount = results.Length / 9;
 
-            for (int i = 0; i < arrays; i++)
+            for (int i = 0; i < blockCount; i++)
             {
                 // Block i covers indexes i*9 to i*9+8; the second block of an 18-value result is
                 // indexes 9 to 17.

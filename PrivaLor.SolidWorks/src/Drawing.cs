@@ -546,7 +546,7 @@ namespace PrivaLor.SolidWorks
 			_addItemNotify?.Invoke((SolidWorks.Interop.swconst.swNotifyEntityType_e)(entityType), itemName);
 			// This is a notification only, and subscribers cannot veto it, so 0 is always
 			// returned.
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -557,7 +557,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_DeleteItemNotify(int entityType, string itemName)
 		{
 			_deleteItemNotify?.Invoke((SolidWorks.Interop.swconst.swNotifyEntityType_e)(entityType), itemName);
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -570,7 +570,7 @@ namespace PrivaLor.SolidWorks
 			// With no subscribers, nothing is vetoed.
 			if (_deleteItemPreNotify == null)
 			{
-				return 0;
+				return HRESULT.S_OK;
 			}
 
 			bool allow = true;
@@ -617,7 +617,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_DestroyNotify2(int DestroyType)
 		{
 			_destroyNotify?.Invoke((SolidWorks.Interop.swconst.swDestroyNotifyType_e)(DestroyType));
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -629,7 +629,7 @@ namespace PrivaLor.SolidWorks
 		{
 			if (_fileSaveAsNotify == null)
 			{
-				return 0;
+				return HRESULT.S_OK;
 			}
 
 			bool allow = true;
@@ -654,7 +654,7 @@ namespace PrivaLor.SolidWorks
 		{
 			if (_fileSaveNotify == null)
 			{
-				return 0;
+				return HRESULT.S_OK;
 			}
 
 			bool allow = true;
@@ -679,7 +679,7 @@ namespace PrivaLor.SolidWorks
 		{
 			_fileSavePostNotify?.Invoke((SolidWorks.Interop.swconst.swFileSaveTypes_e)saveType, FileName);
 
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -690,7 +690,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_LoadFromStorageNotify()
 		{
 			_loadFromStorageNotify?.Invoke();
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -701,7 +701,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_LoadFromStorageStoreNotify()
 		{
 			_loadFromStorageStoreNotify?.Invoke();
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -712,7 +712,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_NewSelectionNotify()
 		{
 			_newSelectionPostNotify?.Invoke();
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -724,7 +724,7 @@ namespace PrivaLor.SolidWorks
 		{
 			if (_regenNotify == null)
 			{
-				return 0;
+				return HRESULT.S_OK;
 			}
 
 			bool allow = true;
@@ -748,7 +748,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_RenameItemNotify(int entityType, string oldName, string newName)
 		{
 			_renameItemNotify?.Invoke((SolidWorks.Interop.swconst.swNotifyEntityType_e)(entityType), oldName, newName);
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -759,7 +759,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_SaveToStorageNotify()
 		{
 			_saveToStorageNotify?.Invoke();
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -770,7 +770,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_SaveToStorageStoreNotify()
 		{
 			_saveToStorageStoreNotify?.Invoke();
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -782,7 +782,7 @@ namespace PrivaLor.SolidWorks
 		{
 			if (_userSelectionPreNotify == null)
 			{
-				return 0;
+				return HRESULT.S_OK;
 			}
 
 			bool allow = true;
@@ -807,7 +807,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_UserSelectionPostNotify()
 		{
 			_userSelectionPostNotify?.Invoke();
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -841,7 +841,7 @@ namespace PrivaLor.SolidWorks
 			var view = viewBeingAdded is SolidWorks.Interop.sldworks.ModelView x ? new SolidWorksModelView(x) : null;
 			_viewNewNotify?.Invoke(view);
 
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>
@@ -852,7 +852,7 @@ namespace PrivaLor.SolidWorks
 		private int _baseObject_RegenPostNotify()
 		{
 			_regenPostNotify?.Invoke();
-			return 0;
+			return HRESULT.S_OK;
 		}
 
 		/// <summary>

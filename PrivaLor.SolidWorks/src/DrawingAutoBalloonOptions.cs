@@ -52,9 +52,9 @@ namespace PrivaLor.SolidWorks
         public AssemblyComponent FirstItem
         {
             get {
-                var model = _baseObject.FirstItem as IComponent2;
+                var component = _baseObject.FirstItem as IComponent2;
 
-                return model == null ? null : new AssemblyComponent(model);
+                return component == null ? null : new AssemblyComponent(component);
             }
             // The setter hands the wrapper itself to the underlying object, not the component it
             // wraps, so it does not mirror the getter.

@@ -123,13 +123,13 @@ namespace PrivaLor.SolidWorks
 		{
 			get
 			{
-				Vector2D toAnchor = Outline().Center() - Position;
-				return Position + toAnchor;
+				Vector2D anchorToCenter = Outline().Center() - Position;
+				return Position + anchorToCenter;
 			}
 			set
 			{
-				Vector2D toAnchor = Outline().Center() - Position;
-				Position = value - toAnchor;
+				Vector2D anchorToCenter = Outline().Center() - Position;
+				Position = value - anchorToCenter;
 			}
 		}
 
@@ -374,16 +374,16 @@ namespace PrivaLor.SolidWorks
 		/// </summary>
 		public bool SetDisplayMode(bool useParent, swDisplayMode_e mode)
 		{
-			bool draftQuality = false;
+			bool displayEdges = false;
 			if (mode == swDisplayMode_e.swSHADED_EDGES)
 			{
-				draftQuality = true;
+				displayEdges = true;
 				mode = swDisplayMode_e.swSHADED;
 			}
 
 			bool facetted = mode == swDisplayMode_e.swFACETED_HIDDEN || mode == swDisplayMode_e.swFACETED_HIDDEN_GREYED || mode == swDisplayMode_e.swFACETED_WIREFRAME;
 
-			return _baseObject.SetDisplayMode3(useParent, (int)mode, facetted, draftQuality);
+			return _baseObject.SetDisplayMode3(useParent, (int)mode, facetted, displayEdges);
 		}
 
 		public bool SetDisplayMode(bool useParent, swDisplayMode_e mode, bool facetted, bool edges)

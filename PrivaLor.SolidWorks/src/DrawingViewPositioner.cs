@@ -21,8 +21,7 @@ namespace PrivaLor.SolidWorks
 		/// positioning.
 		/// </summary>
 		public DrawingViewPositioner(IEnumerable<DrawingView> views, ViewPositioningMargins margins) {
-			var viewCollection = views?.ToList();
-			_views = viewCollection ?? throw new ArgumentNullException(nameof(views));
+			_views = views?.ToList() ?? throw new ArgumentNullException(nameof(views));
 			Margins = margins ?? throw new ArgumentNullException(nameof(margins));
 		}
 

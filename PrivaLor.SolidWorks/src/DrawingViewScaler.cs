@@ -70,9 +70,7 @@ namespace PrivaLor.SolidWorks
             // Move the view as well
             view.CenterPosition = newPosition;
 
-            var result = new DrawingViewScalerResult(newPosition, scaleDecimal);
-
-            return result;
+            return new DrawingViewScalerResult(newPosition, scaleDecimal);
         }
 
         

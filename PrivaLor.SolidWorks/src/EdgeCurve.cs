@@ -217,8 +217,8 @@ public class EdgeCurve : SolidWorksObject<Curve>
             // Initial guess assumes the parameter is proportional to arc length, e.g. 25% of
             // length gives start + 0.25 * range.
             var range = Math.Abs(end - start);
-            var p = distance / length;
-            var param = start + (p * range);
+            var fraction = distance / length;
+            var param = start + (fraction * range);
 
             var estimatedLength = GetLength(start, param);
 
@@ -311,21 +311,21 @@ public class EdgeCurve : SolidWorksObject<Curve>
                 return circle;
             }
 
-            var option1 = Arc3D.FromCenterPoint(circle.Center, start, end, circle.Axis, RotationDirectionE.Clockwise);
-            var option2 = Arc3D.FromCenterPoint(circle.Center, start, end, circle.Axis, RotationDirectionE.CounterClockwise);
+            var clockwiseArc = Arc3D.FromCenterPoint(circle.Center, start, end, circle.Axis, RotationDirectionE.Clockwise);
+            var counterClockwiseArc = Arc3D.FromCenterPoint(circle.Center, start, end, circle.Axis, RotationDirectionE.CounterClockwise);
             var length = inMillimetres ? GetLength() * 1e3 : GetLength();
             // Picks the direction whose arc length best matches the real curve length, in the
             // same units as the arcs for comparison.
-            return Math.Abs(option1.Length - length) < Math.Abs(option2.Length - length) ? option1 : option2;
+            return Math.Abs(clockwiseArc.Length - length) < Math.Abs(counterClockwiseArc.Length - length) ? clockwiseArc : counterClockwiseArc;
         }
 
         var chordTolerance = 1e-3;
         var lengthTolerance = 1e-3;
 
         // Tessellation takes end points in metres, so any mm scaling is undone first.
-        var start2 = inMillimetres ? start / 1e3 : start;
-        var end2 = inMillimetres ? end / 1e3 : end;
-        var tessPoints = GetTessPts(chordTolerance, lengthTolerance, start2, end2, inMillimetres);
+        var startInMetres = inMillimetres ? start / 1e3 : start;
+        var endInMetres = inMillimetres ? end / 1e3 : end;
+        var tessPoints = GetTessPts(chordTolerance, lengthTolerance, startInMetres, endInMetres, inMillimetres);
         // Tessellation drops the last point, so the end is appended when it is not already
         // present.
         if (!tessPoints.Last().Is(end)) tessPoints.Add(end);

@@ -41,10 +41,10 @@ namespace PrivaLor.SolidWorks
             foreach (var item in items)
             {
                 var filePath = filePathSelector(item);
-                var d = SolidWorksApplication.GetDocumentDependenciesRecursive(filePath, out string _, dependencies);
-                dependencies.AddRange(d);
+                var fileDependencies = SolidWorksApplication.GetDocumentDependenciesRecursive(filePath, out string _, dependencies);
+                dependencies.AddRange(fileDependencies);
 
-                retVal.Add(new FileDependencyMap<T>(item, filePathSelector, d));
+                retVal.Add(new FileDependencyMap<T>(item, filePathSelector, fileDependencies));
             }
 
             return retVal;

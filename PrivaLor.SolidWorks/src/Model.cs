@@ -953,12 +953,12 @@ namespace PrivaLor.SolidWorks
         /// </summary>
         public ModelFeature InsertLoftRefSurface(bool closed, bool keepTangency, bool forceNonRational = false, LoftTangencyTypeE startTangency = LoftTangencyTypeE.None, LoftTangencyTypeE endTangency = LoftTangencyTypeE.None, double tesselationToleranceFactor = 1.0)
         {
-            var _extension = this.Extension;
-            var previousFeature = _extension.GetLastFeatureAdded();
+            var extension = this.Extension;
+            var previousFeature = extension.GetLastFeatureAdded();
 
             _baseObject.InsertLoftRefSurface2(closed, keepTangency, forceNonRational, tesselationToleranceFactor, (short)startTangency, (short)endTangency);
 
-            var currentFeature = _extension.GetLastFeatureAdded();
+            var currentFeature = extension.GetLastFeatureAdded();
 
             if (previousFeature == currentFeature)
             {
@@ -1201,7 +1201,7 @@ namespace PrivaLor.SolidWorks
             {
                 var directionToStartPoint = helix.Circle.Center.VectorTo(helix.StartPoint);
                 var circleUserPlane = CoordinateSystem3D.CreateFromXY(helix.Circle.Center, directionToStartPoint, helix.Normal);
-                var canConvert = circleUserPlane.TopPlane.TryGetInPlaneContext(startPoint, out Point2D startAngle);
+                var canConvert = circleUserPlane.TopPlane.TryGetInPlaneContext(startPoint, out Point2D startPointInPlane);
 
                 if (!canConvert)
                 {
@@ -1213,14 +1213,14 @@ namespace PrivaLor.SolidWorks
                 // Thus, CurrentStart + AngleToAdd = DesiredStart IS equivalent to AngleToAdd = DesiredStart - 0
                 // So, we get AngleToAdd = (DesiredStart - CurrentStart).Normalise()
                 // ...and then just ignore CurrentStart :)
-                var val = ((Angle)helixFeatureData.StartingAngle - startAngle.SignedAngle(RotationDirectionE.Clockwise)).Normalise();
+                var startingAngle = ((Angle)helixFeatureData.StartingAngle - startPointInPlane.SignedAngle(RotationDirectionE.Clockwise)).Normalise();
 
-                helixFeatureData.StartingAngle = (double)val;
+                helixFeatureData.StartingAngle = (double)startingAngle;
 
-                if ((Angle)helixFeatureData.StartingAngle != val)
+                if ((Angle)helixFeatureData.StartingAngle != startingAngle)
                 {
                     // It happens if SW does not compute the negative angles (https://help.solidworks.com/2019/English/api/sldworksapi/Create_Spiral_Example_VBNET.htm)
-                    helixFeatureData.StartingAngle = (double)(val + Angle.FullRotation);
+                    helixFeatureData.StartingAngle = (double)(startingAngle + Angle.FullRotation);
                 }
 
                 helixFeature.ModifyDefinition(helixFeatureData, this);
@@ -1259,21 +1259,21 @@ namespace PrivaLor.SolidWorks
                 pointOnYEq1 /= 1000;
             }
 
-            var feature = this._baseObject.CreatePlaneFixed2(origin.ToArray(), pointOnXEq1.ToArray(), pointOnYEq1.ToArray(), false) as RefPlane;
+            var refPlane = this._baseObject.CreatePlaneFixed2(origin.ToArray(), pointOnXEq1.ToArray(), pointOnYEq1.ToArray(), false) as RefPlane;
 
-            if (feature is null)
+            if (refPlane is null)
             {
                 return null;
             }
 
-            var modelFeature = new ModelReferencePlane(feature);
+            var referencePlane = new ModelReferencePlane(refPlane);
 
             if (!string.IsNullOrWhiteSpace(planeName))
             {
-                modelFeature.ModelFeature.Name = planeName;
+                referencePlane.ModelFeature.Name = planeName;
             }
 
-            return modelFeature;
+            return referencePlane;
         }
 
         #endregion

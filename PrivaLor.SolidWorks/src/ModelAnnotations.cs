@@ -231,19 +231,19 @@ namespace PrivaLor.SolidWorks
         /// </summary>
         public TResult GetSpecificAnnotation<T, TResult>() where TResult : SolidWorksObject<T>
         {
-            T typeObj;
+            T specificAnnotation;
             Annotation annotation = this._baseObject;
 
             if (annotation is T)
             {
-                typeObj = (T)annotation;
+                specificAnnotation = (T)annotation;
             }
             else
             {
                 return default(TResult);
             }
 
-            return Helpers.CreateInstance<T, TResult>(typeObj);
+            return Helpers.CreateInstance<T, TResult>(specificAnnotation);
         }
 
         /// <summary>
@@ -251,11 +251,11 @@ namespace PrivaLor.SolidWorks
         /// </summary>
         public T GetSpecificAnnotation<T>() where T : class
         {
-            var obj = this._baseObject as T;
+            var specificAnnotation = this._baseObject as T;
 
-            if (obj == null) return default(T);
+            if (specificAnnotation == null) return default(T);
 
-            return obj;
+            return specificAnnotation;
         }
 
         public swLeaderStyle_e GetLeaderStyle()

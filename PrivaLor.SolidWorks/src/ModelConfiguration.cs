@@ -201,8 +201,7 @@ namespace PrivaLor.SolidWorks
             {
                 // Only a state of exactly 1 counts as visible; every other value is treated as
                 // hidden.
-                var result = new DisplayStateComponentVisibility(componentList[i], visibility[i] == 1);
-                returnValue.Add(result);
+                returnValue.Add(new DisplayStateComponentVisibility(componentList[i], visibility[i] == 1));
             }
 
             return returnValue;

@@ -157,17 +157,17 @@ namespace PrivaLor.SolidWorks
         {
             // The interop flag is inverted relative to this method: it takes "use cached" (true
             // means not resolved), so resolveValue is negated before the call.
-            var success = (swCustomInfoGetResult_e)_baseObject.Get5(name, !resolveValue, out var text, out var value, out var resolved);
+            var status = (swCustomInfoGetResult_e)_baseObject.Get5(name, !resolveValue, out var text, out var value, out var resolved);
 
             // Only a missing property yields null; other statuses, such as cached or resolved,
             // still produce an object, with the status kept in Resolved.
-            if (success == swCustomInfoGetResult_e.swCustomInfoGetResult_NotPresent)
+            if (status == swCustomInfoGetResult_e.swCustomInfoGetResult_NotPresent)
                 return null;
 
             // The type is read in a second call because Get5 does not return it.
             var type = GetPropertyType(name);
 
-            return new CustomPropertyWithText(name, type, text, value, success);
+            return new CustomPropertyWithText(name, type, text, value, status);
         }
 
         /// <summary>

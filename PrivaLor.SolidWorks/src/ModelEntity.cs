@@ -61,12 +61,12 @@ public class ModelEntity : SolidWorksObject<Entity>
     /// </summary>
     public TResult GetEntity<T, TResult>() where TResult : SolidWorksObject<T>
     {
-        var obj = _baseObject as object;
-        if (obj is not T type)
+        var entity = _baseObject as object;
+        if (entity is not T typedEntity)
         {
             return null;
         }
 
-        return Helpers.CreateInstance<T, TResult>(type);
+        return Helpers.CreateInstance<T, TResult>(typedEntity);
     }
 }

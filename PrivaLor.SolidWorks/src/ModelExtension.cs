@@ -49,23 +49,23 @@ namespace PrivaLor.SolidWorks
         public List<swTransparencyState_e> GetTransparency(ModelDisplayStateSetting displayStateSetting)
         {
             List<int> transparency = (_baseObject.get_Transparency(displayStateSetting.COMObject) as Array)?.GetArrayAsList<int>();
-            return transparency == null ? null : transparency.Select(dm => (swTransparencyState_e)dm).ToList();
+            return transparency == null ? null : transparency.Select(state => (swTransparencyState_e)state).ToList();
         }
 
         public void SetTransparency(ModelDisplayStateSetting displayStateSetting, IEnumerable<swTransparencyState_e> transparency)
         {
-            _baseObject.set_Transparency(displayStateSetting.COMObject, transparency.Select(dm => (int)dm).ToArray());
+            _baseObject.set_Transparency(displayStateSetting.COMObject, transparency.Select(state => (int)state).ToArray());
         }
 
         public List<swVisibilityState_e> GetVisibility(ModelDisplayStateSetting displayStateSetting)
         {
             List<int> visibility = (_baseObject.get_Visibility(displayStateSetting.COMObject) as Array)?.GetArrayAsList<int>();
-            return visibility == null ? null : visibility.Select(dm => (swVisibilityState_e)dm).ToList();
+            return visibility == null ? null : visibility.Select(state => (swVisibilityState_e)state).ToList();
         }
 
         public void SetVisibility(ModelDisplayStateSetting displayStateSetting, IEnumerable<swVisibilityState_e> visibilty)
         {
-            _baseObject.set_Visibility(displayStateSetting.COMObject, visibilty.Select(dm => (int)dm).ToArray());
+            _baseObject.set_Visibility(displayStateSetting.COMObject, visibilty.Select(state => (int)state).ToArray());
         }
 
         public bool LinkedDisplayState { get => _baseObject.LinkedDisplayState; set => _baseObject.LinkedDisplayState = value; }
@@ -265,8 +265,8 @@ namespace PrivaLor.SolidWorks
             where T : class
             where TResult : SolidWorksObject<T>
         {
-            var obj = GetObjectByPersistReference(persistentReference, out errorCode) as T;
-            return obj == null ? null : Helpers.CreateInstance<T, TResult>(obj);
+            var referencedObject = GetObjectByPersistReference(persistentReference, out errorCode) as T;
+            return referencedObject == null ? null : Helpers.CreateInstance<T, TResult>(referencedObject);
         }
 
         public List<MaterialPropertyValues> GetMaterialPropertyValues(swInConfigurationOpts_e configurationOption, List<string> configurationNames = null)

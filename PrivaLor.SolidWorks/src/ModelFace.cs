@@ -222,9 +222,9 @@ namespace PrivaLor.SolidWorks
 
         public ModelTexture GetTexture(string configurationName)
         {
-            var file = _baseObject.GetTexture(configurationName);
-            if (file == null) return null;
-            return new ModelTexture(file);
+            var texture = _baseObject.GetTexture(configurationName);
+            if (texture == null) return null;
+            return new ModelTexture(texture);
         }
 
         public void Highlight(bool highlight)

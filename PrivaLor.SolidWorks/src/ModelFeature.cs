@@ -199,8 +199,7 @@ namespace PrivaLor.SolidWorks
         public string GetCreatedReleaseName()
         {
             // Only the release name is kept here. The second output of the lookup is discarded.
-            var version = ModelVersionHistory.GetSolidWorksReleaseName(GetCreatedVersion(), out var _);
-            return version;
+            return ModelVersionHistory.GetSolidWorksReleaseName(GetCreatedVersion(), out var _);
         }
 
         public int GetModifiedVersion() =>
@@ -208,8 +207,7 @@ namespace PrivaLor.SolidWorks
 
         public string GetModifiedReleaseName()
         {
-            var version = ModelVersionHistory.GetSolidWorksReleaseName(GetModifiedVersion(), out var _);
-            return version;
+            return ModelVersionHistory.GetSolidWorksReleaseName(GetModifiedVersion(), out var _);
         }
 
         public List<MaterialPropertyValues> GetMaterialPropertyValues(swInConfigurationOpts_e configurationOption,

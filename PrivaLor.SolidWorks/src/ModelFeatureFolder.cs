@@ -33,12 +33,12 @@ namespace PrivaLor.SolidWorks
             var featureWrapperObjects = new List<TResult>();
             // First tries the wrappers themselves as T. Only when none match does it fall back to
             // each feature's specific feature.
-            var interopObjects = features.Where(f => f is T).ToList();
-            if (interopObjects.Any())
+            var matchingFeatures = features.Where(f => f is T).ToList();
+            if (matchingFeatures.Any())
             {
-                foreach (var obj in interopObjects)
+                foreach (var feature in matchingFeatures)
                 {
-                    var objectToAdd = Helpers.CreateInstance<T, TResult>(obj as T);
+                    var objectToAdd = Helpers.CreateInstance<T, TResult>(feature as T);
                     featureWrapperObjects.Add(objectToAdd);
                 }
 
@@ -47,10 +47,10 @@ namespace PrivaLor.SolidWorks
 
             // GetSpecificFeature2 is called twice for each matching feature, once to test the type
             // and once to cast.
-            var dllObjects = features.Where(f => f.COMObject.GetSpecificFeature2() is T).Select(f => (T) f.COMObject.GetSpecificFeature2()).ToList();
-            foreach (var obj in dllObjects)
+            var specificFeatures = features.Where(f => f.COMObject.GetSpecificFeature2() is T).Select(f => (T) f.COMObject.GetSpecificFeature2()).ToList();
+            foreach (var specificFeature in specificFeatures)
             {
-                var objectToAdd = Helpers.CreateInstance<T, TResult>(obj);
+                var objectToAdd = Helpers.CreateInstance<T, TResult>(specificFeature);
                 featureWrapperObjects.Add(objectToAdd);
             }
 
@@ -63,9 +63,9 @@ namespace PrivaLor.SolidWorks
 
             // Matches on the wrapper objects first. Only if none match does it filter by specific
             // feature type. The returned items are always the ModelFeature wrappers.
-            var interopObjects = features.Where(f => f is T);
-            return interopObjects.Any()
-                ? interopObjects.ToList()
+            var matchingFeatures = features.Where(f => f is T);
+            return matchingFeatures.Any()
+                ? matchingFeatures.ToList()
                 : features.Where(f => f.COMObject.GetSpecificFeature2() is T).ToList();
         }
 

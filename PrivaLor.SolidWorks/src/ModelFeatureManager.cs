@@ -100,9 +100,9 @@ namespace PrivaLor.SolidWorks
         {
             // EditFreeze2 reports its outcome as an integer status rather than a bool. The wrapper
             // maps it so that only 0 counts as success and any other code returns false.
-            int val = COMObject.EditFreeze2((int) freezeLocation, featureName,
+            int status = COMObject.EditFreeze2((int) freezeLocation, featureName,
                 updateAllConfigs, unlockConfigs);
-            return val == 0;
+            return status == 0;
         }
 
         /// <summary>
@@ -384,10 +384,10 @@ namespace PrivaLor.SolidWorks
             bool consumeBody, bool copyCustomProperties, out ModelSaveBodyFeatureData featureData)
         {
             // Selected in list order. A null bodies list, or a null Body on an item, throws here.
-            var _bodies = bodies.Select(b => b.Body.COMObject).ToArray();
+            var swBodies = bodies.Select(b => b.Body.COMObject).ToArray();
             var savePaths = bodies.Select(b => b.SaveFilePath).ToArray();
 
-            var feature = COMObject.CreateSaveBodyFeature(_bodies, savePaths,
+            var feature = COMObject.CreateSaveBodyFeature(swBodies, savePaths,
                 assemblySaveFilePath, consumeBody, copyCustomProperties);
 
             // The out parameter is set before the checks below so that every return path leaves it
@@ -399,7 +399,7 @@ namespace PrivaLor.SolidWorks
             if (!(feature is IFeature)) return null;
             var modelFeature = new ModelFeature((IFeature) feature);
             featureData = modelFeature.GetDefinition<SaveBodyFeatureData, ModelSaveBodyFeatureData>();
-            var _copyCustomProperties = featureData.CopyCustomProperties;
+            var previousCopyCustomProperties = featureData.CopyCustomProperties;
             featureData.CopyCustomProperties = copyCustomProperties;
             // The definition is written back to the model so that the changed settings take effect
             // on the new feature.
@@ -514,8 +514,7 @@ namespace PrivaLor.SolidWorks
             {
                 foreach (var derivedFeature in derivedFeatures)
                 {
-                    TResult instance = Helpers.CreateInstance<T, TResult>(derivedFeature as T);
-                    results.Add(instance);
+                    results.Add(Helpers.CreateInstance<T, TResult>(derivedFeature as T));
                 }
 
                 return results;
@@ -610,8 +609,7 @@ namespace PrivaLor.SolidWorks
 
             // A null or non-array result from GetFeatures is handed to the helper as null.
             // preventDuplicates is ignored on this path.
-            var features = Helpers.GetArrayAsList<Feature, ModelFeature>(COMObject.GetFeatures(topLevelOnly) as Array);
-            return features;
+            return Helpers.GetArrayAsList<Feature, ModelFeature>(COMObject.GetFeatures(topLevelOnly) as Array);
         }
 
         /// <summary>
@@ -640,10 +638,10 @@ namespace PrivaLor.SolidWorks
             // is then matched against GetTypeName instead of GetTypeName2. All comparisons ignore
             // case.
             if (instant3D)
-                features = features.Where(f => (f.COMObject.GetTypeName2() as string).Equals("ICE", StringComparison.OrdinalIgnoreCase))
-                    .Where(f => (f.COMObject.GetTypeName() as string).Equals(typeName, StringComparison.OrdinalIgnoreCase)).ToList();
+                features = features.Where(f => f.COMObject.GetTypeName2().Equals("ICE", StringComparison.OrdinalIgnoreCase))
+                    .Where(f => f.COMObject.GetTypeName().Equals(typeName, StringComparison.OrdinalIgnoreCase)).ToList();
             else
-                features = features.Where(f => (f.COMObject.GetTypeName2() as string).Equals(typeName, StringComparison.OrdinalIgnoreCase)).ToList();
+                features = features.Where(f => f.COMObject.GetTypeName2().Equals(typeName, StringComparison.OrdinalIgnoreCase)).ToList();
 
             return features;
         }

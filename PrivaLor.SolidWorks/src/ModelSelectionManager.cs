@@ -169,14 +169,13 @@ namespace PrivaLor.SolidWorks
         /// <param name="mark">Mark value of the selected objects</param>
         public List<TResult> GetSelectedItems<T, TResult>(List<int> indices, int mark) where T : class where TResult: SolidWorksObject<T>
         {
-            var objs = GetSelectedItems<T>(indices, mark);
+            var selectedItems = GetSelectedItems<T>(indices, mark);
             var resultsList = new List<TResult>();
-            foreach(var item in objs)
+            foreach(var item in selectedItems)
             {
                 // Items here are never null, because the inner call has already filtered nulls
                 // out.
-                var obj = Helpers.CreateInstance<T, TResult>(item);
-                resultsList.Add(obj);
+                resultsList.Add(Helpers.CreateInstance<T, TResult>(item));
             }
             return resultsList;
         }
@@ -194,9 +193,9 @@ namespace PrivaLor.SolidWorks
             var entityList = new List<T>();
             // Selection-list indices start at 1, so the loop runs from 1 to the count inclusive.
             // The count is read again on every pass.
-            for (var item = 1; item <= GetSelectedObjectCount(mark); item++)
+            for (var index = 1; index <= GetSelectedObjectCount(mark); index++)
             {
-                var entity = GetSelectedItem<T>(item, mark);
+                var entity = GetSelectedItem<T>(index, mark);
                 if (entity != null)
                     entityList.Add(entity);
                 else
@@ -217,12 +216,11 @@ namespace PrivaLor.SolidWorks
         public List<TResult> GetSelectedItems<T, TResult>(int mark, out int errorCount) where T: class where TResult:SolidWorksObject<T>
         {
             // errorCount comes straight from the inner call; wrapping the items never adds to it.
-            var objs = GetSelectedItems<T>(mark, out errorCount);
+            var selectedItems = GetSelectedItems<T>(mark, out errorCount);
             var resultsList = new List<TResult>();
-            foreach(var item in objs)
+            foreach(var item in selectedItems)
             {
-                var obj = Helpers.CreateInstance<T, TResult>(item);
-                resultsList.Add(obj);
+                resultsList.Add(Helpers.CreateInstance<T, TResult>(item));
             }
             return resultsList;
         }

@@ -750,8 +750,8 @@ namespace PrivaLor.SolidWorks
                 {
                     // Nested elements are drawn with removeHelixFeatures true and their helix data
                     // discarded, so any helix features they create are deleted.
-                    var segment = Draw(sketchElement, true, out var _,  inMillimetres, convertToSWCoords);
-                    segments.AddRange(segment);
+                    var newSegments = Draw(sketchElement, true, out var _,  inMillimetres, convertToSWCoords);
+                    segments.AddRange(newSegments);
                 }
             }
 
@@ -784,8 +784,8 @@ namespace PrivaLor.SolidWorks
                 }
                 else
                 {
-                    var segment = Draw(sketchElement, true, out var _, inMillimetres, convertToSWCoords);
-                    segments.AddRange(segment);
+                    var newSegments = Draw(sketchElement, true, out var _, inMillimetres, convertToSWCoords);
+                    segments.AddRange(newSegments);
                 }
             }
 

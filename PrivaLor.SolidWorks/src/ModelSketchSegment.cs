@@ -134,8 +134,8 @@ namespace PrivaLor.SolidWorks
         {
             // The API returns the ID as a two-element int array; a null or shorter result would
             // throw here rather than return a default.
-            var v = (int[]) _baseObject.GetID();
-            return (v[0], v[1]);
+            var ids = (int[]) _baseObject.GetID();
+            return (ids[0], ids[1]);
         }
 
         /// <summary>

@@ -194,8 +194,7 @@ namespace PrivaLor.SolidWorks
             var features = new List<ModelFeature>();
             foreach (var mb in mesh.MeshBodies)
             {
-                var f=CreateMeshBodyAsImportedBody(mb, inMillimetres);
-                features.Add(f);
+                features.Add(CreateMeshBodyAsImportedBody(mb, inMillimetres));
             }
 
             return features;
@@ -260,8 +259,7 @@ namespace PrivaLor.SolidWorks
             // sees the event.
             foreach (DeleteItemPreNotifyEventHandler del in _deleteItemPreNotify.GetInvocationList())
             {
-                var res = del((swNotifyEntityType_e)entityType, itemName);
-                ret &= res;
+                ret &= del((swNotifyEntityType_e)entityType, itemName);
             }
 
             return HRESULT.ToHResult(ret);

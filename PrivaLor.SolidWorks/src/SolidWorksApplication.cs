@@ -399,8 +399,7 @@ namespace PrivaLor.SolidWorks
         /// <returns>The latest supported file version</returns>
         public int GetLatestSupportedFileVersion()
         {
-            var version = _baseObject.GetLatestSupportedFileVersion();
-            return version;
+            return _baseObject.GetLatestSupportedFileVersion();
         }
 
         /// <summary>
@@ -1077,9 +1076,9 @@ namespace PrivaLor.SolidWorks
 
         public bool RunMacro(string filePath, string moduleName, string procedureName, swRunMacroOption_e options, out swRunMacroError_e error)
         {
-            int el;
-            bool returnValue = _baseObject.RunMacro2(filePath, moduleName, procedureName, (int)options, out el);
-            error = (swRunMacroError_e)el;
+            int errorCode;
+            bool returnValue = _baseObject.RunMacro2(filePath, moduleName, procedureName, (int)options, out errorCode);
+            error = (swRunMacroError_e)errorCode;
             return returnValue;
         }
 
@@ -1516,9 +1515,9 @@ namespace PrivaLor.SolidWorks
         {
             // The add-in is loaded by this name and looked up by the same string. A failed load
             // simply leads to a null result.
-            string simulationAddinGuid = "SldWorks.Simulation";
-            if (loadAddin) LoadAddIn(simulationAddinGuid);
-            return GetAddInObject<CwAddincallback, SolidWorksSimulationAddinCallback>(simulationAddinGuid);
+            string simulationAddinProgId = "SldWorks.Simulation";
+            if (loadAddin) LoadAddIn(simulationAddinProgId);
+            return GetAddInObject<CwAddincallback, SolidWorksSimulationAddinCallback>(simulationAddinProgId);
         }
 
         /// <summary>

@@ -101,9 +101,9 @@ namespace PrivaLor.SolidWorks
             {
                 // Open failures are swallowed and returned as null, which lets GetOrCreate fall
                 // through to creation.
-                Storage.OpenStorage(name, null, (uint)GetFlags(), IntPtr.Zero, 0, out var storageStore);
+                Storage.OpenStorage(name, null, (uint)GetFlags(), IntPtr.Zero, 0, out var subStorage);
                 // Child stores inherit this store's read-only flag and record it as their parent.
-                return storageStore == null ? null : new StorageStore(storageStore, name, ReadOnly, this);
+                return subStorage == null ? null : new StorageStore(subStorage, name, ReadOnly, this);
             }
             catch (Exception)
             {
@@ -127,8 +127,8 @@ namespace PrivaLor.SolidWorks
             try
             {
                 // STGM.CREATE replaces an element of the same name if one exists.
-                Storage.CreateStorage(name, (uint)GetFlags(true), 0, 0, out var storageStore);
-                return storageStore == null ? null : new StorageStore(storageStore, name, ReadOnly, this);
+                Storage.CreateStorage(name, (uint)GetFlags(true), 0, 0, out var subStorage);
+                return subStorage == null ? null : new StorageStore(subStorage, name, ReadOnly, this);
             }
             catch (Exception)
             {

@@ -49,9 +49,9 @@ namespace PrivaLor.SolidWorks
             }
             else
             {
-                Type tResult = retVal.GetType();
-                Diagnostics.Log("Object of type " + tResult + " obtained from process");
-                Diagnostics.Log("Name: " + tResult.Name + $", FullName: {tResult.FullName}, Assembly: {tResult.Assembly}, Assembly qualified name: {tResult.AssemblyQualifiedName}, GUID: {tResult.GUID}, Reflected type: {tResult.ReflectedType}");
+                Type objectType = retVal.GetType();
+                Diagnostics.Log("Object of type " + objectType + " obtained from process");
+                Diagnostics.Log("Name: " + objectType.Name + $", FullName: {objectType.FullName}, Assembly: {objectType.Assembly}, Assembly qualified name: {objectType.AssemblyQualifiedName}, GUID: {objectType.GUID}, Reflected type: {objectType.ReflectedType}");
 
                 return (Helpers.CreateInstance<T, TResult>(retVal));
             }

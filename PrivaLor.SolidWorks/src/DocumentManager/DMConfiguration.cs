@@ -67,19 +67,19 @@ namespace PrivaLor.SolidWorks.DocumentManager
             // Debugging has shown that array output types seem to come out slightly differently
             _baseObject.GetAllCustomPropertyNamesAndValues(out object names, out object types,
                 out object linked, out object evaluated);
-            var n = Helpers.GetArrayAsList<string>(names as Array);
-            var t = Helpers.GetArrayAsList<SwDmCustomInfoType>(types as Array);
-            var e = Helpers.GetArrayAsList<string>(evaluated as Array);
-            var l = Helpers.GetArrayAsList<string>(linked as Array);
+            var propertyNames = Helpers.GetArrayAsList<string>(names as Array);
+            var propertyTypes = Helpers.GetArrayAsList<SwDmCustomInfoType>(types as Array);
+            var evaluatedValues = Helpers.GetArrayAsList<string>(evaluated as Array);
+            var linkedValues = Helpers.GetArrayAsList<string>(linked as Array);
 
             List<DMCustomProperty> result = new List<DMCustomProperty>();
             // Assumes all four arrays have as many entries as the names array; a shorter one
             // throws on the index.
-            for (int i = 0; i < n.Count; i++)
+            for (int i = 0; i < propertyNames.Count; i++)
             {
                 // The linked value is passed before the evaluated one, as the constructor expects,
                 // so argument order matters here.
-                result.Add(new DMCustomProperty(n[i], t[i], l[i], e[i]));
+                result.Add(new DMCustomProperty(propertyNames[i], propertyTypes[i], linkedValues[i], evaluatedValues[i]));
             }
             return result;
         }
