@@ -131,8 +131,8 @@ namespace SolidQueue
 
             DrawingOriginE drawingOrigin = TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingOriginE>>(ORIGIN_PARAM_ID).Value;
             // A 15 mm margin becomes 0.015 here, since positions on the sheet are given in metres.
-            double xMmToM = TaskParameters.GetParameter<SolidQueueNumericUpDownParameter<double>>(HORIZONTAL_OFFSET_PARAM_ID).Value / 1000;
-            double yMmToM = TaskParameters.GetParameter<SolidQueueNumericUpDownParameter<double>>(VERTICAL_OFFSET_PARAM_ID).Value / 1000;
+            double horizontalOffset = TaskParameters.GetParameter<SolidQueueNumericUpDownParameter<double>>(HORIZONTAL_OFFSET_PARAM_ID).Value / 1000;
+            double verticalOffset = TaskParameters.GetParameter<SolidQueueNumericUpDownParameter<double>>(VERTICAL_OFFSET_PARAM_ID).Value / 1000;
 
             // Stops before any sheet is activated, so an empty or blank note text leaves the
             // active sheet untouched.
@@ -206,20 +206,20 @@ namespace SolidQueue
                 // the outline width, bottom corners at y = 0 and top corners at the outline
                 // height.
                 var isLeft = drawingOrigin == DrawingOriginE.BottomLeft || drawingOrigin == DrawingOriginE.TopLeft;
-                var isAbove = drawingOrigin == DrawingOriginE.BottomLeft || drawingOrigin == DrawingOriginE.BottomRight;
+                var isBottom = drawingOrigin == DrawingOriginE.BottomLeft || drawingOrigin == DrawingOriginE.BottomRight;
 
                 var xOrigin = isLeft ? 0 : outline.DeltaX;
-                var yOrigin = isAbove ? 0 : outline.DeltaY;
+                var yOrigin = isBottom ? 0 : outline.DeltaY;
 
                 // Margins always move inward from the corner. On a 0.42 by 0.297 outline with the
                 // Top Right corner and 10 mm margins, this gives (0.41, 0.287).
-                var position = new Geo.NET.Geometry.Point2D(xOrigin + (xMmToM * (isLeft ? 1 : -1)),
-                    yOrigin + (yMmToM * (isAbove ? 1 : -1)));
+                var position = new Geo.NET.Geometry.Point2D(xOrigin + (horizontalOffset * (isLeft ? 1 : -1)),
+                    yOrigin + (verticalOffset * (isBottom ? 1 : -1)));
 
                 // Justification matches the corner so the text grows away from the edge and the
                 // margin is kept whatever the text length.
                 var horizontalJustification = isLeft ? swTextJustification_e.swTextJustificationLeft : swTextJustification_e.swTextJustificationRight;
-                var verticalJustification = isAbove ? swTextAlignmentVertical_e.swTextAlignmentBottom : swTextAlignmentVertical_e.swTextAlignmentTop;
+                var verticalJustification = isBottom ? swTextAlignmentVertical_e.swTextAlignmentBottom : swTextAlignmentVertical_e.swTextAlignmentTop;
 
                 // A null note is logged as an error for that sheet only, and the loop goes on to
                 // the next sheet.

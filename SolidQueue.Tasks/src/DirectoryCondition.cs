@@ -18,26 +18,26 @@ public class DirectoryCondition : SolidQueueCondition
 
 	protected override bool? PreOpenIsMatchInternal(IFile file, ISpecialVariables specialVariables, IReportLogger logger)
 	{
-		string evaluatedString = base.ConditionParameters.GetParameter<SolidQueueFolderBrowserParameter>("DirectoryPath").GetEvaluatedString(specialVariables);
-		bool value = base.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("MatchSubDirectories").Value;
+		string directoryPath = base.ConditionParameters.GetParameter<SolidQueueFolderBrowserParameter>("DirectoryPath").GetEvaluatedString(specialVariables);
+		bool matchSubDirectories = base.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("MatchSubDirectories").Value;
 		// A blank path returns null rather than false, so the condition counts as unevaluable
 		// instead of as a non-match.
-		if (string.IsNullOrWhiteSpace(evaluatedString))
+		if (string.IsNullOrWhiteSpace(directoryPath))
 		{
 			logger.Log(new ReportEntry(ReportEntryTypeE.Error, "'Directory Path' parameter was not specified, condition cannot be evaluated"));
 			return null;
 		}
-		logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if file path is in a sub directory of '{evaluatedString}' ({(value ? "in" : "ex")}cluding sub-directories)"));
-		if (value)
+		logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if file path is in a sub directory of '{directoryPath}' ({(matchSubDirectories ? "in" : "ex")}cluding sub-directories)"));
+		if (matchSubDirectories)
 		{
 			// Trimming any trailing separators and appending exactly one makes "C:\Parts" and
 			// "C:\Parts\" behave the same, and stops "C:\Parts" from matching
 			// "C:\PartsOld\a.sldprt".
-			string directoryPrefix = evaluatedString.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			string directoryPrefix = directoryPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
 			return file.FilePath.StartsWith(directoryPrefix, StringComparison.OrdinalIgnoreCase);
 		}
 		// Without sub-directories the containing folder must equal the setting exactly, so a
 		// trailing separator in the setting makes this comparison fail.
-		return Path.GetDirectoryName(file.FilePath).Equals(evaluatedString, StringComparison.OrdinalIgnoreCase);
+		return Path.GetDirectoryName(file.FilePath).Equals(directoryPath, StringComparison.OrdinalIgnoreCase);
 	}
 }

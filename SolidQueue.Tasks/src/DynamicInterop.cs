@@ -13,7 +13,7 @@ public class DynamicInterop
 
 	private string DllPath { get; }
 
-	private List<FileInfo> MatchingFiles { get; } = new List<FileInfo>();
+	private List<FileInfo> OtherVersionFiles { get; } = new List<FileInfo>();
 
 	private FileInfo IdentifiedInteropDll { get; }
 
@@ -74,10 +74,10 @@ public class DynamicInterop
 			{
 				continue;
 			}
-			FileVersionInfo versionInfo2 = FileVersionInfo.GetVersionInfo(fileName);
-			if (versionInfo2.FileMajorPart != versionInfo.FileMajorPart || versionInfo2.FileMinorPart != versionInfo.FileMinorPart)
+			FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(fileName);
+			if (fileVersionInfo.FileMajorPart != versionInfo.FileMajorPart || fileVersionInfo.FileMinorPart != versionInfo.FileMinorPart)
 			{
-				MatchingFiles.Add(fileInfo);
+				OtherVersionFiles.Add(fileInfo);
 			}
 			else
 			{
@@ -107,29 +107,29 @@ public class DynamicInterop
 		// The version is passed as major.minor only, for example "31.2", which is the same pair
 		// that is compared when looking for existing files.
 		string version = versionInfo.FileMajorPart + "." + versionInfo.FileMinorPart;
-		string text = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Interop." + Path.GetFileNameWithoutExtension(DllPath) + ".dll");
+		string outputFilePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Interop." + Path.GetFileNameWithoutExtension(DllPath) + ".dll");
 		// If exactly one file of a different version exists, it is overwritten in place. Otherwise
 		// the default "Interop.<server>.dll" path is used.
-		if (MatchingFiles.Count == 1)
+		if (OtherVersionFiles.Count == 1)
 		{
-			text = MatchingFiles[0].FullName;
+			outputFilePath = OtherVersionFiles[0].FullName;
 		}
-		if (!GenerateInterop(DllPath, text, AssemblyNamespace, version, out var errorMessage))
+		if (!GenerateInterop(DllPath, outputFilePath, AssemblyNamespace, version, out var errorMessage))
 		{
 			throw new Exception("Failed to generate interop: " + errorMessage);
 		}
-		return new FileInfo(text);
+		return new FileInfo(outputFilePath);
 	}
 
 	private static bool GenerateInterop(string dllPath, string outputFilePath, string assemblyNamespace, string version, out string errorMessage)
 	{
-		string text = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "InteropGenerator.exe");
-		if (!File.Exists(text))
+		string generatorPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "InteropGenerator.exe");
+		if (!File.Exists(generatorPath))
 		{
 			errorMessage = "Interop Generator could not be found";
 			return false;
 		}
-		ProcessStartInfo startInfo = new ProcessStartInfo(text, $"\"{dllPath}\" /out:\"{outputFilePath}\" /namespace:{assemblyNamespace} /version:{version}")
+		ProcessStartInfo startInfo = new ProcessStartInfo(generatorPath, $"\"{dllPath}\" /out:\"{outputFilePath}\" /namespace:{assemblyNamespace} /version:{version}")
 		{
 			CreateNoWindow = true,
 			WindowStyle = ProcessWindowStyle.Hidden,
@@ -150,14 +150,14 @@ public class DynamicInterop
 		{
 			throw new ArgumentNullException("progId");
 		}
-		using RegistryKey registryKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
-		using RegistryKey registryKey2 = registryKey.OpenSubKey(progId);
-		if (registryKey2 == null)
+		using RegistryKey classesRootKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
+		using RegistryKey progIdKey = classesRootKey.OpenSubKey(progId);
+		if (progIdKey == null)
 		{
 			return null;
 		}
-		using RegistryKey registryKey3 = registryKey2.OpenSubKey("CLSID");
-		return registryKey3?.GetValue(null)?.ToString();
+		using RegistryKey clsidKey = progIdKey.OpenSubKey("CLSID");
+		return clsidKey?.GetValue(null)?.ToString();
 	}
 
 	public static string FindPath(string progId)
@@ -180,31 +180,31 @@ public class DynamicInterop
 		{
 			throw new ArgumentNullException("clsid");
 		}
-		using RegistryKey registryKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
-		using RegistryKey registryKey2 = registryKey.OpenSubKey("CLSID");
-		if (registryKey2 == null)
+		using RegistryKey classesRootKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
+		using RegistryKey clsidRootKey = classesRootKey.OpenSubKey("CLSID");
+		if (clsidRootKey == null)
 		{
 			return null;
 		}
-		using RegistryKey registryKey3 = registryKey2.OpenSubKey(clsid);
-		if (registryKey3 == null)
+		using RegistryKey classIdKey = clsidRootKey.OpenSubKey(clsid);
+		if (classIdKey == null)
 		{
 			return null;
 		}
 		// An out-of-process server registration is preferred over an in-process one.
-		using (RegistryKey key = registryKey3.OpenSubKey("LocalServer32"))
+		using (RegistryKey localServerKey = classIdKey.OpenSubKey("LocalServer32"))
 		{
-			if (key != null)
+			if (localServerKey != null)
 			{
-				return GetPathFromKey(key);
+				return GetPathFromKey(localServerKey);
 			}
 		}
-		using RegistryKey key2 = registryKey3.OpenSubKey("InprocServer32");
-		if (key2 == null)
+		using RegistryKey inprocServerKey = classIdKey.OpenSubKey("InprocServer32");
+		if (inprocServerKey == null)
 		{
 			return null;
 		}
-		return GetPathFromKey(key2);
+		return GetPathFromKey(inprocServerKey);
 	}
 
 	private static string GetPathFromKey(RegistryKey key)
@@ -213,33 +213,33 @@ public class DynamicInterop
 		{
 			throw new ArgumentNullException("key");
 		}
-		string text = key.GetValue(null)?.ToString()?.Trim();
-		if (string.IsNullOrWhiteSpace(text))
+		string path = key.GetValue(null)?.ToString()?.Trim();
+		if (string.IsNullOrWhiteSpace(path))
 		{
 			return null;
 		}
-		if (text.StartsWith("\""))
+		if (path.StartsWith("\""))
 		{
-			int closingQuote = text.IndexOf('"', 1);
-			text = closingQuote > 0 ? text.Substring(1, closingQuote - 1) : text.Trim('"');
+			int closingQuote = path.IndexOf('"', 1);
+			path = closingQuote > 0 ? path.Substring(1, closingQuote - 1) : path.Trim('"');
 		}
-		else if (!File.Exists(text))
+		else if (!File.Exists(path))
 		{
-			int space = text.IndexOf(' ');
-			while (space > 0 && !File.Exists(text.Substring(0, space)))
+			int space = path.IndexOf(' ');
+			while (space > 0 && !File.Exists(path.Substring(0, space)))
 			{
-				space = text.IndexOf(' ', space + 1);
+				space = path.IndexOf(' ', space + 1);
 			}
 			if (space > 0)
 			{
-				text = text.Substring(0, space);
+				path = path.Substring(0, space);
 			}
 		}
 		// When the registered server is the .NET runtime shim, the real assembly path is read from
 		// the CodeBase value instead.
-		if (!text.Contains("mscoree.dll", StringComparison.OrdinalIgnoreCase))
+		if (!path.Contains("mscoree.dll", StringComparison.OrdinalIgnoreCase))
 		{
-			return text;
+			return path;
 		}
 		string codeBase = key.GetValue("CodeBase")?.ToString();
 		return codeBase != null && Uri.TryCreate(codeBase, UriKind.Absolute, out Uri codeBaseUri) && codeBaseUri.IsFile ? codeBaseUri.LocalPath : codeBase;

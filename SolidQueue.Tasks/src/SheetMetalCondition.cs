@@ -18,10 +18,10 @@ public class SheetMetalCondition : SolidQueueCondition
 
 	protected override bool? IsMatchInternal(IFile file, SldWorks sldworks, ModelDoc2 modelDoc, ISpecialVariables specialVariables, IReportLogger logger)
 	{
-		bool value = base.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("VisibleBodiesOnly").Value;
+		bool visibleBodiesOnly = base.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("VisibleBodiesOnly").Value;
 		Part part = new Model(modelDoc).AsPart();
 		// Non-part documents and parts with no bodies both fall through to false. When the flag is
 		// true, hidden bodies are left out of the check.
-		return part?.GetBodies(swBodyType_e.swAllBodies, value)?.Any((PartBody b) => b.IsSheetMetal()) ?? false;
+		return part?.GetBodies(swBodyType_e.swAllBodies, visibleBodiesOnly)?.Any((PartBody b) => b.IsSheetMetal()) ?? false;
 	}
 }

@@ -62,14 +62,14 @@ public class ValueComparisonCondition : SolidQueueCondition
 
 	protected override bool? PreOpenIsMatchInternal(IFile file, ISpecialVariables specialVariables, IReportLogger logger)
 	{
-		string evaluatedString = base.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCheck").GetEvaluatedString(specialVariables);
-		string evaluatedString2 = base.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCompare").GetEvaluatedString(specialVariables);
-		ComparisonTypeE value = base.ConditionParameters.GetParameter<SolidQueueEnumParameter<ComparisonTypeE>>("ComparisonType").Value;
-		bool value2 = base.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("CaseSensitive").Value;
-		logger.Log(new ReportEntry(ReportEntryTypeE.Information, "Evaluated special variable value to '" + evaluatedString + "'"));
+		string valueToCheck = base.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCheck").GetEvaluatedString(specialVariables);
+		string valueToCompare = base.ConditionParameters.GetParameter<SolidQueueSpecialVariableParameter>("Value.ToCompare").GetEvaluatedString(specialVariables);
+		ComparisonTypeE comparisonType = base.ConditionParameters.GetParameter<SolidQueueEnumParameter<ComparisonTypeE>>("ComparisonType").Value;
+		bool caseSensitive = base.ConditionParameters.GetParameter<SolidQueueBooleanParameter>("CaseSensitive").Value;
+		logger.Log(new ReportEntry(ReportEntryTypeE.Information, "Evaluated special variable value to '" + valueToCheck + "'"));
 		// These are the text comparison types, which run on the raw strings whether or not they
 		// parse as numbers.
-		ComparisonTypeE[] source = new ComparisonTypeE[4]
+		ComparisonTypeE[] textComparisonTypes = new ComparisonTypeE[4]
 		{
 			ComparisonTypeE.Equals,
 			ComparisonTypeE.Contains,
@@ -78,45 +78,45 @@ public class ValueComparisonCondition : SolidQueueCondition
 		};
 		// Both values are parsed up front, but the results are only used by the four numeric
 		// comparison types.
-		bool flag = double.TryParse(evaluatedString, out var result);
-		bool flag2 = double.TryParse(evaluatedString2, out var result2);
+		bool isValueToCheckNumeric = double.TryParse(valueToCheck, out var numberToCheck);
+		bool isValueToCompareNumeric = double.TryParse(valueToCompare, out var numberToCompare);
 		// Numeric comparisons need both sides to parse as double. If either side fails to parse,
 		// the result is false with a warning rather than null. For example, "12.5" > "abc" gives
 		// false.
-		if (!source.Contains(value) && (!flag || !flag2))
+		if (!textComparisonTypes.Contains(comparisonType) && (!isValueToCheckNumeric || !isValueToCompareNumeric))
 		{
-			logger.Log(new ReportEntry(ReportEntryTypeE.Warning, "Numeric comparison type '" + value.GetEnumDescription() + "' was selected, but the evaluated or value to match are not numeric"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Warning, "Numeric comparison type '" + comparisonType.GetEnumDescription() + "' was selected, but the evaluated or value to match are not numeric"));
 			return false;
 		}
-		switch (value)
+		switch (comparisonType)
 		{
 		case ComparisonTypeE.Equals:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' is equal to '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
-			return evaluatedString.Equals(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{valueToCheck}' is equal to '{valueToCompare}' (case {((!caseSensitive) ? "in" : "")}sensitive)"));
+			return valueToCheck.Equals(valueToCompare, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
 		case ComparisonTypeE.Contains:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' contains '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{valueToCheck}' contains '{valueToCompare}' (case {((!caseSensitive) ? "in" : "")}sensitive)"));
 			// With an empty comparison value, IndexOf returns 0, so every value matches.
-			return evaluatedString.IndexOf(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase) >= 0;
+			return valueToCheck.IndexOf(valueToCompare, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase) >= 0;
 		case ComparisonTypeE.StartsWith:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' starts with '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
-			return evaluatedString.StartsWith(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{valueToCheck}' starts with '{valueToCompare}' (case {((!caseSensitive) ? "in" : "")}sensitive)"));
+			return valueToCheck.StartsWith(valueToCompare, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
 		case ComparisonTypeE.EndsWith:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' ends with '{evaluatedString2}' (case {((!value2) ? "in" : "")}sensitive)"));
-			return evaluatedString.EndsWith(evaluatedString2, value2 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{valueToCheck}' ends with '{valueToCompare}' (case {((!caseSensitive) ? "in" : "")}sensitive)"));
+			return valueToCheck.EndsWith(valueToCompare, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
 		case ComparisonTypeE.MoreThan:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' > '{evaluatedString2}'"));
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{valueToCheck}' > '{valueToCompare}'"));
 			// Numbers are compared numerically, so "10" > "9" is true even though it would be
 			// false as strings.
-			return result > result2;
+			return numberToCheck > numberToCompare;
 		case ComparisonTypeE.MoreThanOrEqualTo:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' >= '{evaluatedString2}'"));
-			return result >= result2;
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{valueToCheck}' >= '{valueToCompare}'"));
+			return numberToCheck >= numberToCompare;
 		case ComparisonTypeE.LessThan:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' < '{evaluatedString2}'"));
-			return result < result2;
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{valueToCheck}' < '{valueToCompare}'"));
+			return numberToCheck < numberToCompare;
 		case ComparisonTypeE.LessThanOrEqualTo:
-			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{evaluatedString}' <= '{evaluatedString2}'"));
-			return result <= result2;
+			logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Checking if '{valueToCheck}' <= '{valueToCompare}'"));
+			return numberToCheck <= numberToCompare;
 		// Reached only if a new enum member is added without a case here, and it returns null for
 		// unevaluable.
 		default:

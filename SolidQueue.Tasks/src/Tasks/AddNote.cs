@@ -217,23 +217,23 @@ public class AddNote : SolidQueueTask
             Rectangle2D sheetRectangle = sheet.Outline();
 
             bool originBottom = origin is DrawingOriginE.BottomLeft or DrawingOriginE.BottomRight;
-            // Despite its name, originRight is true for the left-hand origins; it means the text
+            // originLeft is true for the left-hand origins; it means the text
             // extends to the right of the anchor point. The offset sign and justification below
             // depend on this meaning.
-            bool originRight  = origin is DrawingOriginE.BottomLeft or DrawingOriginE.TopLeft;
+            bool originLeft  = origin is DrawingOriginE.BottomLeft or DrawingOriginE.TopLeft;
 
             // Coordinates are relative to the sheet outline, so the far edges are the outline's
             // width and height.
-            double xOrigin = originRight ? 0 : sheetRectangle.DeltaX;
+            double xOrigin = originLeft ? 0 : sheetRectangle.DeltaX;
             double yOrigin = originBottom ? 0 : sheetRectangle.DeltaY;
 
             // The margin always pushes the note inward from the chosen corner: added on the left
             // or bottom edge, subtracted on the right or top edge. Example: top right origin on a
             // 0.42 x 0.297 m sheet with 10 mm margins gives (0.41, 0.287).
-            Point2D point                       = new(xOrigin + (horizontalOffset * (originRight ? 1 : -1)), yOrigin + (verticalOffset * (originBottom ? 1 : -1)));
+            Point2D point                       = new(xOrigin + (horizontalOffset * (originLeft ? 1 : -1)), yOrigin + (verticalOffset * (originBottom ? 1 : -1)));
             // Justification is anchored at the corner side so the text grows away from the chosen
             // corner and stays on the sheet.
-            swTextJustification_e horizontalAlign  = originRight ? swTextJustification_e.swTextJustificationLeft : swTextJustification_e.swTextJustificationRight;
+            swTextJustification_e horizontalAlign  = originLeft ? swTextJustification_e.swTextJustificationLeft : swTextJustification_e.swTextJustificationRight;
             swTextAlignmentVertical_e verticalAlign = originBottom ? swTextAlignmentVertical_e.swTextAlignmentBottom : swTextAlignmentVertical_e.swTextAlignmentTop;
 
             // The 1 mm value here is replaced by the font size in points just below, once the note

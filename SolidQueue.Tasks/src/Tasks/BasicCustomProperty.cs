@@ -216,7 +216,7 @@ namespace SolidQueue.Tasks
 
             CustomPropertyActionE action = TaskParameters.GetParameter<SolidQueueEnumParameter<CustomPropertyActionE>>(ACTION_PARAM_ID).Value;
 
-            bool createStatisValue = TaskParameters.GetSingleParameter(CREATE_STATIC_VALUE_PARAM_ID).GetValue<bool>();
+            bool createStaticValue = TaskParameters.GetSingleParameter(CREATE_STATIC_VALUE_PARAM_ID).GetValue<bool>();
             // The name is checked here, after the manager or configuration has already been looked
             // up, so a missing configuration is reported before a missing name.
             if(string.IsNullOrWhiteSpace(propertyName))
@@ -226,7 +226,7 @@ namespace SolidQueue.Tasks
             }
 
             // The property is either configuration specific or generic.
-            string configurationSpecific_generic_GenericText = string.IsNullOrWhiteSpace(configName) ? "non-configuration specific custom property" : $"configuration specific custom property ({configName})";
+            string propertyKindText = string.IsNullOrWhiteSpace(configName) ? "non-configuration specific custom property" : $"configuration specific custom property ({configName})";
 
             switch (action)
             {
@@ -236,20 +236,20 @@ namespace SolidQueue.Tasks
                     {
                         // When the static option is set, the logged value is the evaluated text,
                         // not the expression that was entered.
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully added the {configurationSpecific_generic_GenericText} '{propertyName}' with {(createStatisValue ? "static " : string.Empty)}value '{(createStatisValue ? addCustomPropertyResult.StaticValue : propertyValue)}'"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully added the {propertyKindText} '{propertyName}' with {(createStaticValue ? "static " : string.Empty)}value '{(createStaticValue ? addCustomPropertyResult.StaticValue : propertyValue)}'"));
                     }
                     else
                     {
                         // The failure message always shows the entered value, because a static
                         // value may never have been evaluated.
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to add the {configurationSpecific_generic_GenericText} '{propertyName}' with value '{propertyValue}'"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to add the {propertyKindText} '{propertyName}' with value '{propertyValue}'"));
                     }
                     break;
 
                 case CustomPropertyActionE.Remove:
                     if (removeCustomPropertyFunc.Invoke(propertyName))
                     {
-                        logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully removed the {configurationSpecific_generic_GenericText} '{propertyName}'"));
+                        logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully removed the {propertyKindText} '{propertyName}'"));
                     }
                     else
                     {
@@ -258,11 +258,11 @@ namespace SolidQueue.Tasks
                         // count as a fault.
                         if (!customPropertyExists.Invoke(propertyName))
                         {
-                            logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"Failed to remove the {configurationSpecific_generic_GenericText} '{propertyName}' as it was not found"));
+                            logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"Failed to remove the {propertyKindText} '{propertyName}' as it was not found"));
                         }
                         else
                         {
-                            logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to remove the {configurationSpecific_generic_GenericText} '{propertyName}'"));
+                            logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to remove the {propertyKindText} '{propertyName}'"));
                         }
                     }
                     break;

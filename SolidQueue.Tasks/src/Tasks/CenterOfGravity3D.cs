@@ -34,15 +34,15 @@ namespace SolidQueue.Tasks
             {
                 // The mass-properties array starts with the X, Y and Z of the centre of gravity,
                 // and only those three values are used here.
-                var temp = model.COMObject.Extension.GetMassProperties2(0, out _, false);
-                if (temp == null)
+                var massProperties = model.COMObject.Extension.GetMassProperties2(0, out _, false);
+                if (massProperties == null)
                 {
                     return;
                 }
 
                 // For example, a returned array beginning {0.01, 0.02, 0.005, ...} becomes the
                 // point (0.01, 0.02, 0.005), in the document's base units as given.
-                var pointCenterOfGravity = ((double[])temp).Take(3).ToArray();
+                var pointCenterOfGravity = ((double[])massProperties).Take(3).ToArray();
                 
                 // The sketch has to be open before the point is drawn, and it must be closed
                 // afterwards, or the document is left in sketch-edit mode.

@@ -82,7 +82,7 @@ public class ClearRevisionTable : SolidQueueTask
         bool addNewRevision = this.TaskParameters.GetSingleParameter(ADD_NEW_REVISION_PARAM_ID).GetValue<bool>();
         string revisionName = this.TaskParameters.GetSingleParameter(REVISION_NAME_PARAM_ID).GetValue<string>();
         string revisionDesc = this.TaskParameters.GetSingleParameter(REVISION_DESCRIPTION_PARAM_ID).GetValue<string>();
-        string revisionCompleted = this.TaskParameters.GetSingleParameter(REVISION_DRAWN_BY_PARAM_ID).GetValue<string>();
+        string revisionDrawnBy = this.TaskParameters.GetSingleParameter(REVISION_DRAWN_BY_PARAM_ID).GetValue<string>();
 
         // A missing name is checked before the document is touched, so no table is cleared when
         // the revision cannot be added.
@@ -129,7 +129,7 @@ public class ClearRevisionTable : SolidQueueTask
 
                 // Columns 1 and 2 are assumed to hold the description and the author.
                 revisionTable.TableAnnotation.SetText(newRowIdx, 1, revisionDesc, false);
-                revisionTable.TableAnnotation.SetText(newRowIdx, 2, revisionCompleted, false);
+                revisionTable.TableAnnotation.SetText(newRowIdx, 2, revisionDrawnBy, false);
                 logger.Log(new ReportEntry(ReportEntryTypeE.Information, $"Successfully added new revision to the revision table{locationString}"));
             }
 

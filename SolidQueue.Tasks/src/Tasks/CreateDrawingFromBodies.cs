@@ -225,16 +225,16 @@ namespace SolidQueue.Tasks
 
             // Balloons only make sense when a BOM table exists and it numbers its items, so they
             // are suppressed when no BOM is added or numbering is None.
-            bool showBodyName = addBOMTable && indentedNumberingType != swNumberingType_e.swNumberingType_None;
+            bool addBalloons = addBOMTable && indentedNumberingType != swNumberingType_e.swNumberingType_None;
 
             // Weldments and parts with any sheet metal body are grouped by cut list folder, so
             // labels come from cut list properties; other parts are grouped by geometric
             // coincidence.
-            var hasSheetMetalBodyWithLabels = part.GetBodies(swBodyType_e.swSolidBody, visibleOnly: false)
-                .Any(bodiesWithLabels => bodiesWithLabels.IsSheetMetal());
+            var hasSheetMetalBody = part.GetBodies(swBodyType_e.swSolidBody, visibleOnly: false)
+                .Any(body => body.IsSheetMetal());
 
             List<(PartBody Body, string Label)> partBodies;
-            if (part.IsWeldment() || hasSheetMetalBodyWithLabels)
+            if (part.IsWeldment() || hasSheetMetalBody)
             {
                 partBodies = GetUniqueCutListBodies(model);
             }
@@ -307,7 +307,7 @@ namespace SolidQueue.Tasks
 
                     drawingViews.Add(baseView);
 
-                    LabelView(drawing, baseView, label, showBodyName);
+                    LabelView(drawing, baseView, label, addBalloons);
 
                     if (addFlatPatternView && partBody.IsSheetMetal())
                     {
@@ -545,7 +545,7 @@ namespace SolidQueue.Tasks
                 // a group whose member is already listed is skipped, so each shape appears once.
                 // This compares every pair, so cost grows with the square of the body count.
                 var allMatchedBodies = allBodies.Where(
-                    bodiesToCheck => bodiesToCheck.COMObject.GetCoincidenceTransform2(body.COMObject, out _)).ToList();
+                    otherBody => otherBody.COMObject.GetCoincidenceTransform2(body.COMObject, out _)).ToList();
 
                 if (uniqueBodies.Any(x => allMatchedBodies.Contains(x.Body)))
                 {
@@ -596,14 +596,14 @@ namespace SolidQueue.Tasks
             var selectData = model.SelectionManager.CreateSelectData(1, null, null, default);
             largestFace.ModelEntity.Select(false, selectData);
 
-            // Despite the name, this keeps faces whose normals are not parallel to the main face;
+            // This keeps faces whose normals are not parallel to the main face;
             // one of them is needed as a second reference to fix the view's rotation.
-            var parallelFaces = targetFaces
+            var nonParallelFaces = targetFaces
                 .Except(new List<ModelFace> { largestFace }).Where(f => !f.Normal.IsParallelTo(largestFace.Normal));
 
-            if (parallelFaces.Any())
+            if (nonParallelFaces.Any())
             {
-                var secondaryFace = parallelFaces.Aggregate((f1, f2) => f1.GetArea() > f2.GetArea() ? f1 : f2);
+                var secondaryFace = nonParallelFaces.Aggregate((f1, f2) => f1.GetArea() > f2.GetArea() ? f1 : f2);
 
                 // Mark 1 selects the face for the front direction, mark 2 the face or plane for
                 // the left direction, and mark 4 the body to show, matching the two directions

@@ -36,9 +36,9 @@ public class DrawingWatermark : SolidQueueTask
     public DrawingWatermark() : base()
     {
         // Default 0 matches neither Add nor Remove, so the user has to choose one.
-        var removeWatermarksParam = new SolidQueueEnumParameter<WatermarkActionE>(ACTION_ID, ACTION_ID,
+        var actionParam = new SolidQueueEnumParameter<WatermarkActionE>(ACTION_ID, ACTION_ID,
             "The action to take. Remove will remove watermarks previously added by this task.", default);
-        TaskParameters.RegisterParameter(removeWatermarksParam);
+        TaskParameters.RegisterParameter(actionParam);
 
         var watermarkTextParam = new SolidQueueSpecialVariableParameter(WATERMARK_TEXT_ID,
             "Text", "The text to be displayed for the watermark", "Draft");
@@ -62,11 +62,11 @@ public class DrawingWatermark : SolidQueueTask
         TaskParameters.RegisterParameter(fontSizeParam);
 
         // X out the other options based on whether the add watermark option is disabled
-        removeWatermarksParam.PropertyChanged += (_, e) =>
+        actionParam.PropertyChanged += (_, e) =>
         {
             if (e.PropertyName == nameof(SolidQueueEnumParameter<WatermarkActionE>.Value))
             {
-                bool enable = removeWatermarksParam.Value == WatermarkActionE.Add;
+                bool enable = actionParam.Value == WatermarkActionE.Add;
                 watermarkTextParam.Enabled = enable;
                 watermarkColourParam.Enabled = enable;
                 scaleAutomaticallyParam.Enabled = enable;
@@ -180,12 +180,12 @@ public class DrawingWatermark : SolidQueueTask
                     // default text height is 0.01m
                     var (minPoint, maxPoint) = newWatermark.GetExtent();
                     // The extent is read before rotation, so X span is the text length.
-                    double height2 = maxPoint.X - minPoint.X;
+                    double noteLength = maxPoint.X - minPoint.X;
                     double sheetLength = new Geo.NET.Geometry.Vector2D(width, height).Length;
                     // Text length divided by the diagonal. Example: 0.1 text on a 0.514 diagonal
                     // gives about 0.195, a scale of about 2.57, and a height of about 0.0257, so
                     // the text spans half the diagonal.
-                    double currentNoteLengthPerCheekHeight = height2 / sheetLength;
+                    double currentNoteLengthPerCheekHeight = noteLength / sheetLength;
                     double scaleFactor = 0.5 / currentNoteLengthPerCheekHeight;
                     newWatermark.SetHeight(cheekHeight * scaleFactor);
                 }

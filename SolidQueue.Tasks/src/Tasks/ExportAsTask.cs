@@ -663,10 +663,10 @@ namespace SolidQueue.Tasks
 		{
 			public EDrawingsExportOptions() { }
 
-			private EDrawingsExportOptions(bool allowMeasure, bool allExportToSTL, bool saveBom, bool saveAnimation, EDrawingsSaveAnimationToAllConfigsE saveAnimationToAllConfigs, bool recalculateAnimation)
+			private EDrawingsExportOptions(bool allowMeasure, bool allowExportToSTL, bool saveBom, bool saveAnimation, EDrawingsSaveAnimationToAllConfigsE saveAnimationToAllConfigs, bool recalculateAnimation)
 			{
 				AllowMeasure = allowMeasure;
-				AllowExportToSTL = allExportToSTL;
+				AllowExportToSTL = allowExportToSTL;
 				SaveBom = saveBom;
 				SaveAnimation = saveAnimation;
 				SaveAnimationToAllConfigs = saveAnimationToAllConfigs;

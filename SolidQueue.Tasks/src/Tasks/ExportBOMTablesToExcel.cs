@@ -204,8 +204,7 @@ namespace SolidQueue.Tasks
             }
             private static void AddSWTableAsWorkSheet(ExcelWorkbook workbook, string workSheetName, ModelTableAnnotation table)
             {
-                ExcelWorkbook wb = workbook;
-                ExcelWorksheet ws = wb.Worksheets.Add(workSheetName);
+                ExcelWorksheet ws = workbook.Worksheets.Add(workSheetName);
                 ModelTableAnnotationData data = GetTableData(table);
                 // Add the data from the table into the spreadsheet
                 foreach (ModelTableAnnotationCell cell in data.Cells)

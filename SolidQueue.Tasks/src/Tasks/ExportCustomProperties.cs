@@ -96,10 +96,10 @@ namespace SolidQueue.Tasks
         {
             // The extension chosen here is what CustomPropertyExport.Export later uses to pick the
             // writer, so the two mappings must stay in step.
-            var saveTypeE = TaskParameters.GetSingleParameter(SAVE_FILE_TYPE_PARAM_ID).GetValue<SaveTypeE>();
+            var saveType = TaskParameters.GetSingleParameter(SAVE_FILE_TYPE_PARAM_ID).GetValue<SaveTypeE>();
 
             string extension;
-            switch(saveTypeE)
+            switch(saveType)
             {
                 case SaveTypeE.Excel:
                     extension = ".xlsx";
@@ -108,7 +108,7 @@ namespace SolidQueue.Tasks
                     extension = ".csv";
                     break;
                 default:
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"The file save type '{saveTypeE}' was not recognised"));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Warning, $"The file save type '{saveType}' was not recognised"));
                     return;
             }
 

@@ -48,7 +48,7 @@ namespace SolidQueue.Tasks
             }
 
             var overwrite = TaskParameters.GetSingleParameter(OVERWRITE_PARAM_ID).GetValue<bool>();
-            var exportConfiguration = ((SolidQueueParameter<bool>)TaskParameters.GetParameter<SolidQueueBooleanParameter>(EXPORT_CONFIG_SPECIFIC_PARAM_ID)).Value;
+            var exportConfiguration = TaskParameters.GetParameter<SolidQueueBooleanParameter>(EXPORT_CONFIG_SPECIFIC_PARAM_ID).Value;
             var resolveProperties = TaskParameters.GetSingleParameter(RESOLVE_PROPERTIES_PARAM_ID).GetValue<bool>();
 
             // Every file in the batch asks for the same document name and path, so rows from all
@@ -154,12 +154,12 @@ namespace SolidQueue.Tasks
                 return cpm.GetAllWithText(true).Select<CustomPropertyWithText, CustomProperty>(p => p).ToList();
             }
 
-            internal void FillIn(List<string> previousCellActions, ExcelDocument document)
+            internal void FillIn(List<string> prefixCellValues, ExcelDocument document)
             {
                 // Appending to the caller's list changes it for every later row, so the caller
                 // must pass a list that is not shared with another configuration.
-                previousCellActions.AddRange(new List<string>() { ConfigurationName });
-                Properties.ToList().ForEach(p => p.FillIn(previousCellActions, document));
+                prefixCellValues.AddRange(new List<string>() { ConfigurationName });
+                Properties.ToList().ForEach(p => p.FillIn(prefixCellValues, document));
             }
         }
     }
@@ -171,15 +171,15 @@ namespace SolidQueue.Tasks
             return new List<string>() { CustomProperty.Name, CustomProperty.Type.TypeToString(), CustomProperty.Value };
         }
 
-        internal void FillIn(List<string> previousCellActions, ExcelDocument document)
+        internal void FillIn(List<string> prefixCellValues, ExcelDocument document)
         {
             var col = 1;
             // Prefix values fill columns 1..Count, leaving col at Count + 1; with [path,
             // configuration] the name lands in column 3, type in 4 and value in 5, matching
             // Headers.
-            for (; col < previousCellActions.Count + 1; col++)
+            for (; col < prefixCellValues.Count + 1; col++)
             {
-                document.Worksheet.Cells[document.CurrentRow, col].Value = previousCellActions[col - 1];
+                document.Worksheet.Cells[document.CurrentRow, col].Value = prefixCellValues[col - 1];
             }
             document.Worksheet.Cells[document.CurrentRow, col].Value = CustomProperty.Name;
             document.Worksheet.Cells[document.CurrentRow, col + 1].Value = CustomProperty.Type.TypeToString();

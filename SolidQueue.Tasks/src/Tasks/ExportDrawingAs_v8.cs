@@ -796,8 +796,8 @@ namespace SolidQueue.Tasks
             {
                 // Both lists are currently empty, so every export type opens in Lightweight mode. If a
                 // type is added to both lists, the resolved check wins because it is tested first.
-                bool resolved = MustBeAtleastResolvedOptions.Contains(((SolidQueueEnumParameter<DrawingExportFileTypeE>)(TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID))).Value);
-                bool lightweight = MustBeAtleastLightweightOptions.Contains(((SolidQueueEnumParameter<DrawingExportFileTypeE>)(TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID))).Value);
+                bool resolved = MustBeAtleastResolvedOptions.Contains(TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID).Value);
+                bool lightweight = MustBeAtleastLightweightOptions.Contains(TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID).Value);
 
                 if(resolved)
                     return OpenDrawingModeE.Resolved;
@@ -819,7 +819,7 @@ namespace SolidQueue.Tasks
         private void SetExportOptionParameterVisibility() 
         {
             // The current file type decides which group of option parameters may be shown.
-            var exportType = ((SolidQueueEnumParameter<DrawingExportFileTypeE>)(TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID))).Value;
+            var exportType = TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID).Value;
             
             var overrideExportOptionsParam = TaskParameters.GetParameter<SolidQueueBooleanParameter>(OVERRIDE_EXPORT_SETTINGS_PARAM_ID);
             // The override is re-enabled on each refresh, because an earlier pass for
@@ -1087,7 +1087,7 @@ namespace SolidQueue.Tasks
         {
             // The export type is read once at the start. Later parameter changes do not affect
             // this run.
-            var exportType = ((SolidQueueEnumParameter<DrawingExportFileTypeE>)(TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID))).Value;
+            var exportType = TaskParameters.GetParameter<SolidQueueEnumParameter<DrawingExportFileTypeE>>(DRAWING_FILE_TYPE_PARAM_ID).Value;
 
             // These wrappers are created per run around the document and application passed in
             // with the file.
@@ -1113,21 +1113,21 @@ namespace SolidQueue.Tasks
 
             // The override flag is read after path validation. The visibility logic forces it to
             // false when the override is not allowed.
-            var overrideExportOptions = ((SolidQueueParameter<bool>)(TaskParameters.GetParameter<SolidQueueBooleanParameter>(OVERRIDE_EXPORT_SETTINGS_PARAM_ID))).Value;
+            var overrideExportOptions = TaskParameters.GetParameter<SolidQueueBooleanParameter>(OVERRIDE_EXPORT_SETTINGS_PARAM_ID).Value;
             
-            IExportOptions taskExportOptions = null;
+            IExportOptions existingOptions = null;
             if (overrideExportOptions)
             {
                 // The return value holds the task's parameter values, and those are what get
                 // applied. The out value holds the application's values read before any change,
                 // and those are what the finally block writes back. Swapping the two would leave
                 // the task's settings in place after the export.
-                var existingOptions = GetTaskExportOptions(exportType, solidworksApplication, out taskExportOptions);
+                var taskExportOptions = GetTaskExportOptions(exportType, solidworksApplication, out existingOptions);
                 // Null only comes back for types without an options class, which are
                 // DetachedDrawing and AI. Returning here, before anything has been written, means
                 // nothing needs restoring. The interface disables the override for these types,
                 // but a stored task can still carry the flag set.
-                if (existingOptions is null)
+                if (taskExportOptions is null)
                 {
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to determine the export options to set"));
                     return;
@@ -1136,7 +1136,7 @@ namespace SolidQueue.Tasks
                 logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Overwriting system export options to user defined values"));
 
                 // Apply the task options; the installed options are restored after the export has been completed
-                existingOptions.SetExportOptions(solidworksApplication);
+                taskExportOptions.SetExportOptions(solidworksApplication);
             }
             else
             {
@@ -1180,8 +1180,8 @@ namespace SolidQueue.Tasks
                         // Always disable the view after saving as the processing will not work
                         exportData.ViewPdfAfterSaving = false;
                         
-                        var sheetsToExport = ((SolidQueueParameter<swExportDataSheetsToExport_e>)(TaskParameters.GetParameter<SolidQueueComboBoxParameter<swExportDataSheetsToExport_e>>(PDF_WHICH_SHEETS_TO_EXPORT_PARAM_ID))).Value;
-                        var sheetNamesString = ((SolidQueueParameter<string>)(TaskParameters.GetParameter<SolidQueueStringParameter>(PDF_EXPORT_SHEET_NAMES_PARAM_ID))).Value;
+                        var sheetsToExport = TaskParameters.GetParameter<SolidQueueComboBoxParameter<swExportDataSheetsToExport_e>>(PDF_WHICH_SHEETS_TO_EXPORT_PARAM_ID).Value;
+                        var sheetNamesString = TaskParameters.GetParameter<SolidQueueStringParameter>(PDF_EXPORT_SHEET_NAMES_PARAM_ID).Value;
                         // Sheet names are split on the pipe character, so "Sheet1|Sheet2" gives
                         // two names. An empty string gives one empty name, and a null string gives
                         // a null list.
@@ -1251,9 +1251,9 @@ namespace SolidQueue.Tasks
                 // value. The block runs on every exit from the try, including the unknown-type
                 // return and any exception. The null check matters for DetachedDrawing and AI,
                 // because no options object exists for them.
-                if (overrideExportOptions && taskExportOptions is not null)
+                if (overrideExportOptions && existingOptions is not null)
                 {
-                    taskExportOptions.SetExportOptions(solidworksApplication);
+                    existingOptions.SetExportOptions(solidworksApplication);
                     logger.Log(new ReportEntry(ReportEntryTypeE.Log, "Reset system export options to original values"));
                 }
             }

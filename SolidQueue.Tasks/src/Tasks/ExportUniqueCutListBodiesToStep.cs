@@ -211,7 +211,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
             logger.Log(new ReportEntry(ReportEntryTypeE.Warning, "No cut list bodies found in model"));
         }
 
-        var exportSTEPAP214 = TaskParameters.GetParameter<SolidQueueEnumParameter<STEPExportTypeE>>(_fileTypeParamId).Value;
+        var stepExportType = TaskParameters.GetParameter<SolidQueueEnumParameter<STEPExportTypeE>>(_fileTypeParamId).Value;
 
         var systemOptions = new STEPExportOptions();
 
@@ -341,7 +341,7 @@ public class ExportUniqueCutListBodiesToStep : SolidQueueTask
                 // Set the STEP FileType user preference
                 solidworksApplication.SetUserPreferenceIntegerValue(
                     swUserPreferenceIntegerValue_e.swStepAP,
-                    exportSTEPAP214 == STEPExportTypeE.STEP_AP203 ? 203 : 214);
+                    stepExportType == STEPExportTypeE.STEP_AP203 ? 203 : 214);
 
                 // The Copy option writes the STEP file without re-pointing the open document at
                 // the new path, so the part stays the one being processed.

@@ -49,15 +49,15 @@ public class ImportCustomProperties : SolidQueueTask
         var specialVariables = SpecialVariables.GetSpecialVariables(solidWorksModel.COMObject, logger);
         // The path is evaluated against this model's special variables, so different files can
         // resolve to different spreadsheets.
-        var validationFilePath = ((SolidQueueSpecialVariableParameter)TaskParameters.GetParameter<SolidQueueOpenFileBrowserParameter>(IMPORT_FILE_PATH_PARAM_ID)).GetEvaluatedString(specialVariables);
+        var importFilePath = ((SolidQueueSpecialVariableParameter)TaskParameters.GetParameter<SolidQueueOpenFileBrowserParameter>(IMPORT_FILE_PATH_PARAM_ID)).GetEvaluatedString(specialVariables);
 
-        if (!File.Exists(validationFilePath))
+        if (!File.Exists(importFilePath))
         {
-            logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Source Excel File not found: [{validationFilePath}]"));
+            logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Source Excel File not found: [{importFilePath}]"));
             return;
         }
 
-        var fileInfo = new FileInfo(validationFilePath);
+        var fileInfo = new FileInfo(importFilePath);
         if (fileInfo == null)
         {
             logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to obtain file info"));
@@ -77,7 +77,7 @@ public class ImportCustomProperties : SolidQueueTask
                         fileInfo.Directory.FullName, false,
                         () =>
                         {
-                            var document = new ExcelDocument(this, fileInfo.Name, validationFilePath,
+                            var document = new ExcelDocument(this, fileInfo.Name, importFilePath,
                                 "Export");
 
                             if (document == null)
@@ -112,7 +112,7 @@ public class ImportCustomProperties : SolidQueueTask
                         fileInfo.Directory.FullName, false,
                         () =>
                         {
-                            var document = new CsvDocument(this, fileInfo.Name, validationFilePath, ",");
+                            var document = new CsvDocument(this, fileInfo.Name, importFilePath, ",");
 
                             if (document == null)
                             {
@@ -299,9 +299,9 @@ public class ImportCustomProperties : SolidQueueTask
 
         public static ImportFile CreateOffRow(SpreadsheetRowItem row)
         {
-            ImportFile newRow = new ImportFile(row.FileName, new List<ImportConfiguration>());
-            newRow.AddFromRow(row);
-            return newRow;
+            ImportFile newFile = new ImportFile(row.FileName, new List<ImportConfiguration>());
+            newFile.AddFromRow(row);
+            return newFile;
         }
 
         /// <summary>

@@ -272,13 +272,13 @@ public class ImportPropertiesFromExcel : SolidQueueTask
 
 		List<CustomPropertyFromExcel> properties = new();
 
-		string c1Val = ws.Cells["A1"].GetValue<string>();
-		string d1Val = ws.Cells["B1"].GetValue<string>();
-		string e1Val = ws.Cells["C1"].GetValue<string>();
+		string nameHeader = ws.Cells["A1"].GetValue<string>();
+		string typeHeader = ws.Cells["B1"].GetValue<string>();
+		string valueHeader = ws.Cells["C1"].GetValue<string>();
 
 		// Headers are compared without case, so "NAME" passes; any other layout gives an empty
 		// entry, not null, so the configuration still counts as found.
-		if (c1Val?.ToLower() != "name" || d1Val?.ToLower() != "type" || e1Val?.ToLower() != "value")
+		if (nameHeader?.ToLower() != "name" || typeHeader?.ToLower() != "type" || valueHeader?.ToLower() != "value")
 		{
 			logger.Log(new Log(ReportEntryType.Warning, "Worksheet: [" + ws.Name + "]. Worksheet must contain titular columns \"Name\", \"Type\" and \"Value\" in the top-left. No properties will be imported for this configuration."));
 			return new ConfigurationPropertiesFromExcel(sheetName, properties);

@@ -35,7 +35,7 @@ namespace SolidQueue.Tasks
             Drawing d = drawing.AsDrawing();
             DrawingDoc dDoc = file.ModelDoc as DrawingDoc;
             List<DrawingSheet> sheets = d.GetSheets();
-            List<FaceEdge> dim_edges = new List<FaceEdge>();
+            List<FaceEdge> circularEdges = new List<FaceEdge>();
 
             List<FaceLoop> face_loops = new List<FaceLoop>();
 
@@ -44,18 +44,18 @@ namespace SolidQueue.Tasks
             // call at the end.
             foreach (DrawingSheet sheet in sheets)
             {
-                foreach (DrawingView n in sheet.GetViews())
+                foreach (DrawingView view in sheet.GetViews())
                 {
-                    AssemblyComponent rootComp = n.RootDrawingComponent.Component;
+                    AssemblyComponent rootComp = view.RootDrawingComponent.Component;
                     // For a part view only circular edges are gathered.
                     if (rootComp.Model.IsPart)
                     {
-                        foreach (FaceEdge e in n.GetVisibleEntities<Edge, FaceEdge>(rootComp))
+                        foreach (FaceEdge e in view.GetVisibleEntities<Edge, FaceEdge>(rootComp))
                         {
                             EdgeCurve c = e.GetCurve();
                             if (c != null && c.IsCircle())
                             {
-                                dim_edges.Add(e);
+                                circularEdges.Add(e);
                             }
                         }
                     }
@@ -64,14 +64,14 @@ namespace SolidQueue.Tasks
                     // holes; the remaining edges of a loop are not checked.
                     if (rootComp.Model.IsAssembly)
                     {
-                        foreach (AssemblyComponent c in n.RootDrawingComponent.Component.GetChildren())
+                        foreach (AssemblyComponent c in view.RootDrawingComponent.Component.GetChildren())
                         {
-                            foreach (ModelFace f in n.GetVisibleEntities<Face2, ModelFace>(c))
+                            foreach (ModelFace f in view.GetVisibleEntities<Face2, ModelFace>(c))
                             {
-                                List<FaceLoop> face_ls = f.GetInnerLoops();
-                                SolidWorksObject<Surface> dim_face2 = f.GetSurface();
+                                List<FaceLoop> innerLoops = f.GetInnerLoops();
+                                SolidWorksObject<Surface> surface = f.GetSurface();
 
-                                foreach (FaceLoop l in face_ls)
+                                foreach (FaceLoop l in innerLoops)
                                 {
                                     if (!l.IsOuter() && l.GetEdges()[0].GetCurve().IsCircle())
                                     {
@@ -88,15 +88,15 @@ namespace SolidQueue.Tasks
             drawing.ClearAllSelections(false);
             foreach (FaceLoop l in face_loops)
             {
-                foreach (FaceEdge l_e in l.GetEdges())
+                foreach (FaceEdge loopEdge in l.GetEdges())
                 {
                     // Passing true appends to the selection instead of replacing it, so every loop
                     // edge stays selected.
-                    l_e.ModelEntity.Select(true);
+                    loopEdge.ModelEntity.Select(true);
                 }
             }
 
-            foreach (FaceEdge e in dim_edges)
+            foreach (FaceEdge e in circularEdges)
             {
                 e.ModelEntity.Select(true);
             }

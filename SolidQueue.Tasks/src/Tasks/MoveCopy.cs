@@ -104,11 +104,11 @@ public class MoveCopy : SolidQueueTask
             return;
         }
 
-        foreach (PartBody bodiesInFeature in bodies)
+        foreach (PartBody body in bodies)
         {
             // Passing true appends each body to the selection instead of replacing the previous
             // one.
-            bodiesInFeature.Select(true, selectData);
+            body.Select(true, selectData);
         }
         
         ModelFeature? feature = null;

@@ -52,7 +52,7 @@ namespace SolidQueue.Tasks
             var freezeBarLocationfromUI = TaskParameters.GetParameter<SolidQueueEnumParameter<FreezeBarLocationE>>(_freezeBarLocationParamId).Value;
             // The cast relies on the FreezeBarLocationE values matching swMoveFreezeBarTo_e.
             // Renumbering the enum would change which position is requested.
-            var swMoveFreezeBarTo = (swMoveFreezeBarTo_e)(FreezeBarLocationE)freezeBarLocationfromUI;
+            var swMoveFreezeBarTo = (swMoveFreezeBarTo_e)freezeBarLocationfromUI;
             var featureName = string.Empty;
 
             if (freezeBarLocationfromUI == FreezeBarLocationE.AfterFeature ||

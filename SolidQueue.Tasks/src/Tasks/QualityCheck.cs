@@ -333,11 +333,11 @@ namespace SolidQueue.Tasks
         public override void Execute(SwProcessingFile file, IReportLogger logger)
         {
             #region Create export file
-            ValidateSavePathResultE eqPathResult = default;
+            ValidateSavePathResultE savePathResult = default;
             string saveFilePath = null;
             // When the save path is rejected the task returns before any check runs, and nothing
             // is exported for this model.
-            if (!ValidateSavePath(EXPORT_FILE_PATH_PARAM_ID, OVERWRITE_PARAM_ID, file.ModelDoc, logger, out saveFilePath, out eqPathResult))
+            if (!ValidateSavePath(EXPORT_FILE_PATH_PARAM_ID, OVERWRITE_PARAM_ID, file.ModelDoc, logger, out saveFilePath, out savePathResult))
                 return;
             // The overwrite flag is passed on to the document manager, which decides whether an
             // existing report is replaced.

@@ -119,7 +119,7 @@ public class ReadParametersTask : SolidQueueTask
       logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          $"Folder browser: {TaskParameters.GetParameter<SolidQueueFolderBrowserParameter>(_folderBrowserId).Value}"));
 
-      var or = TaskParameters.GetParameter<SolidQueueComboBoxParameter<string>>(_userEditableComboBoxId).Value;
+      var userEditableComboValue = TaskParameters.GetParameter<SolidQueueComboBoxParameter<string>>(_userEditableComboBoxId).Value;
       logger.Log(new ReportEntry(ReportEntryTypeE.KeyInformation,
          "User editable combo box: " + TaskParameters.GetParameter<SolidQueueComboBoxParameter<string>>(_userEditableComboBoxId).Value));
    }

@@ -33,9 +33,9 @@ namespace SolidQueue.Tasks
 
         public RemoveCustomProperties()
         {
-            var formatParameter = new SolidQueueEnumParameter<CustomPropertyTypeE>(ACTION_ID, "Properties to remove", "The type of custom properties to remove", CustomPropertyTypeE.All, true);
+            var propertyTypeParameter = new SolidQueueEnumParameter<CustomPropertyTypeE>(ACTION_ID, "Properties to remove", "The type of custom properties to remove", CustomPropertyTypeE.All, true);
 
-            TaskParameters.RegisterParameter(formatParameter);
+            TaskParameters.RegisterParameter(propertyTypeParameter);
         }
 
         public override bool SupportsSolidTask => true;

@@ -229,9 +229,9 @@ namespace SolidQueue.Tasks
 
             // Both a fresh load and an add-in that was already loaded count as success. Any other
             // result is reported and ends the task.
-            var collapseResult = swApplication.LoadAddIn("PhotoView 360");
+            var loadAddinResult = swApplication.LoadAddIn("PhotoView 360");
 
-            switch (collapseResult)
+            switch (loadAddinResult)
             {
                 case swLoadAddinError_e.swLoadAddinError_NoError:
                 case swLoadAddinError_e.swApplicationAlreadyLoaded:
@@ -286,7 +286,7 @@ namespace SolidQueue.Tasks
                     break;
 
                 default:
-                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to load PhotoView 360 add-in. Error message: " + ErrorChecking.GetLoadAddinError(collapseResult)));
+                    logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Failed to load PhotoView 360 add-in. Error message: " + ErrorChecking.GetLoadAddinError(loadAddinResult)));
                     break;
             }
         }

@@ -40,8 +40,8 @@ namespace SolidQueue.Tasks {
             var swApplication = new PrivaLor.SolidWorks.SolidWorksApplication(file.Sldworks);
 
             var designError = swApplication.LoadAddIn(designAddinPath);
-            var result2 = designError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_NoError || designError == SolidWorks.Interop.swconst.swLoadAddinError_e.swApplicationAlreadyLoaded;
-            if(!result2) {
+            var designAddinLoaded = designError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_NoError || designError == SolidWorks.Interop.swconst.swLoadAddinError_e.swApplicationAlreadyLoaded;
+            if(!designAddinLoaded) {
                 logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to load the SWOOD Design Add-in. Error {designError}"));
                 return;
             }
@@ -56,15 +56,15 @@ namespace SolidQueue.Tasks {
 
             if(TaskParameters.GetSingleParameter(_includeCamDataParamId).GetValue<bool>()) {
                 var camError = swApplication.LoadAddIn(camAddinPath);
-                var result3 = camError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_NoError || camError == SolidWorks.Interop.swconst.swLoadAddinError_e.swApplicationAlreadyLoaded;
-                if(!result3) {
+                var camAddinLoaded = camError == SolidWorks.Interop.swconst.swLoadAddinError_e.swLoadAddinError_NoError || camError == SolidWorks.Interop.swconst.swLoadAddinError_e.swApplicationAlreadyLoaded;
+                if(!camAddinLoaded) {
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to load the SWOOD CAM add-in. Error {camError}"));
                     return;
                 }
             } else {
                 // Unloading CAM makes the report contain only SWOOD Design data.
-                var result3 = swApplication.UnloadAddin(camAddinPath);
-                if(!result3) {
+                var camAddinUnloaded = swApplication.UnloadAddin(camAddinPath);
+                if(!camAddinUnloaded) {
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, $"Failed to unload the SWOOD CAM add-in"));
                     return;
                 }

@@ -242,7 +242,7 @@ namespace SolidQueue.Tasks
         {
             // Special variables are resolved once per file and used to expand the image path
             // parameters.
-            var sv = SpecialVariables.GetSpecialVariables(file.ModelDoc, logger);
+            var specialVariables = SpecialVariables.GetSpecialVariables(file.ModelDoc, logger);
 
             var swModel = new PrivaLor.SolidWorks.Model(file.ModelDoc);
             var swConfig = swModel.ConfigurationManager.ActiveConfiguration;
@@ -274,12 +274,12 @@ namespace SolidQueue.Tasks
             {
                 // The image path is evaluated with the special variables, so it can vary from one
                 // processed file to the next.
-                var backgroundImage = TaskParameters.GetParameter<SolidQueueOpenFileBrowserParameter>(BACKGROUND_IMAGE_PARAM_ID).GetEvaluatedString(sv);
+                var backgroundImage = TaskParameters.GetParameter<SolidQueueOpenFileBrowserParameter>(BACKGROUND_IMAGE_PARAM_ID).GetEvaluatedString(specialVariables);
                 swScene.BackgroundImage = backgroundImage;
             }
             else if (swScene.BackgroundType == SolidWorks.Interop.swconst.swSceneBackgroundType_e.swBackgroundRoombox)
             {
-                var environmentImage = TaskParameters.GetParameter<SolidQueueOpenFileBrowserParameter>(BACKGROUND_ENVIRONMENT_IMAGE_PARAM_ID).GetEvaluatedString(sv);
+                var environmentImage = TaskParameters.GetParameter<SolidQueueOpenFileBrowserParameter>(BACKGROUND_ENVIRONMENT_IMAGE_PARAM_ID).GetEvaluatedString(specialVariables);
                 swScene.BackgroundEnvImage = environmentImage;
                 swScene.EnvironmentRotation = TaskParameters.GetParameter<SolidQueueNumericUpDownParameter<double>>(BACKGROUND_ENVIRONMENT_IMAGE_ROTATION_PARAM_ID).Value;
             }

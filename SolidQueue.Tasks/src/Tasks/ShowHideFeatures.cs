@@ -400,14 +400,14 @@ public partial class ShowHideFeatures : SolidQueueTask
       // When the type filter is off, every type in the group counts as selected. Example: if
       // Sketch and RefAxis are picked, the sketch group intersects down to {Sketch} and the
       // reference group down to {ReferenceAxis}.
-      IEnumerable<ShowHideFeatureOptionsE> sketchTypesSelected = !FeatureTypeFilter ? allTypes : FeatureTypes.Intersect(allTypes);
+      IEnumerable<ShowHideFeatureOptionsE> typesSelected = !FeatureTypeFilter ? allTypes : FeatureTypes.Intersect(allTypes);
       if (FeatureTypeFilter)
       {
         FeatureIdentification<ShowHideFeatureOptionsE> featureIdentification = new();
         // Features whose type FindFeatureType cannot map to an option return null and are dropped.
         // Because of this, a body feature never passes the sketch or reference filters.
         featuresToAffect = featuresToAffect
-          .Where(f => featureIdentification.FindFeatureType(f) is { } featureType && sketchTypesSelected.Contains(featureType)).ToList();
+          .Where(f => featureIdentification.FindFeatureType(f) is { } featureType && typesSelected.Contains(featureType)).ToList();
       }
       
       // This has a side effect: it replaces the document selection with the filtered list, and the

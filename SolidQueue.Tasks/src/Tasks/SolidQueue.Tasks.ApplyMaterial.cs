@@ -119,7 +119,7 @@ namespace SolidQueue.Tasks
                 ISolidQueueParameter customConfigurationsParam = this.TaskParameters.GetParameter<SolidQueueStringParameter>(_customConfigurationsParamId);
                 SolidQueueEnumParameter<ConfigurationsToApplyToE> configurationsToApplyToParam = this.TaskParameters.GetParameter<SolidQueueEnumParameter<ConfigurationsToApplyToE>>(_configurationsToApplyToParamId);
 
-                void _updateCompatibility()
+                void _updateCustomConfigurationsEnabled()
                 {
                     customConfigurationsParam.Enabled = configurationsToApplyToParam.Value == ConfigurationsToApplyToE.CustomConfigurations;
                 }
@@ -127,7 +127,7 @@ namespace SolidQueue.Tasks
                 configurationsToApplyToParam.PropertyChanged += (sender, e) =>
                 {
                     if (e.PropertyName == nameof(SolidQueueParameter<ConfigurationsToApplyToE>.Value))
-                        _updateCompatibility();
+                        _updateCustomConfigurationsEnabled();
                 };
             }
         }

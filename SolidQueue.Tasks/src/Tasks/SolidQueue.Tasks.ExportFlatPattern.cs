@@ -330,7 +330,7 @@ namespace SolidQueue.Tasks
             var exportSketchesControl = TaskParameters.GetParameter<SolidQueueBooleanParameter>(_exportSketchesParamId);
             var exportLibraryFeaturesControl = TaskParameters.GetParameter<SolidQueueBooleanParameter>(_exportLibraryFeaturesParamId);
             var exportFormingToolsControl = TaskParameters.GetParameter<SolidQueueBooleanParameter>(_exportFormingToolsParamId);
-            var exportBoundingBox = TaskParameters.GetParameter<SolidQueueBooleanParameter>(_exportBoundingBoxParamId);
+            var exportBoundingBoxControl = TaskParameters.GetParameter<SolidQueueBooleanParameter>(_exportBoundingBoxParamId);
 
             bool exportGeometry = exportGeometryControl.Value;
             bool exportHiddenEdges = exportHiddenEdgesControl.Enabled && exportHiddenEdgesControl.Value;
@@ -338,7 +338,7 @@ namespace SolidQueue.Tasks
             bool exportSketches = exportSketchesControl.Enabled && exportSketchesControl.Value;
             bool exportLibraryFeatures = exportLibraryFeaturesControl.Enabled && exportLibraryFeaturesControl.Value;
             bool exportFormingTools = exportFormingToolsControl.Enabled && exportFormingToolsControl.Value;
-            bool exportBoundingBoxValue = exportBoundingBox.Enabled && exportBoundingBox.Value;
+            bool exportBoundingBox = exportBoundingBoxControl.Enabled && exportBoundingBoxControl.Value;
 
             // Starts with no flags, so with everything unchecked the default (zero) value is
             // passed through.
@@ -355,7 +355,7 @@ namespace SolidQueue.Tasks
                 optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.LibraryFeatures;
             if (exportFormingTools)
                 optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.FormingTools;
-            if (exportBoundingBoxValue)
+            if (exportBoundingBox)
                 optionsValue |= PrivaLor.SolidWorks.SheetMetalOptionsE.BoundingBox;
 
             return optionsValue;

@@ -1,6 +1,6 @@
 using SolidWorks.Interop.swconst;
 using SwDocumentMgr = PrivaLor.SolidWorks.DocumentManager;
-using SwDocusmentMgr = SolidWorks.Interop.swdocumentmgr;
+using SwDocumentMgrInterop = SolidWorks.Interop.swdocumentmgr;
 using SW = PrivaLor.SolidWorks;
 
 namespace SolidQueue.Tasks {
@@ -48,7 +48,7 @@ namespace SolidQueue.Tasks {
             
             // Same rule as the SolidWorks path, using the Document Manager enum, so both execution
             // paths leave the file in the same state.
-            new SwDocumentMgr.DMDocument(file.DMDocument).ToolboxPart = setToolboxFlag ? SwDocusmentMgr.SwDmToolboxPartType.swDmToolboxStandardPart : SwDocusmentMgr.SwDmToolboxPartType.swDmNotAToolboxPart;
+            new SwDocumentMgr.DMDocument(file.DMDocument).ToolboxPart = setToolboxFlag ? SwDocumentMgrInterop.SwDmToolboxPartType.swDmToolboxStandardPart : SwDocumentMgrInterop.SwDmToolboxPartType.swDmNotAToolboxPart;
         }
         #endregion
     }
