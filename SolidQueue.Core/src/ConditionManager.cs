@@ -44,11 +44,11 @@ public class ConditionManager
     /// </summary>
     public bool PreOpenIsMatch(IFile file, ISpecialVariablesNonModelData specialVariables, ISolidQueueReportItemLogger logger)
     {
-        SpecialVariables specialVariables2 = new SpecialVariables(specialVariables.File, null, null, null);
+        SpecialVariables preOpenSpecialVariables = new SpecialVariables(specialVariables.File, null, null, null);
         foreach (ISolidQueueCondition condition in Conditions.Where(c => c.PreOpenImplemented() && !c.ParametersRequireSpecialVariableModelData))
         {
             ReportLogger conditionLogger = new ReportLogger(reportEntry => logger.Log(new SolidQueueReportItem(reportEntry, condition: condition)));
-            bool? preOpenIsMatch = condition.PreOpenIsMatch(file, specialVariables2, conditionLogger);
+            bool? preOpenIsMatch = condition.PreOpenIsMatch(file, preOpenSpecialVariables, conditionLogger);
             if (preOpenIsMatch.HasValue && !preOpenIsMatch.Value)
             {
                 return false;

@@ -15,22 +15,22 @@ internal static class Helpers
 
         string updateSyntax(string source, string prefix)
         {
-            int pI = source.IndexOf(prefix, StringComparison.Ordinal);
-            while (pI != -1)
+            int prefixIndex = source.IndexOf(prefix, StringComparison.Ordinal);
+            while (prefixIndex != -1)
             {
-                string str = source.Substring(pI + prefix.Length);
+                string str = source.Substring(prefixIndex + prefix.Length);
                 if (string.IsNullOrWhiteSpace(str)) { break; }
-                int pIsymbol = str.IndexOf('"');
-                if (pIsymbol == -1) { break; }
+                int quoteIndex = str.IndexOf('"');
+                if (quoteIndex == -1) { break; }
 
-                string propertyName = str.Substring(0, pIsymbol);
+                string propertyName = str.Substring(0, quoteIndex);
                 string propertyValue = propertyValueFunc.Invoke(propertyName);
-                source = source.Remove(pI, prefix.Length + pIsymbol + 1);
-                source = source.Insert(pI, propertyValue);
+                source = source.Remove(prefixIndex, prefix.Length + quoteIndex + 1);
+                source = source.Insert(prefixIndex, propertyValue);
 
                 // The search resumes after the inserted value, so a value that contains the prefix
                 // is not expanded again.
-                pI = source.IndexOf(prefix, pI + propertyValue.Length);
+                prefixIndex = source.IndexOf(prefix, prefixIndex + propertyValue.Length);
             }
 
             return source;

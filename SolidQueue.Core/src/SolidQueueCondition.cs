@@ -58,7 +58,7 @@ public abstract class SolidQueueCondition : NotifyBase, ISolidQueueConditionInte
     private void RegisterTitleEvent()
     {
         // Title reads from this parameter, so changes to it are forwarded as Title notifications.
-        ConditionParameters.GetParameter<SolidQueueStringParameter>(TITLE_PARAMETER_ID)!.PropertyChanged += (obj, e) => { NotifyPropertyChanged(nameof(Title)); };
+        ConditionParameters.GetParameter<SolidQueueStringParameter>(TITLE_PARAMETER_ID)!.PropertyChanged += (sender, e) => { NotifyPropertyChanged(nameof(Title)); };
     }
 
     protected virtual void RegisterParameterEvents()
@@ -89,7 +89,7 @@ public abstract class SolidQueueCondition : NotifyBase, ISolidQueueConditionInte
         get
         {
             SolidQueueConditionAttribute? attribute = GetConditionAttribute();
-            return attribute != null ? ((SolidQueueConditionAttribute)attribute).Name : string.Empty;
+            return attribute != null ? attribute.Name : string.Empty;
         }
     }
 
@@ -100,7 +100,7 @@ public abstract class SolidQueueCondition : NotifyBase, ISolidQueueConditionInte
         get
         {
             SolidQueueConditionAttribute? attribute = GetConditionAttribute();
-            return attribute != null ? ((SolidQueueConditionAttribute)attribute).Category : string.Empty;
+            return attribute != null ? attribute.Category : string.Empty;
         }
     }
 
@@ -109,7 +109,7 @@ public abstract class SolidQueueCondition : NotifyBase, ISolidQueueConditionInte
         get
         {
             SolidQueueConditionAttribute? attribute = GetConditionAttribute();
-            return attribute != null ? ((SolidQueueConditionAttribute)attribute).Description : string.Empty;
+            return attribute != null ? attribute.Description : string.Empty;
         }
     }
 
@@ -118,7 +118,7 @@ public abstract class SolidQueueCondition : NotifyBase, ISolidQueueConditionInte
         get
         {
             SolidQueueConditionAttribute? attribute = GetConditionAttribute();
-            return attribute != null ? ((SolidQueueConditionAttribute)attribute).Image : null;
+            return attribute != null ? attribute.Image : null;
         }
     }
 
@@ -160,7 +160,7 @@ public abstract class SolidQueueCondition : NotifyBase, ISolidQueueConditionInte
         get
         {
             SolidQueueConditionAttribute? attribute = GetConditionAttribute();
-            return attribute != null ? ((SolidQueueConditionAttribute)attribute).Tooltip : string.Empty;
+            return attribute != null ? attribute.Tooltip : string.Empty;
         }
     }
 
@@ -278,8 +278,7 @@ public abstract class SolidQueueCondition : NotifyBase, ISolidQueueConditionInte
 
     private SolidQueueConditionAttribute? GetConditionAttribute()
     {
-        SolidQueueConditionAttribute? attribute = (SolidQueueConditionAttribute?)GetType().GetCustomAttributes(typeof(SolidQueueConditionAttribute), true).FirstOrDefault();
-        return attribute;
+        return (SolidQueueConditionAttribute?)GetType().GetCustomAttributes(typeof(SolidQueueConditionAttribute), true).FirstOrDefault();
     }
 
     public string GetHelpFileTopic()

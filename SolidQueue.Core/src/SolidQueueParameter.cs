@@ -144,8 +144,7 @@ public abstract class SolidQueueParameter<T> : SolidQueueParameterRow, ISolidQue
     public U GetValue<U>()
     {
         U value = (U)GetValue();
-        Type type = typeof(U);
-        if (type == typeof(string))
+        if (typeof(U) == typeof(string))
         {
             return value ?? (U)(object)string.Empty;
         }

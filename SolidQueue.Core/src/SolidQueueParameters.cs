@@ -141,8 +141,7 @@ public class SolidQueueParameters
         }
 
         _parameters.Add(parameter);
-        int sortOrder = _parameters.Count - 1;
-        parameter.SortOrder = sortOrder;
+        parameter.SortOrder = _parameters.Count - 1;
     }
 
     /// <summary>

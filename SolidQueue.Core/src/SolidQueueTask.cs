@@ -102,7 +102,7 @@ namespace SolidQueue
         private void RegisterTitleEvent()
         {
             TaskParameters.GetParameter<SolidQueueStringParameter>(_titleParameterId)
-                .PropertyChanged += ((obj, e) => { NotifyPropertyChanged(nameof(Title)); });
+                .PropertyChanged += ((sender, e) => { NotifyPropertyChanged(nameof(Title)); });
         }
 
         private bool _eventsRegistered;
@@ -166,8 +166,7 @@ namespace SolidQueue
                     return null;
                 }
 
-                var assembly = Assembly.LoadFrom(fileName);
-                return assembly;
+                return Assembly.LoadFrom(fileName);
             }
             catch (Exception ex)
             {
@@ -760,10 +759,8 @@ namespace SolidQueue
             if (hasSwAppExecution) supportedMethods.Add(SolidQueueExecutionMethodE.SolidWorksApplication);
             if (hasDmExecution) supportedMethods.Add(SolidQueueExecutionMethodE.DocumentManager);
 
-            var enumValue = supportedMethods.Aggregate(SolidQueueExecutionMethodE.None,
+            return supportedMethods.Aggregate(SolidQueueExecutionMethodE.None,
                 (current, value) => current | value);
-
-            return enumValue;
         }
 
         public virtual void Execute(DmProcessingFile file, IReportLogger logger)
@@ -976,8 +973,7 @@ namespace SolidQueue
                 .MakeGenericMethod(GetType());
 
             object[] parameters = new object[] { json, settings };
-            var result = deserializeMethod.Invoke(null, parameters);
-            return result;
+            return deserializeMethod.Invoke(null, parameters);
         }
 
         public override string ToString()

@@ -40,7 +40,7 @@ namespace SolidQueue
 			{
 				// Reference to existing object found.
 				// Find the object and return reference.
-				return (ISolidQueueTask?)((IReferenceResolver)serializer.ReferenceResolver).ResolveReference(serializer, (string)token);
+				return (ISolidQueueTask?)serializer.ReferenceResolver.ResolveReference(serializer, (string)token);
 			}
 
 			// Check type is set.

@@ -101,8 +101,7 @@ public class SpecialVariableCustomPropertyConfigurationData : SpecialVariableIte
             }
         }
 
-        string returnValue = PropertyName + configuration;
-        return returnValue;
+        return PropertyName + configuration;
     }
 
     private void UpdateEnabledProperty()

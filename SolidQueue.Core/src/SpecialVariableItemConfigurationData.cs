@@ -41,13 +41,11 @@ public abstract class SpecialVariableItemConfigurationData : NotifyBase, ISpecia
 
     public string ToJson()
     {
-        string jsonString = JsonConvert.SerializeObject(this, _jsonSerializerSettings);
-        return jsonString;
+        return JsonConvert.SerializeObject(this, _jsonSerializerSettings);
     }
 
     public ISpecialVariableItemConfigurationData FromJson(string json)
     {
-        var returnValue = JsonConvert.DeserializeObject<ISpecialVariableItemConfigurationData>(json, _jsonSerializerSettings);
-        return returnValue;
+        return JsonConvert.DeserializeObject<ISpecialVariableItemConfigurationData>(json, _jsonSerializerSettings);
     }
 }

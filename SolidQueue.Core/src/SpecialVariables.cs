@@ -114,12 +114,12 @@ namespace SolidQueue
             var configuration = modelDoc.ConfigurationManager?.ActiveConfiguration;
             var activeConfigurationName = configuration?.Name ?? string.Empty;
 
-            var evaluatedString = configuration != null ? GetPartNumber(configuration) : string.Empty;
+            var partNumber = configuration != null ? GetPartNumber(configuration) : string.Empty;
 
             return new(
                 file: new(modelDoc.GetPathName()),
                 activeConfigurationName: activeConfigurationName,
-                bomPartNumber: evaluatedString,
+                bomPartNumber: partNumber,
                 customPropertyFunction: GetCustomPropertyEvaluationFunction);
 
             // Called during evaluation, not here, so modelDoc must still be open when the name is

@@ -19,7 +19,7 @@ namespace SolidQueue.Documents
             _delimiter = new string[] { delimiter };
             // The whole file is read and split here. Splitting is literal with no quote handling,
             // and empty fields are kept, so "a,,b" gives three fields. Rows may differ in length.
-            _lines = File.ReadLines(filePath).Select(a => a.Split(_delimiter, StringSplitOptions.None)).ToList();
+            _lines = File.ReadLines(filePath).Select(line => line.Split(_delimiter, StringSplitOptions.None)).ToList();
         }
         public int RowCount { get { return _lines.Count; } }
         /// <summary>
