@@ -56,13 +56,13 @@ public partial class ConditionListView : UserControlThemed
         DependencyProperty.Register(nameof(Conditions),
                                     typeof(ObservableCollection<ISolidQueueCondition>),
                                     typeof(ConditionListView),
-                                    new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, new PropertyChangedCallback(IsConditionsPropertyChanged)));
+                                    new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, new PropertyChangedCallback(ConditionsPropertyChanged)));
 
     /// <summary>
     /// Forwards the new collection to the view model; a null or non-matching value reaches the view
     /// model as null.
     /// </summary>
-    static void IsConditionsPropertyChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
+    static void ConditionsPropertyChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
     {
       (source as ConditionListView)!.ViewModel.Conditions = e.NewValue as ObservableCollection<ISolidQueueCondition>;
     }

@@ -88,8 +88,7 @@ namespace SolidQueue.UI
             View = (CollectionView)CollectionViewSource.GetDefaultView(Parameters);
             View.GroupDescriptions.Clear();
             View.SortDescriptions.Clear();
-            var groupDescription = new PropertyGroupDescription("Category");
-            View.GroupDescriptions.Add(groupDescription);
+            View.GroupDescriptions.Add(new PropertyGroupDescription("Category"));
             View.SortDescriptions.Add(new SortDescription("SortOrder", ListSortDirection.Ascending));
         }
 

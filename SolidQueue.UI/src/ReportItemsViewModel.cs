@@ -308,8 +308,7 @@ namespace SolidQueue.UI
                      {
                          var node = (TreeNode)parameter;
                          var parentItem = node.ParentNode?.Item as ISolidQueueReportItem;
-                         var nodeItem = node.Item;
-                         if (nodeItem is not ISolidQueueReportItem reportItem)
+                         if (node.Item is not ISolidQueueReportItem reportItem)
                          {
                              return;
                          }
@@ -337,20 +336,20 @@ namespace SolidQueue.UI
                                  // Items with a null condition are keyed on themselves, so each
                                  // stays a separate child.
                                  var itemsList = items.DistinctBy(i => (object)i.Condition ?? i);
-                                 var rootReportItems = new System.Collections.Generic.List<ISolidQueueReportItem>();
+                                 var childReportItems = new System.Collections.Generic.List<ISolidQueueReportItem>();
                                  foreach (var item in itemsList)
                                  {
                                      if (item.Condition == null)
                                      {
-                                         rootReportItems.Add(item);
+                                         childReportItems.Add(item);
                                          continue;
                                      }
 
                                      var maxType = items.Where(i => item.Condition == i.Condition).Select(i => i.ReportEntry.ReportEntryType).GetWorstReportEntryLevel();
-                                     rootReportItems.Add(new SolidQueueReportItem(new ReportEntry(maxType, string.Empty), item.File, item.Task, item.Condition));
+                                     childReportItems.Add(new SolidQueueReportItem(new ReportEntry(maxType, string.Empty), item.File, item.Task, item.Condition));
                                  }
 
-                                 node.PopulateChildNodes(rootReportItems);
+                                 node.PopulateChildNodes(childReportItems);
                              }
 
                              return;

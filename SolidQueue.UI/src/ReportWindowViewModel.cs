@@ -92,8 +92,7 @@ namespace SolidQueue.UI
                 return;
             }
 
-            var file = dialog.FileName;
-            if(!report.SaveReport(file, out var error))
+            if(!report.SaveReport(dialog.FileName, out var error))
             {
                 CustomMessageBox.Show(error, "Export Report", MessageBoxButton.OK, MessageBoxImage.Error);
             }

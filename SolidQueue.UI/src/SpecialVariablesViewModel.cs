@@ -300,7 +300,7 @@ namespace SolidQueue.UI
                     Visibility = Visibility.Collapsed
                 };
 
-                var typeLabel = new Label()
+                var titleLabel = new Label()
                 {
                     Background = System.Windows.Media.Brushes.LightBlue,
                     Foreground = tagForeground,
@@ -329,20 +329,20 @@ namespace SolidQueue.UI
 
                 dataLabel.Content = dataJSON;
                 itemPanel.Children.Add(dataLabel);
-                typeLabel.Content = title;
-                itemPanel.Children.Add(typeLabel);
+                titleLabel.Content = title;
+                itemPanel.Children.Add(titleLabel);
 
                 var editButton = new Button
                 {
                     Padding = new Thickness(0),
                     Height = tag.Height
                 };
-                var xdIcon = new MahApps.Metro.IconPacks.PackIconFontAwesome
+                var editIcon = new MahApps.Metro.IconPacks.PackIconFontAwesome
                 {
                     Kind = MahApps.Metro.IconPacks.PackIconFontAwesomeKind.PencilAltSolid,
                     Height = 7
                 };
-                editButton.Content = xdIcon;
+                editButton.Content = editIcon;
                 editButton.Style = (Style)FlowDocument.FindResource("MahApps.Styles.Button.Flat");
                 // If the edit is cancelled, the item's data is restored from a JSON copy taken
                 // before the window opened, so changes made inside the window are undone.
@@ -357,7 +357,7 @@ namespace SolidQueue.UI
                         return;
                     }
 
-                    typeLabel.Content = configurationDataWindow.ViewModel.Data.ToString();
+                    titleLabel.Content = configurationDataWindow.ViewModel.Data.ToString();
                     dataLabel.Content = configurationDataWindow.ViewModel.Data.ToJson();
                     UpdateResults();
                 };

@@ -189,11 +189,11 @@ namespace SolidQueue.UI
             var tabControlTarget = dropInfo.VisualTarget as TabControl;
             // Items from another collection are cloned when they implement ICloneable, so the
             // source keeps its own instance. Non-cloneable items are inserted as the same object.
-            var insert = !Equals(dropInfo.DragInfo.SourceCollection, dropInfo.TargetCollection);
+            var cloneItems = !Equals(dropInfo.DragInfo.SourceCollection, dropInfo.TargetCollection);
             foreach (var o in data)
             {
                 var insertObject = o;
-                if (insert)
+                if (cloneItems)
                 {
                     ICloneable cloneable = o as ICloneable;
                     if (cloneable != null)

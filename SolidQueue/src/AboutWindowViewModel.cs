@@ -52,7 +52,7 @@ namespace SolidQueue
         public ICommand OpenWebsiteCommand
         {
             get => _openWebsiteCommand ??= new RelayCommand<string>(
-                execute => Process.Start(new ProcessStartInfo(execute) { UseShellExecute = true }));
+                url => Process.Start(new ProcessStartInfo(url) { UseShellExecute = true }));
         }
 
         public ICommand CopyDeviceIdCommand

@@ -388,8 +388,7 @@ namespace SolidQueue {
 
                             if (fileExtensions.Contains(ext, StringComparer.OrdinalIgnoreCase))
                             {
-                                string f = Path.Combine(currentDirectory, pdmFile.Name);
-                                files.Add(f);
+                                files.Add(Path.Combine(currentDirectory, pdmFile.Name));
                             }
                         }
                     } else {
@@ -476,12 +475,11 @@ namespace SolidQueue {
                 fileExtensions.Add(".sldlfp");
             }
 
-            var files = TraverseTree(DirectoryPath, fileExtensions, IncludeSubFolders, fileInfo => !fileInfo.Exists ||
+            Files = TraverseTree(DirectoryPath, fileExtensions, IncludeSubFolders, fileInfo => !fileInfo.Exists ||
                                                                IncludeHiddenFiles ||
                                                                !fileInfo.Attributes.HasFlag(FileAttributes.Hidden),
                                                                 BackgroundWorker, e);
 
-            Files = files;
             e.Result = e.Argument;
         }
 

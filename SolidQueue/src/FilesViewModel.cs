@@ -314,9 +314,9 @@ namespace SolidQueue
         {
             View = (CollectionView)CollectionViewSource.GetDefaultView(Files);
             // Rows are kept when their type is enabled and the path matches the search text.
-            View.Filter = obj =>
+            View.Filter = item =>
             {
-                if (obj is not ISolidQueueProcessingFile batchFile)
+                if (item is not ISolidQueueProcessingFile batchFile)
                 {
                     return false;
                 }

@@ -54,8 +54,7 @@ namespace SolidQueue
                     ShowSaveIcon();
                 }
             };
-            var ver = Assembly.GetExecutingAssembly().GetName().Version;
-            Version = ver.ToString();
+            Version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
             // The version check runs on a thread-pool thread so the constructor does not wait on
             // the network. LatestVersionChanged is hooked after the task starts, so a result that

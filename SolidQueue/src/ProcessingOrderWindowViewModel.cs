@@ -22,9 +22,9 @@ internal class ProcessingOrderWindowViewModel : ViewModelBase
         _originalFiles = files.ToList();
 
         ApplicationManager = new SolidWorksApplicationManager(solidworksSettings);
-        if (!ApplicationManager.StartApp(out var el))
+        if (!ApplicationManager.StartApp(out var errorMessage))
         {
-            SolidWorksErrorMessage = el;
+            SolidWorksErrorMessage = errorMessage;
             // On startup failure OrderedFileDependencies stays null and no view is built; the
             // window shows SolidWorksErrorMessage instead.
             return;

@@ -16,9 +16,7 @@ namespace SolidQueue
             DataContext = this.ViewModel;
 
             // The view model's settings decide whether the window is kept on top.
-            var setting = ViewModel.Settings;
-
-            this.Topmost = setting?.ProcessingWindowOnTop ?? false;
+            this.Topmost = ViewModel.Settings?.ProcessingWindowOnTop ?? false;
         }
     }
 }

@@ -106,15 +106,15 @@ namespace SolidQueue
 
             var backupFilePath = System.IO.Path.Combine(folder.FullName,
                 System.IO.Path.GetFileName(file.File.FilePath));
-            var num = 1;
+            var copyNumber = 1;
 
             // On a name clash, " (2)", " (3)" and so on is placed between FileName and
             // FileExtension. The first clash gets (2), never (1).
             while (System.IO.File.Exists(backupFilePath))
             {
-                num++;
+                copyNumber++;
                 backupFilePath = System.IO.Path.Combine(folder.FullName,
-                    $"{file.File.FileName} ({num}){file.File.FileExtension}");
+                    $"{file.File.FileName} ({copyNumber}){file.File.FileExtension}");
             }
 
             try
@@ -158,15 +158,15 @@ namespace SolidQueue
                         if (pdmFile == null)
                         {
                             var directoryName = System.IO.Path.GetDirectoryName(exportedFile.FilePath);
-                            var folder2 = pdmVault.GetFolderFromPath(directoryName, out pdmError);
-                            if (folder2 == null)
+                            var vaultFolder = pdmVault.GetFolderFromPath(directoryName, out pdmError);
+                            if (vaultFolder == null)
                             {
-                                folder2 = pdmVault.RootFolder.CreateFolderPath(directoryName, out pdmError);
+                                vaultFolder = pdmVault.RootFolder.CreateFolderPath(directoryName, out pdmError);
                             }
 
-                            if (folder2 != null)
+                            if (vaultFolder != null)
                             {
-                                folder2.AddFile(exportedFile.FilePath, out _, out PdmError addFileError);
+                                vaultFolder.AddFile(exportedFile.FilePath, out _, out PdmError addFileError);
                                 pdmFile = pdmVault.GetFileFromPath(exportedFile.FilePath, out folder, out pdmError);
                                 if (pdmFile != null)
                                 {

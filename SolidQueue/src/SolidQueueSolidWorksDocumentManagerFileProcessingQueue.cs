@@ -122,7 +122,7 @@ public class SolidQueueSolidWorksDocumentManagerFileProcessingQueue : SolidWorks
                 var saveResult = document.Save();
 
                 // A result of 0 means success. Any other value is turned into an error message.
-                if (saveResult == 0)
+                if (saveResult == SwDmDocumentSaveError.swDmDocumentSaveErrorNone)
                 {
                     fileSaved = true;
                     fileLogger.Log(new ReportEntry(ReportEntryTypeE.Information, "File saved successfully"));
