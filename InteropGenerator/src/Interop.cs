@@ -51,7 +51,7 @@ namespace InteropGenerator
             // The output path is passed as the assembly file name, and the namespace and version
             // become the generated assembly's identity. Exceptions from loading or conversion are
             // not caught here and propagate to the caller.
-            AssemblyBuilder myAssembly = (AssemblyBuilder)typeLibConverter.ConvertTypeLibToAssembly(
+            AssemblyBuilder myAssembly = typeLibConverter.ConvertTypeLibToAssembly(
                 typeLib, outputFile, TypeLibImporterFlags.ImportAsAgnostic, eventHandler, null, null, assemblyNamespace, assemblyVersion);
 
             try

@@ -36,11 +36,11 @@ namespace PrivaLor.Licensing.Floating.Client
         {
             try
             {
-                var filePath = Path.GetDirectoryName(FilePath);
+                var directoryPath = Path.GetDirectoryName(FilePath);
 
-                if (!Directory.Exists(filePath))
+                if (!Directory.Exists(directoryPath))
                 {
-                    Directory.CreateDirectory(filePath);
+                    Directory.CreateDirectory(directoryPath);
                 }
 
                 var json = JsonConvert.SerializeObject(this);

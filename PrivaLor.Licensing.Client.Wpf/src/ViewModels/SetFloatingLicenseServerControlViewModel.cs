@@ -17,7 +17,7 @@ internal class SetFloatingLicenseServerControlViewModel : ViewModelBase
     private string _licenseServer;
     private int _portNumber;
     private string _errorMessage = string.Empty;
-    private bool _connectionToServer;
+    private bool _connectingToServer;
     private ICommand? _connectToServerCommand;
 
     public SetFloatingLicenseServerControlViewModel()
@@ -68,8 +68,8 @@ internal class SetFloatingLicenseServerControlViewModel : ViewModelBase
 
     public bool ConnectingToServer
     {
-        get => _connectionToServer;
-        set => SetProperty(ref _connectionToServer, value);
+        get => _connectingToServer;
+        set => SetProperty(ref _connectingToServer, value);
     }
 
     /// <summary>

@@ -297,8 +297,7 @@ internal class ProductLicenseService : IProductLicenseService
     public string ActivationRequestAsJson(Guid id)
     {
         LicenseRequestPost licenseRequestPost = LicenseRequestExtensions.CreateLicenseRequestPost(Core.Enums.LicenseRequestTypeClient.Activate, id, _machineIdentificationService);
-        string requestJson = JsonSerializer.Serialize(licenseRequestPost);
-        return requestJson;
+        return JsonSerializer.Serialize(licenseRequestPost);
     }
 
     /// <summary>

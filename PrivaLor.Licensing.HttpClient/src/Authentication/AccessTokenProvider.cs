@@ -50,9 +50,9 @@ namespace PrivaLor.Licensing.HttpClient.Authentication
             // leads to a new sign-in.
             if (_tokenGetter != null)
             {
-                var tokenGetter = await _tokenGetter.GetToken();
-                if (tokenGetter != null)
-                    return tokenGetter;
+                var cachedToken = await _tokenGetter.GetToken();
+                if (cachedToken != null)
+                    return cachedToken;
             }
             
             return await GetFromHttpClient();

@@ -65,14 +65,14 @@ public class ResponseCase
     /// <summary>
     /// Returns a new object based in the <see cref="LicenseRequestErrorCode"/>.
     /// </summary>
-    /// <param name="license"></param>
+    /// <param name="errorCode"></param>
     /// <param name="message"></param>
     /// <returns></returns>
     /// <exception cref="NotImplementedException"></exception>
-    internal static ResponseCase Error(LicenseRequestErrorCode license, string message)
+    internal static ResponseCase Error(LicenseRequestErrorCode errorCode, string message)
     {
         // Codes without a case throw NotImplementedException here until they get one.
-        var code = license switch
+        var code = errorCode switch
         {
             LicenseRequestErrorCode.Expired => ResponseCode.Expired,
             LicenseRequestErrorCode.Disabled => ResponseCode.Disabled,
