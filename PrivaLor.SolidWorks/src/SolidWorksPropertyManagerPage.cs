@@ -1,56 +1,50 @@
+using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using SolidWorks.Interop.swpublished;
-using System;
 
 namespace PrivaLor.SolidWorks
 {
-	/// <summary>
-	/// Template class for implementing SolidWorks PMP API without having to define everything each time
-	/// </summary>
-	/// <typeparam name="THandler">Class that is implementing the IPropertyManagerPage2Handler9 interface</typeparam>
-	public abstract class SolidWorksPropertyManagerPage<THandler> where THandler : IPropertyManagerPage2Handler9
+	public class SolidWorksPropertyManagerPage : SolidWorksObject<PropertyManagerPage2>
 	{
 		/// <summary>
-		/// The handler is built from this page before the page exists, so the callback must not
-		/// touch PropertyManagerPage, which is still null at that point.
+		/// The interface overload casts to the concrete class, so an object that is not a
+		/// PropertyManagerPage2 throws InvalidCastException here.
 		/// </summary>
-		public SolidWorksPropertyManagerPage(string title, ISolidWorksAddin addin, Func<SolidWorksPropertyManagerPage<THandler>, THandler> handlerCallback, swPropertyManagerPageOptions_e options = swPropertyManagerPageOptions_e.swPropertyManagerOptions_OkayButton | swPropertyManagerPageOptions_e.swPropertyManagerOptions_CancelButton)
+		public SolidWorksPropertyManagerPage(IPropertyManagerPage2 propertyManagerPage) : base((PropertyManagerPage2)propertyManagerPage) { }
+
+		public SolidWorksPropertyManagerPage(PropertyManagerPage2 propertyManagerPage) : base(propertyManagerPage) { }
+
+
+		public bool Pinned { get => _baseObject.Pinned; set => _baseObject.Pinned = value; }
+		public string Title { get => _baseObject.Title; set => _baseObject.Title = value; }
+
+
+		public SolidWorksPropertyManagerPageControl AddControl(int id, swPropertyManagerPageControlType_e controlType, string caption, string toolTip, swAddControlOptions_e options = swAddControlOptions_e.swControlOptions_Visible | swAddControlOptions_e.swControlOptions_Enabled, swPropertyManagerPageControlLeftAlign_e leftAlign = swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge)
 		{
-			Addin = addin ?? throw new ArgumentNullException(nameof(addin));
-			if (handlerCallback == null) throw new ArgumentNullException(nameof(handlerCallback));
-
-			// The handler must exist before creation because it is passed into
-			// CreatePropertyManagerPage.
-			Handler = handlerCallback(this);
-
-			PropertyManagerPage = Addin.SolidWorksApplication.CreatePropertyManagerPage(title, options, Handler, out var status);
-			// Controls are only added when creation succeeded. Otherwise PropertyManagerPage may
-			// be null and Show would throw.
-			if (PropertyManagerPage != null && status == swPropertyManagerPageStatus_e.swPropertyManagerPage_Okay)
-				try
-				{
-					AddControls();
-				}
-				catch (Exception ex)
-				{
-					// Exceptions from AddControls are reported to the user rather than rethrown,
-					// so the object can still be constructed with a partially filled page.
-					Addin.SolidWorksApplication.SendMessageToUser(ex.Message, swMessageBoxIcon_e.swMbWarning, swMessageBoxBtn_e.swMbOk);
-				}
+			// The enums are narrowed to short and int to match the COM signature. The 'as' cast
+			// turns a failed add into null instead of throwing.
+			var control = _baseObject.AddControl2(id, (short)controlType, caption, (short)leftAlign, (int)options, toolTip) as PropertyManagerPageControl;
+			return control == null ? null : new SolidWorksPropertyManagerPageControl(control);
 		}
 
-
-		public ISolidWorksAddin Addin { get; }
-
-		public THandler Handler { get; }
-
-		public SolidWorksPropertyManagerPage PropertyManagerPage { get; }
-
-		protected abstract void AddControls();
-
-		public virtual void Show()
+		public SolidWorksPropertyManagerPageGroup AddGroupBox(int id, string caption, swAddGroupBoxOptions_e options = swAddGroupBoxOptions_e.swGroupBoxOptions_Visible | swAddGroupBoxOptions_e.swGroupBoxOptions_Expanded)
 		{
-			PropertyManagerPage.Show(swPropertyManagerPageShowOptions_e.swPropertyManagerPageShow_Standard);
+			// A failed add yields null; callers must check it before adding child controls.
+			var group = _baseObject.AddGroupBox(id, caption, (int)options) as PropertyManagerPageGroup;
+			return group == null ? null : new SolidWorksPropertyManagerPageGroup(group);
 		}
+
+		/// <summary>
+		/// The argument is passed straight to Close.
+		/// </summary>
+		public void Close(bool ok) => _baseObject.Close(ok);
+		public bool EnableButton(swPropertyManagerPageButtons_e button, bool enable) => _baseObject.EnableButton((int)button, enable);
+		public int GetFocus() => _baseObject.GetFocus();
+		public bool SetFocus(int id) => _baseObject.SetFocus(id);
+		public bool SetMessage(string message, swPropertyManagerPageMessageVisibility visibility, swPropertyManagerPageMessageExpanded expanded, string caption) => _baseObject.SetMessage3(message, (int)visibility, (int)expanded, caption);
+		/// <summary>
+		/// The COM int status is cast back to the status enum; the default shows the page in
+		/// standard mode.
+		/// </summary>
+		public swPropertyManagerPageStatus_e Show(swPropertyManagerPageShowOptions_e options = swPropertyManagerPageShowOptions_e.swPropertyManagerPageShow_Standard) => (swPropertyManagerPageStatus_e)_baseObject.Show2((int)options);
 	}
 }

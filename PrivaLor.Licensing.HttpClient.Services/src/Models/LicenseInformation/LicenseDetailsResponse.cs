@@ -1,47 +1,53 @@
-namespace PrivaLor.Licensing.HttpClient.Services.Models.LicenseInformation;
+using PrivaLor.Licensing.HttpClient.Services.Models.LicenseInformation.Interfaces;
 
-internal partial class LicenseDetailsResponse
+namespace PrivaLor.Licensing.HttpClient.Services.Models.LicenseInformation
 {
     /// <summary>
-    /// Determines if the status code is a successful one e.g. 200 = Success. This does not mean the activation and/or license was successful only that there were no server side issues.
+    /// Wraps a server call's outcome; Content is set only on success.
     /// </summary>
-    public bool IsSuccessCode => this.ResponseCase.IsSuccessCode;
-
-    /// <summary>
-    /// The product license
-    /// </summary>
-    public ProductLicenseHttp Content
+    internal class LicenseDetailsResponse : IResponse<ProductLicenseHttp>
     {
-        // Only FromLicense sets this; results built by FromError leave it null.
-        get { return _licenseInformation; }
-        private set { _licenseInformation = value; }
-    }
 
-    /// <summary>
-    /// The server response.
-    /// </summary>
-    public LicenseServerResponse ServerResponse => this.ResponseCase.LicenseServerResponse;
+        /// <summary>
+        /// Success and server response both derive from ResponseCase, so the two cannot disagree.
+        /// </summary>
+        public bool IsSuccessCode => ResponseCase.IsSuccessCode;
+        private ProductLicenseHttp _licenseInformation;
 
-    /// <summary>
-    /// Always pairs the content with ResponseCase.Success.
-    /// </summary>
-    internal static LicenseDetailsResponse FromLicense(ProductLicenseHttp productLicenseHttp)
-    {
-        return new LicenseDetailsResponse
+        public ProductLicenseHttp Content
         {
-            ResponseCase = ResponseCase.Success,
-            Content = productLicenseHttp
-        };
-    }
+            get
+            {
+                return _licenseInformation;
+            }
+            private set
+            {
+                _licenseInformation = value;
+            }
+        }
+        public LicenseServerResponse ServerResponse => ResponseCase.LicenseServerResponse;
+        /// <summary>
+        /// Starts as Default until one of the factory methods sets a specific case.
+        /// </summary>
+        public ResponseCase ResponseCase { get; private set; } = ResponseCase.Default;
 
-    /// <summary>
-    /// Carries only the failure case, so Content stays null.
-    /// </summary>
-    internal static LicenseDetailsResponse FromError(ResponseCase responseCase)
-    {
-        return new LicenseDetailsResponse
+        internal static LicenseDetailsResponse FromLicense(ProductLicenseHttp productLicenseHttp)
         {
-            ResponseCase = responseCase
-        };
+            return new LicenseDetailsResponse
+            {
+                ResponseCase = ResponseCase.Success,
+                Content = productLicenseHttp
+            };
+        }
+        /// <summary>
+        /// Error responses leave Content null; callers should check IsSuccessCode first.
+        /// </summary>
+        internal static LicenseDetailsResponse FromError(ResponseCase responseCase)
+        {
+            return new LicenseDetailsResponse
+            {
+                ResponseCase = responseCase
+            };
+        }
     }
 }
