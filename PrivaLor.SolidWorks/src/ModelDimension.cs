@@ -17,10 +17,7 @@ namespace PrivaLor.SolidWorks
         {
         }
 
-        /// <summary>
-        /// The cast on the argument has no effect, because the value is already a Dimension.
-        /// </summary>
-        public ModelDimension(Dimension dimension) : base((Dimension)dimension)
+        public ModelDimension(Dimension dimension) : base(dimension)
         {
         }
 

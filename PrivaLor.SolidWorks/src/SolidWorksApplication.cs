@@ -1659,7 +1659,7 @@ namespace PrivaLor.SolidWorks
         {
             // GetProcessesByName matches the process name without the .exe extension. This also
             // matches splash processes, which are filtered out later.
-            return Process.GetProcessesByName("sldworks").ToList().ToList();
+            return Process.GetProcessesByName("sldworks").ToList();
         }
 
         /// <summary> Gets the running instances of SOLIDWORKS.
