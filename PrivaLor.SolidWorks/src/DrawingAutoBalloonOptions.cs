@@ -56,9 +56,7 @@ namespace PrivaLor.SolidWorks
 
                 return component == null ? null : new AssemblyComponent(component);
             }
-            // The setter hands the wrapper itself to the underlying object, not the component it
-            // wraps, so it does not mirror the getter.
-            set { _baseObject.FirstItem = value; }
+            set { _baseObject.FirstItem = value?.COMObject; }
         }
 
         public bool IgnoreMultiple

@@ -747,10 +747,8 @@ namespace PrivaLor.SolidWorks
             return _baseObject.SetUserPreferenceToggle((int)userPreferenceValue, (int)option, value);
         }
 
-        public bool SetUserPreferenceTextFormat(swUserPreferenceToggle_e userPreferenceValue, AnnotationTextFormat value, swUserPreferenceOption_e option = swUserPreferenceOption_e.swDetailingNoOptionSpecified)
+        public bool SetUserPreferenceTextFormat(swUserPreferenceTextFormat_e userPreferenceValue, AnnotationTextFormat value, swUserPreferenceOption_e option = swUserPreferenceOption_e.swDetailingNoOptionSpecified)
         {
-            // The preference id is a toggle enum cast to int and passed as-is to the text format
-            // setter.
             return _baseObject.SetUserPreferenceTextFormat((int)userPreferenceValue, (int)option, value.COMObject);
         }
     }

@@ -71,13 +71,9 @@ namespace PrivaLor.SolidWorks
 
         #endregion Properties Methods
 
-        /// <summary>
-        /// Returns the negation of the underlying sense flag, so true means the face runs opposite
-        /// to its surface.
-        /// </summary>
         public bool FaceInSurfaceSense()
         {
-            return !_baseObject.FaceInSurfaceSense();
+            return _baseObject.FaceInSurfaceSense();
         }
 
         public bool HasMaterialPropertyValues()

@@ -27,10 +27,10 @@ namespace PrivaLor.SolidWorks
     }
 
     /// <summary>
-    /// Each returned element is cast to the API's BOM table type and wrapped as a BOM table
-    /// wrapper.
+    /// Each returned element is cast to the API's revision table type and wrapped as a revision
+    /// table wrapper.
     /// </summary>
-    public List<ModelBomTableAnnotation> GetTableAnnotations() => Helpers.GetArrayAsList<SWInt.BomTableAnnotation, ModelBomTableAnnotation>(_baseObject.GetTableAnnotations() as System.Array);
+    public List<ModelRevisionTableAnnotation> GetTableAnnotations() => Helpers.GetArrayAsList<SWInt.RevisionTableAnnotation, ModelRevisionTableAnnotation>(_baseObject.GetTableAnnotations() as System.Array);
 
     public int GetTableAnnotationCount() => _baseObject.GetTableAnnotationCount();
   }

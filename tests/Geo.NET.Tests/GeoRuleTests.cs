@@ -106,13 +106,17 @@ public class GeoRuleTests
     }
 
     [Fact]
-    public void Equal_matrices_hash_alike_and_singular_ones_have_no_inverse()
+    public void Equal_matrices_hash_alike_singular_ones_have_no_inverse_and_one_by_one_ones_invert()
     {
         var first = Matrix.CreateFromData(new double[,] { { 1, 2 }, { 2, 4 } });
         var second = Matrix.CreateFromData(new double[,] { { 1, 2 }, { 2, 4 } });
         Assert.Equal(first, second);
         Assert.Equal(first.GetHashCode(), second.GetHashCode());
         Assert.Null(first.Invert());
+
+        var single = Matrix.CreateFromData(new double[,] { { 4 } });
+        Assert.Equal(4, single.Determinant());
+        Assert.Equal(0.25, single.Invert().Values[0][0]);
     }
 
     [Fact]

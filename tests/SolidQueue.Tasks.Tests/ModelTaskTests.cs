@@ -412,6 +412,22 @@ public class ModelTaskTests
     }
 
     [Fact]
+    public void Find_and_replace_element_names_renames_a_part_used_twice_in_an_assembly_once()
+    {
+        using var run = new StandInRun();
+        var part = run.Write("Bracket.SLDPRT", new DocumentFile { Features = [new FeatureEntry { Name = "Front Plane", Type = "RefPlane", PlaneTransform = [1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0] }] });
+        var task = new FindReplaceElementNames();
+        Set(task, "searchText", "Plane");
+        Set(task, "replaceText", "Plane A");
+        Set(task, "refPlaneSelected", true);
+
+        run.Execute(task, run.Write("Frame.SLDASM", new DocumentFile { References = [new ReferenceEntry { Path = "Bracket.SLDPRT" }, new ReferenceEntry { Path = "Bracket.SLDPRT" }] }));
+
+        Assert.Equal("Front Plane A", Assert.Single(DocumentFile.Load(part).Features).Name);
+        Assert.Equal("1 occurrences were replaced in the model.", run.Log.Last().Message);
+    }
+
+    [Fact]
     public void A_feature_name_the_model_lacks_is_reported_and_changes_nothing()
     {
         using var run = new StandInRun();

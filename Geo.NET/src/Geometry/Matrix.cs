@@ -376,14 +376,18 @@ namespace Geo.NET.Geometry
         /// <summary>
         /// Expands along the first row: each entry of row 0 times the determinant of the minor left
         /// after removing row 0 and that entry's column, with alternating signs. Recursion stops at
-        /// the 2 by 2 case, and each level builds n minors of size n - 1. A non-square matrix
-        /// throws InvalidOperationException.
+        /// the 2 by 2 case (a 1 by 1 matrix is its own entry), and each level builds n minors of
+        /// size n - 1. A non-square matrix throws InvalidOperationException.
         /// </summary>
         public double Determinant()
         {
             if (!IsSquare)
             {
                 throw new InvalidOperationException("The determinant of no square matrix does not exist");
+            }
+            else if (Rows == 1)
+            {
+                return Values[0][0];
             }
             else if (Rows == 2)
             {
@@ -443,6 +447,11 @@ namespace Geo.NET.Geometry
             if (!HasInverse())
             {
                 return null; //no inverse
+            }
+
+            if (Rows == 1)
+            {
+                return CreateFromData(new[] { new[] { 1 / Values[0][0] } });
             }
 
             // The 2 by 2 inverse is the swapped diagonal and negated off-diagonal times 1 /

@@ -417,6 +417,18 @@ namespace SolidQueue.Tasks
             // being processed.
             PrivaLor.SolidWorks.Model doc = new PrivaLor.SolidWorks.Model(file.ModelDoc);
 
+            // The unit system is written before all individual units: a standard system sets its
+            // own units, and individual units are only kept once the system is Custom.
+            if (systemUnits != UNIT_SYSTEM_NONE)
+            {
+                // Set SYSTEM UNITS param:
+                doc.Extension.SetUserPreferenceInteger(
+                    swUserPreferenceIntegerValue_e.swUnitSystem,
+                    (int)systemUnits,
+                    swUserPreferenceOption_e.swDetailingNoOptionSpecified
+                );
+            }
+
             // The sentinel is -1 cast to the enum, so a selection of "-" never reaches
             // SetUserPreferenceInteger.
             if (lengthUnits != LENGTH_UNIT_NONE)
@@ -523,19 +535,6 @@ namespace SolidQueue.Tasks
                 doc.Extension.SetUserPreferenceInteger(
                     swUserPreferenceIntegerValue_e.swUnitsEnergyUnits,
                     (int)energyUnits,
-                    swUserPreferenceOption_e.swDetailingNoOptionSpecified
-                );
-            }
-
-            // The unit system is written after all individual units, so it is always the last
-            // preference set on the document. Moving this block earlier changes which value is
-            // written last when both a system and individual units are chosen.
-            if (systemUnits != UNIT_SYSTEM_NONE)
-            {
-                // Set SYSTEM UNITS param:
-                doc.Extension.SetUserPreferenceInteger(
-                    swUserPreferenceIntegerValue_e.swUnitSystem,
-                    (int)systemUnits,
                     swUserPreferenceOption_e.swDetailingNoOptionSpecified
                 );
             }

@@ -131,6 +131,8 @@ namespace SolidQueue.Tasks
         {
             private int _changes;
 
+            private readonly HashSet<string> _processedModels = new(StringComparer.OrdinalIgnoreCase);
+
             public FindReplace(SearchMethodE searchMethod, bool caseSensitive, string searchText, string replaceText, bool topLevelOnly, SelectedItems selected)
             {
                 SearchMethod = searchMethod;
@@ -204,6 +206,13 @@ namespace SolidQueue.Tasks
                 if (model == null)
                 {
                     logger.Log(new ReportEntry(ReportEntryTypeE.Error, "Model is empty, the file is likely in lightweight mode"));
+                    return;
+                }
+
+                // A part used more than once, or reached again through a subassembly, is renamed
+                // once only.
+                if (!this._processedModels.Add(model.FilePath))
+                {
                     return;
                 }
 

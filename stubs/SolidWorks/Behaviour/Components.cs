@@ -1,6 +1,6 @@
 // Stand-in for the SolidWorks API (a CAD system, not rebuilt): an assembly's components at every
 // level. A subassembly's components are read from its file (or from it as it is open) and named
-// under their parent, as "Sub-1/Bracket-2".
+// under their parent, as "Sub-1/Bracket-2". A component's document is loaded when asked for.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,6 +52,9 @@ namespace SolidWorks.StandIn
             _reference = reference;
             Name2 = name;
         }
+
+        /// <summary>The component's document, loaded into the session as a resolved component is; none while suppressed.</summary>
+        public object GetModelDoc2() => _reference.Suppressed ? null : _document.Application.Load(GetPathName())?.Com;
 
         /// <summary>File name and instance number among the references of the same file before it: "Bracket-2".</summary>
         internal static string InstanceName(List<ReferenceEntry> references, int index)

@@ -1,8 +1,8 @@
 // Stand-in for the SolidWorks API (a CAD system, not rebuilt): an open document (ModelDoc2 and its
 // PartDoc, AssemblyDoc or DrawingDoc side), its extension, configurations, custom property managers,
 // features, assembly components, drawing sheets and views, and notes, all over the stand-in's
-// document file. Save3 writes the file back; Extension.SaveAs writes another document, or an export
-// file that records what was exported.
+// document file. Save3 writes the file back (and, when asked, the changed documents it references);
+// Extension.SaveAs writes another document, or an export file that records what was exported.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -159,6 +159,13 @@ namespace SolidWorks.StandIn
         {
             warnings = 0;
             var error = Write(Path);
+            if (error == 0 && (options & (int)swSaveAsOptions_e.swSaveAsOptions_SaveReferenced) != 0)
+            {
+                foreach (var referenced in ComponentTree().Select(n => _application.Find(n.FullPath)).Where(d => d != null && d.Dirty).Distinct())
+                {
+                    referenced.Save3(0, ref errors, ref warnings);
+                }
+            }
             errors = (int)error;
             if (error == 0)
             {

@@ -76,6 +76,15 @@ namespace SolidWorks.StandIn
                 ?? _documents.FirstOrDefault(d => string.Equals(d.GetTitle(), nameOrPath, StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>Opens a document (or gives it as it is open) without making it the active one.</summary>
+        internal ModelDocument Load(string path)
+        {
+            var active = _active;
+            var document = Open(path, (int)TypeOf(DocumentFile.KindOf(path)), string.Empty, false, out _, out _);
+            _active = active;
+            return document;
+        }
+
         public ModelDoc2 OpenDoc6(string filePath, int type, int options, string configuration, ref int loadErrors, ref int loadWarnings)
         {
             var document = Open(filePath, type, configuration, (options & ReadOnlyOption) != 0, out var errors, out var warnings);
